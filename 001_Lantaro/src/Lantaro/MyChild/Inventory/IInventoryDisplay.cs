@@ -1,0 +1,17 @@
+using Model.Lambda;
+using UnityEngine;
+using UnityEngine.UI;
+using PRIBEVAN.Localization;
+
+namespace Lantaro.MyChild.Inventory
+{
+    /// <summary>
+    /// Steps through the items shown in the inventory.
+    /// </summary>
+    public interface IInventoryDisplay
+    {
+        void Next();
+        void Previous();
+        void ResetIndex();
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace Lantaro.MyChild
+{
+    /// <summary>
+    /// Both Unity callbacks are empty, so this component has no effect at runtime.
+    /// </summary>
+    public class ScreenSpaceEffectsManager : MonoBehaviour
+    {
+        
+        // Start is called before the first frame update
+        void Start()
+        {
+            
+        }
+
+        // Update is called once per frame
+        void Update()
+        {
+            
+        }
+    }
+}

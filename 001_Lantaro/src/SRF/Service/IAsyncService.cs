@@ -1,0 +1,14 @@
+using SRF.Coroutine;
+using SRF.Helpers;
+using UnityEngine;
+
+namespace SRF.Service
+{
+    /// <summary>
+    /// A service that loads asynchronously; check IsLoaded before use.
+    /// </summary>
+    public interface IAsyncService
+    {
+        bool IsLoaded { get; }
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// A marker component with no behaviour of its own.
+/// </summary>
+public class HideInDemo : MonoBehaviour
+{ }

@@ -1,0 +1,20 @@
+using PRIBEVAN.Storage;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using UnityEngine.SocialPlatforms.GameCenter;
+using PRIBEVAN.Achievements;
+using PRIBEVAN.Localisation;
+
+
+namespace PRIBEVAN.Achievements
+{
+    /// <summary>
+    /// Holds no state or members, so constructing it has no effect.
+    /// </summary>
+    public class AchievementPlatformTools
+    {
+        public AchievementPlatformTools()
+        {
+        }
+    }
+}

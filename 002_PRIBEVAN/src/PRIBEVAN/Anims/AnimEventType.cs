@@ -1,0 +1,11 @@
+namespace PRIBEVAN.Anims
+{
+    /// <summary>
+    /// Kind of animation event.
+    /// </summary>
+    public enum AnimEventType
+    {
+        Completed,
+        Started,
+    }
+}

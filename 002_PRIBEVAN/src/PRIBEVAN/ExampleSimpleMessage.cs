@@ -1,0 +1,12 @@
+namespace PRIBEVAN
+{
+    /// <summary>
+    /// Sample message IDs, usable with IMessageReceiver of T.
+    /// </summary>
+    public enum ExampleSimpleMessage
+    {
+        Run,
+        Jump,
+        Squat
+    }
+}

@@ -1,0 +1,10 @@
+namespace PRIBEVAN
+{
+    /// <summary>
+    /// Last error message, if there is one.
+    /// </summary>
+    public interface IError
+    {
+        string Error { get; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace PRIBEVAN
+{
+    /// <summary>
+    /// UI element that can be enabled, disabled and cancelled.
+    /// </summary>
+    public interface IUIBehaviour : IController, IEnable, IDisable
+    {
+        /// <summary>
+        /// Stops the behaviour's current UI transition.
+        /// </summary>
+        void CancelUIBehaviour();
+    }
+}

@@ -1,0 +1,15 @@
+namespace PRIBEVAN
+{
+    /// <summary>
+    /// How a path string is read.
+    /// </summary>
+    public enum PathType
+    {
+        File,
+        Asset,
+        Resource,
+        ProjectPath,
+        Relative,
+        Name
+    }
+}

@@ -1,0 +1,12 @@
+namespace PRIBEVAN.Scenes
+{
+    /// <summary>
+    /// Type of a scene.
+    /// </summary>
+    public enum SceneType
+    {
+        Geographic,
+        GeographicComponent,
+        Empty
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.Rendering;
+
+namespace PRIBEVAN
+{
+/// <summary>
+/// Placeholder behaviour with empty Start and Update.
+/// </summary>
+public class SelectableObject : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+        
+    }
+	
+	// Update is called once per frame
+	void Update () {
+        
+	}
+}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty behaviour; Start and Update do nothing, so attaching it has no runtime effect.
+/// </summary>
+public class SceneLoadAction : MonoBehaviour
+{
+	void Start()
+	{
+	}
+
+	// Update is called once per frame
+	void Update()
+	{
+
+	}
+}
