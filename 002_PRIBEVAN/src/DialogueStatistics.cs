@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using PRIBEVAN;
 using PRIBEVAN.Storage;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 
 public class PlayerChapterStatistics : INamed

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.IO;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace PRIBEVAN
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
-using JsonDotNet = UnityNewtonsoft.Json;
+using JsonDotNet = Newtonsoft.Json;
 using Shared;
 
 namespace Audio

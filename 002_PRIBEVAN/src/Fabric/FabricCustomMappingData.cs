@@ -3,7 +3,7 @@ using Audio;
 using PRIBEVAN;
 using PRIBEVAN.Storage;
 using UnityEngine;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace Fabric
 {

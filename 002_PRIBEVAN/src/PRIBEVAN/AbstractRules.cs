@@ -667,7 +667,7 @@ namespace PRIBEVAN
                     return false;
                 }
 
-                dataset = UnityNewtonsoft.Json.JsonConvert.DeserializeObject<RuleDatasetDefinition>(resource.text, JsonDotNetDataSerializer.DefaultSettings);
+                dataset = Newtonsoft.Json.JsonConvert.DeserializeObject<RuleDatasetDefinition>(resource.text, JsonDotNetDataSerializer.DefaultSettings);
                 // Bundled-only mode sends every set to Resources and stops it from being saved.
                 // The ID is refreshed after each change.
                 if (onlyLoadBundledRules)

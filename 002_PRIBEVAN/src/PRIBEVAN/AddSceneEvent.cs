@@ -1,7 +1,7 @@
 using PRIBEVAN.Extensions;
 using PRIBEVAN.Events;
 
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace PRIBEVAN
 {

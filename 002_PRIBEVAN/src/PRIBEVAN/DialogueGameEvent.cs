@@ -1,6 +1,6 @@
 using UnityEngine;
 using PRIBEVAN.Events;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using UnityEngine.Serialization;
 
 namespace PRIBEVAN

@@ -11,7 +11,7 @@ using ThirdParty;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.SceneManagement;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace PRIBEVAN
 {

@@ -5,7 +5,7 @@ using System.Linq;
 using Model;
 using UnityEngine;
 
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 using StringExtensions = PRIBEVAN.Extensions.StringExtensions;
 #pragma warning disable 0618

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 
 namespace PRIBEVAN

@@ -5,7 +5,7 @@ using UnityEngine;
 using PRIBEVAN;
 using PRIBEVAN.Storage;
 
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 
 namespace PRIBEVAN

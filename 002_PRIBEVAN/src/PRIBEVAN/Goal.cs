@@ -81,7 +81,7 @@ namespace PRIBEVAN
 		/// <summary>
 		/// The state of this goal, which is always Inactive for this proxy class.
 		/// </summary>
-		[UnityNewtonsoft.Json.JsonIgnore]
+		[Newtonsoft.Json.JsonIgnore]
 		public GoalState State{ get { return GoalState.Inactive; } }
 		
 		public void Run()

@@ -1,7 +1,7 @@
 using System;
 using PRIBEVAN.Storage;
 using Model;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace PRIBEVAN
 {

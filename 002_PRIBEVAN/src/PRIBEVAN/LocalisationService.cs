@@ -11,7 +11,7 @@ using Model.Localisation;
 using PRIBEVAN.Storage;
 using Events.Tutorials;
 using System.Linq;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using PRIBEVAN.Localisation;
 using UnityEngine;
 using TMPro;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Model;
 using UnityEngine.Events;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace PRIBEVAN {
    [DataModel( 0, DataModelMode.Save, null )]

@@ -1,5 +1,5 @@
 using UnityEngine;
-using JsonDotNet = UnityNewtonsoft.Json;
+using JsonDotNet = Newtonsoft.Json;
 
 namespace Partner
 {

@@ -7,7 +7,7 @@ namespace Lantaro.MyChild
 	using System;
 	using System.Linq;
 	using System.Text;
-	using UnityNewtonsoft.Json;
+	using Newtonsoft.Json;
 	using UnityEngine;
 	using System.Diagnostics;
 

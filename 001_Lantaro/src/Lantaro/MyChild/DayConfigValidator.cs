@@ -1,6 +1,6 @@
 using PRIBEVAN;
 using PRIBEVAN.GameTime;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using Lantaro.MyChild.Model;
 using Lantaro.MyChild.Utils;
 using System;

@@ -1,4 +1,4 @@
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace Lantaro.MyChild
 {

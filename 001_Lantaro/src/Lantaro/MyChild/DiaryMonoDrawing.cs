@@ -1,5 +1,5 @@
 using PRIBEVAN;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace Lantaro.MyChild
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using PRIBEVAN;
 using PRIBEVAN.Storage;
 using UnityEngine;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace Lantaro.MyChild
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using PRIBEVAN.Storage;
 using Model;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using UnityEngine;
 
 namespace Lantaro.MyChild

@@ -5,7 +5,7 @@ using Lantaro.MyChild;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using IAbstractRule = PRIBEVAN.IAbstractRule;
 
 namespace Lantaro.MyChild

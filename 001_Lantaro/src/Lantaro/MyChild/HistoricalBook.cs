@@ -1,7 +1,7 @@
 using DialogueModel.TextFiles;
 using PRIBEVAN;
 using PRIBEVAN.Fabric;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace Lantaro.MyChild
 {

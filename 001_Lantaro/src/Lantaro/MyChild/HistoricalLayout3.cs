@@ -1,6 +1,6 @@
 using DialogueModel.TextFiles;
 using System.Collections.Generic;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace Lantaro.MyChild
 {

@@ -2,7 +2,7 @@ using PRIBEVAN;
 using PRIBEVAN.Storage;
 using Model;
 using System.Collections.Generic;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace Lantaro.MyChild
 {

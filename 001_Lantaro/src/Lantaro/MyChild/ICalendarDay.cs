@@ -2,9 +2,9 @@ using PRIBEVAN;
 using PRIBEVAN.Storage;
 using Model;
 using UnityEngine;
-using UnityNewtonsoft;
-using UnityNewtonsoft.Json;
-using UnityNewtonsoft.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace Lantaro.MyChild
 {

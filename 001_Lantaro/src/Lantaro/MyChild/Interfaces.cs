@@ -28,13 +28,13 @@ namespace Lantaro.MyChild
     [DataModel(0, default(DataModelMode), "", new[] { typeof(Model.Activity) })]
     public interface IWaitForCondition : IStorage, INamed, IProcess
     {
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         EventCondition Condition { get;}
 
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         string RelatedActivityName { get;}
 
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         string RelatedSceneName { get;}
     }
 
@@ -45,16 +45,16 @@ namespace Lantaro.MyChild
     [DataModel]
     public interface IMajorTimePeriod : IStorage, INamed, IProcess
     {
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         int                       NumMinorPeriods                   { get; }
 
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         TimeOfDayPeriod           MajorPeriod                       { get; }
 
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         TimeOfDayPeriod           NextTimePeriod                    { get; }
 
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         bool                      AutomaticRun                      { get; }
     }
 

@@ -5,7 +5,7 @@ using Partner;
 using Lantaro.MyChild.Model;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace Lantaro.MyChild
 {

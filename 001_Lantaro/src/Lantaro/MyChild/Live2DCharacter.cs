@@ -3,7 +3,7 @@ using PRIBEVAN;
 using PRIBEVAN.Storage;
 using Model;
 using Lantaro.MyChild;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace Lantaro.MyChild
 {

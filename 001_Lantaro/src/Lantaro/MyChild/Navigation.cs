@@ -8,7 +8,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using IAbstractRule = PRIBEVAN.IAbstractRule;
 using SerializeField = UnityEngine.SerializeField;
 

@@ -4,7 +4,7 @@ using PRIBEVAN.Storage;
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 using UnityEngine;
 using UnityEngine.UI;

@@ -7,7 +7,7 @@ using Lantaro.MyChild.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace Lantaro.MyChild
 {

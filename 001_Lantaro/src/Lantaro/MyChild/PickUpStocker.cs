@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using HGUI;
 using PRIBEVAN.Localisation;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using UnityEngine;
 using PRIBEVAN.Storage;
 using Model;

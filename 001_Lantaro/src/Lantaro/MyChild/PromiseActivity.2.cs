@@ -1,8 +1,8 @@
 using UnityEngine;
 using Model;
-using UnityNewtonsoft.Json;
-using UnityNewtonsoft;
-using UnityNewtonsoft.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace Lantaro.MyChild
 {

@@ -6,7 +6,7 @@ namespace Lantaro.MyChild
 	using PRIBEVAN.Evaluators;
 	using PRIBEVAN.Storage;
 	using Model;
-	using UnityNewtonsoft.Json;
+	using Newtonsoft.Json;
 
 	public class PromiseActivity : AbstractRule, IPromiseActivity
 	{

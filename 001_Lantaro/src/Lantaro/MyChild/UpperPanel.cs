@@ -1,6 +1,6 @@
 using PRIBEVAN;
 using PRIBEVAN.Notifications;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using System;
 using System.Collections;
 using System.Collections.Generic;

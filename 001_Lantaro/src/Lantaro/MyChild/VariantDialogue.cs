@@ -5,7 +5,7 @@ namespace Lantaro.MyChild
 	using PRIBEVAN;
 	using PRIBEVAN.Storage;
 	using UnityEngine;
-	using UnityNewtonsoft.Json;
+	using Newtonsoft.Json;
 	using Utils;
 
 	public abstract class VariantDialogue : AbstractRule, IVariantDialogue

@@ -1,5 +1,5 @@
 using PRIBEVAN.Events;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using System.Collections.Generic;
 using UnityEngine.Events;
 

@@ -3,7 +3,7 @@ using System.Diagnostics;
 using PRIBEVAN.Extensions;
 using PRIBEVAN.Storage;
 using UnityEngine;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace PRIBEVAN.Events
 {

@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.Linq;
 using PRIBEVAN.Extensions;
 using UnityEngine;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using Debug = UnityEngine.Debug;
 
 namespace PRIBEVAN.Events

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Model;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace PRIBEVAN.Events
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.Events;
 
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 using PRIBEVAN.Conditions;
 using PRIBEVAN;

@@ -2,7 +2,7 @@ using PRIBEVAN.Storage;
 using Model;
 using TMPro;
 using UnityEngine;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace PRIBEVAN.Localisation
 {

@@ -1,6 +1,6 @@
 using Model.Localisation;
 using TMPro;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using UnityEngine.UI;
 
 namespace PRIBEVAN.Localisation

@@ -5,7 +5,7 @@ using TMPro;
 using System.Collections.Generic;
 using System.Collections;
 using System;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using Lantaro.MyChild;
 using System.IO;
 

@@ -2,7 +2,7 @@ using PRIBEVAN.Storage;
 using System.Collections;
 using System.Collections.Generic;
 using Model;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace PRIBEVAN.Notifications
 {

@@ -1,5 +1,5 @@
 using PRIBEVAN.Storage;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -3,7 +3,7 @@ using PRIBEVAN.Events;
 using PRIBEVAN.Localisation;
 using PRIBEVAN.Notifications;
 using UnityEngine;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 
 namespace PRIBEVAN.Storage

@@ -1,7 +1,7 @@
 using PRIBEVAN.Achievements;
 using PRIBEVAN.Events;
 using PRIBEVAN.Storage;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 
 namespace PRIBEVAN.Storage

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using UnityNewtonsoft.Json;
-using UnityNewtonsoft.Json.Converters;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
 
 namespace PRIBEVAN.Storage {
 

@@ -2,8 +2,8 @@ using System;
 using System.IO;
 using System.Text;
 
-using UnityNewtonsoft.Json;
-using UnityNewtonsoft.Json.Converters;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
 
 using UnityEngine;
 

@@ -18,9 +18,9 @@ namespace Lantaro.MyChild.Model
         {
             get {return ItemType.Bag;}
         }
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         public bool IsDamaged { get; private set; }
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         public float Damage { get; private set; }
 
         /// <summary>

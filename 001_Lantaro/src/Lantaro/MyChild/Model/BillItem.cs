@@ -18,13 +18,13 @@ namespace Lantaro.MyChild.Model
         {
             get { return ItemType.Bill; }
         }
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         public bool IsPayed { get; private set; }
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         public string Text { get; private set; }
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         public int SendDate { get; private set; }
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         public int DueDate { get; private set; }
 
         /// <summary>

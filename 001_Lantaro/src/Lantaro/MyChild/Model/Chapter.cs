@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using DialogueModel.TextFiles;
 using PRIBEVAN.Storage;
 using Model;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace Lantaro.MyChild.Model
 {

@@ -2,7 +2,7 @@ using Model;
 using PRIBEVAN;
 using PRIBEVAN.Events;
 using System.Collections.Generic;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using UnityEngine;
 
 namespace Lantaro.MyChild.Model

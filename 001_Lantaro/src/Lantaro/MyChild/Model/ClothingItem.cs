@@ -1,7 +1,7 @@
 using System;
 using DialogueModel.TextFiles;
 using System.Collections.Generic;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using PRIBEVAN.Pool;
 using UnityEngine;
 

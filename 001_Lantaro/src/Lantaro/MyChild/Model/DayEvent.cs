@@ -1,4 +1,4 @@
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using PRIBEVAN;
 using PRIBEVAN.Events;
 using Lantaro.MyChild.Model;

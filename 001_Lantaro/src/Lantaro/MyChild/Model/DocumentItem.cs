@@ -20,38 +20,38 @@ namespace Lantaro.MyChild.Model
         {
             get { return ItemType.Document; }
         }
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         public bool CanBeArchived { get; private set; }
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         public bool IsArchived { get; private set; }
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         public bool CanRespondTo { get; private set; }
         /// <summary>
         /// Has no JsonProperty, so it is neither saved nor restored from JSON, and DeepCopyValues
         /// does not copy it.
         /// </summary>
         public bool HaveRespond { get; private set; }
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         public bool SkipSearching { get; private set; }
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         public int DueDate { get; private set; }
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         public string Title { get; private set;}
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         public string Body { get; private set; }
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         public string UpclosePrefab { get; private set; }
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         public string UpcloseImageResource { get; private set; }
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         public string ActionButtonText { get; private set; }
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         public string ResponseText { get; private set;}
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         public string ResponseButtonText { get; private set; }
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         public string ResourceNotBlurred { get; set; }
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         public List<string> SendLetterMacros { get; private set; }
 
         /// <summary>

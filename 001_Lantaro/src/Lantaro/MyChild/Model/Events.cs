@@ -9,22 +9,22 @@ namespace Lantaro.MyChild.Model
     /// </summary>
     public interface IMailArchive
     {
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         bool CanBeArchived { get;}
 
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         bool IsArchived { get;}
 
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         bool CanRespondTo { get;}
 
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         bool HaveRespond { get;}
 
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         string Title { get;}
 
-        [UnityNewtonsoft.Json.JsonProperty]
+        [Newtonsoft.Json.JsonProperty]
         string Body { get;}
     }
 
@@ -54,7 +54,7 @@ namespace Lantaro.MyChild.Model
     /// </summary>
     public interface IHideAndSeekEvent : IObserveableGameEvent<IHideAndSeekEvent>
     {
-        [UnityNewtonsoft.Json.JsonProperty("StartingActivity")]
+        [Newtonsoft.Json.JsonProperty("StartingActivity")]
         bool Starting { get;}
     }
 }

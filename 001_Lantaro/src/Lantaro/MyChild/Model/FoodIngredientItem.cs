@@ -1,5 +1,5 @@
 using PRIBEVAN;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using System.Collections.Generic;
 
 namespace Lantaro.MyChild.Model

@@ -6,7 +6,7 @@ using PRIBEVAN.Storage;
 using Model;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace Lantaro.MyChild.Model
 {

@@ -1,7 +1,7 @@
 using DialogueModel.TextFiles;
 using PRIBEVAN;
 using PRIBEVAN.Storage;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using Partner;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,7 @@ using PRIBEVAN;
 using PRIBEVAN.GameTime;
 using PRIBEVAN.Storage;
 using Model;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace Lantaro.MyChild.Model
 {

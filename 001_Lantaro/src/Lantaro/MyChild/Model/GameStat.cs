@@ -2,7 +2,7 @@ using System.Linq;
 using PRIBEVAN;
 using PRIBEVAN.Storage;
 using Model;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using UnityEngine;
 
 namespace Lantaro.MyChild.Model

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using PRIBEVAN;
 using PRIBEVAN.GameTime;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using PRIBEVAN.Storage;
 using Model;
 

@@ -5,7 +5,7 @@ using PRIBEVAN;
 using PRIBEVAN.Commands;
 using PRIBEVAN.GameTime;
 using PRIBEVAN.Storage;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace Lantaro.MyChild.Model
 {

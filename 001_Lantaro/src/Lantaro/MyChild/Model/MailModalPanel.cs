@@ -5,7 +5,7 @@ using PRIBEVAN.Notifications;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Serialization;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace Lantaro.MyChild.Model
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using DialogueModel.TextFiles;
 using UnityEngine;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace Lantaro.MyChild.Model
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using PRIBEVAN;
 using Model;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using Lantaro.MyChild;
 using Lantaro.MyChild.Model;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using PRIBEVAN;
 using Model;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using Lantaro.MyChild;
 using System.Collections.Generic;
 using System.Linq;

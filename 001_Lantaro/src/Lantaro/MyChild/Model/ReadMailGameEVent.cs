@@ -3,7 +3,7 @@ using PRIBEVAN.Commands;
 using PRIBEVAN.Dialogue;
 using PRIBEVAN.Events;
 using Model;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using Lantaro.MyChild.Model;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using PRIBEVAN;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using Lantaro.MyChild;
 
 namespace Lantaro.MyChild.Model {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using PRIBEVAN;
 using UnityEngine;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace Lantaro.MyChild.Model
 {

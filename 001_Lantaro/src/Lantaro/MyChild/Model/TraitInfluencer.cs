@@ -1,6 +1,6 @@
 using PRIBEVAN;
 using UnityEngine;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace Lantaro.MyChild.Model
 {

@@ -1,5 +1,5 @@
 using System.Linq;
-using UnityNewtonsoft.Json;
+using Newtonsoft.Json;
 using System.Collections.Generic;
 using DialogueModel.TextFiles;
 
