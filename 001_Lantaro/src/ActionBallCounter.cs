@@ -54,9 +54,9 @@ public class ActionBallCounter : MonoBehaviour
 
         if (_currentNumber == numberofPlayBeforeReset)
         {
-            if (PRIBEVAN.GameProperties.Get<bool>("Today/HasPlayedBall") == false)
+            if (PRIBEVAN.GlobalProperties.Get<bool>("Today/HasPlayedBall") == false)
             {
-                PRIBEVAN.GameProperties.Set<bool>("Today/HasPlayedBall", true);
+                PRIBEVAN.GlobalProperties.Set<bool>("Today/HasPlayedBall", true);
             }
 
             ballInactive.SetActive(true);

@@ -1,5 +1,4 @@
 using PRIBEVAN;
-using PRIBEVAN.Localization;
 using Lantaro.MyChild.Model;
 using UnityEngine;
 using UnityEngine.UI;

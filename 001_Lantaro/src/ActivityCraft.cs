@@ -1,7 +1,6 @@
 using System;
 using Audio;
 using PRIBEVAN;
-using PRIBEVAN.Localization;
 using System.Collections.Generic;
 using Lantaro.MyChild;
 using Lantaro.MyChild.Model;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using PRIBEVAN;
 using PRIBEVAN.Commands;
-using PRIBEVAN.Localization;
 using Lantaro.MyChild;
 using Lantaro.MyChild.Model;
 using UnityEngine;

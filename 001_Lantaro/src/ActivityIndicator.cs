@@ -1,5 +1,4 @@
 using PRIBEVAN;
-using PRIBEVAN.Extensions;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -34,6 +34,6 @@ public class AutomaticButtonAudioHookup : PRIBEVAN.ManagedBehaviour
 
 	void ButtonPressed()
 	{
-		AudioManager.Controller.PlayAudioEvent(_audioEvent, fromCollection: true);
+		AudioManager.Controller.PlayAudioEvent(_audioEvent, restartIfPlaying: true);
 	}
 }

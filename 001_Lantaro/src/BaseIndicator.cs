@@ -5,7 +5,6 @@ using Lantaro.MyChild;
 using Lantaro.MyChild.Model;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.Rendering;
 using UnityEngine.UI;
 
 /// <summary>

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using PRIBEVAN;
-using PRIBEVAN.Sessions;
-using PRIBEVAN.Time;
 using Partner;
 using Lantaro.MyChild;
 

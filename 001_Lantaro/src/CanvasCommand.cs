@@ -49,7 +49,7 @@ public class CanvasCommand : AbstractCommandHandler
     {
         AwayState newState = property.Get<AwayState>();
         // Only a fade to fully hidden is aborted, and only when the child is back.
-        if (newState == AwayState.Here && _alpha == 0f && _controlToken != null)
+        if (newState == AwayState.Available && _alpha == 0f && _controlToken != null)
         {
             _controlToken.Abort = true;
         }

@@ -1,7 +1,6 @@
 using Lantaro.MyChild;
 using UnityEngine;
 using PRIBEVAN;
-using Live2DUnity.Communication;
 
 public class DisableLive2DComponents : ManagedBehaviour
 {

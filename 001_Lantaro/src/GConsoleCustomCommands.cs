@@ -6,7 +6,6 @@ using Audio;
 using PRIBEVAN;
 using Partner;
 using Lantaro.MyChild;
-using Lantaro.MyChild.Macro;
 using Lantaro.MyChild.Model;
 using UnityEngine;
 using UnityEngine.UI;

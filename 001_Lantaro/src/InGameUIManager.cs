@@ -1,6 +1,4 @@
-using PRIBEVAN.Territory;
 using UnityEngine;
-using PRIBEVAN.GemGear;
 using UnityEngine.UI;
 
 public class InGameUIManager : MonoBehaviour

@@ -1,10 +1,8 @@
 using PRIBEVAN;
-using PRIBEVAN.Controls;
 using Lantaro.MyChild;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
-using Debug = PRIBEVAN.Debug;
 
 public class Live2DManager : Service<Live2DManager>
 {

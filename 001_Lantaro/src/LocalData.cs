@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Security.Principal;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 
 /// <summary>

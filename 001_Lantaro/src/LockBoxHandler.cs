@@ -1,3 +1,4 @@
+using PRIBEVAN;
 using Lantaro.MyChild;
 using Lantaro.MyChild.Model;
 using UnityEngine;

@@ -1,4 +1,5 @@
 using PRIBEVAN;
+using Lantaro.MyChild;
 using Lantaro.MyChild.Model;
 using UnityEngine;
 using UnityEngine.UI;

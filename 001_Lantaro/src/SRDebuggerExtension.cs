@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PRIBEVAN;
-using PRIBEVAN.Generic;
 using Lantaro.MyChild;
 using Lantaro.MyChild.Model;
 using SRDebugger;
 using SRDebugger.Services;
 using UnityEngine;
+using GameTime = PRIBEVAN.GameTime;
 
 public class SRDebuggerExtension : ManagedBehaviour
     {

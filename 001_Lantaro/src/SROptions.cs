@@ -4,12 +4,11 @@ using System.Diagnostics;
 using System.Linq;
 using PRIBEVAN;
 using PRIBEVAN.GameTime;
-using PRIBEVAN.Preloads;
 using Lantaro.MyChild;
-using Lantaro.MyChild.Macro;
 using Lantaro.MyChild.Model;
 using SRF;
 using Debug = UnityEngine.Debug;
+using GameTime = PRIBEVAN.GameTime;
 
 /// <summary>
 /// Debug panel options: public properties and methods become entries, grouped by Category.

@@ -1,5 +1,4 @@
 using PRIBEVAN;
-using PRIBEVAN.Notification;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Serialization;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Lantaro.MyChild.Model;
 using UnityEngine;
 using UnityEngine.UI;
+using GameTime = PRIBEVAN.GameTime;
 
 /// <summary>
 /// Wired dial variant: the pointer sweeps between two fixed limits, the overlay fill follows table
@@ -165,7 +166,7 @@ public class TempWiredClock : TempClock
         switch (_gameTimeService.GetMajorTimePeriod().MajorPeriod)
         {
             case GameTime.TimeOfDayPeriod.Morning:
-                switch (_gameTimeService.MinorPeriod)
+                switch ((GameTime.MinorTimeOfDayPeriod)_gameTimeService.MinorPeriod)
                 {
                     case GameTime.MinorTimeOfDayPeriod.Early:
                         return 0f;
@@ -178,7 +179,7 @@ public class TempWiredClock : TempClock
                 }
             case GameTime.TimeOfDayPeriod.Noon:
             case GameTime.TimeOfDayPeriod.Afternoon:
-                switch (_gameTimeService.MinorPeriod)
+                switch ((GameTime.MinorTimeOfDayPeriod)_gameTimeService.MinorPeriod)
                 {
                     case GameTime.MinorTimeOfDayPeriod.Early:
                         return 0f;
@@ -194,7 +195,7 @@ public class TempWiredClock : TempClock
             case GameTime.TimeOfDayPeriod.Evening:
             case GameTime.TimeOfDayPeriod.EveningOvertime:
             case GameTime.TimeOfDayPeriod.Night:
-                switch (_gameTimeService.MinorPeriod)
+                switch ((GameTime.MinorTimeOfDayPeriod)_gameTimeService.MinorPeriod)
                 {
                     case GameTime.MinorTimeOfDayPeriod.Early:
                         return 0f;

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using DG.Tweening.Plugins.Core.PathCore;
 using Audio;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using Lantaro.MyChild.Inventory;
 using System;
 using UnityEngine;

@@ -14,8 +14,8 @@ public class UIToggleableCommandHandler : AbstractToggleableCommandHandler
 	protected override Dictionary<string, ICommand> CreateCommandList()
 	{
 		var d = base.CreateCommandList();
-		d.Add("UI/EnableNavigationButtons", new EnableNavigationCommand());
-		d.Add("UI/DisableNavigationCommand", new DisableNavigationCommand());
+		d.Add("UI/EnableNavigationButtons", new EnableNavigationCommand(this));
+		d.Add("UI/DisableNavigationCommand", new DisableNavigationCommand(this));
 		return d;
 	}
 }

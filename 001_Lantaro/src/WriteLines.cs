@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using TMPro;
 using PRIBEVAN;
+using Lantaro.MyChild;
 using Lantaro.MyChild.Model;
 
 // Used for handling the writing of paper system - allowing the player to choose a response

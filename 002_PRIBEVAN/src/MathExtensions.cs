@@ -171,4 +171,12 @@ public static class MathExtensions
         value -= decrementBy;
         return value.ClampLower(lowerBound);
     }
+
+    /// <summary>
+    /// The squared distance between two points, which orders like the distance without a root.
+    /// </summary>
+    public static float DistanceSquared(this Vector3 from, Vector3 to)
+    {
+        return (to - from).sqrMagnitude;
+    }
 }

@@ -20,7 +20,7 @@ public static class MessengerExtensions
 			case DispatchMode.Broadcast:
 				Broadcast<TMessage>(gameObject, args);
 				break;
-			case DispatchMode.SelfOnly:
+			case DispatchMode.Self:
 				Dispatch<TMessage>(gameObject, args);
 				break;
 			case DispatchMode.Root:

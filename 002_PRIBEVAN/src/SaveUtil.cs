@@ -8,13 +8,13 @@ public static class SaveUtil
 {
 
     #region Serialisation
-    public static T Deserialize<T>(string text, StorageFormat format = StorageFormat.Json)
+    public static T Deserialize<T>(this string text, StorageFormat format = StorageFormat.Json)
     {
         var serializer = DataSerializationManager.Instance.GetSerializer(format);
         return serializer.Deserialize<T>(text);
     }
 
-    public static string Serialize<T>(T obj, StorageFormat format = StorageFormat.Json)
+    public static string Serialize<T>(this T obj, StorageFormat format = StorageFormat.Json)
     {
         var serializer = DataSerializationManager.Instance.GetSerializer(format);
         return (string)serializer.Serialize(obj);

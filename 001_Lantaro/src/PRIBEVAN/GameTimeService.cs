@@ -2,14 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Debug = PRIBEVAN.Debug;
 using Fabric;
-using Security;
 using PRIBEVAN;
 using PRIBEVAN.GameTime;
-using PRIBEVAN.Save;
-using PRIBEVAN.Save.Legacy;
-using PRIBEVAN.Tutorial;
 using PRIBEVAN.Utils;
 using Lantaro.MyChild;
 using Lantaro.MyChild.Model;
@@ -482,7 +477,7 @@ namespace PRIBEVAN
 			OnGameTimeChanged.Invoke();
 		}
 
-		public void UpdatePeriod(TimeOfDayPeriod majorPeriod, int minorPeriod, bool loadMandatory = true)
+		public void UpdatePeriod(TimeOfDayPeriod majorPeriod, int minorPeriod = 1, bool loadMandatory = true)
 		{
 			if (GameTimeProperty.Equals(this, majorPeriod) && GameTimeProperty.Equals(this, minorPeriod))
 			{

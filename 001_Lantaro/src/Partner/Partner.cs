@@ -16,7 +16,7 @@ namespace Partner
 
     public enum BodyPart
     {
-        Face,
+        Head,
         Body,
         OnBedStudy
     }

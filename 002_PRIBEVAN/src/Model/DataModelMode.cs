@@ -6,6 +6,7 @@ namespace Model
     public enum DataModelMode
     {
         DontSave,
-        Save
+        Save,
+        Default
     }
 }

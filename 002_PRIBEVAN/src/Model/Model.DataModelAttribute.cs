@@ -36,6 +36,18 @@ namespace Model
             }
         }
 
+        public DataModelAttribute(params Type[] requires) : this(0, DataModelMode.Default, null, requires)
+        {
+        }
+
+        public DataModelAttribute(int dataModelVersion) : this(dataModelVersion, DataModelMode.Default)
+        {
+        }
+
+        public DataModelAttribute(DataModelMode mode) : this(0, mode)
+        {
+        }
+
         public int DataModelVersion { get; private set; }
         public DataModelMode Mode { get; private set; }
         public string Category { get; private set; }

@@ -6,7 +6,6 @@ using UnityEngine.EventSystems;
 using System.Collections.Generic;
 
 using DG.Tweening;
-using PRIBEVAN.Dialogues;
 
 namespace PRIBEVAN {
 	/// <summary>

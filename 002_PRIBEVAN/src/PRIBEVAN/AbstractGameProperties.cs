@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Linq;
 using PRIBEVAN;
-using PRIBEVAN.PlatformUtil;
 using PRIBEVAN.Storage;
 using Partner;
 using UnityEngine;
@@ -99,7 +98,7 @@ namespace PRIBEVAN
 			    if (Application.isPlaying)
 			    {
 					//never write in embedded mode
-                    if (definition.DataModelMode == RuleDataModelMode.Embedded)
+                    if (definition.DataModelMode == Model.DataModelMode.DontSave)
                     {
                         // While playing, embedded data is skipped but reported as success so
                         // callers treat it as a normal save.
@@ -108,7 +107,7 @@ namespace PRIBEVAN
 
                     // Non-embedded resource definitions are refused at runtime and reported as
                     // failure.
-                    if (definition.Location == RuleDefinitionLocation.Resource)
+                    if (definition.Location == StorageLocationType.Resource)
                     {
                         Log.Error("Rules", "Will not save rules to the resources file at runtime.");
                         return false;
@@ -343,12 +342,9 @@ namespace PRIBEVAN
             }
         }
 
-        /// <summary>
-        /// This overload always passes true to AddValue, whatever force holds.
-        /// </summary>
         public static void Add(IGameProperty other, bool force)
         {
-            Instance.AddValue(other, true);
+            Instance.AddValue(other, force);
         }
         public static void Add(IGameProperty other)
         {
@@ -402,9 +398,8 @@ namespace PRIBEVAN
 
             if (data.ContainsKey(other.Name))
             {
-                // For an existing entry this passes the other property's name, not the property,
-                // to Add.
-                data[other.Name].Add(other.Name, force);
+                // For an existing entry the other property's value is added.
+                data[other.Name].Add(other.Value, force);
                 return;
             }
             // New entries must be set with the true flag; the incoming object is stored as-is,
@@ -416,12 +411,9 @@ namespace PRIBEVAN
             data.Add(other.Name, (GameProperty)other);         
         }
 
-        /// <summary>
-        /// The force-taking overloads of Set always pass true, whatever force holds.
-        /// </summary>
         public static void Set(IGameProperty other, bool force)
         {
-            Instance.SetValue(other, true);
+            Instance.SetValue(other, force);
         }
         public static void Set(IGameProperty other)
         {
@@ -429,11 +421,11 @@ namespace PRIBEVAN
         }
         public static void Set<T>(string name, string niceName, T value, bool force)
         {
-            Instance.SetValue(name, niceName, value, true);
+            Instance.SetValue(name, niceName, value, force);
         }
         public static void Set<T>(string name, T value, bool force)
         {
-            Instance.SetValue(name, value, true);
+            Instance.SetValue(name, value, force);
         }
         public static void Set<T>(string name, T value)
         {

@@ -111,7 +111,7 @@ namespace PRIBEVAN
             }
         }
 
-        protected virtual void InvokeCommand(ICommand command, GameObject context)
+        protected virtual void InvokeCommand(ICommand command, GameObject context = null)
         {
             // PreRun receives this handler before the null check; a null command never reaches it
             // because the cast yields null.

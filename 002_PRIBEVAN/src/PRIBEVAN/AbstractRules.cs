@@ -7,7 +7,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using Model = PRIBEVAN.Model;
 
 namespace PRIBEVAN
 {

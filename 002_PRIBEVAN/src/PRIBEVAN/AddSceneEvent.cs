@@ -1,4 +1,3 @@
-using PRIBEVAN.Extensions;
 using PRIBEVAN.Events;
 
 using Newtonsoft.Json;

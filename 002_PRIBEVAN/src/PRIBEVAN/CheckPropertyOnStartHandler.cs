@@ -1,5 +1,4 @@
 using UnityEngine;
-using LORVEVIK;
 using UnityEngine.EventSystems;
 using UnityEngine.Serialization;
 

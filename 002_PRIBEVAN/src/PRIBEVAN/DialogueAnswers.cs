@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Serialization;
-using Log = PRIBEVAN.Utils.Log;
+using Log = PRIBEVAN.Log;
 
 namespace PRIBEVAN
 {
@@ -143,13 +143,14 @@ namespace PRIBEVAN
         }
 
         /// <summary>
-        /// The value is passed on even when the check logs an error.
+        /// An answer that is not shown is logged and not passed on.
         /// </summary>
         public void SelectAnswer(int answer)
         {
-            if(answer > _availableAnswers)
+            if(answer >= _availableAnswers)
             {
                 Log.Error("Dialogue", "Dialogue answer was not a valid answer under this component's gameobject. Selected answer index was : " + answer);
+                return;
             }
             Singleton<DialogueService>.Instance.SelectedOption(answer);
         }

@@ -467,7 +467,7 @@ namespace PRIBEVAN {
             if (text.StartsWith("<<"))
             {
                 // Ok! let's remove the annoying <<
-                text = text.Substring(2, text.Length - 4).Trim();
+                text = text.Substring(2, text.Length - (text.EndsWith(">>") ? 4 : 2)).Trim();
             }
 
             string[] tokens = text.Split(' ');
@@ -478,9 +478,8 @@ namespace PRIBEVAN {
                     for (int i = 1; i < tokens.Length; i++)
                     {
                         // A leading $ is removed from arguments, so "$gold" reaches the executor
-                        // as "gold". An empty token, from two spaces in a row, would fail this
-                        // index.
-                        if (tokens[i][0] == '$')
+                        // as "gold". An empty token comes from two spaces in a row.
+                        if (tokens[i].StartsWith("$"))
                         {
                             tokens[i] = tokens[i].Substring(1);
                         }
@@ -539,7 +538,7 @@ namespace PRIBEVAN {
                     bool isWaitingExecutor = (am != null);
                     for (int i = 1; i < tokens.Length; i++)
                     {
-                        if (tokens[i][0] == '$')
+                        if (tokens[i].StartsWith("$"))
                         {
                             tokens[i] = tokens[i].Substring(1);
                         }
@@ -591,11 +590,11 @@ namespace PRIBEVAN {
                 {
                     Log.Error("Dialogue:Experimental", "Sending Message to Object without verification, did it get there?");
                     GameObject foundgo = GameObject.Find(tokens[1]);
-                    if (foundgo != null)
+                    if (foundgo != null && tokens.Length > 2)
                     {
                         // Takes "tell Obj Method arg" or "tell Obj to Method arg"; needs at least
                         // three tokens.
-                        int tokenOffset = (tokens[2].Equals("to", StringComparison.OrdinalIgnoreCase))?3:2;
+                        int tokenOffset = (tokens.Length > 3 && tokens[2].Equals("to", StringComparison.OrdinalIgnoreCase))?3:2;
                         string param = string.Empty;
                         if (tokens.Length > (tokenOffset+1)) // adding extra to:
                         {

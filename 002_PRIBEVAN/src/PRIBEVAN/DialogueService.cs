@@ -156,6 +156,7 @@ namespace PRIBEVAN
                 Log.InfoRelease(Log.LogVerbosity.INFO, "Events", "Running dialogue event: " + _currentDialogue.Name);
 
                 _controller.Run(_currentDialogue);
+                _counter = 0;
             }
         }
 

@@ -1,5 +1,4 @@
 using PRIBEVAN;
-using PRIBEVAN.Model;
 using PRIBEVAN.Notifications;
 using PRIBEVAN.Storage;
 using Partner;
@@ -37,7 +36,7 @@ namespace PRIBEVAN
                 LoadFrom<IAchievement>(datasetDefinition) &&
                 LoadFrom<INotificationConfig>(datasetDefinition) &&
                 LoadFrom<Localisation.ILocalisationLanguage>(datasetDefinition) &&
-                LoadFrom<Quality.IQualitySetting>(datasetDefinition);
+                LoadFrom<IQualitySetting>(datasetDefinition);
 
             if (loaded == false)
             {
@@ -76,7 +75,7 @@ namespace PRIBEVAN
                    SaveTo<IAchievement>(datasetDefinition) &&
                    SaveTo<INotificationConfig>(datasetDefinition) &&
                    SaveTo<Localisation.ILocalisationLanguage>(datasetDefinition) &&
-                   SaveTo<Quality.IQualitySetting>(datasetDefinition);
+                   SaveTo<IQualitySetting>(datasetDefinition);
         }
     }
 }

@@ -1,4 +1,3 @@
-using EasyButtons;
 using PRIBEVAN;
 using PRIBEVAN.Commands;
 using PRIBEVAN.Storage;
@@ -7,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using ThirdParty;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.SceneManagement;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using PRIBEVAN.Dependancies;
 using PRIBEVAN.Commands;
 
 using PRIBEVAN.Storage;

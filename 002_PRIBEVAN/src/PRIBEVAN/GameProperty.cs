@@ -7,7 +7,6 @@ using UnityEngine;
 
 using Newtonsoft.Json;
 
-using StringExtensions = PRIBEVAN.Extensions.StringExtensions;
 #pragma warning disable 0618
 
 namespace PRIBEVAN
@@ -486,9 +485,8 @@ namespace PRIBEVAN
 			if (!IsComparable(other))
 				return false;
 
-			// This is a reference comparison of boxed objects. Two separately boxed equal ints
-			// compare unequal, while a string compared against itself compares equal.
-			return Value == other.Value;
+			// Compares the boxed values by value, so two separately boxed equal ints are equal.
+			return Equals(Value, other.Value);
 		}
 
 		
@@ -1297,9 +1295,8 @@ namespace PRIBEVAN
 			//Force convert the doubles that may have resulted from deserialisation... 
 			if (type == typeof(double))
 			{
-				// This re-enters the overload without force, so a forced set of a double is still
-				// blocked on read-only properties.
-				return Set((float)(double)(object)value);
+				// Re-enters with the same force, so a forced set of a double also passes read-only.
+				return Set((float)(double)(object)value, force);
 			}
 
 			if (type.IsPrimitive || type == typeof(string))

@@ -76,9 +76,9 @@ namespace PRIBEVAN {
             if ( Application.isPlaying ) {
                // Checked only while playing; in the editor both Plan-mode and Resources locations
                // are written.
-               if ( def.DataModelMode == Model.DataModelMode.Plan )
+               if ( def.DataModelMode == Model.DataModelMode.DontSave )
                   return true;
-               if ( def.Location == StorageResourceLocation.Resources ) {
+               if ( def.Location == StorageLocationType.Resource ) {
                   Log.Error("Rules", "Trying to save '" + type.Name + "' to resources. Cannot not save rules to the resources file at runtime." );
                   return false;
                }
@@ -202,7 +202,7 @@ namespace PRIBEVAN {
       /// With includeSubtypes false only entries whose exact runtime type is TDataSubType are kept;
       /// true also keeps derived types.
       /// </summary>
-      public static List<TDataSubType> GetAs<TData, TDataSubType>(bool includeSubtypes) where TData : class, IStorage where TDataSubType : class, TData {
+      public static List<TDataSubType> GetAs<TData, TDataSubType>(bool includeSubtypes = true) where TData : class, IStorage where TDataSubType : class, TData {
          var collection = Instance.LoadDictionary<TData>(null);
          var results = new List<TDataSubType>();
          foreach ( var itemKvp in collection ) {
@@ -269,7 +269,7 @@ namespace PRIBEVAN {
          return results;
       }
 
-      public static TDataSubType GetAs<TData, TDataSubType>(string entryName, bool includeSubtypes) where TData : class, IStorage where TDataSubType : class, TData {
+      public static TDataSubType GetAs<TData, TDataSubType>(string entryName, bool includeSubtypes = true) where TData : class, IStorage where TDataSubType : class, TData {
          var collection = Instance.LoadDictionary<TData>(null);
          // Contains rejects null or empty names, so a null name returns null here instead of
          // throwing on the indexer.

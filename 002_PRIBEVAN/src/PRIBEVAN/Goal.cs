@@ -5,7 +5,6 @@ using PRIBEVAN.Commands;
 using PRIBEVAN.Storage;
 using PRIBEVAN.Utils;
 using UnityEngine;
-using LogType = PRIBEVAN.Storage.LogType;
 using Scene = UnityEngine.SceneManagement.Scene;
 
 namespace PRIBEVAN
@@ -103,6 +102,25 @@ namespace PRIBEVAN
 		public void Process()
 		{
 			
+		}
+
+		public void Override(IGoal byGoal)
+		{
+			// A proxy has nothing to interrupt, so like Run this always throws.
+			throw new InvalidOperationException("You are overriding a proxy class");
+		}
+
+		public void Cancel()
+		{
+			throw new InvalidOperationException("You are cancelling a proxy class");
+		}
+
+		public void Paused()
+		{
+		}
+
+		public void Resumed()
+		{
 		}
 	}
 }

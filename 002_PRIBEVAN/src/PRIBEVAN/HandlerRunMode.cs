@@ -12,5 +12,9 @@ namespace PRIBEVAN
         ByCode = 1,
         ByTrigger = 2,
         Either = 4,
+        /// <summary>
+        /// The mode of a handler not yet set up (Unset); OnAwake turns it into ByCode.
+        /// </summary>
+        OnlyOnAwakeOrStart = Unset,
     }
 }

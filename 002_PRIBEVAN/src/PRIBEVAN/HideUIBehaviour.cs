@@ -1,8 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-using Log = PRIBEVAN.Utils.Log;
-using MathExtensions = PRIBEVAN.Utils.MathExtensions;
 
 namespace PRIBEVAN
 {
@@ -32,6 +30,7 @@ namespace PRIBEVAN
         /// Returns x seconds for the entire fade.
         /// </summary>
         public float FadeTime { get; private set; }
+        private new AbstractUIElement Behaviour { get { return (AbstractUIElement)base.Behaviour; } }
         public override bool IsDisablingObjects => false;
         #endregion
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using PRIBEVAN.Commands;
 using PRIBEVAN;
-using GarmeLio;
-using EasyButtons;
 
 namespace PRIBEVAN
 {

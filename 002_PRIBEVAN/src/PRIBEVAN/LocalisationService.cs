@@ -9,15 +9,12 @@ using UnityEngine.SceneManagement;
 using System;
 using Model.Localisation;
 using PRIBEVAN.Storage;
-using Events.Tutorials;
 using System.Linq;
 using Newtonsoft.Json;
 using PRIBEVAN.Localisation;
 using UnityEngine;
 using TMPro;
-using Events;
 using UnityEngine.Events;
-using Device;
 using Lantaro.MyChild;
 
 namespace PRIBEVAN {

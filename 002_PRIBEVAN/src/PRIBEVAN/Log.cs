@@ -24,6 +24,9 @@ namespace PRIBEVAN
             TRACE = 1 << 2,
             TESTING = INFO | DEBUG,
             ALL = INFO | DEBUG | TRACE,
+            Normal = INFO,
+            Medium = DEBUG,
+            Liberal = TRACE,
         }
 
         public enum Category
@@ -65,8 +68,14 @@ namespace PRIBEVAN
             Log,
             Warn,
             Error,
-            Exception
+            Exception,
+            Save,
+            Event,
+            error_handled
         }
+
+        public const string EVENT = "Event";
+        public const string EVENTS = "Events";
 
         public const string BETA = "BETA";
         public const string DEVELOPMENT_BUILD = "DEVELOPMENT_BUILD";

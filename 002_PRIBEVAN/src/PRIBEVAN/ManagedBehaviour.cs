@@ -141,10 +141,10 @@ namespace PRIBEVAN
 		public sealed override void Copied()
 		{
 			//Update copied item's GUID
-			if(this is PRIBEVAN.Partner.ISerialisable)
+			if(this is Partner.ISerialisable)
 			{
-				var serialisable = this as PRIBEVAN.Partner.ISerialisable;
-				serialisable.PersistantInstanceID = PRIBEVAN.Partner.Serialisable.NewGUID(serialisable, this);
+				var serialisable = this as Partner.ISerialisable;
+				serialisable.PersistantInstanceID = Partner.Serialisable.NewGUID(serialisable, this);
 			}
 
 			OnCopied();
@@ -158,14 +158,14 @@ namespace PRIBEVAN
 		public sealed override void Selected()
 		{
 			//If an item is selected and was duplicated (copied) then it will require a new GUID
-			if(this is PRIBEVAN.Partner.ISerialisable)
+			if(this is Partner.ISerialisable)
 			{
-				var serialisable = this as PRIBEVAN.Partner.ISerialisable;
+				var serialisable = this as Partner.ISerialisable;
 
 				//If copied then the GUID will be 00000000-0000-0000-0000-000000000000...
-				if(!PRIBEVAN.Partner.Serialisable.IsGUID(serialisable.PersistantInstanceID))
+				if(!Partner.Serialisable.IsGUID(serialisable.PersistantInstanceID))
 				{
-					serialisable.PersistantInstanceID = PRIBEVAN.Partner.Serialisable.NewGUID(serialisable, this);
+					serialisable.PersistantInstanceID = Partner.Serialisable.NewGUID(serialisable, this);
 				}
 			}
 

@@ -1,5 +1,4 @@
 using PRIBEVAN.Commands;
-using PRIBEVAN.Serialization;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -10,6 +10,8 @@ namespace PRIBEVAN
         Resource,
         ProjectPath,
         Relative,
-        Name
+        Name,
+        SceneName,
+        Scenes
     }
 }

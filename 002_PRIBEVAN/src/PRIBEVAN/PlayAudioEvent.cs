@@ -1,7 +1,5 @@
 using UnityEngine;
 using PRIBEVAN;
-using PRIBEVAN.Conditions;
-using PRIBEVAN.Effects;
 using PRIBEVAN.Events;
 using Audio;
 

@@ -8,8 +8,8 @@ namespace PRIBEVAN {
 
 		protected override void OnRegister() {
 			base.OnRegister();
-			// replace:true lets a newly registered player take the place of a previous one.
-			Game.Register<Player>(this, replace:true);
+			// Lookups return the entry added last, so a newly registered player takes the place of a previous one.
+			Game.Register<Player>(this);
 		}
 	} // Player
 }

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-using Log = PRIBEVAN.Utils.Log;
 
 namespace PRIBEVAN
 {
@@ -136,7 +135,7 @@ namespace PRIBEVAN
 
             _targetPercentage = percentage;
             _currentPercentage = percentage;
-            if(_type == ProgressBarType.HorizontalBar)
+            if(_type == ProgressBarType.Image)
             {
                 _fillImage.fillAmount = _currentPercentage;
             }

@@ -13,7 +13,7 @@ namespace PRIBEVAN
         string _name;
 
         [SerializeField]
-        public PropertyChangedEvent PropertyChanged;
+        public Events.PropertyChangedEvent PropertyChanged;
 
         [SerializeField]
         ConditionalOperator _condition;
@@ -39,7 +39,7 @@ namespace PRIBEVAN
 
             if (PropertyChanged == null)
             {
-                PropertyChanged = new PropertyChangedEvent();
+                PropertyChanged = new Events.PropertyChangedEvent();
             }
         }
 

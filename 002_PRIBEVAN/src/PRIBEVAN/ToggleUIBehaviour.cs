@@ -13,6 +13,7 @@ namespace PRIBEVAN
         
 
         public override bool IsDisablingObjects => true;
+        private new AbstractUIElement Behaviour { get { return (AbstractUIElement)base.Behaviour; } }
 
 
         #region Abstract Methods

@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 
-using PRIBEVAN.Dependancies;
 using PRIBEVAN.Storage;
 
 namespace PRIBEVAN {

@@ -34,7 +34,7 @@ namespace PRIBEVAN
         /// Used mostly for getting non-booleans and comparing the specific values against another
         /// </summary>
         [SerializeField]
-        public PropertyChangedEvent PropertyChanged;
+        public Events.PropertyChangedEvent PropertyChanged;
 
         [SerializeField]
         private GamePropertyConditionalValue _is;

@@ -1,16 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Fabric.Scripts.Core.Runtime.ScriptableObjects;
-using Articy.Global_22_isnt_it_precious;
-using Yarn.Unity;
-using Yarn;
 using PRIBEVAN;
-using Dialogue = Yarn.Unity.Dialogue;
+using Dialogue = PRIBEVAN.Dialogue;
 using PRIBEVAN.Localisation;
-using Lean.Localization;
 using UnityEngine;
-using Fabric.Scripts.Core.Runtime.ScriptableObjects.DialogueModel;
 
 namespace PRIBEVAN
 {

@@ -25,6 +25,13 @@ namespace Partner
         /// Don't know how we got to this save, but it was an existing file created by the game at some point.
         /// A very old save file should always be seen as a manual SaveEntryType.GameSave.
         /// </summary>
-        DUMP = 3
+        DUMP = 3,
+
+        /// <summary>
+        /// The names the game's code uses for the same types.
+        /// </summary>
+        Manual = GameSave,
+        Auto = GameAutosave,
+        Chapter = ChapterSave
     }
 }

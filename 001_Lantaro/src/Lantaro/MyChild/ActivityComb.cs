@@ -1,5 +1,4 @@
 using PRIBEVAN;
-using PRIBEVAN.Localization;
 using System.Collections.Generic;
 using Lantaro.MyChild.Model;
 using UnityEngine;

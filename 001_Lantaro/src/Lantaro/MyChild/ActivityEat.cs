@@ -1,7 +1,6 @@
 using System.Linq;
 using Audio;
 using PRIBEVAN;
-using PRIBEVAN.Localization;
 using Lantaro.MyChild;
 using Lantaro.MyChild.Model;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using Audio;
 using PRIBEVAN;
-using PRIBEVAN.Localization;
 using Lantaro.MyChild;
 using UnityEngine;
 

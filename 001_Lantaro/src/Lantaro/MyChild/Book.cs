@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using PRIBEVAN;
 using PRIBEVAN.Commands;
-using PRIBEVAN.Examples;
 
 namespace Lantaro.MyChild
 {

@@ -4,14 +4,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using PRIBEVAN;
-using PRIBEVAN.Registrars;
 
 namespace Lantaro.MyChild {
     [RequireComponent(typeof(RectTransform))]
     public class CanvasPanel : ManagedBehaviour, IChangedScreen {
         #region Variables
 
-        [Utils.Path("Scenes", "unity", PathType.SceneName)]
+        [PRIBEVAN.Utils.Path("Scenes", "unity", PathType.SceneName)]
         [SerializeField]
         private string _sceneName;
 

@@ -344,7 +344,7 @@ namespace Lantaro.MyChild
             for(int i=count-1;i>-1; i--)
             {
                 Trait trait = _activeTraits[i];
-                trait.Start(invokeCallBack: true);
+                trait.Start(isRestart: true);
             }
 
             return _activeTraits != null;
@@ -451,7 +451,7 @@ namespace Lantaro.MyChild
             for(int i=count-1;i>-1; i--)
             {
                 Trait trait = _activeTraits[i];
-                trait.Start(invokeCallBack: false);
+                trait.Start(isRestart: false);
             }
 
             // These seed values match the starting pair used on every Update.

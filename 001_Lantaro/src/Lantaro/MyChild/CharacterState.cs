@@ -1,9 +1,7 @@
 using System;
 using DG.Tweening;
 using PRIBEVAN;
-using Live2DUnity;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.EventSystems;
 
 namespace Lantaro.MyChild
@@ -16,6 +14,7 @@ namespace Lantaro.MyChild
     public abstract class CharacterState<TCharacterMode> 
         : ManagedBehaviour,
           ISimpleStateTransition<TCharacterMode>,
+          ISimpleState<TCharacterMode>,
           Partner.ICharacter,
           IEquatable<TCharacterMode>
         where TCharacterMode : struct, IConvertible, IFormattable

@@ -7,7 +7,7 @@ namespace Lantaro.MyChild
     /// <summary>
     /// These states set no Mood on entry; only Happy and Sad write CharacterStateMachine.Mood.
     /// </summary>
-    public class AnxiousState : CharacterState<CharacterMode>
+    public class AnxiousState : CharacterState
     {
         public override string PropertyName => "IsAnxious";
         public override string PercentagePropertyName => "Anxiety";
@@ -15,7 +15,7 @@ namespace Lantaro.MyChild
         public override CharacterMode StateID => CharacterMode.Anxious;
     }
 
-    public class HappyState : CharacterState<CharacterMode>
+    public class HappyState : CharacterState
     {
         public const string StatePropertyName = "Happiness";
 
@@ -35,7 +35,7 @@ namespace Lantaro.MyChild
         }
     }
 
-    public class SadState : CharacterState<CharacterMode>
+    public class SadState : CharacterState
     {
         public const string StatePropertyName = "Sadness";
 
@@ -57,7 +57,7 @@ namespace Lantaro.MyChild
         protected override void Tickle(Partner.BodyPart bodyPart) {  }
     }
 
-    public class ShameState : CharacterState<CharacterMode>
+    public class ShameState : CharacterState
     {
         public override string PropertyName => "IsShameful";
         public override string PercentagePropertyName => "Shame";
@@ -70,7 +70,7 @@ namespace Lantaro.MyChild
         protected override void Tickle(Partner.BodyPart bodyPart) {  }
     }
 
-    public class TraumaState : CharacterState<CharacterMode>
+    public class TraumaState : CharacterState
     {
         public override string PropertyName => "IsTraumatized";
         public override string PercentagePropertyName => "Trauma";

@@ -2,8 +2,7 @@ namespace Lantaro.MyChild
 {
 	using System.Collections.Generic;
 	using PRIBEVAN;
-	using PRIBEVAN.Evaluators;
-	using Model;
+	using global::Model;
 	using System;
 	using System.Linq;
 	using System.Text;

@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Match = System.Text.RegularExpressions.Match;
 using UnityEngine;
 
 namespace Lantaro.MyChild

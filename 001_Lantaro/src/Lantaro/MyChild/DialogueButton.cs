@@ -1,6 +1,5 @@
 using PRIBEVAN;
 using UnityEngine;
-using PRIBEVAN.Dependencies;
 
 namespace Lantaro.MyChild
 {

@@ -1,6 +1,5 @@
 using System;
 using PRIBEVAN;
-using PRIBEVAN.Attributes;
 using Lantaro.MyChild;
 using Lantaro.MyChild.Model;
 using TMPro;

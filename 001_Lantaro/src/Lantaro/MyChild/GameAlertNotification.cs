@@ -1,9 +1,8 @@
 namespace Lantaro.MyChild
 {
 	using PRIBEVAN;
-	using PRIBEVAN.Evaluators;
 	using PRIBEVAN.Storage;
-	using Model;
+	using global::Model;
 	using UnityEngine;
 
 	[DataModel]

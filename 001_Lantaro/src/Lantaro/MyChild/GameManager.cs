@@ -5,12 +5,8 @@ using System.Text;
 using DialogueModel;
 using DG.Tweening;
 using PRIBEVAN;
-using PRIBEVAN.Common;
-using PRIBEVAN.Dialogues;
-using Live2DUnity;
+using Partner;
 using Lantaro;
-using Lantaro.FieldTest;
-using Lantaro.SaveUtil;
 using Lantaro.MyChild.Model;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -425,7 +421,7 @@ namespace Lantaro.MyChild
 			return inventory != null && inventory.HaveDueDateDocuments();
 		}
 
-		public bool StartAtSpecificDay(int startDate, bool useDirectStartMacros, bool loadDayConfig)
+		public bool StartAtSpecificDay(int startDate, bool useDirectStartMacros, bool loadDayConfig = false)
         {
 			DayConfig dayConfig;
 			Chapter chapter;

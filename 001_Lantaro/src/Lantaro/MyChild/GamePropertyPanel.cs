@@ -1,5 +1,4 @@
 using PRIBEVAN;
-using PRIBEVAN.Scripting;
 using UnityEngine;
 
 namespace Lantaro.MyChild

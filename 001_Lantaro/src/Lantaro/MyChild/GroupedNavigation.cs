@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using Newtonsoft.Json;
-using IAbstractRule = PRIBEVAN.IAbstractRule;
 
 namespace Lantaro.MyChild
 {

@@ -1,6 +1,5 @@
 using DialogueModel.TextFiles;
 using PRIBEVAN;
-using PRIBEVAN.Fabric;
 using Newtonsoft.Json;
 
 namespace Lantaro.MyChild

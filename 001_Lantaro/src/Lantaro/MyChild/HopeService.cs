@@ -5,10 +5,7 @@ namespace Lantaro.MyChild
 	using System.Collections.Generic;
 	using System.Linq;
 	using PRIBEVAN;
-	using PRIBEVAN.Actions;
 	using PRIBEVAN.GameTime;
-	using PRIBEVAN.GameTime.Actions;
-	using PRIBEVAN.Value;
 	using Lantaro.MyChild.Model;
 	using UnityEngine;
 

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using PRIBEVAN.Storage;
-using PRIBEVAN.DialogueQueries;
-using PRIBEVAN.Localization;
-using PRIBEVAN.Bundles;
 using PRIBEVAN.Events;
 using PRIBEVAN.GameTime;
 using Model;

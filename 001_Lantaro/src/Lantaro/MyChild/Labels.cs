@@ -5,7 +5,7 @@ namespace Lantaro.MyChild
     /// <summary>
     /// Labels.json from Resources folder
     /// </summary>
-    public class Labels : PRIBEVAN.ConstantsLoader<Labels>
+    public class Labels : Partner.ConstantsLoader<Labels>
     {
         /// <summary>
         /// Compile-time names for entries expected in the loaded Labels list. Values returns

@@ -1,5 +1,4 @@
 using PRIBEVAN;
-using Lantaro.MyChild.Dialogue;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using PRIBEVAN;
-using PRIBEVAN.Fabric;
 using Partner;
 using Lantaro.MyChild.Model;
 using UnityEngine;
@@ -76,7 +75,7 @@ namespace Lantaro.MyChild
             if (collection == null || !collection.Initialised) { Log.Error("Collection did not initialise!"); return false; }
 
             RuleDatasetDefinition ruleCollectionDatasetDefinition;
-            if (!collection.TryLoadRuleCollectionDatasetDefinition(out ruleCollectionDatasetDefinition, false))
+            if (!collection.TryLoadRuleCollectionDatasetDefinition<TCollection>(out ruleCollectionDatasetDefinition, false))
             {
                 Log.Error($"Failed to get dataset def for: {typeof(TCollection).Name} dataset: {ruleCollectionDatasetDefinition}");
                 return false;
@@ -94,7 +93,7 @@ namespace Lantaro.MyChild
             {
                 foreach (var rule in ruleCollectionDatasetDefinition.Definitions)
                 {
-                    if (rule.Value.Location == Storage.StorageLocationType.Internal)
+                    if (rule.Value.Location == PRIBEVAN.Storage.StorageLocationType.Resource)
                         continue;
                     rule.Value.Subdirectory = subdirectory;
                 }

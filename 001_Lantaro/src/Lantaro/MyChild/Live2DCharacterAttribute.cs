@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using PRIBEVAN;
 using PRIBEVAN.Commands;
-using PRIBEVAN.IO;
 
 namespace Lantaro.MyChild
 {

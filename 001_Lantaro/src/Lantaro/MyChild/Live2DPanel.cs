@@ -1,7 +1,4 @@
 using PRIBEVAN;
-using PRIBEVAN.Controls;
-using PRIBEVAN.MyChild;
-using PRIBEVAN.Airplane;
 using PRIBEVAN.Utils;
 using Lantaro.MyChild.Model;
 using UnityEngine;

@@ -5,6 +5,7 @@ namespace Lantaro.MyChild
 	using System.Linq;
 	using DG.Tweening;
 	using PRIBEVAN;
+	using GameTime = PRIBEVAN.GameTime;
 	using System;
 	using System.Collections.Generic;
 	using Fabric;

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using Newtonsoft.Json;
-using IAbstractRule = PRIBEVAN.IAbstractRule;
 using SerializeField = UnityEngine.SerializeField;
 
 namespace Lantaro.MyChild

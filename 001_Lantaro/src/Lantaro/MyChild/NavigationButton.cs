@@ -1,11 +1,9 @@
 using System;
 using Audio;
 using PRIBEVAN;
-using PRIBEVAN.Experimental;
 using PRIBEVAN.Storage;
 using PRIBEVAN.Utils;
 using Lantaro.MyChild.Model;
-using Lantaro.MyChild.Tools;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Serialization;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using PRIBEVAN;
 using PRIBEVAN.Commands;
-using PRIBEVAN.Model;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -9,7 +9,7 @@ namespace Lantaro.MyChild
 {
     public class NoteIcon : ManagedBehaviour, INamed
 	{
-		[UniquelyNamed(typeof(NoteIcon), true, UniquelyNamedType.Default)]
+		[UniquelyNamed(typeof(NoteIcon), true, UniquelyNamedType.Scene)]
 		[SerializeField] private string _name;
 		[FormerlySerializedAs("_background")]
 		[SerializeField] private Image _background;

@@ -38,8 +38,8 @@ namespace Lantaro.MyChild
 		{
 			var result = new NoteNotification();
 			result.Name = name;
-			((NotificationConfig)result).Panel = panel;
-			((NotificationConfig)result).Priority = priority;
+			result.Panel = panel;
+			result.Priority = priority;
 			result.Text = text;
 			result.Icon = icon;
 

@@ -7,6 +7,7 @@ namespace Lantaro.MyChild
     {
         DontOverride = 0,
         Klaus = 1,
-        Karin = 2
+        Karin = 2,
+        None = DontOverride
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using HGUI;
 using PRIBEVAN.Localisation;
 using Newtonsoft.Json;
 using UnityEngine;

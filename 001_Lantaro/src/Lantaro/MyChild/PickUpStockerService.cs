@@ -3,7 +3,6 @@ namespace Lantaro.MyChild
 	using System.Collections.Generic;
 	using PRIBEVAN;
 	using PRIBEVAN.GameTime;
-	using PRIBEVAN.GameTime.Actions;
 	using Lantaro.MyChild.Model;
 	using UnityEngine;
 

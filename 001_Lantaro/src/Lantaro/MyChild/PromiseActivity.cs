@@ -3,7 +3,7 @@ namespace Lantaro.MyChild
 	using System;
 	using System.Linq;
 	using PRIBEVAN;
-	using PRIBEVAN.Evaluators;
+	using GameTime = PRIBEVAN.GameTime;
 	using PRIBEVAN.Storage;
 	using Model;
 	using Newtonsoft.Json;

@@ -5,7 +5,7 @@ namespace Lantaro.MyChild
     /// <summary>
     /// Loads Prompts.json from Resources folder
     /// </summary>
-    public class Prompts : PRIBEVAN.ConstantsLoader<Prompts>
+    public class Prompts : Partner.ConstantsLoader<Prompts>
     {
         /// <summary>
         /// Compile-time names for entries expected in the loaded Prompts list. The Json is loaded

@@ -6,7 +6,6 @@ using UnityEngine.Events;
 using UnityEngine.Purchasing.Security;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
-using Stores;
 using UnityEngine.Purchasing.Extension;
 
 namespace Lantaro.MyChild

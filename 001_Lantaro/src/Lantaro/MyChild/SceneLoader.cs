@@ -10,7 +10,6 @@ using SRDebugger.Internal;
 using PRIBEVAN;
 using PRIBEVAN.Commands;
 using PRIBEVAN.Events;
-using PRIBEVAN.Extentions;
 using Lantaro.MyChild.Model;
 using SRDebugger.Services;
 

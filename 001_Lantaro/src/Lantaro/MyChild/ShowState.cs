@@ -3,7 +3,6 @@ namespace Lantaro.MyChild
 	using System.Collections;
 	using PRIBEVAN;
 	using Model;
-	using Service;
 	using UnityEngine;
 	using UnityEngine.Events;
 

@@ -1,9 +1,9 @@
 using System;
 using Audio;
 using System.Collections.Generic;
-using DialogueTool;
 using PRIBEVAN;
-using PRIBEVAN.Dialogue;
+using GameTime = PRIBEVAN.GameTime;
+using GameProperties = PRIBEVAN.GlobalProperties;
 using Lantaro;
 using Lantaro.MyChild;
 using UnityEngine;
@@ -72,7 +72,7 @@ namespace Lantaro.MyChild
 		{
 			// Recorded as the previous ambience, so the call below stops it if the current place
 			// uses another sound and leaves it playing if it is the same.
-			AudioManager.Controller.PlayAudioEvent("Ambience/LivingRoom", fromCollection: true);
+			AudioManager.Controller.PlayAudioEvent("Ambience/LivingRoom", restartIfPlaying: true);
 			_previousAmbientSound = "Ambience/LivingRoom";
 
 			GameProperties.Register("PeriodOfDay", OnPeriodUpdated);
@@ -187,11 +187,11 @@ namespace Lantaro.MyChild
 		{
 			if (navigationOutsideAccessible.Get<bool>())
 			{
-				AudioManager.Controller.PlayAudioEvent(_audioOpenWindow, fromCollection: true);
+				AudioManager.Controller.PlayAudioEvent(_audioOpenWindow, restartIfPlaying: true);
 			}
 			else
 			{
-				AudioManager.Controller.PlayAudioEvent(_audioCloseWindow, fromCollection: true);
+				AudioManager.Controller.PlayAudioEvent(_audioCloseWindow, restartIfPlaying: true);
 			}
 		}
 
@@ -249,7 +249,7 @@ namespace Lantaro.MyChild
 				if (!string.IsNullOrEmpty(_previousAmbientSound))
 					AudioManager.Controller.StopAudioEvent(_previousAmbientSound);
 				if (!string.IsNullOrEmpty(ambientSound))
-					AudioManager.Controller.PlayAudioEvent(ambientSound, fromCollection: true);
+					AudioManager.Controller.PlayAudioEvent(ambientSound, restartIfPlaying: true);
 
 				_previousAmbientSound = ambientSound;
 			}
@@ -266,7 +266,7 @@ namespace Lantaro.MyChild
 					bool sleeping = GameProperties.Get("IsSleeping", false);
 					if (sleeping == true)
 					{
-						AudioManager.Controller.PlayAudioEvent("SFX/Sleeping", fromCollection: true);
+						AudioManager.Controller.PlayAudioEvent("SFX/Sleeping", restartIfPlaying: true);
 					}
 
 					break;
@@ -278,13 +278,13 @@ namespace Lantaro.MyChild
 			switch (_previousPlace)
 			{
 				case "KitchenTable":
-					AudioManager.Controller.PlayAudioEvent("SFX/ChairStand", fromCollection: true);
+					AudioManager.Controller.PlayAudioEvent("SFX/ChairStand", restartIfPlaying: true);
 					break;
 				case "BedroomCloset":
-					AudioManager.Controller.PlayAudioEvent("SFX/BedroomCupboardClosing", fromCollection: true);
+					AudioManager.Controller.PlayAudioEvent("SFX/BedroomCupboardClosing", restartIfPlaying: true);
 					break;
 				case "BathroomTub":
-					AudioManager.Controller.PlayAudioEvent("SFX/GetOutBath", fromCollection: true);
+					AudioManager.Controller.PlayAudioEvent("SFX/GetOutBath", restartIfPlaying: true);
 					break;
 				case "BedroomBed":
 					AudioManager.Controller.StopAudioEvent("SFX/Sleeping");

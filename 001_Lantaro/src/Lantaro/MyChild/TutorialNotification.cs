@@ -37,8 +37,8 @@ namespace Lantaro.MyChild
 		{
 			var result = new TutorialNotification();
 			result.Name = name;
-			((NotificationConfig)result).Panel = panel;
-			((NotificationConfig)result).Priority = priority;
+			result.Panel = panel;
+			result.Priority = priority;
 			result.Header = header;
 			result.Text = text;
 			result.Icon = icon;

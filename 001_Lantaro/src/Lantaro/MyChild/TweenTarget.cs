@@ -1,3 +1,4 @@
+using PRIBEVAN;
 using PRIBEVAN.Storage;
 using UnityEngine;
 
@@ -6,7 +7,7 @@ namespace Lantaro.MyChild {
 
         #region Variables
 
-        [PRIBEVAN.UniquelyNamed]
+        [PRIBEVAN.UniquelyNamed(typeof(TweenTarget))]
         [SerializeField]
         protected string _name;
         public string Name { get { return _name; } set { throw new System.InvalidOperationException("Cant rename this name through code"); } }

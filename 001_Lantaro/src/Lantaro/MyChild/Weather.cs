@@ -56,6 +56,10 @@ namespace Lantaro.MyChild
         /// <summary>
         /// The highest bit is 1 &lt;&lt; 20, so an int holds all of them with room for more.
         /// </summary>
-        SchoolYard          = 1 << 20
+        SchoolYard          = 1 << 20,
+        /// <summary>
+        /// No room flagged.
+        /// </summary>
+        None                = 0
 	}
 }

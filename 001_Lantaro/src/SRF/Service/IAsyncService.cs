@@ -1,5 +1,3 @@
-using SRF.Coroutine;
-using SRF.Helpers;
 using UnityEngine;
 
 namespace SRF.Service

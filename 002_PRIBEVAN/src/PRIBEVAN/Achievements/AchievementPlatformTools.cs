@@ -1,7 +1,5 @@
 using PRIBEVAN.Storage;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using UnityEngine.SocialPlatforms.GameCenter;
 using PRIBEVAN.Achievements;
 using PRIBEVAN.Localisation;
 

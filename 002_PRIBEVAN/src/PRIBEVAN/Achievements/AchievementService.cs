@@ -37,7 +37,7 @@ namespace PRIBEVAN.Achievements
 		/// <returns></returns>
 		public bool IsUnlocked(string id)
         {
-            var achievement = GameRules.Get<IAchievement>(id, false);
+            var achievement = GameRules<FrameworkRules>.Get<IAchievement>(id, false);
             return achievement.IsUnlocked;
         }
 
@@ -50,7 +50,7 @@ namespace PRIBEVAN.Achievements
 			get
 			{
 				var id = _unlockedAchievements[0];
-                return GameRules.Get<IAchievement>(id, false);
+                return GameRules<FrameworkRules>.Get<IAchievement>(id, false);
             }
 		}
 
@@ -110,7 +110,7 @@ namespace PRIBEVAN.Achievements
         /// </summary>
         IEnumerator SynchWithCloud()
         {
-            var rules = GameRules.GetAs<IAchievement, Achievement>(true);
+            var rules = GameRules<FrameworkRules>.GetAs<IAchievement, Achievement>(true);
             foreach (var rule in rules)
             { 
                 // The remote state is taken as false, so every locally unlocked achievement gets
@@ -152,7 +152,7 @@ namespace PRIBEVAN.Achievements
         /// </summary>
         public bool Unlock(string id)
 		{
-            var rule = GameRules.GetAs<IAchievement,Achievement>(id, true);
+            var rule = GameRules<FrameworkRules>.GetAs<IAchievement,Achievement>(id, true);
 
             _unprocessedAchievements.AddOrUpdate(id);
 

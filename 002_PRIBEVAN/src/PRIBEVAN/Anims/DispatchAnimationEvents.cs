@@ -104,7 +104,7 @@ namespace PRIBEVAN.Anims
                     _animator.gameObject.Broadcast<TMessage>(_animator, _stateInfo);
                     return;
 
-                case DispatchAnimationEventMode.Dispatch:
+                case DispatchAnimationEventMode.GameObject:
                     _animator.gameObject.Dispatch<TMessage>(_animator, _stateInfo);
                     return;
             }

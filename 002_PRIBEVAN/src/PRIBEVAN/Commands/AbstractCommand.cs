@@ -14,7 +14,7 @@ namespace PRIBEVAN.Commands
 
         protected abstract void RunInternal();
 
-        protected AbstractCommand(GameObject runOnTarget)
+        protected AbstractCommand(GameObject runOnTarget = null)
         {
             gameObject = runOnTarget;
         }

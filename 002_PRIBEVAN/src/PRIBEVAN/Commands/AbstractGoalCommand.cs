@@ -11,7 +11,7 @@ namespace PRIBEVAN.Commands
     {
         protected abstract override void RunInternal();
 
-        public AbstractGoalCommand(GameObject target)
+        public AbstractGoalCommand(GameObject target = null)
             : base(target)
         {
 

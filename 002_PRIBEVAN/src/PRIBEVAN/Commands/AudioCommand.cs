@@ -1,4 +1,4 @@
-using PRIBEVAN.Audio;
+using Audio;
 using PRIBEVAN.Commands;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using PRIBEVAN.Serialization;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Serialization;

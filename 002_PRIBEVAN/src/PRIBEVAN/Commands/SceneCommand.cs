@@ -1,4 +1,3 @@
-using PRIBEVAN.Serialization;
 using PRIBEVAN.Utils;
 using System.Collections.Generic;
 using UnityEngine;

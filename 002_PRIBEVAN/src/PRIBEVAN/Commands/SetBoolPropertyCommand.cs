@@ -2,7 +2,6 @@ using static PRIBEVAN.GlobalProperties;
 
 namespace PRIBEVAN.Commands
 {
-  using Properties;
 
   /// <summary>
   /// Sets a named global bool property to a fixed value.

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using PRIBEVAN.Dependancies;
 
 namespace PRIBEVAN.Commands {
 	/// <summary>

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 using PRIBEVAN;
 using PRIBEVAN.Commands;
-using PRIBEVAN.Dependancies;
-using PRIBEVAN.DataStructures;
 
 namespace PRIBEVAN.Commands {
 	/// <summary>

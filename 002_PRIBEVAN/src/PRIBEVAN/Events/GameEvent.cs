@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Diagnostics;
-using PRIBEVAN.Extensions;
 using PRIBEVAN.Storage;
 using UnityEngine;
 using Newtonsoft.Json;

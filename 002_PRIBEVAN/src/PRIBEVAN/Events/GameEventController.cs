@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using PRIBEVAN.Extensions;
 using UnityEngine;
 using Newtonsoft.Json;
 using Debug = UnityEngine.Debug;

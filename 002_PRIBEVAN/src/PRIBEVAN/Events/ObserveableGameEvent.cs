@@ -3,7 +3,6 @@ using UnityEngine.Events;
 
 using Newtonsoft.Json;
 
-using PRIBEVAN.Conditions;
 using PRIBEVAN;
 
 namespace PRIBEVAN.Events

@@ -15,7 +15,7 @@ namespace PRIBEVAN.Notifications
         /// </summary>
         public override IEnumerator ShowNotification(AchievementPanel panel, string ruleName, System.Action<INotificationConfig> onComplete, CancellationToken token)
         {
-            var achievementRule = GameRules.GetAs<IGameEvent, IAchievementEvent>(ruleName, true);
+            var achievementRule = GameRules<FrameworkRules>.GetAs<IGameEvent, IAchievementEvent>(ruleName, true);
             var achievementID   = achievementRule.UnlockedAchievementID;
             onComplete(this);
             yield break;

@@ -1,7 +1,5 @@
-using Model.Lambda;
 using UnityEngine;
 using UnityEngine.UI;
-using PRIBEVAN.Localization;
 
 namespace Lantaro.MyChild.Inventory
 {

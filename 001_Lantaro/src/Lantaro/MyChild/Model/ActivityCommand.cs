@@ -7,8 +7,6 @@ using PRIBEVAN.Events;
 using Lantaro.MyChild.Model;
 using UnityEngine;
 using Activity = Lantaro.MyChild.Model.Activity;
-using GroupedActivity = Lantaro.MyChild.Model.GroupedActivity;
-using AbstractGroupedActivity = Lantaro.MyChild.Model.AbstractGroupedActivity;
 namespace Lantaro.MyChild.Model
 {
     /// <summary>

@@ -21,6 +21,10 @@ namespace Lantaro.MyChild.Model
         TiedToTree,
         SittingTrain,
         StandingTrain,
-        Trauma
+        Trauma,
+        /// <summary>
+        /// Another name for Available: the child is here.
+        /// </summary>
+        Here = Available
     };
 }

@@ -4,12 +4,9 @@ using System;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
-using DialogueTool;
 using Lantaro;
 using Lantaro.MyChild.Model;
-using Live2DUnity.Communication;
 
 namespace Lantaro.MyChild.Model
 {
@@ -57,7 +54,7 @@ namespace Lantaro.MyChild.Model
             _button.onClick.AddListener(OnClick);
 
             // Listen to time period changes
-            GameProperties.Register("PeriodOfDay", OnTimeChanged);
+            GlobalProperties.Register("PeriodOfDay", OnTimeChanged);
         }
 
         /// <summary>

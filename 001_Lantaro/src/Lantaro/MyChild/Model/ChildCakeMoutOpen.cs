@@ -1,8 +1,6 @@
 using UnityEngine;
 using PRIBEVAN;
 using DialogueModel;
-using Utilities;
-using PRIBEVAN.Dialogue;
 using Lantaro.MyChild.Model;
 using PRIBEVAN.Commands;
 

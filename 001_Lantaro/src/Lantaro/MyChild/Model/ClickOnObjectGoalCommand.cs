@@ -65,8 +65,7 @@ namespace Lantaro.MyChild.Model
                     }
                 }
             }
-            MessageManager.Dispatch(_managedBehaviour.GameObject.GetSelfAndChildren(),
-                (GoalCompleted msg) => { msg(GetType().Name); });
+            PRIBEVAN.Events.MessageManager.GetDispatcherStatic<GoalCompleted>().Dispatch(_managedBehaviour.GameObject.GetSelfAndChildren(), GetType().Name);
             
             _startedActivity = null;
             yield return null;

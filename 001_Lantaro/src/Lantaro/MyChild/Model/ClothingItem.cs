@@ -2,7 +2,6 @@ using System;
 using DialogueModel.TextFiles;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using PRIBEVAN.Pool;
 using UnityEngine;
 
 namespace Lantaro.MyChild.Model

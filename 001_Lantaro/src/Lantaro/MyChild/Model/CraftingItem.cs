@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using PRIBEVAN.Pool;
 using DialogueModel.TextFiles;
-using HGUI;
-using HGContent;
 using UnityEngine;
 
 namespace Lantaro.MyChild.Model

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using PRIBEVAN;
-using PRIBEVAN.Dates;
 using PRIBEVAN.Storage;
-using PRIBEVAN.Views;
 using UnityEngine;
 
 namespace Lantaro.MyChild.Model

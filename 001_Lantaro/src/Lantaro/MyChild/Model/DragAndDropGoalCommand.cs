@@ -57,15 +57,13 @@ namespace Lantaro.MyChild.Model
 					// and neither the success commands nor GoalCompleted run.
 					if (AreFailureRestrictionsPassed())
 					{
-						MessageManager.Dispatch(_behaviour.GameObject.GetSelfAndChildren(),
-							(GoalFailed msg) => { msg(GetType().Name); });
+						PRIBEVAN.Events.MessageManager.GetDispatcherStatic<GoalFailed>().Dispatch(_behaviour.GameObject.GetSelfAndChildren(), GetType().Name);
 						_startedActivity = null;
 						yield break;
 					}
 
 					ExecuteProcCommands();
-					MessageManager.Dispatch(_behaviour.GameObject.GetSelfAndChildren(),
-						(GoalCompleted msg) => { msg(GetType().Name); });
+					PRIBEVAN.Events.MessageManager.GetDispatcherStatic<GoalCompleted>().Dispatch(_behaviour.GameObject.GetSelfAndChildren(), GetType().Name);
 
 					// Both branches leave the loop through the break below. Passing the success
 					// rules does not change where the coroutine goes next.
@@ -76,8 +74,7 @@ namespace Lantaro.MyChild.Model
 				}
 				else
 				{
-					MessageManager.Dispatch(_behaviour.GameObject.GetSelfAndChildren(),
-						(GoalFailed msg) => { msg(GetType().Name); });
+					PRIBEVAN.Events.MessageManager.GetDispatcherStatic<GoalFailed>().Dispatch(_behaviour.GameObject.GetSelfAndChildren(), GetType().Name);
 					// Clearing the started activity marks the try as over, so the activity can be
 					// started again.
 					_startedActivity = null;

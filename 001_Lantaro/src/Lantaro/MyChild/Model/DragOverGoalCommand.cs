@@ -52,7 +52,7 @@ namespace Lantaro.MyChild.Model
 					{
 						hasEntered = false;
 						ExecuteProcCommands();
-						MessageManager.Dispatch(_behaviour.gameObject, (GoalCompleted msg) => { msg(GetType().Name); });
+						PRIBEVAN.Events.MessageManager.GetDispatcherStatic<GoalCompleted>().Dispatch(_behaviour.gameObject, GetType().Name);
 					}
 					else
 					{

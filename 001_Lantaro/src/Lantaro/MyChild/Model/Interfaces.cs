@@ -16,7 +16,11 @@ namespace Lantaro.MyChild.Model
     /// Members take values by position, so inserting one shifts every later number in anything
     /// stored as an integer.
     /// </summary>
-    public enum ItemType { Unspecified, Bag, Bath, Crafting, Clothing, Decoration, Food, FoodIngredient, Play, Bill, Document, Photo, Drawing, FindableDrawing, Hairstyle, Wearable, PickUpItem }
+    public enum ItemType { Unspecified, Bag, Bath, Crafting, Clothing, Decoration, Food, FoodIngredient, Play, Bill, Document, Photo, Drawing, FindableDrawing, Hairstyle, Wearable, PickUpItem,
+        /// <summary>
+        /// Another name for Unspecified, used where no type is meant.
+        /// </summary>
+        None = Unspecified }
 
     public interface ITimeEvent : IObserveableGameEvent<ITimeEvent>
     {

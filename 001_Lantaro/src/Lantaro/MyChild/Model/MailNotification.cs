@@ -5,7 +5,7 @@ using PRIBEVAN;
 using PRIBEVAN.Notifications;
 using Model;
 using UnityEngine;
-using ILocaliseable = global::ILocaliseable;
+using Newtonsoft.Json;
 using LocaliseableText = DialogueModel.TextFiles.LocaliseableText;
 
 namespace Lantaro.MyChild.Model

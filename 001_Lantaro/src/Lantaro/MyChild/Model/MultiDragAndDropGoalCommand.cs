@@ -73,8 +73,7 @@ namespace Lantaro.MyChild.Model
 			//check if all targets were hit, if so - complete
 			if (_targetsHit.Count == _targetsAndCommands.Count)
 			{
-				MessageManager.Dispatch(_behaviour.GameObject.GetSelfAndChildren(),
-					(GoalCompleted msg) => { msg(GetType().Name); });
+				PRIBEVAN.Events.MessageManager.GetDispatcherStatic<GoalCompleted>().Dispatch(_behaviour.GameObject.GetSelfAndChildren(), GetType().Name);
 				_targetsHit = null;
 			}
 

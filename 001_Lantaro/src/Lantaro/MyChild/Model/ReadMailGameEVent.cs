@@ -1,6 +1,5 @@
 using PRIBEVAN;
 using PRIBEVAN.Commands;
-using PRIBEVAN.Dialogue;
 using PRIBEVAN.Events;
 using Model;
 using Newtonsoft.Json;

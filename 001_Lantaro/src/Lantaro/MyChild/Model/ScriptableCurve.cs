@@ -7,7 +7,7 @@ namespace Lantaro.MyChild.Model
 	/// <summary>
 	/// Named animation curve asset that the trait influencers load by name.
 	/// </summary>
-	public class ScriptableCurve : UnityEngine.ScriptableObject, Storage.INamed
+	public class ScriptableCurve : UnityEngine.ScriptableObject, PRIBEVAN.Storage.INamed
 	{
 		[SerializeField] private string _name;
 		[SerializeField] private AnimationCurve _curve;

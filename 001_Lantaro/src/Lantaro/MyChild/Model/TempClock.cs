@@ -1,5 +1,6 @@
 using DG.Tweening;
 using PRIBEVAN;
+using GameTime = PRIBEVAN.GameTime;
 using Lantaro.MyChild.Model;
 using UnityEngine;
 using UnityEngine.UI;

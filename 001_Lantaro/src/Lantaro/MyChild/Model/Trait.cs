@@ -7,7 +7,7 @@ namespace Lantaro.MyChild.Model
 {
     [global::Model.DataModel]
 
-	public class Trait : Storage.AbstractRule, ITrait
+	public class Trait : PRIBEVAN.Storage.AbstractRule, ITrait
 	{
 		readonly string _toStringFormat = "Name: {0}\nDuration: {1}\nIsPersistent: {2}\nElapsed: {3}\n" +
 										  "IsActive: {4}\nInfluences: \n{5}";

@@ -3,11 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using PRIBEVAN;
-using PRIBEVAN.Dates;
 using PRIBEVAN.Notifications;
-using Live2DDictionaryMapping;
+using static Live2DDictionaryMapping;
 using Lantaro.MyChild.Model;
-using Lantaro.MyChild.UIPanels;
 using UnityEngine;
 
 namespace Lantaro.MyChild.Utils

@@ -1,0 +1,9 @@
+namespace PRIBEVAN.Commands
+{
+    /// <summary>
+    /// Marks a component that handles commands.
+    /// </summary>
+    public interface IHandler
+    {
+    }
+}

@@ -1,0 +1,310 @@
+// Stand-in for Unity's player loop (not a Unity API): the host drives frames with Engine.Frame; it keeps every live object,
+// calls Start/Update/LateUpdate, resumes coroutines, fires Invokes and carries out end-of-frame destroys.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public static class Engine
+    {
+        struct PendingInvoke
+        {
+            public MonoBehaviour owner;
+            public string method;
+            public float due;
+            public float rate;
+        }
+
+        static readonly List<GameObject> s_GameObjects = new List<GameObject>();
+        static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
+        static readonly List<ScriptableObject> s_ScriptableObjects = new List<ScriptableObject>();
+        static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
+        static readonly List<PendingInvoke> s_Invokes = new List<PendingInvoke>();
+        static readonly List<(Object obj, float due)> s_PendingDestroy = new List<(Object, float)>();
+
+        /// <summary>True once Application.Quit was called; the host ends its loop.</summary>
+        public static bool QuitRequested { get; private set; }
+
+        /// <summary>Raised once when Application.Quit is called.</summary>
+        public static event Action Quit;
+
+        /// <summary>Raised every frame after the behaviours' Update (for stand-ins that tick, e.g. tweens).</summary>
+        public static event Action FrameUpdate;
+
+        /// <summary>Raised by Reset, after the objects are destroyed, so other stand-ins can clear their statics.</summary>
+        public static event Action Resetting;
+
+        internal static bool InEndOfFrame { get; private set; }
+
+        /// <summary>Runs one frame of deltaSeconds (unscaled): Start, FixedUpdate, Update, Invokes, coroutines, LateUpdate,
+        /// end-of-frame coroutines, then the destroys that are due.</summary>
+        public static void Frame(float deltaSeconds)
+        {
+            Time.Advance(deltaSeconds);
+            SceneManager.ProcessOperations();
+
+            foreach (var b in s_Behaviours.ToArray())
+            {
+                if (b.m_Started || !b.m_EnabledCalled || b.m_Destroyed) continue;
+                b.m_Started = true;
+                Lifecycle.Call(b, "Start");
+            }
+            CallOnRunning("FixedUpdate");
+            CallOnRunning("Update");
+            FrameUpdate?.Invoke();
+            RunInvokes();
+
+            foreach (var c in s_Coroutines.ToArray())
+                if (!c.m_Finished && c.m_Wait != Coroutine.Wait.EndOfFrame && c.Ready) c.Step();
+
+            CallOnRunning("LateUpdate");
+
+            InEndOfFrame = true;
+            try
+            {
+                foreach (var c in s_Coroutines.ToArray())
+                    if (!c.m_Finished && c.m_Wait == Coroutine.Wait.EndOfFrame && c.m_ResumeFrame <= Time.frameCount) c.Step();
+            }
+            finally
+            {
+                InEndOfFrame = false;
+            }
+
+            DestroyDue();
+            Input.EndFrame();
+        }
+
+        static void CallOnRunning(string message)
+        {
+            foreach (var b in s_Behaviours.ToArray())
+                if (b.m_Started && b.m_EnabledCalled && !b.m_Destroyed) Lifecycle.Call(b, message);
+        }
+
+        /// <summary>Destroys every object and clears the stand-ins' state (clock, scenes, input, coroutines, quit flag)
+        /// so a test starts clean. Registered Resources folders, scene builders, paths and the web root stay.</summary>
+        public static void Reset()
+        {
+            foreach (var go in s_GameObjects.ToArray())
+                if (!go.m_Destroyed && go.transform.parent == null) DestroyNow(go);
+            foreach (var so in s_ScriptableObjects.ToArray()) DestroyNow(so);
+            s_GameObjects.Clear();
+            s_Behaviours.Clear();
+            s_ScriptableObjects.Clear();
+            s_Coroutines.Clear();
+            s_Invokes.Clear();
+            s_PendingDestroy.Clear();
+            QuitRequested = false;
+            Quit = null;
+            Time.Reset();
+            Input.ResetState();
+            SceneManager.ResetState();
+            PlayerPrefs.ResetState();
+            Resources.ResetState();
+            AssetBundle.ResetState();
+            Application.ResetState();
+            Resetting?.Invoke();
+        }
+
+        internal static void RequestQuit()
+        {
+            if (QuitRequested) return;
+            foreach (var b in s_Behaviours.ToArray())
+                if (!b.m_Destroyed && b.m_Awoken) Lifecycle.Call(b, "OnApplicationQuit");
+            Application.RaiseQuitting();
+            QuitRequested = true;
+            Quit?.Invoke();
+        }
+
+        /// <summary>Sends OnApplicationPause(paused) to the behaviours, as Unity does when the app is paused/resumed.</summary>
+        public static void SendApplicationPause(bool paused)
+        {
+            foreach (var b in s_Behaviours.ToArray())
+                if (!b.m_Destroyed && b.m_EnabledCalled) Lifecycle.Call(b, "OnApplicationPause", paused);
+        }
+
+        /// <summary>Sends OnApplicationFocus(focused) to the behaviours, as Unity does when the window gains/loses focus.</summary>
+        public static void SendApplicationFocus(bool focused)
+        {
+            foreach (var b in s_Behaviours.ToArray())
+                if (!b.m_Destroyed && b.m_EnabledCalled) Lifecycle.Call(b, "OnApplicationFocus", focused);
+        }
+
+        // ---- registries ----
+
+        internal static void RegisterGameObject(GameObject go) => s_GameObjects.Add(go);
+
+        internal static void RegisterComponent(Component c)
+        {
+            if (c is MonoBehaviour mb) s_Behaviours.Add(mb);
+        }
+
+        internal static void RegisterScriptableObject(ScriptableObject so) => s_ScriptableObjects.Add(so);
+
+        internal static IEnumerable<GameObject> AllGameObjects()
+        {
+            foreach (var go in s_GameObjects.ToArray())
+                if (!go.m_Destroyed) yield return go;
+        }
+
+        internal static IEnumerable<Object> EnumerateObjects(Type type, bool includeInactive)
+        {
+            if (type.IsAssignableFrom(typeof(ScriptableObject)) || typeof(ScriptableObject).IsAssignableFrom(type))
+                foreach (var so in s_ScriptableObjects.ToArray())
+                    if (!so.m_Destroyed && type.IsInstanceOfType(so)) yield return so;
+            foreach (var go in AllGameObjects())
+            {
+                if (!includeInactive && !go.activeInHierarchy) continue;
+                if (type.IsInstanceOfType(go)) yield return go;
+                foreach (var c in go.ComponentList.ToArray())
+                    if (!c.m_Destroyed && type.IsInstanceOfType(c)) yield return c;
+            }
+        }
+
+        // ---- destroy ----
+
+        internal static void ScheduleDestroy(Object obj, float delay)
+        {
+            s_PendingDestroy.Add((obj, Time.time + delay));
+        }
+
+        static void DestroyDue()
+        {
+            foreach (var entry in s_PendingDestroy.ToArray())
+            {
+                if (entry.due > Time.time) continue;
+                s_PendingDestroy.Remove(entry);
+                DestroyNow(entry.obj);
+            }
+        }
+
+        internal static void DestroyNow(Object obj)
+        {
+            if (obj.m_Destroyed) return;
+            switch (obj)
+            {
+                case GameObject go:
+                    DestroyGameObject(go);
+                    break;
+                case Transform t:
+                    Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
+                    break;
+                case Component c:
+                    c.OnDestroyInternal();
+                    c.gameObject?.RemoveComponentInternal(c);
+                    if (c is MonoBehaviour mb) s_Behaviours.Remove(mb);
+                    break;
+                case ScriptableObject so:
+                    so.OnDestroyInternal();
+                    s_ScriptableObjects.Remove(so);
+                    break;
+                default:
+                    obj.OnDestroyInternal();
+                    break;
+            }
+        }
+
+        static void DestroyGameObject(GameObject go)
+        {
+            if (go.m_Destroying) return;
+            go.m_Destroying = true;
+            foreach (var c in go.ComponentList.ToArray())
+                if (!(c is Transform)) c.OnDestroyInternal();
+            foreach (var child in go.transform.ChildList.ToArray())
+                DestroyGameObject(child.gameObject);
+            StopCoroutinesOf(go);
+            go.transform.DetachFromParent();
+            foreach (var c in go.ComponentList)
+            {
+                c.m_Destroyed = true;
+                if (c is MonoBehaviour mb) s_Behaviours.Remove(mb);
+            }
+            s_GameObjects.Remove(go);
+            go.m_Destroyed = true;
+        }
+
+        // ---- coroutines ----
+
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        {
+            var c = new Coroutine(owner, routine, methodName);
+            s_Coroutines.Add(c);
+            c.Step();
+            return c;
+        }
+
+        internal static void RemoveCoroutine(Coroutine c) => s_Coroutines.Remove(c);
+
+        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            foreach (var c in s_Coroutines.ToArray())
+                if (c.m_Owner == owner && c.m_Routine == routine) c.Stop();
+        }
+
+        internal static void StopCoroutine(MonoBehaviour owner, string methodName)
+        {
+            foreach (var c in s_Coroutines.ToArray())
+                if (c.m_Owner == owner && c.m_MethodName == methodName) c.Stop();
+        }
+
+        internal static void StopCoroutinesOf(MonoBehaviour owner)
+        {
+            foreach (var c in s_Coroutines.ToArray())
+                if (c.m_Owner == owner) c.Stop();
+        }
+
+        internal static void StopCoroutinesOf(GameObject go)
+        {
+            foreach (var c in s_Coroutines.ToArray())
+                if (ReferenceEquals(c.m_Owner.m_GameObject, go)) c.Stop();
+        }
+
+        // ---- invoke ----
+
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate)
+        {
+            s_Invokes.Add(new PendingInvoke { owner = owner, method = method, due = Time.time + time, rate = rate });
+        }
+
+        internal static void CancelInvokesOf(MonoBehaviour owner, string method)
+        {
+            s_Invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
+        }
+
+        internal static bool IsInvoking(MonoBehaviour owner, string method)
+        {
+            return s_Invokes.Exists(i => i.owner == owner && (method == null || i.method == method));
+        }
+
+        static void RunInvokes()
+        {
+            foreach (var inv in s_Invokes.ToArray())
+            {
+                if (inv.due > Time.time) continue;
+                int index = s_Invokes.IndexOf(inv);
+                if (index < 0) continue;
+                if (ReferenceEquals(inv.owner, null) || inv.owner.m_Destroyed)
+                {
+                    s_Invokes.RemoveAt(index);
+                    continue;
+                }
+                if (inv.rate > 0f)
+                {
+                    var next = inv;
+                    next.due += inv.rate;
+                    s_Invokes[index] = next;
+                }
+                else
+                {
+                    s_Invokes.RemoveAt(index);
+                }
+                var m = Messages.FindNoArg(inv.owner.GetType(), inv.method);
+                if (m == null)
+                    Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");
+                else
+                    Lifecycle.Invoke(m, inv.owner, null);
+            }
+        }
+    }
+}

@@ -1,0 +1,99 @@
+// Stand-in for Unity's immediate-mode GUI (UnityEngine.GUI / GUIStyle / GUIContent, Unity engine): compile-only data,
+// OnGUI is never called here.
+using System;
+
+namespace UnityEngine
+{
+    public enum TextAnchor
+    {
+        UpperLeft = 0, UpperCenter = 1, UpperRight = 2,
+        MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5,
+        LowerLeft = 6, LowerCenter = 7, LowerRight = 8
+    }
+
+    public class GUIStyleState
+    {
+        public Color textColor { get; set; } = Color.black;
+        public Texture2D background { get; set; }
+    }
+
+    public sealed class GUIStyle
+    {
+        public GUIStyle() { }
+
+        public GUIStyle(GUIStyle other)
+        {
+            alignment = other.alignment;
+            fontSize = other.fontSize;
+            fontStyle = other.fontStyle;
+            normal = new GUIStyleState { textColor = other.normal.textColor, background = other.normal.background };
+        }
+
+        public GUIStyleState normal { get; set; } = new GUIStyleState();
+        public TextAnchor alignment { get; set; }
+        public int fontSize { get; set; }
+        public FontStyle fontStyle { get; set; }
+        public bool wordWrap { get; set; }
+        public Font font { get; set; }
+    }
+
+    public sealed class GUISkin : Object
+    {
+        public GUIStyle label { get; set; } = new GUIStyle();
+        public GUIStyle button { get; set; } = new GUIStyle();
+        public GUIStyle box { get; set; } = new GUIStyle();
+    }
+
+    public class GUIContent
+    {
+        public string text { get; set; }
+        public Texture image { get; set; }
+        public string tooltip { get; set; }
+        public GUIContent() { }
+        public GUIContent(string text) { this.text = text; }
+    }
+
+    public static class GUI
+    {
+        public delegate void WindowFunction(int id);
+
+        public static GUISkin skin { get; set; } = new GUISkin();
+        public static Color color { get; set; } = Color.white;
+        public static Color backgroundColor { get; set; } = Color.white;
+        public static bool enabled { get; set; } = true;
+
+        public static void Label(Rect position, string text) { }
+        public static void Label(Rect position, string text, GUIStyle style) { }
+        public static bool Button(Rect position, string text) => false;
+        public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) => clientRect;
+        public static void DragWindow(Rect position) { }
+        public static void DragWindow() { }
+    }
+
+    public static class GUIUtility
+    {
+        /// <summary>The clipboard; kept in memory here.</summary>
+        public static string systemCopyBuffer { get; set; } = "";
+    }
+
+    // Low-level immediate drawing (Unity engine GL): nothing is drawn here.
+    public static class GL
+    {
+        public const int QUADS = 7;
+        public static void PushMatrix() { }
+        public static void PopMatrix() { }
+        public static void LoadOrtho() { }
+        public static void Begin(int mode) { }
+        public static void End() { }
+        public static void Color(Color c) { }
+        public static void TexCoord2(float x, float y) { }
+        public static void Vertex3(float x, float y, float z) { }
+        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
+    }
+
+    public struct WebCamDevice
+    {
+        public string name { get; internal set; }
+        public bool isFrontFacing { get; internal set; }
+    }
+}

@@ -1,0 +1,98 @@
+// Stand-in for UnityEngine.Input / KeyCode / Touch (Unity engine input), fed by the host through Input.Feed* (not Unity API).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None = 0,
+        Backspace = 8,
+        Tab = 9,
+        Return = 13,
+        Escape = 27,
+        Space = 32,
+        Mouse0 = 323,
+        Mouse1 = 324,
+        Mouse2 = 325
+    }
+
+    public enum TouchPhase
+    {
+        Began = 0,
+        Moved = 1,
+        Stationary = 2,
+        Ended = 3,
+        Canceled = 4
+    }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public TouchPhase phase { get; set; }
+        public int tapCount { get; set; }
+    }
+
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
+        static Touch[] s_Touches = new Touch[0];
+
+        public static Vector3 mousePosition { get; private set; }
+        public static bool anyKey => s_Held.Count > 0;
+        public static bool anyKeyDown => s_Down.Count > 0;
+        public static int touchCount => s_Touches.Length;
+        public static Touch[] touches => (Touch[])s_Touches.Clone();
+        public static bool touchSupported => false;
+        public static bool multiTouchEnabled { get; set; } = true;
+
+        public static bool GetKey(KeyCode key) => s_Held.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
+        public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
+        public static bool GetMouseButton(int button) => s_Held.Contains(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonDown(int button) => s_Down.Contains(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonUp(int button) => s_Up.Contains(KeyCode.Mouse0 + button);
+        public static Touch GetTouch(int index) => s_Touches[index];
+
+        // ---- host-facing (not Unity API) ----
+
+        /// <summary>Host-facing: presses (down = true) or releases a key or mouse button (KeyCode.Mouse0..2);
+        /// GetKeyDown/GetKeyUp see it during the next frame.</summary>
+        public static void FeedKey(KeyCode key, bool down)
+        {
+            if (down)
+            {
+                if (s_Held.Add(key)) s_Down.Add(key);
+            }
+            else if (s_Held.Remove(key))
+            {
+                s_Up.Add(key);
+            }
+        }
+
+        /// <summary>Host-facing: moves the pointer (screen pixels).</summary>
+        public static void FeedMousePosition(Vector3 position) => mousePosition = position;
+
+        /// <summary>Host-facing: the touches of the next frame.</summary>
+        public static void FeedTouches(params Touch[] touches) => s_Touches = touches ?? new Touch[0];
+
+        // End of each frame: key-down and key-up last one frame.
+        internal static void EndFrame()
+        {
+            s_Down.Clear();
+            s_Up.Clear();
+        }
+
+        internal static void ResetState()
+        {
+            s_Held.Clear();
+            s_Down.Clear();
+            s_Up.Clear();
+            s_Touches = new Touch[0];
+            mousePosition = Vector3.zero;
+        }
+    }
+}

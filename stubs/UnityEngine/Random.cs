@@ -1,0 +1,57 @@
+// Stand-in for UnityEngine.Random (Unity engine random numbers), seeded with InitState.
+namespace UnityEngine
+{
+    public static class Random
+    {
+        static System.Random s_Random = new System.Random();
+
+        public static void InitState(int seed) => s_Random = new System.Random(seed);
+
+        // int: min inclusive, max exclusive (max when min >= max); float: both inclusive.
+        public static int Range(int minInclusive, int maxExclusive) =>
+            minInclusive >= maxExclusive ? minInclusive : s_Random.Next(minInclusive, maxExclusive);
+
+        public static float Range(float minInclusive, float maxInclusive) =>
+            minInclusive + (float)s_Random.NextDouble() * (maxInclusive - minInclusive);
+
+        public static float value => (float)s_Random.NextDouble();
+
+        public static Vector2 insideUnitCircle
+        {
+            get
+            {
+                while (true)
+                {
+                    var v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
+                    if (v.sqrMagnitude <= 1f) return v;
+                }
+            }
+        }
+
+        public static Vector3 insideUnitSphere
+        {
+            get
+            {
+                while (true)
+                {
+                    var v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
+                    if (v.sqrMagnitude <= 1f) return v;
+                }
+            }
+        }
+
+        public static Vector3 onUnitSphere
+        {
+            get
+            {
+                while (true)
+                {
+                    var v = insideUnitSphere;
+                    if (v.sqrMagnitude > 1e-6f) return v.normalized;
+                }
+            }
+        }
+
+        public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
+    }
+}
