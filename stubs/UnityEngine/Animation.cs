@@ -18,37 +18,26 @@ namespace UnityEngine
     public class AnimatorControllerParameter
     {
         public string name { get; set; }
-        public int nameHash => Animator.StringToHash(name);
         public AnimatorControllerParameterType type { get; set; }
-        public float defaultFloat { get; set; }
-        public int defaultInt { get; set; }
-        public bool defaultBool { get; set; }
     }
 
     public class RuntimeAnimatorController : Object
     {
-        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
     }
+
 
     public struct AnimatorStateInfo
     {
-        internal string m_Name;
-
         public int fullPathHash { get; internal set; }
         public int shortNameHash { get; internal set; }
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
-        public float speed { get; internal set; }
-        public bool loop { get; internal set; }
-        public int tagHash { get; internal set; }
 
         public bool IsName(string name)
         {
             var h = Animator.StringToHash(name);
             return h == fullPathHash || h == shortNameHash;
         }
-
-        public bool IsTag(string tag) => Animator.StringToHash(tag) == tagHash;
     }
 
     public class Animator : Behaviour
@@ -59,10 +48,8 @@ namespace UnityEngine
 
         public float speed { get; set; } = 1f;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public bool applyRootMotion { get; set; }
 
         public AnimatorControllerParameter[] parameters => new List<AnimatorControllerParameter>(m_Parameters.Values).ToArray();
-        public int parameterCount => m_Parameters.Count;
 
         // Unity hashes names with CRC-32.
         public static int StringToHash(string name)
@@ -103,11 +90,9 @@ namespace UnityEngine
             var fullName = stateName.Contains(".") ? stateName : "Base Layer." + stateName;
             m_State = new AnimatorStateInfo
             {
-                m_Name = stateName,
                 shortNameHash = StringToHash(shortName),
                 fullPathHash = StringToHash(fullName),
-                normalizedTime = Math.Max(0f, normalizedTime),
-                speed = speed
+                normalizedTime = Math.Max(0f, normalizedTime)
             };
         }
 
@@ -120,8 +105,7 @@ namespace UnityEngine
             {
                 shortNameHash = stateNameHash,
                 fullPathHash = stateNameHash,
-                normalizedTime = Math.Max(0f, normalizedTime),
-                speed = speed
+                normalizedTime = Math.Max(0f, normalizedTime)
             };
         }
 
@@ -141,34 +125,19 @@ namespace UnityEngine
     public sealed class AnimationClip : Object
     {
         public float length { get; set; }
-        public float frameRate { get; set; } = 60f;
-        public bool legacy { get; set; }
     }
 
     public sealed class AnimationState
     {
         public string name { get; set; }
         public AnimationClip clip { get; set; }
-        public bool enabled { get; set; }
-        public float time { get; set; }
-        public float normalizedTime { get; set; }
-        public float speed { get; set; } = 1f;
-        public float length => clip != null ? clip.length : 0f;
     }
 
     public sealed class Animation : Behaviour, IEnumerable
     {
         readonly List<AnimationState> m_States = new List<AnimationState>();
 
-        public AnimationClip clip { get; set; }
-        public bool isPlaying => false;
-
-        public void AddClip(AnimationClip clip, string newName) => m_States.Add(new AnimationState { name = newName, clip = clip });
         public int GetClipCount() => m_States.Count;
-        public AnimationState this[string name] => m_States.Find(s => s.name == name);
         public IEnumerator GetEnumerator() => m_States.GetEnumerator();
-        public bool Play() => false;
-        public bool Play(string animation) => false;
-        public void Stop() { }
     }
 }

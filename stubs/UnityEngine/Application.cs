@@ -54,7 +54,6 @@ namespace UnityEngine
         }
 
         public static string streamingAssetsPath => dataPath + "/StreamingAssets";
-        public static string temporaryCachePath => Path.GetTempPath().Replace('\\', '/').TrimEnd('/');
         public static string absoluteURL => "file://" + dataPath;
 
         public static bool isPlaying => true;
@@ -62,7 +61,6 @@ namespace UnityEngine
         public static bool isWebPlayer => false;
         public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
         public static bool isConsolePlatform => false;
-        public static bool isFocused => true;
 
         /// <summary>Settable by the host (a test may play a phone); the desktop player by default.</summary>
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
@@ -70,19 +68,16 @@ namespace UnityEngine
         public static string version { get; set; } = "1.0.0";
         public static string productName { get; set; } = "Lantaro";
         public static string companyName { get; set; } = "PRIBEVAN";
-        public static string unityVersion => "2019.4.0f1";
 
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
 
         public static event LogCallback logMessageReceived;
-        public static event LogCallback logMessageReceivedThreaded;
         public static event Action quitting;
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
-            logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
             logMessageReceived?.Invoke(condition, stackTrace, type);
         }
 
@@ -91,7 +86,6 @@ namespace UnityEngine
         internal static void ResetState()
         {
             logMessageReceived = null;
-            logMessageReceivedThreaded = null;
             quitting = null;
             targetFrameRate = -1;
         }

@@ -154,8 +154,6 @@ namespace UnityEngine
 
         public string[] GetAllDependencies(string assetBundleName) => new string[0];
 
-        public string[] GetDirectDependencies(string assetBundleName) => new string[0];
-
         public Hash128 GetAssetBundleHash(string assetBundleName)
         {
             var dir = Path.Combine(m_Folder, assetBundleName);

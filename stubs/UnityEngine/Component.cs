@@ -92,8 +92,6 @@ namespace UnityEngine
         internal bool m_Started;
         internal bool m_EnabledCalled;
 
-        public bool useGUILayout { get; set; } = true;
-
         internal override void OnEnabledChanged() => RefreshState();
 
         // Calls Awake / OnEnable / OnDisable as the behaviour's enabled and active state require.

@@ -174,10 +174,14 @@ namespace UnityEngine
         }
     }
 
-    // Copies a GameObject hierarchy the way Instantiate does: same components, fields copied shallowly,
-    // references into the copied hierarchy pointed at their copies.
+    // Copies a GameObject hierarchy the way Instantiate does: same components; the serialized fields (public or
+    // [SerializeField], of serializable types) copied by value as Unity serializes them, other fields left as the new
+    // component's constructor made them; references into the copied hierarchy pointed at their copies. Components of
+    // the stand-ins themselves copy all their fields (they stand for engine-serialized state).
     static class GameObjectCloner
     {
+        const int MaxDepth = 10;
+
         internal static GameObject CloneHierarchy(GameObject source, Dictionary<Object, Object> map)
         {
             var clone = GameObject.CreateForClone(source);
@@ -186,9 +190,11 @@ namespace UnityEngine
             source.transform.CopyLocalTo(clone.transform);
             foreach (var c in source.ComponentList)
             {
-                if (c is Transform) continue;
+                if (c is Transform || c.m_Destroyed) continue;
                 var copy = clone.AddComponentSilently(c.GetType());
-                CopyFields(c, copy);
+                foreach (var f in FieldsOf(c.GetType()))
+                    f.SetValue(copy, CopyValue(f.GetValue(c), 0));
+                if (c is Behaviour b) ((Behaviour)copy).SetEnabledSilently(b.enabled);
                 map[c] = copy;
             }
             foreach (var child in source.transform.ChildList)
@@ -201,44 +207,77 @@ namespace UnityEngine
 
         static readonly Dictionary<Type, List<FieldInfo>> s_Fields = new Dictionary<Type, List<FieldInfo>>();
 
-        internal static List<FieldInfo> FieldsOf(Type type)
+        static List<FieldInfo> FieldsOf(Type type)
         {
             lock (s_Fields)
             {
                 if (s_Fields.TryGetValue(type, out var list)) return list;
                 list = new List<FieldInfo>();
-                for (var t = type; t != null && t != typeof(Component) && t != typeof(Object) && t != typeof(ScriptableObject); t = t.BaseType)
+                for (var t = type; t != null && t != typeof(Component) && t != typeof(Object) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
                 {
-                    if (t.Assembly == typeof(Object).Assembly && (t == typeof(MonoBehaviour) || t == typeof(Behaviour))) continue;
-                    list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
+                    if (t == typeof(MonoBehaviour) || t == typeof(Behaviour)) continue;
+                    bool standIn = t.Assembly == typeof(Object).Assembly;
+                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (standIn || IsSerialized(f)) list.Add(f);
                 }
                 s_Fields[type] = list;
                 return list;
             }
         }
 
-        static void CopyFields(Component from, Component to)
+        static bool IsSerialized(FieldInfo f) =>
+            !f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0
+            && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && IsSerializableType(f.FieldType);
+
+        static bool IsSerializableType(Type t)
         {
-            foreach (var f in FieldsOf(from.GetType()))
-                f.SetValue(to, CopyValue(f.GetValue(from)));
-            if (from is Behaviour b) ((Behaviour)to).SetEnabledSilently(b.enabled);
+            if (t.IsArray) return t.GetArrayRank() == 1 && IsSerializableElement(t.GetElementType());
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializableElement(t.GetGenericArguments()[0]);
+            return IsSerializableElement(t);
         }
 
-        // Lists, arrays and dictionaries are copied (serialized data is per instance); other values are shared.
-        static object CopyValue(object value)
+        static bool IsSerializableElement(Type t)
         {
-            if (value is Array arr) return arr.Clone();
-            if (value == null || !value.GetType().IsGenericType) return value;
-            if (value is IList list)
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+            if (t.Assembly == typeof(Object).Assembly) return t.IsSerializable || t.IsValueType;
+            if (typeof(Delegate).IsAssignableFrom(t) || t.IsGenericTypeDefinition || t.IsAbstract || t.IsInterface) return false;
+            if (t.Namespace != null && (t.Namespace == "System" || t.Namespace.StartsWith("System."))) return false;
+            return t.IsSerializable;
+        }
+
+        static bool IsFreshCopy(object value) =>
+            value is Array || (value is IList && value.GetType().IsGenericType) || (value != null && !(value is Object) && !(value is string) && !value.GetType().IsValueType && value.GetType().IsSerializable);
+
+        static object CopyValue(object value, int depth)
+        {
+            if (value == null || value is Object || value is string || value.GetType().IsValueType || depth > MaxDepth) return value;
+            if (value is Events.UnityEventBase ev) return ev.CloneWithPersistentCalls();
+            if (value is Array arr)
             {
-                var copy = (IList)Activator.CreateInstance(value.GetType());
-                foreach (var e in list) copy.Add(e);
+                var copy = (Array)arr.Clone();
+                for (int i = 0; i < copy.Length; i++) copy.SetValue(CopyValue(copy.GetValue(i), depth + 1), i);
                 return copy;
             }
-            if (value is IDictionary dict && value.GetType().GetConstructor(Type.EmptyTypes) != null)
+            var type = value.GetType();
+            if (value is IList list && type.IsGenericType)
             {
-                var copy = (IDictionary)Activator.CreateInstance(value.GetType());
+                var copy = (IList)Activator.CreateInstance(type);
+                foreach (var e in list) copy.Add(CopyValue(e, depth + 1));
+                return copy;
+            }
+            if (value is IDictionary dict && type.GetConstructor(Type.EmptyTypes) != null)
+            {
+                var copy = (IDictionary)Activator.CreateInstance(type);
                 foreach (DictionaryEntry e in dict) copy[e.Key] = e.Value;
+                return copy;
+            }
+            if (type.IsSerializable && !(value is Delegate))
+            {
+                var copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(type, true)
+                    : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+                foreach (var f in FieldsOf(type))
+                    f.SetValue(copy, CopyValue(f.GetValue(value), depth + 1));
                 return copy;
             }
             return value;
@@ -247,22 +286,38 @@ namespace UnityEngine
         internal static void RemapReferences(Dictionary<Object, Object> map)
         {
             foreach (var pair in map)
+                if (pair.Value is Component comp && !(comp is Transform))
+                    RemapFields(comp, map, 0);
+        }
+
+        static void RemapFields(object target, Dictionary<Object, Object> map, int depth)
+        {
+            foreach (var f in FieldsOf(target.GetType()))
             {
-                if (!(pair.Value is Component comp) || comp is Transform) continue;
-                foreach (var f in FieldsOf(comp.GetType()))
+                var value = f.GetValue(target);
+                if (value is Object o)
                 {
-                    var value = f.GetValue(comp);
-                    if (value is Object o)
-                    {
-                        if (map.TryGetValue(o, out var mapped)) f.SetValue(comp, mapped);
-                    }
-                    else if (value is IList list && !list.IsReadOnly)
-                    {
-                        for (int i = 0; i < list.Count; i++)
-                            if (list[i] is Object e && map.TryGetValue(e, out var m)) list[i] = m;
-                    }
+                    if (map.TryGetValue(o, out var mapped)) f.SetValue(target, mapped);
+                }
+                else if (IsFreshCopy(value) && depth < MaxDepth)
+                {
+                    Remap(value, map, depth + 1);
                 }
             }
+        }
+
+        static void Remap(object value, Dictionary<Object, Object> map, int depth)
+        {
+            if (value is IList list)
+            {
+                for (int i = 0; i < list.Count; i++)
+                {
+                    if (list[i] is Object e) { if (map.TryGetValue(e, out var m)) list[i] = m; }
+                    else if (IsFreshCopy(list[i]) && depth < MaxDepth) Remap(list[i], map, depth + 1);
+                }
+                return;
+            }
+            RemapFields(value, map, depth);
         }
     }
 }

@@ -132,9 +132,9 @@ namespace Lantaro.MyChild
         public static class Navigation
         {
             /// <summary>
-            /// Whether the place (the player's current one unless given) is the scene of the named
-            /// navigation, or of any navigation of a named group. A name that is no navigation rule
-            /// is compared with the place itself.
+            /// Whether the place (the player's current one unless given) is the named navigation or
+            /// its scene, or one of a named group's. A name that is no navigation rule is compared
+            /// with the place itself.
             /// </summary>
             public static bool IsInsideNavigation(string navigationName, string place = null)
             {
@@ -160,7 +160,7 @@ namespace Lantaro.MyChild
                 var room = navigation as Lantaro.MyChild.Navigation;
                 if (room != null)
                 {
-                    return string.Equals(room.SceneName, place, StringComparison.OrdinalIgnoreCase);
+                    return string.Equals(room.SceneName, place, StringComparison.OrdinalIgnoreCase) || string.Equals(room.Name, place, StringComparison.OrdinalIgnoreCase);
                 }
                 return string.Equals(navigationName, place, StringComparison.OrdinalIgnoreCase);
             }

@@ -1,7 +1,8 @@
 using System.Collections;
-using System.Linq;
 using PRIBEVAN;
 using PRIBEVAN.Scenes;
+using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Lantaro.MyChild
 {
@@ -10,16 +11,34 @@ namespace Lantaro.MyChild
     /// </summary>
     public class UISceneRoot : AbstractSceneRoot
     {
+        private Coroutine _loadingScenes;
+
         /// <summary>
-        /// Starts loading the dependencies and waits until every one of them has loaded.
+        /// Loads the dependencies as the base does, keeping the loading so it can be waited for.
+        /// </summary>
+        protected override void RunLoadScenes()
+        {
+            if (!HasLoadBehaviours)
+            {
+                _loadingScenes = StartCoroutine(SceneService.LoadScenes(Dependencies, mode: LoadSceneMode.Additive));
+            }
+            else
+            {
+                _loadingScenes = StartCoroutine(SceneService.LoadScenesBehaviour(Dependencies, this, mode: LoadSceneMode.Additive));
+            }
+        }
+
+        /// <summary>
+        /// Loads the dependencies and waits until their loading has finished.
         /// </summary>
         public IEnumerator WaitFOrLoadDependencies()
         {
+            _loadingScenes = null;
             yield return LoadDependencies();
 
-            while (HasDependencies && !Dependencies.All(SceneService.IsSceneLoaded))
+            if (_loadingScenes != null)
             {
-                yield return null;
+                yield return _loadingScenes;
             }
         }
     }

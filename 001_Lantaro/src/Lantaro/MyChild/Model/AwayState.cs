@@ -21,10 +21,6 @@ namespace Lantaro.MyChild.Model
         TiedToTree,
         SittingTrain,
         StandingTrain,
-        Trauma,
-        /// <summary>
-        /// Another name for Available: the child is here.
-        /// </summary>
-        Here = Available
+        Trauma
     };
 }
