@@ -44,8 +44,6 @@ namespace DG.Tweening
         internal static readonly List<Tween> s_Tweens = new List<Tween>();
         static DOTweenComponent s_Driver;
 
-        public static LogBehaviour logBehaviour = LogBehaviour.ErrorsOnly;
-
         static DOTween()
         {
             // a reset of the stand-in engine destroys every object: the tweens go with them
@@ -58,7 +56,6 @@ namespace DG.Tweening
 
         public static void Init(bool recycleAllByDefault = false, bool useSafeMode = true, LogBehaviour logBehaviour = LogBehaviour.ErrorsOnly)
         {
-            DOTween.logBehaviour = logBehaviour;
             EnsureDriver();
         }
 
@@ -266,6 +263,8 @@ namespace DG.Tweening
                 }
                 ApplyAt(targetLocal / d, targetLoop, internalCallbacks);
             }
+            if (!active)
+                return;
 
             fullPosition = p;
             if (p >= full)
@@ -601,12 +600,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T Pause<T>(this T t) where T : Tween
-        {
-            if (t != null && t.active) t.isPlaying = false;
-            return t;
-        }
-
         /// <summary>Kills the tween (calling OnKill); with complete true it first jumps to the end.</summary>
         public static void Kill(this Tween t, bool complete = false)
         {
@@ -656,11 +649,6 @@ namespace DG.Tweening
         public static bool IsPlaying(this Tween t)
         {
             return t != null && t.active && t.isPlaying;
-        }
-
-        public static bool IsActive(this Tween t)
-        {
-            return t != null && t.active;
         }
 
         public static float Duration(this Tween t, bool includeLoops = true)

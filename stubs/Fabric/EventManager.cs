@@ -73,7 +73,7 @@ namespace Fabric
             return PostEvent(eventName, EventAction.PlaySound, parentGameObject);
         }
 
-        public bool PostEvent(string eventName, EventAction action, GameObject parentGameObject)
+        bool PostEvent(string eventName, EventAction action, GameObject parentGameObject)
         {
             if (string.IsNullOrEmpty(eventName))
                 return false;

@@ -38,8 +38,7 @@ namespace SRDebugger
 {
     public interface IDebugService
     {
-        bool IsDebugPanelVisible { get; }
-
+        /// <summary>There is no panel here: nothing to hide.</summary>
         void HideDebugPanel();
 
         /// <summary>Opens the bug report sheet; here there is no reporter, so onComplete gets false at once.</summary>
@@ -62,11 +61,8 @@ namespace SRDebugger
         readonly Dictionary<string, List<InfoEntry>> _info = new Dictionary<string, List<InfoEntry>>();
         readonly List<KeyValuePair<string, Action<bool>>> _fillers = new List<KeyValuePair<string, Action<bool>>>();
 
-        public bool IsDebugPanelVisible { get; private set; }
-
         public void HideDebugPanel()
         {
-            IsDebugPanelVisible = false;
         }
 
         public void ShowBugReportSheet(Action<bool> onComplete = null, bool takeScreenshot = true, string descriptionContent = null)

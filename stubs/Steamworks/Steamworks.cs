@@ -1,26 +1,9 @@
-// Stand-in for Steamworks.NET (Steamworks: SteamAPI, SteamUserStats) and its SteamManager: there is no Steam client here, so SteamAPI.Init answers false; stats and achievements are kept in memory.
+// Stand-in for Steamworks.NET (Steamworks.SteamUserStats): there is no Steam client here, so the achievements are kept in memory.
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace Steamworks
 {
-    public static class SteamAPI
-    {
-        /// <summary>False: no Steam client runs here.</summary>
-        public static bool Init()
-        {
-            return false;
-        }
-
-        public static void RunCallbacks()
-        {
-        }
-
-        public static void Shutdown()
-        {
-        }
-    }
-
     public static class SteamUserStats
     {
         static readonly HashSet<string> s_Achievements = new HashSet<string>();
@@ -28,11 +11,6 @@ namespace Steamworks
         static SteamUserStats()
         {
             Engine.Resetting += () => s_Achievements.Clear();
-        }
-
-        public static bool RequestCurrentStats()
-        {
-            return true;
         }
 
         public static bool SetAchievement(string pchName)
@@ -48,11 +26,6 @@ namespace Steamworks
             return !string.IsNullOrEmpty(pchName);
         }
 
-        public static bool ClearAchievement(string pchName)
-        {
-            return pchName != null && s_Achievements.Remove(pchName);
-        }
-
         public static bool StoreStats()
         {
             return true;
@@ -63,21 +36,5 @@ namespace Steamworks
             if (bAchievementsToo) s_Achievements.Clear();
             return true;
         }
-    }
-}
-
-/// <summary>Stand-in for Steamworks.NET's SteamManager component: Initialized is false (SteamAPI.Init fails here).</summary>
-public class SteamManager : MonoBehaviour
-{
-    static bool s_Initialized;
-
-    public static bool Initialized
-    {
-        get { return s_Initialized; }
-    }
-
-    void Awake()
-    {
-        s_Initialized = Steamworks.SteamAPI.Init();
     }
 }

@@ -21,10 +21,6 @@ namespace UnityEngine
         public AnimatorControllerParameterType type { get; set; }
     }
 
-    public class RuntimeAnimatorController : Object
-    {
-    }
-
 
     public struct AnimatorStateInfo
     {
@@ -47,7 +43,6 @@ namespace UnityEngine
         AnimatorStateInfo m_State;
 
         public float speed { get; set; } = 1f;
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         public AnimatorControllerParameter[] parameters => new List<AnimatorControllerParameter>(m_Parameters.Values).ToArray();
 
@@ -79,7 +74,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => Set(name, AnimatorControllerParameterType.Float, value);
         public float GetFloat(string name) => Get<float>(name);
         public void SetTrigger(string name) => Set(name, AnimatorControllerParameterType.Trigger, true);
-        public void ResetTrigger(string name) => Set(name, AnimatorControllerParameterType.Trigger, false);
 
         public void Play(string stateName) => Play(stateName, -1, 0f);
         public void Play(string stateName, int layer) => Play(stateName, layer, 0f);
@@ -109,9 +103,6 @@ namespace UnityEngine
             };
         }
 
-        public void CrossFade(string stateName, float normalizedTransitionDuration) => Play(stateName);
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) => Play(stateName, layer);
-
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => m_State;
     }
 
@@ -131,12 +122,14 @@ namespace UnityEngine
     {
         public string name { get; set; }
         public AnimationClip clip { get; set; }
+        public float speed { get; set; } = 1f;
     }
 
     public sealed class Animation : Behaviour, IEnumerable
     {
         readonly List<AnimationState> m_States = new List<AnimationState>();
 
+        public AnimationState this[string name] => m_States.Find(s => s.name == name);
         public int GetClipCount() => m_States.Count;
         public IEnumerator GetEnumerator() => m_States.GetEnumerator();
     }

@@ -33,12 +33,12 @@ namespace UnityEngine
         static string s_DataPath;
 
         /// <summary>Writable folder for saves and PlayerPrefs. Settable by the host (Unity sets it per user);
-        /// by default a "Lantaro" folder under the user's local application data. The folder is created on first use.</summary>
+        /// by default "PRIBEVAN/Lantaro" under the user's local application data. The folder is created on first use.</summary>
         public static string persistentDataPath
         {
             get
             {
-                var p = s_PersistentDataPath ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), companyName, productName);
+                var p = s_PersistentDataPath ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "PRIBEVAN", productName);
                 Directory.CreateDirectory(p);
                 return p.Replace('\\', '/');
             }
@@ -53,7 +53,6 @@ namespace UnityEngine
             set => s_DataPath = value;
         }
 
-        public static string streamingAssetsPath => dataPath + "/StreamingAssets";
         public static string absoluteURL => "file://" + dataPath;
 
         public static bool isPlaying => true;
@@ -67,10 +66,8 @@ namespace UnityEngine
 
         public static string version { get; set; } = "1.0.0";
         public static string productName { get; set; } = "Lantaro";
-        public static string companyName { get; set; } = "PRIBEVAN";
 
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
 
         public static event LogCallback logMessageReceived;

@@ -57,8 +57,6 @@ namespace UnityEngine
             foreach (var b in s_Loaded.ToArray()) b.Unload(false);
         }
 
-        public static AssetBundle LoadFromFile(string path) => Open(path, path);
-
         internal static AssetBundle Open(string folder, string source)
         {
             if (!Directory.Exists(folder)) return null;

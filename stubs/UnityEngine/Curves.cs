@@ -8,11 +8,8 @@ namespace UnityEngine
     {
         public float time { get; set; }
         public float value { get; set; }
-        public float inTangent { get; set; }
-        public float outTangent { get; set; }
 
         public Keyframe(float time, float value) : this() { this.time = time; this.value = value; }
-        public Keyframe(float time, float value, float inTangent, float outTangent) : this(time, value) { this.inTangent = inTangent; this.outTangent = outTangent; }
     }
 
     [Serializable]
@@ -33,9 +30,6 @@ namespace UnityEngine
             }
         }
 
-        public int length => m_Keys.Length;
-        public Keyframe this[int index] => m_Keys[index];
-
         // Linear between keys, clamped to the first and last key.
         public float Evaluate(float time)
         {
@@ -50,13 +44,6 @@ namespace UnityEngine
             }
             return m_Keys[m_Keys.Length - 1].value;
         }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-            new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value) => Linear(timeStart, value, timeEnd, value);
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) => Linear(timeStart, valueStart, timeEnd, valueEnd);
     }
 
     [Serializable]
@@ -91,12 +78,6 @@ namespace UnityEngine
         {
             get => (GradientAlphaKey[])m_AlphaKeys.Clone();
             set { m_AlphaKeys = (GradientAlphaKey[])value.Clone(); Array.Sort(m_AlphaKeys, (a, b) => a.time.CompareTo(b.time)); }
-        }
-
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-        {
-            this.colorKeys = colorKeys;
-            this.alphaKeys = alphaKeys;
         }
 
         // Blends the colour keys and the alpha keys linearly.

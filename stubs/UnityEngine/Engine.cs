@@ -14,7 +14,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public float due;
-            public float rate;
         }
 
         static readonly List<GameObject> s_GameObjects = new List<GameObject>();
@@ -29,9 +28,6 @@ namespace UnityEngine
 
         /// <summary>Raised once when Application.Quit is called.</summary>
         public static event Action Quit;
-
-        /// <summary>Raised every frame after the behaviours' Update (for stand-ins that tick, e.g. tweens).</summary>
-        public static event Action FrameUpdate;
 
         /// <summary>Raised by Reset, after the objects are destroyed, so other stand-ins can clear their statics.</summary>
         public static event Action Resetting;
@@ -53,7 +49,6 @@ namespace UnityEngine
             }
             CallOnRunning("FixedUpdate");
             CallOnRunning("Update");
-            FrameUpdate?.Invoke();
             RunInvokes();
 
             foreach (var c in s_Coroutines.ToArray())
@@ -115,20 +110,6 @@ namespace UnityEngine
             Application.RaiseQuitting();
             QuitRequested = true;
             Quit?.Invoke();
-        }
-
-        /// <summary>Sends OnApplicationPause(paused) to the behaviours, as Unity does when the app is paused/resumed.</summary>
-        public static void SendApplicationPause(bool paused)
-        {
-            foreach (var b in s_Behaviours.ToArray())
-                if (!b.m_Destroyed && b.m_EnabledCalled) Lifecycle.Call(b, "OnApplicationPause", paused);
-        }
-
-        /// <summary>Sends OnApplicationFocus(focused) to the behaviours, as Unity does when the window gains/loses focus.</summary>
-        public static void SendApplicationFocus(bool focused)
-        {
-            foreach (var b in s_Behaviours.ToArray())
-                if (!b.m_Destroyed && b.m_EnabledCalled) Lifecycle.Call(b, "OnApplicationFocus", focused);
         }
 
         // ---- registries ----
@@ -262,9 +243,9 @@ namespace UnityEngine
 
         // ---- invoke ----
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            s_Invokes.Add(new PendingInvoke { owner = owner, method = method, due = Time.time + time, rate = rate });
+            s_Invokes.Add(new PendingInvoke { owner = owner, method = method, due = Time.time + time });
         }
 
         internal static void CancelInvokesOf(MonoBehaviour owner, string method)
@@ -284,21 +265,8 @@ namespace UnityEngine
                 if (inv.due > Time.time) continue;
                 int index = s_Invokes.IndexOf(inv);
                 if (index < 0) continue;
-                if (ReferenceEquals(inv.owner, null) || inv.owner.m_Destroyed)
-                {
-                    s_Invokes.RemoveAt(index);
-                    continue;
-                }
-                if (inv.rate > 0f)
-                {
-                    var next = inv;
-                    next.due += inv.rate;
-                    s_Invokes[index] = next;
-                }
-                else
-                {
-                    s_Invokes.RemoveAt(index);
-                }
+                s_Invokes.RemoveAt(index);
+                if (inv.owner.m_Destroyed) continue;
                 var m = Messages.FindNoArg(inv.owner.GetType(), inv.method);
                 if (m == null)
                     Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");

@@ -14,7 +14,6 @@ namespace UnityEngine
     public class GUIStyleState
     {
         public Color textColor { get; set; } = Color.black;
-        public Texture2D background { get; set; }
     }
 
     public sealed class GUIStyle
@@ -26,31 +25,18 @@ namespace UnityEngine
             alignment = other.alignment;
             fontSize = other.fontSize;
             fontStyle = other.fontStyle;
-            normal = new GUIStyleState { textColor = other.normal.textColor, background = other.normal.background };
+            normal = new GUIStyleState { textColor = other.normal.textColor };
         }
 
         public GUIStyleState normal { get; set; } = new GUIStyleState();
         public TextAnchor alignment { get; set; }
         public int fontSize { get; set; }
         public FontStyle fontStyle { get; set; }
-        public bool wordWrap { get; set; }
-        public Font font { get; set; }
     }
 
     public sealed class GUISkin : Object
     {
         public GUIStyle label { get; set; } = new GUIStyle();
-        public GUIStyle button { get; set; } = new GUIStyle();
-        public GUIStyle box { get; set; } = new GUIStyle();
-    }
-
-    public class GUIContent
-    {
-        public string text { get; set; }
-        public Texture image { get; set; }
-        public string tooltip { get; set; }
-        public GUIContent() { }
-        public GUIContent(string text) { this.text = text; }
     }
 
     public static class GUI
@@ -59,15 +45,11 @@ namespace UnityEngine
 
         public static GUISkin skin { get; set; } = new GUISkin();
         public static Color color { get; set; } = Color.white;
-        public static Color backgroundColor { get; set; } = Color.white;
-        public static bool enabled { get; set; } = true;
 
-        public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }
         public static bool Button(Rect position, string text) => false;
         public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) => clientRect;
         public static void DragWindow(Rect position) { }
-        public static void DragWindow() { }
     }
 
     public static class GUIUtility
@@ -94,6 +76,5 @@ namespace UnityEngine
     public struct WebCamDevice
     {
         public string name { get; internal set; }
-        public bool isFrontFacing { get; internal set; }
     }
 }

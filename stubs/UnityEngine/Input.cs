@@ -6,9 +6,6 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
         Escape = 27,
         Space = 32,
         Mouse0 = 323,
@@ -27,11 +24,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
@@ -42,25 +36,17 @@ namespace UnityEngine
         static Touch[] s_Touches = new Touch[0];
 
         public static Vector3 mousePosition { get; private set; }
-        public static bool anyKey => s_Held.Count > 0;
-        public static bool anyKeyDown => s_Down.Count > 0;
-        public static int touchCount => s_Touches.Length;
         public static Touch[] touches => (Touch[])s_Touches.Clone();
-        public static bool touchSupported => false;
-        public static bool multiTouchEnabled { get; set; } = true;
 
-        public static bool GetKey(KeyCode key) => s_Held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
         public static bool GetMouseButton(int button) => s_Held.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => s_Down.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => s_Up.Contains(KeyCode.Mouse0 + button);
-        public static Touch GetTouch(int index) => s_Touches[index];
 
         // ---- host-facing (not Unity API) ----
 
         /// <summary>Host-facing: presses (down = true) or releases a key or mouse button (KeyCode.Mouse0..2);
-        /// GetKeyDown/GetKeyUp see it during the next frame.</summary>
+        /// GetKeyDown / GetMouseButtonDown / GetMouseButtonUp see it during the next frame.</summary>
         public static void FeedKey(KeyCode key, bool down)
         {
             if (down)

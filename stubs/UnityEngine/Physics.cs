@@ -10,7 +10,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
     }
 
     public class BoxCollider : Collider
@@ -48,18 +47,9 @@ namespace UnityEngine
         }
     }
 
-    public class Rigidbody : Component
-    {
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-        public Vector3 velocity { get; set; }
-    }
-
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public GameObject gameObject => collider != null ? collider.gameObject : null;
-        public Transform transform => collider != null ? collider.transform : null;
     }
 
     public struct RaycastHit
@@ -80,39 +70,14 @@ namespace UnityEngine
 
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
-
-        static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
-
-        public static string LayerToName(int layer) => layer >= 0 && layer < s_Names.Length ? s_Names[layer] ?? "" : "";
-
-        public static int NameToLayer(string layerName) => Array.IndexOf(s_Names, layerName);
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (var n in layerNames)
-            {
-                var l = NameToLayer(n);
-                if (l >= 0) mask |= 1 << l;
-            }
-            return mask;
-        }
     }
 
     public static class Physics
     {
         static readonly HashSet<(Collider, Collider)> s_Ignored = new HashSet<(Collider, Collider)>();
 
-        public static void IgnoreCollision(Collider collider1, Collider collider2) => IgnoreCollision(collider1, collider2, true);
-
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore)
-        {
-            if (ignore) s_Ignored.Add((collider1, collider2));
-            else s_Ignored.Remove((collider1, collider2));
-        }
-
-        public static bool GetIgnoreCollision(Collider collider1, Collider collider2) =>
-            s_Ignored.Contains((collider1, collider2)) || s_Ignored.Contains((collider2, collider1));
+        // Kept as data: there is no simulation for it to act on.
+        public static void IgnoreCollision(Collider collider1, Collider collider2) => s_Ignored.Add((collider1, collider2));
     }
 
     // Scene-view drawing of the editor: nothing is drawn here.
@@ -149,10 +114,5 @@ namespace UnityEngine
                 m33 = 1
             };
         }
-
-        public Vector3 MultiplyPoint3x4(Vector3 p) => new Vector3(
-            m00 * p.x + m01 * p.y + m02 * p.z + m03,
-            m10 * p.x + m11 * p.y + m12 * p.z + m13,
-            m20 * p.x + m21 * p.y + m22 * p.z + m23);
     }
 }

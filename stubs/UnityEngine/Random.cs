@@ -3,9 +3,7 @@ namespace UnityEngine
 {
     public static class Random
     {
-        static System.Random s_Random = new System.Random();
-
-        public static void InitState(int seed) => s_Random = new System.Random(seed);
+        static readonly System.Random s_Random = new System.Random();
 
         // int: min inclusive, max exclusive (max when min >= max); float: both inclusive.
         public static int Range(int minInclusive, int maxExclusive) =>
@@ -14,21 +12,7 @@ namespace UnityEngine
         public static float Range(float minInclusive, float maxInclusive) =>
             minInclusive + (float)s_Random.NextDouble() * (maxInclusive - minInclusive);
 
-        public static float value => (float)s_Random.NextDouble();
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                while (true)
-                {
-                    var v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-                    if (v.sqrMagnitude <= 1f) return v;
-                }
-            }
-        }
-
-        public static Vector3 insideUnitSphere
+        static Vector3 insideUnitSphere
         {
             get
             {
@@ -51,7 +35,5 @@ namespace UnityEngine
                 }
             }
         }
-
-        public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
     }
 }

@@ -84,44 +84,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            var all = LoadAll(path, typeof(T));
-            var result = new T[all.Length];
-            for (int i = 0; i < all.Length; i++) result[i] = (T)all[i];
-            return result;
-        }
-
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
-
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            path = Normalize(path ?? "");
-            var result = new List<Object>();
-            var seen = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-            foreach (var pair in s_Registered)
-                if ((path.Length == 0 || pair.Key.StartsWith(path + "/", StringComparison.OrdinalIgnoreCase) || string.Equals(pair.Key, path, StringComparison.OrdinalIgnoreCase)) && seen.Add(pair.Key))
-                {
-                    var a = Load(pair.Key, systemTypeInstance);
-                    if (a != null) result.Add(a);
-                }
-            foreach (var folder in Folders)
-            {
-                var dir = FindDirectory(folder, path);
-                if (dir == null) continue;
-                foreach (var file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
-                {
-                    if (file.EndsWith(".meta", StringComparison.OrdinalIgnoreCase)) continue;
-                    var rel = Path.GetRelativePath(folder, file).Replace('\\', '/');
-                    rel = rel.Substring(0, rel.Length - Path.GetExtension(rel).Length);
-                    if (!seen.Add(rel)) continue;
-                    var a = Load(rel, systemTypeInstance);
-                    if (a != null) result.Add(a);
-                }
-            }
-            return result.ToArray();
-        }
-
         public static T[] FindObjectsOfTypeAll<T>() where T : Object
         {
             var list = new List<T>();

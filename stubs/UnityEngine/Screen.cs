@@ -7,8 +7,6 @@ namespace UnityEngine
     {
         public int width { get; set; }
         public int height { get; set; }
-        public int refreshRate { get; set; }
-        public override string ToString() => width + " x " + height + " @ " + refreshRate + "Hz";
     }
 
     public static class Screen
@@ -16,14 +14,10 @@ namespace UnityEngine
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static bool fullScreen { get; set; }
-        public static float dpi => 96f;
-
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-
         public static Resolution[] resolutions => new[]
         {
-            new Resolution { width = 1280, height = 720, refreshRate = 60 },
-            new Resolution { width = 1920, height = 1080, refreshRate = 60 }
+            new Resolution { width = 1280, height = 720 },
+            new Resolution { width = 1920, height = 1080 }
         };
 
         public static void SetResolution(int width, int height, bool fullscreen)
@@ -49,11 +43,5 @@ namespace UnityEngine
                 return s_Id = h.ToString("x16");
             }
         }
-
-        public static string operatingSystem => Environment.OSVersion.ToString();
-        public static string deviceModel => "PC";
-        public static string deviceName => Environment.MachineName;
-        public static int systemMemorySize => (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024));
-        public static int processorCount => Environment.ProcessorCount;
     }
 }

@@ -52,7 +52,5 @@ namespace UnityEngine
             Lifecycle.Call(this, "OnDestroy");
             base.OnDestroyInternal();
         }
-
-        public void SetDirty() { }
     }
 }

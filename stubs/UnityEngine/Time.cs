@@ -7,15 +7,8 @@ namespace UnityEngine
 
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static float timeSinceLevelLoad => time - levelLoadTime;
-        public static float fixedTime => time;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledTime => unscaledTime;
         public static float smoothDeltaTime => deltaTime;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static int frameCount { get; internal set; }
         public static float timeScale
         {
@@ -23,13 +16,9 @@ namespace UnityEngine
             set => s_TimeScale = value < 0 ? 0 : value;
         }
 
-        internal static float levelLoadTime;
-
         internal static void Advance(float unscaledSeconds)
         {
             frameCount++;
-            unscaledDeltaTime = unscaledSeconds;
-            unscaledTime += unscaledSeconds;
             realtimeSinceStartup += unscaledSeconds;
             deltaTime = unscaledSeconds * s_TimeScale;
             time += deltaTime;
@@ -38,7 +27,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             s_TimeScale = 1f;
-            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = levelLoadTime = 0f;
+            time = deltaTime = realtimeSinceStartup = 0f;
             frameCount = 0;
         }
     }

@@ -3,58 +3,40 @@
 // the host): "https://any.host/a/b" -> LocalRoot/a/b. A missing file or an unset root gives an error result.
 using System;
 using System.IO;
-using System.Text;
 using UnityEngine.Networking;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
-
     public class UnityWebRequest : IDisposable
     {
         /// <summary>Host-facing (not Unity API): the local folder that http(s) URLs map to; null means no network.</summary>
         public static string LocalRoot { get; set; }
 
-        public string url { get; set; }
-        public string method { get; set; }
-        public int timeout { get; set; }
-        public bool isDone { get; private set; }
-        public string error { get; private set; }
-        public long responseCode { get; private set; }
-        public bool isNetworkError => error != null && responseCode == 0;
-        public bool isHttpError => responseCode >= 400;
-        public bool isError => error != null;
-        public ulong downloadedBytes { get; private set; }
-
+        readonly string m_Url;
         long m_ContentLength = -1;
 
-        public UnityWebRequest(string url, string method)
-        {
-            this.url = url;
-            this.method = method;
-        }
+        public int timeout { get; set; }
+        public string error { get; private set; }
+        public bool isError => error != null;
 
-        public static UnityWebRequest Head(string uri) => new UnityWebRequest(uri, "HEAD");
+        UnityWebRequest(string url) { m_Url = url; }
 
-        // Resolves the URL to a local path; the error is set when it can't be reached.
-        internal static string Resolve(string url, out string error, out long code)
+        // A HEAD request: only the headers (here Content-Length) are answered.
+        public static UnityWebRequest Head(string uri) => new UnityWebRequest(uri);
+
+        // Resolves the URL to a local path, or gives the error the request would end with.
+        internal static string Resolve(string url, out string error)
         {
             error = null;
-            code = 200;
             string path;
             if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
                 if (LocalRoot == null)
                 {
                     error = "Cannot resolve destination host";
-                    code = 0;
                     return null;
                 }
-                var uri = new Uri(url);
-                path = Path.Combine(LocalRoot, Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/'));
+                path = Path.Combine(LocalRoot, Uri.UnescapeDataString(new Uri(url).AbsolutePath).TrimStart('/'));
             }
             else if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
             {
@@ -67,38 +49,27 @@ namespace UnityEngine.Networking
             if (!File.Exists(path) && !Directory.Exists(path))
             {
                 error = "HTTP/1.1 404 Not Found";
-                code = 404;
                 return null;
             }
             return path;
         }
 
-        internal static long SizeOf(string path)
+        // The request completes at once: there is no transfer to wait for.
+        [Obsolete("Use SendWebRequest.")]
+        public AsyncOperation Send()
         {
-            if (File.Exists(path)) return new FileInfo(path).Length;
-            long size = 0;
-            foreach (var f in Directory.GetFiles(path, "*", SearchOption.AllDirectories)) size += new FileInfo(f).Length;
-            return size;
-        }
-
-        public UnityWebRequestAsyncOperation SendWebRequest()
-        {
-            var path = Resolve(url, out var err, out var code);
+            var path = Resolve(m_Url, out var err);
             error = err;
-            responseCode = code;
             if (path != null)
             {
-                m_ContentLength = SizeOf(path);
-                if (method != "HEAD") downloadedBytes = (ulong)m_ContentLength;
+                m_ContentLength = 0;
+                if (File.Exists(path)) m_ContentLength = new FileInfo(path).Length;
+                else foreach (var f in Directory.GetFiles(path, "*", SearchOption.AllDirectories)) m_ContentLength += new FileInfo(f).Length;
             }
-            isDone = true;
-            var op = new UnityWebRequestAsyncOperation { webRequest = this };
+            var op = new AsyncOperation();
             op.Complete();
             return op;
         }
-
-        [Obsolete("Use SendWebRequest.")]
-        public AsyncOperation Send() => SendWebRequest();
 
         public string GetResponseHeader(string name)
         {
@@ -106,8 +77,6 @@ namespace UnityEngine.Networking
                 return m_ContentLength.ToString();
             return null;
         }
-
-        public void Abort() { }
 
         public void Dispose() { }
     }
@@ -118,11 +87,11 @@ namespace UnityEngine
     [Obsolete("Use UnityWebRequest.")]
     public class WWW : IDisposable
     {
+        readonly string m_Url;
         readonly string m_Path;
         readonly Hash128? m_Hash;
         AssetBundle m_Bundle;
 
-        public string url { get; }
         public string error { get; }
         public bool isDone => true;
         public float progress => 1f;
@@ -131,14 +100,14 @@ namespace UnityEngine
 
         WWW(string url, Hash128? hash)
         {
-            this.url = url;
+            m_Url = url;
             m_Hash = hash;
             if (hash.HasValue && Caching.IsVersionCached(url, hash.Value))
             {
                 m_Path = Caching.EntryFolder(url, hash.Value);
                 return;
             }
-            m_Path = UnityWebRequest.Resolve(url, out var err, out _);
+            m_Path = UnityWebRequest.Resolve(url, out var err);
             error = err;
             if (m_Path != null && hash.HasValue && Directory.Exists(m_Path))
             {
@@ -150,16 +119,12 @@ namespace UnityEngine
 
         public static WWW LoadFromCacheOrDownload(string url, Hash128 hash) => new WWW(url, hash);
 
-        public byte[] bytes => m_Path != null && File.Exists(m_Path) ? File.ReadAllBytes(m_Path) : new byte[0];
-
-        public string text => Encoding.UTF8.GetString(bytes);
-
         public AssetBundle assetBundle
         {
             get
             {
                 if (m_Bundle == null && m_Path != null && Directory.Exists(m_Path))
-                    m_Bundle = AssetBundle.Open(m_Path, m_Hash.HasValue ? url + "#" + m_Hash.Value : url);
+                    m_Bundle = AssetBundle.Open(m_Path, m_Hash.HasValue ? m_Url + "#" + m_Hash.Value : m_Url);
                 return m_Bundle;
             }
         }

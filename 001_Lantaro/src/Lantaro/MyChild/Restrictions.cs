@@ -144,7 +144,7 @@ namespace Lantaro.MyChild
                 }
                 if (place == null)
                 {
-                    place = GameTimeService.Instance.Place;
+                    place = GlobalProperties.Get<string>("Place", null);
                 }
                 if (string.IsNullOrEmpty(place))
                 {

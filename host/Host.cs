@@ -1,0 +1,194 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using PRIBEVAN;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+
+namespace LantaroHost
+{
+    /// <summary>
+    /// The start: does Unity's part for the game. It sets the stand-in engine up, loads the first scene
+    /// (built in code by <see cref="Scenes"/>), runs frames on a fixed step and takes input lines:
+    /// "click NAME" clicks the named object, any other line goes to the game's developer console.
+    /// </summary>
+    public sealed class Host
+    {
+        public const float FrameTime = 1f / 30f;
+
+        /// <summary>Environment variable read for the persistent data folder when no argument is given.</summary>
+        public const string DataFolderVariable = "LANTARO_DATA";
+
+        /// <summary>Game time given to the game after each input line before the next one is taken.</summary>
+        public const float SettleSeconds = 2f;
+
+        /// <summary>Game time the boot may take to reach the main menu.</summary>
+        public const float BootSeconds = 60f;
+
+        public Scenes Scenes { get; }
+
+        public bool Quit => Engine.QuitRequested;
+
+        Host(Scenes scenes)
+        {
+            Scenes = scenes;
+        }
+
+        /// <summary>
+        /// Sets the engine up with the given persistent data folder, loads the first scene and runs frames
+        /// until the main menu is open (or the boot time is up).
+        /// </summary>
+        public static Host Boot(string persistentDataPath)
+        {
+            Engine.Reset();
+            string root = ProjectRoot();
+            Resources.AddFolder(Path.Combine(root, "001_Lantaro", "Resources"));
+            Resources.AddFolder(Path.Combine(root, "002_PRIBEVAN", "Resources"));
+            if (!string.IsNullOrEmpty(persistentDataPath))
+            {
+                Application.persistentDataPath = Path.GetFullPath(persistentDataPath);
+            }
+            ClearSessionStatics();
+
+            var host = new Host(new Scenes());
+            host.Scenes.Register();
+            SceneManager.LoadScene(Scenes.BootScene);
+            host.RunUntil(() => host.Scenes.IsMenuOpen(Scenes.StartMenu), BootSeconds);
+            Debug.Log(host.Scenes.IsMenuOpen(Scenes.StartMenu)
+                ? "[Host] Main menu open: " + Scenes.StartMenu + " (" + string.Join(", ", host.Scenes.Clickable()) + ")"
+                : "[Host] The main menu did not open");
+            return host;
+        }
+
+        /// <summary>
+        /// One process runs one game in Unity; a second boot in the same process (tests) starts from the
+        /// state a new process has: the game's own stores that outlive the scenes are emptied.
+        /// </summary>
+        static void ClearSessionStatics()
+        {
+            SceneService.LoadedScenes.Clear();
+            GlobalProperties.Instance.DeregisterAll();
+            GlobalProperties.Instance.Clear();
+            GameRules<FrameworkRules>.Instance.Clear();
+            GameRules<Lantaro.MyChild.MyChildRules>.Instance.Clear();
+        }
+
+        static string ProjectRoot()
+        {
+            var meta = typeof(Host).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().FirstOrDefault(a => a.Key == "ProjectRoot");
+            return meta != null ? meta.Value : Directory.GetCurrentDirectory();
+        }
+
+        public void Frame()
+        {
+            Engine.Frame(FrameTime);
+        }
+
+        /// <summary>Runs frames for the given game time, stopping early if the game quits.</summary>
+        public void RunFor(float seconds)
+        {
+            for (float t = 0f; t < seconds && !Quit; t += FrameTime) Frame();
+        }
+
+        /// <summary>Runs frames until the condition holds; false if the time ran out or the game quit first.</summary>
+        public bool RunUntil(Func<bool> condition, float maxSeconds)
+        {
+            for (float t = 0f; t < maxSeconds && !Quit; t += FrameTime)
+            {
+                if (condition()) return true;
+                Frame();
+            }
+            return condition();
+        }
+
+        /// <summary>
+        /// Takes one input line: "click NAME" sends a pointer click to the active object of that name, any
+        /// other line goes to the developer console. Then the game runs until loads are done. Returns the
+        /// answer (the console's, or what the click found).
+        /// </summary>
+        public string Line(string line)
+        {
+            line = line.Trim();
+            string answer;
+            if (line.Length == 0)
+            {
+                answer = null;
+            }
+            else if (line.StartsWith("click ", StringComparison.OrdinalIgnoreCase))
+            {
+                answer = Click(line.Substring(6).Trim());
+            }
+            else
+            {
+                answer = GConsole.Eval(line);
+            }
+            Settle();
+            return answer;
+        }
+
+        /// <summary>Sends a pointer click to the active object of that name, as Unity's EventSystem does for a tap.</summary>
+        public string Click(string name)
+        {
+            var target = GameObject.Find(name);
+            if (target == null)
+            {
+                return "No active object named '" + name + "'. Clickable: " + string.Join(", ", Scenes.Clickable());
+            }
+            var eventSystem = EventSystem.current;
+            eventSystem.pointerOverGameObject = target;
+            var data = new PointerEventData(eventSystem) { pointerCurrentRaycast = new RaycastResult { gameObject = target } };
+            ExecuteEvents.Execute(target, data, ExecuteEvents.pointerClickHandler);
+            eventSystem.pointerOverGameObject = null;
+            return null;
+        }
+
+        /// <summary>Runs the game for a while after an input, and on while a scene load or unload is going on.</summary>
+        void Settle()
+        {
+            RunFor(SettleSeconds);
+            RunUntil(() => SceneService.HasInstance() && SceneService.Instance.IsLoaded, BootSeconds);
+        }
+
+        public static int Main(string[] args)
+        {
+            string folder = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable(DataFolderVariable);
+            var host = Boot(folder);
+
+            var lines = new BlockingCollection<string>();
+            var reader = new Thread(() =>
+            {
+                string read;
+                while ((read = Console.ReadLine()) != null) lines.Add(read);
+                lines.CompleteAdding();
+            }) { IsBackground = true };
+            reader.Start();
+
+            while (!host.Quit)
+            {
+                string line;
+                if (lines.TryTake(out line))
+                {
+                    Console.WriteLine("> " + line);
+                    string answer = host.Line(line);
+                    if (!string.IsNullOrEmpty(answer)) Console.WriteLine(answer);
+                }
+                else if (lines.IsCompleted)
+                {
+                    break;
+                }
+                else
+                {
+                    // Waiting for the user: the game runs on in real time.
+                    host.Frame();
+                    Thread.Sleep((int)(FrameTime * 1000));
+                }
+            }
+            Console.WriteLine(host.Quit ? "[Host] The game quit" : "[Host] End of input");
+            return 0;
+        }
+    }
+}

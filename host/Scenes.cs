@@ -1,0 +1,255 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Lantaro.MyChild;
+using PRIBEVAN;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace LantaroHost
+{
+    /// <summary>
+    /// The objects Unity's scenes would hold, built in code when the scene loads: the first scene
+    /// ("Boot": services, boot sequence, main menu, developer console) and the scenes the game loads by
+    /// name ("Main"). Objects are built inactive, their inspector fields set, then activated, so Awake
+    /// sees the fields set as in Unity.
+    /// </summary>
+    public sealed class Scenes
+    {
+        public const string BootScene = "Boot";
+        public const string MainScene = "Main";
+        public const string StartMenu = "StartMenu";
+        public const string ChapterMenu = "ChapterMenu";
+
+        /// <summary>The chapters the chapter menu offers a button for (ContinueGameFromChapter).</summary>
+        public static readonly string[] Chapters = { "FirstChapter", "SecondChapter" };
+
+        public MenuManager MenuManager { get; private set; }
+        public SceneLoader SceneLoader { get; private set; }
+
+        readonly Dictionary<string, Menu> _menus = new Dictionary<string, Menu>();
+
+        public void Register()
+        {
+            SceneManager.RegisterSceneBuilder(BootScene, BuildBoot);
+            SceneManager.RegisterSceneBuilder(MainScene, BuildMain);
+        }
+
+        public bool IsMenuOpen(string name)
+        {
+            Menu menu;
+            return _menus.TryGetValue(name, out menu) && menu != null && menu.gameObject.activeInHierarchy;
+        }
+
+        /// <summary>Names of the buttons that can be clicked now.</summary>
+        public IEnumerable<string> Clickable()
+        {
+            return UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.interactable).Select(b => b.name);
+        }
+
+        // ---- Boot: the first scene ----
+
+        void BuildBoot(Scene scene)
+        {
+            var saveData = Inactive("SaveData");
+            saveData.AddComponent<SaveData>();
+
+            var services = Inactive("Services");
+            Child<ServiceManager>(services);
+            Child<Game>(services);
+            Child<SceneService>(services);
+            Child<AssetBundleService>(services);
+            Child<LocalisationService>(services);
+            Child<GameEventService>(services);
+            Child<DialogueService>(services);
+            Child<SoundService>(services);
+            Child<PRIBEVAN.Quality.QualitySettingService>(services);
+            Child<PurchasingService>(services);
+            Child<PRIBEVAN.Achievements.AchievementService>(services);
+            Child<LoadingService>(services);
+            Child<DebugFunctions>(services);
+
+            var eventSystem = Inactive("EventSystem");
+            eventSystem.AddComponent<EventSystem>();
+
+            var console = Inactive("GConsole");
+            console.AddComponent<GConsoleQuit>();
+
+            // The main menu: a canvas with the menu manager and its menus; it is switched on when the
+            // boot sequence has finished.
+            var canvas = Inactive("MenuCanvas");
+            var canvasGroup = canvas.AddComponent<CanvasGroup>();
+            MenuManager = canvas.AddComponent<MenuManager>();
+
+            var loaderObject = Inactive("SceneLoader");
+            SceneLoader = loaderObject.AddComponent<SceneLoader>();
+            Inspector.Set(SceneLoader, "_menuCanvasGroup", canvasGroup);
+
+            var start = AddMenu(canvas, StartMenu);
+            var chapters = AddMenu(canvas, ChapterMenu);
+
+            var chooser = start.gameObject.AddComponent<ChoseChild>();
+            Button(start.gameObject, "KlausButton", chooser.AdoptKlaus);
+            Button(start.gameObject, "KarinButton", chooser.AdoptKarin);
+            var newGame = Button<NewGame>(start.gameObject, "NewGameButton");
+            Inspector.Set(newGame, "_loader", SceneLoader);
+            var continueButton = Button<ContinueGame>(start.gameObject, "ContinueButton");
+            var chaptersButton = Button<ChangeMenu>(start.gameObject, "ChaptersButton");
+            Inspector.Set(chaptersButton, "_menu", chapters);
+            Button<ExitGame>(start.gameObject, "QuitButton");
+
+            // The continue and chapter buttons show only when there is an autosave.
+            var hasAutoSave = start.gameObject.AddComponent<HasAutoSaveEvent>();
+            hasAutoSave.OnHasAutosave = new UnityEvent();
+            hasAutoSave.OnDontHaveAutosave = new UnityEvent();
+            hasAutoSave.OnHasAutosave.AddPersistentListener(() => continueButton.gameObject.SetActive(true));
+            hasAutoSave.OnDontHaveAutosave.AddPersistentListener(() => continueButton.gameObject.SetActive(false));
+            var refresh = start.gameObject.AddComponent<RefreshMainMenu>();
+            Inspector.Set(refresh, "menuLogo", start.gameObject.AddComponent<Image>());
+            refresh.btn1 = continueButton.gameObject;
+            refresh.btn2 = chaptersButton.gameObject;
+            continueButton.gameObject.SetActive(false);
+            chaptersButton.gameObject.SetActive(false);
+
+            foreach (var chapter in Chapters)
+            {
+                var fromChapter = Button<ContinueGameFromChapter>(chapters.gameObject, chapter + "Button");
+                Inspector.Set(fromChapter, "ChapterName", chapter);
+            }
+            var back = Button<ChangeMenu>(chapters.gameObject, "BackButton");
+            Inspector.Set(back, "_menu", start);
+
+            Inspector.Set(MenuManager, "_firstMenu", start);
+            Inspector.Set(MenuManager, "_menus", new[] { start, chapters });
+
+            // The boot sequence and its parts; when it finishes, the menu is switched on.
+            var boot = Inactive("BootSequence");
+            var sequence = boot.AddComponent<BootSequence>();
+            var prefsCheck = boot.AddComponent<CheckForExistingPlayerPrefsEntry>();
+            prefsCheck.PlayerPrefsEntryName = "MCL_Intro_Seen";
+            var introSeen = boot.AddComponent<CreatePlayerPrefsEntryWithBoolName>();
+            introSeen.PlayerPrefsEntryName = prefsCheck.PlayerPrefsEntryName;
+            introSeen.Value = true;
+            // First start: no intro story here, so the entry is written and the part finishes.
+            prefsCheck.OnEntryMissing.AddPersistentListener(introSeen.CreateAndSetEntry);
+            prefsCheck.OnEntryMissing.AddPersistentListener(prefsCheck.FinishSequence);
+            var versionCheck = boot.AddComponent<OutOfDateVersionChecker>();
+            var languageCheck = boot.AddComponent<CheckForUpdateToChosenLanguage>();
+            sequence.BootSequenceParts.AddRange(new BootSequencePart[] { prefsCheck, versionCheck, languageCheck });
+            sequence.OnFinishedBootSequence.AddPersistentListener(() => canvas.SetActive(true));
+
+            Activate(saveData, services, eventSystem, console, loaderObject, boot);
+            Inspector.Deserialize(canvas);
+
+            // The boot sequence starts once every service is set up.
+            ServiceManager.Instance.OnAllServicesSetup += sequence.StartBootSequence;
+        }
+
+        Menu AddMenu(GameObject canvas, string name)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(canvas.transform, false);
+            go.AddComponent<CanvasGroup>();
+            var menu = go.AddComponent<Menu>();
+            Inspector.Set(menu, "_name", name);
+            go.SetActive(false);
+            _menus[name] = menu;
+            return menu;
+        }
+
+        // ---- Main: the game ----
+
+        void BuildMain(Scene scene)
+        {
+            var services = Inactive("GameServices");
+            Child<GameTimeService>(services);
+            Child<GameManager>(services);
+            Child<ActivityService>(services);
+            Child<NavigationService>(services);
+            Child<HopeService>(services);
+            Child<GlobalEventsService>(services);
+            Child<SpawnService>(services);
+            Child<GameItemStockerService>(services);
+            Child<PickUpStockerService>(services);
+            Child<GameSeasonService>(services);
+            var live2DManager = Child<Live2DManager>(services);
+            var model = Child<LAppModelProxy>(services);
+            Inspector.Set(live2DManager, "_live2DController", model);
+
+            // The child: its state machine, one object per mood state with its evaluator, and the mood
+            // matrix that keeps the traits.
+            var child = Inactive("Child");
+            var character = child.AddComponent<Character>();
+            var matrix = Child<CharacterMoodMatrix>(child);
+            Inspector.Set(character, "_moodMatrix", matrix);
+            Inspector.Set(matrix, "_character", character);
+            State<HappyState>(child, character);
+            State<SadState>(child, character);
+            State<ShameState>(child, character);
+            State<AnxiousState>(child, character);
+            State<AngryState>(child, character);
+            State<TraumaState>(child, character);
+
+            // The game's developer console commands; they register when the game has loaded.
+            var console = Inactive("GConsoleCommands");
+            console.AddComponent<GConsoleMacros>();
+            console.AddComponent<GConsoleCustomCommands>();
+
+            Activate(services, child, console);
+        }
+
+        static void State<T>(GameObject child, Character character) where T : CharacterState
+        {
+            var state = Child<T>(child);
+            var evaluator = state.gameObject.AddComponent<CharacterEvaluator>();
+            Inspector.Set(state, "_evaluator", evaluator);
+            Inspector.Set(state, "_stateMachine", character);
+            Inspector.Set(evaluator, "_state", state);
+        }
+
+        // ---- helpers ----
+
+        /// <summary>The scene's objects come alive in order, their serialized fields filled as Unity loads them.</summary>
+        static void Activate(params GameObject[] roots)
+        {
+            foreach (var root in roots) Inspector.Deserialize(root);
+            foreach (var root in roots) root.SetActive(true);
+        }
+
+        static GameObject Inactive(string name)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            return go;
+        }
+
+        static T Child<T>(GameObject parent) where T : Component
+        {
+            var go = new GameObject(typeof(T).Name);
+            go.transform.SetParent(parent.transform, false);
+            return go.AddComponent<T>();
+        }
+
+        /// <summary>A button whose click calls the action, wired as in the inspector.</summary>
+        static Button Button(GameObject parent, string name, UnityAction onClick)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            var button = go.AddComponent<Button>();
+            button.onClick.AddPersistentListener(onClick);
+            return button;
+        }
+
+        /// <summary>A button whose click runs the IRun component it carries.</summary>
+        static T Button<T>(GameObject parent, string name) where T : Component, PRIBEVAN.Commands.IRun
+        {
+            T run = null;
+            var button = Button(parent, name, () => run.Run());
+            run = button.gameObject.AddComponent<T>();
+            return run;
+        }
+    }
+}
