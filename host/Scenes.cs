@@ -21,6 +21,8 @@ namespace LantaroHost
     {
         public const string BootScene = "Boot";
         public const string MainScene = "Main";
+        public const string ArtScene = "Art";
+        public const string Live2DScene = "Live2D";
         public const string StartMenu = "StartMenu";
         public const string ChapterMenu = "ChapterMenu";
 
@@ -36,6 +38,8 @@ namespace LantaroHost
         {
             SceneManager.RegisterSceneBuilder(BootScene, BuildBoot);
             SceneManager.RegisterSceneBuilder(MainScene, BuildMain);
+            SceneManager.RegisterSceneBuilder(ArtScene, BuildArt);
+            SceneManager.RegisterSceneBuilder(Live2DScene, BuildLive2D);
         }
 
         public bool IsMenuOpen(string name)
@@ -160,11 +164,17 @@ namespace LantaroHost
             return menu;
         }
 
-        // ---- Main: the game ----
+        // ---- Main: the game; its root loads "Art" and "Live2D" beside it ----
 
         void BuildMain(Scene scene)
         {
-            var services = Inactive("GameServices");
+            var root = Root(MainScene, ArtScene, Live2DScene);
+
+            var camera = Child<Camera>(root);
+            camera.gameObject.name = "Main Camera";
+            camera.gameObject.tag = "MainCamera";
+
+            var services = Child(root, "GameServices");
             Child<GameTimeService>(services);
             Child<GameManager>(services);
             Child<ActivityService>(services);
@@ -175,13 +185,10 @@ namespace LantaroHost
             Child<GameItemStockerService>(services);
             Child<PickUpStockerService>(services);
             Child<GameSeasonService>(services);
-            var live2DManager = Child<Live2DManager>(services);
-            var model = Child<LAppModelProxy>(services);
-            Inspector.Set(live2DManager, "_live2DController", model);
 
             // The child: its state machine, one object per mood state with its evaluator, and the mood
             // matrix that keeps the traits.
-            var child = Inactive("Child");
+            var child = Child(root, "Child");
             var character = child.AddComponent<Character>();
             var matrix = Child<CharacterMoodMatrix>(child);
             Inspector.Set(character, "_moodMatrix", matrix);
@@ -193,12 +200,81 @@ namespace LantaroHost
             State<AngryState>(child, character);
             State<TraumaState>(child, character);
 
+            // The dialogue runner and its panel.
+            var dialogue = Child(root, "Dialogue");
+            dialogue.AddComponent<Dialogue>();
+            dialogue.AddComponent<DialogueImplementation>();
+            BuildDialoguePanel(root);
+
+            // The in-game menu: back to the main menu.
+            var gameMenu = Child(root, "GameMenu");
+            var back = Button<GoBackToMenuCommand>(gameMenu, "BackToMenuButton");
+
             // The game's developer console commands; they register when the game has loaded.
-            var console = Inactive("GConsoleCommands");
+            var console = Child(root, "GConsoleCommands");
             console.AddComponent<GConsoleMacros>();
             console.AddComponent<GConsoleCustomCommands>();
 
-            Activate(services, child, console);
+            Activate(root);
+        }
+
+        void BuildArt(Scene scene)
+        {
+            Activate(Root(ArtScene));
+        }
+
+        void BuildLive2D(Scene scene)
+        {
+            var root = Root(Live2DScene);
+            var live2DCamera = Child<Camera>(root);
+            live2DCamera.gameObject.name = "Live2DCam";
+            var manager = Child<Live2DManager>(root);
+            var model = Child<LAppModelProxy>(root);
+            Inspector.Set(manager, "_live2DController", model);
+            Child<Live2DController>(root);
+            Activate(root);
+        }
+
+        static void BuildDialoguePanel(GameObject root)
+        {
+            var panel = Panel<DialoguePanel>(root, "DialoguePanel");
+            var speech = Panel<BasicMenuPanel>(panel.gameObject, "DialogueSpeech");
+            var options = Panel<BasicMenuPanel>(panel.gameObject, "DialogueOptions");
+            Inspector.Set(panel, "_otherTextPanel", speech);
+            Inspector.Set(panel, "_otherOptionsPanel", options);
+            panel.Text = Child(speech.gameObject, "Text").AddComponent<TMPro.TextMeshProUGUI>();
+            panel.WaitingText = Child(speech.gameObject, "WaitingText").AddComponent<TMPro.TextMeshProUGUI>();
+            var answers = Child(options.gameObject, "Answers").AddComponent<DialogueAnswers>();
+            Inspector.Set(answers, "_canvasGroup", options.GetComponent<CanvasGroup>());
+            Inspector.Set(answers, "_singleAnswer", Answer(answers.gameObject, "SingleAnswer"));
+            Inspector.Set(answers, "_multipleAnswers", new[] { Answer(answers.gameObject, "Answer0"), Answer(answers.gameObject, "Answer1"), Answer(answers.gameObject, "Answer2") });
+            Inspector.Set(panel, "_dialogueAnswers", answers);
+        }
+
+        static T Panel<T>(GameObject parent, string name) where T : AbstractNamedPanel
+        {
+            var go = Child(parent, name);
+            go.AddComponent<CanvasGroup>();
+            var panel = go.AddComponent<T>();
+            Inspector.Set(panel, "_name", name);
+            return panel;
+        }
+
+        static DialogueAnswer Answer(GameObject parent, string name)
+        {
+            var answer = Child(parent, name).AddComponent<DialogueAnswer>();
+            Inspector.Set(answer, "_textBox", Child(answer.gameObject, "Text").AddComponent<TMPro.TextMeshProUGUI>());
+            return answer;
+        }
+
+        /// <summary>A scene's root object: the scene root component named as the scene, with the scenes it loads beside it.</summary>
+        static GameObject Root(string name, params string[] dependencies)
+        {
+            var root = Inactive(name);
+            var sceneRoot = root.AddComponent<UISceneRoot>();
+            Inspector.Set(sceneRoot, "_sceneName", name);
+            Inspector.Set(sceneRoot, "SceneDependency", new List<string>(dependencies));
+            return root;
         }
 
         static void State<T>(GameObject child, Character character) where T : CharacterState
@@ -228,17 +304,20 @@ namespace LantaroHost
 
         static T Child<T>(GameObject parent) where T : Component
         {
-            var go = new GameObject(typeof(T).Name);
+            return Child(parent, typeof(T).Name).AddComponent<T>();
+        }
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            var go = new GameObject(name);
             go.transform.SetParent(parent.transform, false);
-            return go.AddComponent<T>();
+            return go;
         }
 
         /// <summary>A button whose click calls the action, wired as in the inspector.</summary>
         static Button Button(GameObject parent, string name, UnityAction onClick)
         {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
-            var button = go.AddComponent<Button>();
+            var button = Child(parent, name).AddComponent<Button>();
             button.onClick.AddPersistentListener(onClick);
             return button;
         }

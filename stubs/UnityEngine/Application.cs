@@ -71,19 +71,16 @@ namespace UnityEngine
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
 
         public static event LogCallback logMessageReceived;
-        public static event Action quitting;
 
-        internal static void RaiseLog(string condition, string stackTrace, LogType type)
+        internal static void RaiseLog(string condition, LogType type)
         {
-            logMessageReceived?.Invoke(condition, stackTrace, type);
+            var handlers = logMessageReceived;
+            if (handlers != null) handlers(condition, Environment.StackTrace, type);
         }
-
-        internal static void RaiseQuitting() => quitting?.Invoke();
 
         internal static void ResetState()
         {
             logMessageReceived = null;
-            quitting = null;
             targetFrameRate = -1;
         }
 
@@ -95,17 +92,18 @@ namespace UnityEngine
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
     }
 
-    // Finds the folder of the project (the one that holds Lantaro.csproj) from the working directory or the program's folder.
+    // Finds the folder of the project (the one that holds Lantaro.csproj) from the working directory, the program's
+    // folder, or the folder these stand-ins were built from (for builds with their output elsewhere).
     static class ProjectFolders
     {
         static string s_Root;
 
         internal static string Root => s_Root ??= FindRoot();
 
-        static string FindRoot()
+        static string FindRoot([System.Runtime.CompilerServices.CallerFilePath] string sourceFile = "")
         {
-            foreach (var start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
-                for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
+            foreach (var start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory, Path.GetDirectoryName(sourceFile) })
+                for (var d = string.IsNullOrEmpty(start) ? null : new DirectoryInfo(start); d != null; d = d.Parent)
                     if (File.Exists(Path.Combine(d.FullName, "Lantaro.csproj"))) return d.FullName;
             return Directory.GetCurrentDirectory();
         }

@@ -48,7 +48,6 @@ namespace UnityEngine
 
         internal readonly MonoBehaviour m_Owner;
         internal readonly IEnumerator m_Routine;
-        internal readonly string m_MethodName;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Finished;
         internal Wait m_Wait;
@@ -58,11 +57,10 @@ namespace UnityEngine
         internal AsyncOperation m_WaitOp;
         internal List<Coroutine> m_Waiters;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_Owner = owner;
             m_Routine = routine;
-            m_MethodName = methodName;
             m_Stack.Push(routine);
         }
 

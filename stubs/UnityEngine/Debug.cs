@@ -17,14 +17,13 @@ namespace UnityEngine
         internal static void Write(LogType type, object message, Object context = null)
         {
             var text = message == null ? "Null" : message.ToString();
-            var stack = Environment.StackTrace;
             var prefix = type == LogType.Log ? "" : "[" + type + "] ";
             var line = prefix + text;
             if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert)
                 Console.Error.WriteLine(line);
             else
                 Console.WriteLine(line);
-            Application.RaiseLog(text, stack, type);
+            Application.RaiseLog(text, type);
         }
 
         public static void Log(object message) => Write(LogType.Log, message);

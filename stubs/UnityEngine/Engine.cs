@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        struct PendingInvoke
+        sealed class PendingInvoke
         {
             public MonoBehaviour owner;
             public string method;
@@ -107,7 +107,6 @@ namespace UnityEngine
             if (QuitRequested) return;
             foreach (var b in s_Behaviours.ToArray())
                 if (!b.m_Destroyed && b.m_Awoken) Lifecycle.Call(b, "OnApplicationQuit");
-            Application.RaiseQuitting();
             QuitRequested = true;
             Quit?.Invoke();
         }
@@ -152,12 +151,9 @@ namespace UnityEngine
 
         static void DestroyDue()
         {
-            foreach (var entry in s_PendingDestroy.ToArray())
-            {
-                if (entry.due > Time.time) continue;
-                s_PendingDestroy.Remove(entry);
-                DestroyNow(entry.obj);
-            }
+            var due = s_PendingDestroy.FindAll(e => e.due <= Time.time);
+            s_PendingDestroy.RemoveAll(e => e.due <= Time.time);
+            foreach (var entry in due) DestroyNow(entry.obj);
         }
 
         internal static void DestroyNow(Object obj)
@@ -207,9 +203,9 @@ namespace UnityEngine
 
         // ---- coroutines ----
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine(owner, routine, methodName);
+            var c = new Coroutine(owner, routine);
             s_Coroutines.Add(c);
             c.Step();
             return c;
@@ -220,19 +216,13 @@ namespace UnityEngine
         internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             foreach (var c in s_Coroutines.ToArray())
-                if (c.m_Owner == owner && c.m_Routine == routine) c.Stop();
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, string methodName)
-        {
-            foreach (var c in s_Coroutines.ToArray())
-                if (c.m_Owner == owner && c.m_MethodName == methodName) c.Stop();
+                if (ReferenceEquals(c.m_Owner, owner) && c.m_Routine == routine) c.Stop();
         }
 
         internal static void StopCoroutinesOf(MonoBehaviour owner)
         {
             foreach (var c in s_Coroutines.ToArray())
-                if (c.m_Owner == owner) c.Stop();
+                if (ReferenceEquals(c.m_Owner, owner)) c.Stop();
         }
 
         internal static void StopCoroutinesOf(GameObject go)
@@ -248,24 +238,16 @@ namespace UnityEngine
             s_Invokes.Add(new PendingInvoke { owner = owner, method = method, due = Time.time + time });
         }
 
-        internal static void CancelInvokesOf(MonoBehaviour owner, string method)
-        {
-            s_Invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        }
+        internal static void CancelInvokesOf(MonoBehaviour owner) => s_Invokes.RemoveAll(i => ReferenceEquals(i.owner, owner));
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_Invokes.Exists(i => i.owner == owner && (method == null || i.method == method));
-        }
+        internal static bool IsInvoking(MonoBehaviour owner) => s_Invokes.Exists(i => ReferenceEquals(i.owner, owner));
 
         static void RunInvokes()
         {
             foreach (var inv in s_Invokes.ToArray())
             {
                 if (inv.due > Time.time) continue;
-                int index = s_Invokes.IndexOf(inv);
-                if (index < 0) continue;
-                s_Invokes.RemoveAt(index);
+                if (!s_Invokes.Remove(inv)) continue;
                 if (inv.owner.m_Destroyed) continue;
                 var m = Messages.FindNoArg(inv.owner.GetType(), inv.method);
                 if (m == null)

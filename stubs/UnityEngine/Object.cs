@@ -4,6 +4,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
+// Unity's serialization rules are the [Serializable] / [NonSerialized] marks, read through the (obsolete-marked) reflection flags.
+#pragma warning disable SYSLIB0050
+
 namespace UnityEngine
 {
     [Flags]
@@ -18,7 +21,7 @@ namespace UnityEngine
     {
         static int s_NextInstanceId;
 
-        readonly int m_InstanceId = System.Threading.Interlocked.Increment(ref s_NextInstanceId);
+        int m_InstanceId = System.Threading.Interlocked.Increment(ref s_NextInstanceId);
         string m_Name = "";
         internal bool m_Destroyed;
         internal bool m_Destroying;
@@ -78,7 +81,8 @@ namespace UnityEngine
             GameObject sourceGo = original as GameObject ?? (original as Component)?.gameObject;
             if (sourceGo == null)
             {
-                var copy = (Object)original.MemberwiseCloneObject();
+                var copy = (Object)original.MemberwiseClone();
+                copy.m_InstanceId = System.Threading.Interlocked.Increment(ref s_NextInstanceId);
                 copy.m_Name = original.name + "(Clone)";
                 if (copy is ScriptableObject so) ScriptableObject.Register(so);
                 return copy;
@@ -102,13 +106,6 @@ namespace UnityEngine
             return map.TryGetValue(original, out var c) ? c : null;
         }
 
-        object MemberwiseCloneObject()
-        {
-            var copy = (Object)MemberwiseClone();
-            typeof(Object).GetField("m_InstanceId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(copy, System.Threading.Interlocked.Increment(ref s_NextInstanceId));
-            return copy;
-        }
-
         // ---- Destroy ----
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
@@ -125,8 +122,12 @@ namespace UnityEngine
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
             if (go == null) return;
-            var root = go.transform.root.gameObject;
-            root.MoveToScene(SceneManagement.SceneManager.DontDestroyOnLoadScene);
+            if (go.transform.parent != null)
+            {
+                Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+                return;
+            }
+            go.MoveToScene(SceneManagement.SceneManager.DontDestroyOnLoadScene);
         }
 
         // ---- Find ----
