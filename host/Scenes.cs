@@ -190,6 +190,7 @@ namespace LantaroHost
             // matrix that keeps the traits.
             var child = Child(root, "Child");
             var character = child.AddComponent<Character>();
+            child.AddComponent<Live2DController>();
             var matrix = Child<CharacterMoodMatrix>(child);
             Inspector.Set(character, "_moodMatrix", matrix);
             Inspector.Set(matrix, "_character", character);
@@ -231,7 +232,6 @@ namespace LantaroHost
             var manager = Child<Live2DManager>(root);
             var model = Child<LAppModelProxy>(root);
             Inspector.Set(manager, "_live2DController", model);
-            Child<Live2DController>(root);
             Activate(root);
         }
 

@@ -122,6 +122,21 @@ namespace UnityEngine
 
         internal static void RegisterScriptableObject(ScriptableObject so) => s_ScriptableObjects.Add(so);
 
+        // Takes a hierarchy out of the scene, as a prefab asset: no messages, coroutines or Find.
+        internal static void MakePrefab(GameObject root)
+        {
+            foreach (var t in root.GetComponentsInChildren<Transform>(true))
+            {
+                var go = t.gameObject;
+                StopCoroutinesOf(go);
+                s_GameObjects.Remove(go);
+                foreach (var c in go.ComponentList)
+                    if (c is MonoBehaviour mb) s_Behaviours.Remove(mb);
+                go.m_Scene = null;
+            }
+            root.SetActiveSilently(true);
+        }
+
         internal static IEnumerable<GameObject> AllGameObjects()
         {
             foreach (var go in s_GameObjects.ToArray())

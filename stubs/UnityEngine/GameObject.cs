@@ -94,6 +94,8 @@ namespace UnityEngine
             RefreshActivation(this);
         }
 
+        internal void SetActiveSilently(bool value) => m_ActiveSelf = value;
+
         // Brings the behaviours of the subtree in line with their active state (Awake, OnEnable, OnDisable).
         internal static void RefreshActivation(GameObject go)
         {

@@ -46,8 +46,14 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Host-facing: makes an asset built in code (e.g. a prefab GameObject) loadable at a resource path.</summary>
-        public static void Register(string path, Object asset) => s_Registered[Normalize(path)] = asset;
+        /// <summary>Host-facing: makes an asset built in code loadable at a resource path. A GameObject becomes a prefab:
+        /// it leaves the scene (no more messages, not found by Find) and is marked active, so its copies start active.
+        /// Build it inactive, so that its own behaviours don't wake.</summary>
+        public static void Register(string path, Object asset)
+        {
+            if (asset is GameObject go) Engine.MakePrefab(go);
+            s_Registered[Normalize(path)] = asset;
+        }
 
         internal static void ResetState() => s_Cache.Clear();
 

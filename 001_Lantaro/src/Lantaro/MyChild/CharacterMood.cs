@@ -1019,7 +1019,7 @@ namespace Lantaro.MyChild
         {
             base.Exited();
             gameObject.SetActive(false);
-            GlobalProperties.Set(PropertyName, $"CharacterState/{PropertyName}", false);
+            GlobalProperties.Set(PropertyName, $"CharacterState/{PropertyName}", false, false);
         }
     }
 }
