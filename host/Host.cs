@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -31,6 +32,9 @@ namespace LantaroHost
 
         public Scenes Scenes { get; }
 
+        /// <summary>The log lines since the boot (what the console shows).</summary>
+        public List<string> Log { get; } = new List<string>();
+
         public bool Quit => Engine.QuitRequested;
 
         Host(Scenes scenes)
@@ -55,11 +59,12 @@ namespace LantaroHost
             ClearSessionStatics();
 
             var host = new Host(new Scenes());
+            Application.logMessageReceived += (message, stack, type) => host.Log.Add(message);
             host.Scenes.Register();
             SceneManager.LoadScene(Scenes.BootScene);
             host.RunUntil(() => host.Scenes.IsMenuOpen(Scenes.StartMenu), BootSeconds);
             Debug.Log(host.Scenes.IsMenuOpen(Scenes.StartMenu)
-                ? "[Host] Main menu open: " + Scenes.StartMenu + " (" + string.Join(", ", host.Scenes.Clickable()) + ")"
+                ? "[Host] Main menu open: " + Scenes.StartMenu + ", language " + LocalisationService.Instance.Language + ". Clickable: " + string.Join(", ", host.Scenes.Clickable())
                 : "[Host] The main menu did not open");
             return host;
         }

@@ -22,7 +22,6 @@ namespace LantaroHost
         public const string BootScene = "Boot";
         public const string MainScene = "Main";
         public const string ArtScene = "Art";
-        public const string Live2DScene = "Live2D";
         public const string StartMenu = "StartMenu";
         public const string ChapterMenu = "ChapterMenu";
 
@@ -31,6 +30,7 @@ namespace LantaroHost
 
         public MenuManager MenuManager { get; private set; }
         public SceneLoader SceneLoader { get; private set; }
+        public BootSequence BootSequence { get; private set; }
 
         readonly Dictionary<string, Menu> _menus = new Dictionary<string, Menu>();
 
@@ -39,7 +39,6 @@ namespace LantaroHost
             SceneManager.RegisterSceneBuilder(BootScene, BuildBoot);
             SceneManager.RegisterSceneBuilder(MainScene, BuildMain);
             SceneManager.RegisterSceneBuilder(ArtScene, BuildArt);
-            SceneManager.RegisterSceneBuilder(Live2DScene, BuildLive2D);
         }
 
         public bool IsMenuOpen(string name)
@@ -118,10 +117,17 @@ namespace LantaroHost
             continueButton.gameObject.SetActive(false);
             chaptersButton.gameObject.SetActive(false);
 
+            // A chapter's button shows only when there is a save of that chapter.
             foreach (var chapter in Chapters)
             {
                 var fromChapter = Button<ContinueGameFromChapter>(chapters.gameObject, chapter + "Button");
                 Inspector.Set(fromChapter, "ChapterName", chapter);
+                var hasChapter = chapters.gameObject.AddComponent<HasChapterSaveEvent>();
+                Inspector.Set(hasChapter, "ChapterName", chapter);
+                hasChapter.OnHasChapter = new UnityEvent();
+                hasChapter.OnDontHaveChapter = new UnityEvent();
+                hasChapter.OnHasChapter.AddPersistentListener(() => fromChapter.gameObject.SetActive(true));
+                hasChapter.OnDontHaveChapter.AddPersistentListener(() => fromChapter.gameObject.SetActive(false));
             }
             var back = Button<ChangeMenu>(chapters.gameObject, "BackButton");
             Inspector.Set(back, "_menu", start);
@@ -131,7 +137,7 @@ namespace LantaroHost
 
             // The boot sequence and its parts; when it finishes, the menu is switched on.
             var boot = Inactive("BootSequence");
-            var sequence = boot.AddComponent<BootSequence>();
+            var sequence = BootSequence = boot.AddComponent<BootSequence>();
             var prefsCheck = boot.AddComponent<CheckForExistingPlayerPrefsEntry>();
             prefsCheck.PlayerPrefsEntryName = "MCL_Intro_Seen";
             var introSeen = boot.AddComponent<CreatePlayerPrefsEntryWithBoolName>();
@@ -164,11 +170,11 @@ namespace LantaroHost
             return menu;
         }
 
-        // ---- Main: the game; its root loads "Art" and "Live2D" beside it ----
+        // ---- Main: the game; its root loads "Art" (where the locations go) beside it ----
 
         void BuildMain(Scene scene)
         {
-            var root = Root(MainScene, ArtScene, Live2DScene);
+            var root = Root(MainScene, ArtScene);
 
             var camera = Child<Camera>(root);
             camera.gameObject.name = "Main Camera";
@@ -191,6 +197,14 @@ namespace LantaroHost
             var child = Child(root, "Child");
             var character = child.AddComponent<Character>();
             child.AddComponent<Live2DController>();
+
+            // The child's Live2D model and the camera it renders with.
+            var live2DCamera = Child<Camera>(root);
+            live2DCamera.gameObject.name = "Live2DCam";
+            var live2DManager = Child<Live2DManager>(services);
+            var model = Child<LAppModelProxy>(services);
+            model._renderCam = live2DCamera;
+            Inspector.Set(live2DManager, "_live2DController", model);
             var matrix = Child<CharacterMoodMatrix>(child);
             Inspector.Set(character, "_moodMatrix", matrix);
             Inspector.Set(matrix, "_character", character);
@@ -222,17 +236,6 @@ namespace LantaroHost
         void BuildArt(Scene scene)
         {
             Activate(Root(ArtScene));
-        }
-
-        void BuildLive2D(Scene scene)
-        {
-            var root = Root(Live2DScene);
-            var live2DCamera = Child<Camera>(root);
-            live2DCamera.gameObject.name = "Live2DCam";
-            var manager = Child<Live2DManager>(root);
-            var model = Child<LAppModelProxy>(root);
-            Inspector.Set(manager, "_live2DController", model);
-            Activate(root);
         }
 
         static void BuildDialoguePanel(GameObject root)

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Debug / ILogger / LogType (Unity engine logging): writes to the console and raises Application.logMessageReceived.
+// Stand-in for UnityEngine.Debug / LogType (Unity engine logging): writes to the console and raises Application.logMessageReceived.
 using System;
 
 namespace UnityEngine

@@ -1,5 +1,5 @@
-// Stand-in for Unity's immediate-mode GUI (UnityEngine.GUI / GUIStyle / GUIContent, Unity engine): compile-only data,
-// OnGUI is never called here.
+// Stand-in for Unity's immediate-mode drawing (UnityEngine.GUI / GUIStyle / GUIUtility / GL, and WebCamDevice; Unity
+// engine): compile-only data, nothing is drawn and OnGUI is never called here.
 using System;
 
 namespace UnityEngine

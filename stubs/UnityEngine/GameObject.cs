@@ -144,6 +144,7 @@ namespace UnityEngine
             if (componentType.IsAbstract) throw new ArgumentException("Cannot add an abstract component: " + componentType);
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.m_GameObject = this;
+            GameObjectCloner.FillSerializedDefaults(c);
             m_Components.Add(c);
             Engine.RegisterComponent(c);
             c.OnAddedInternal();

@@ -192,6 +192,21 @@ namespace UnityEngine
             return clone;
         }
 
+        // A new component's serialized fields that its constructor left null get what Unity's serializer gives them:
+        // "" for a string, an empty array or list, a new instance of a [Serializable] class (e.g. a UnityEvent).
+        internal static void FillSerializedDefaults(Component c)
+        {
+            foreach (var f in FieldsOf(c.GetType()))
+            {
+                if (f.GetValue(c) != null || !IsSerialized(f)) continue;
+                var t = f.FieldType;
+                if (t == typeof(string)) f.SetValue(c, "");
+                else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+                else if (!typeof(Object).IsAssignableFrom(t) && t.IsClass && t.GetConstructor(Type.EmptyTypes) != null)
+                    f.SetValue(c, Activator.CreateInstance(t));
+            }
+        }
+
         static readonly Dictionary<Type, List<FieldInfo>> s_Fields = new Dictionary<Type, List<FieldInfo>>();
 
         static List<FieldInfo> FieldsOf(Type type)

@@ -1,5 +1,5 @@
-// Stand-in for the UnityEngine physics types (Unity engine) as data: colliders, rigidbody, collisions, raycast hits,
-// LayerMask, Physics (no simulation: nothing collides, raycasts hit nothing), Gizmos (editor drawing: no-op), Matrix4x4.
+// Stand-in for the UnityEngine physics types (Unity engine) as data: colliders, collisions, raycast hits, LayerMask,
+// Physics (no simulation: nothing collides), Gizmos (editor drawing: no-op), Matrix4x4.
 using System;
 using System.Collections.Generic;
 
@@ -38,7 +38,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public Vector2 offset { get; set; }
-        public bool isTrigger { get; set; }
         public virtual Bounds bounds => new Bounds(transform.position + (Vector3)offset, Vector3.zero);
         public bool OverlapPoint(Vector2 point)
         {

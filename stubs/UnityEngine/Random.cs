@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Random (Unity engine random numbers), seeded with InitState.
+// Stand-in for UnityEngine.Random (Unity engine random numbers).
 namespace UnityEngine
 {
     public static class Random

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Screen / Resolution / SystemInfo (Unity engine display and device data); the host may set the size.
+// Stand-in for UnityEngine.Screen / Resolution / SystemInfo (Unity engine display and device data).
 using System;
 
 namespace UnityEngine
@@ -14,6 +14,7 @@ namespace UnityEngine
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static bool fullScreen { get; set; }
+
         public static Resolution[] resolutions => new[]
         {
             new Resolution { width = 1280, height = 720 },

@@ -248,13 +248,11 @@ namespace PRIBEVAN
 			
 				// The period is set before the overtime flag and mandatory activities are loaded,
 				// and that update raises OnGameTimeChanged.
-				UpdatePeriod(dayConfig.StartMajor, dayConfig.StartMinor, loadMandatoryActivities);
+				UpdatePeriod(dayConfig.StartMajor, dayConfig.StartMinor, false);
 				
 				GlobalProperties.Set("Navigation/Outside/IsOvertimeAccessible", dayConfig.OvertimeEnabled);
 				if (loadMandatoryActivities)
 				{
-					// UpdatePeriod has already loaded mandatory activities when this flag is true,
-					// so with the flag set they are loaded twice.
 					ActivityService.Instance.LoadMandatoryActivities();
 				}
 				return true;

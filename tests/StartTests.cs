@@ -1,0 +1,163 @@
+using System;
+using System.IO;
+using System.Linq;
+using Lantaro.MyChild;
+using Lantaro.MyChild.Model;
+using LantaroHost;
+using PRIBEVAN;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J1-J4, the start: each test boots the game through the host's own set-up (Host.Boot) and plays it
+/// as a user does, with clicks and console lines.
+/// </summary>
+public class StartTests
+{
+    static string NewFolder()
+    {
+        return Path.Combine(Path.GetTempPath(), "lantaro-start-" + Guid.NewGuid().ToString("N"));
+    }
+
+    static string AutoSaveFile(string folder)
+    {
+        return Path.Combine(folder, "Saves", "GameAutosave", "AutoSave.json");
+    }
+
+    /// <summary>Starts a new game with the child and waits until its first day is set up.</summary>
+    static void NewGame(Host host, string child)
+    {
+        host.Line("click " + child + "Button");
+        host.Line("click NewGameButton");
+        Assert.True(host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f), "the first day was not set up");
+    }
+
+    /// <summary>
+    /// J1: the boot sets the save store and every service up, loads the language, runs the boot
+    /// sequence's parts and opens the main menu, and the log says so. A click on the continue button,
+    /// which the menu hides while there is no save, finds nothing; an unknown console line is answered.
+    /// </summary>
+    [Fact]
+    public void J1_BootReachesTheMainMenu()
+    {
+        var host = Host.Boot(NewFolder());
+
+        Assert.True(host.Scenes.IsMenuOpen(Scenes.StartMenu));
+        Assert.False(host.Scenes.IsMenuOpen(Scenes.ChapterMenu));
+        Assert.True(ServiceManager.Instance.AreServicesSetup());
+        Assert.True(LocalisationService.Instance.IsSetup() && AssetBundleService.Instance.IsSetup() && SoundService.Instance.IsSetup());
+        Assert.Equal("English", LocalisationService.Instance.Language);
+        Assert.True(LocalisationService.Instance.IsTranslationLoaded("English"));
+        Assert.Empty(host.Scenes.BootSequence.BootSequenceParts);
+        Assert.True(DataSave_GARLEDEX.dataDic.ContainsKey("MCL_Intro_Seen"));
+        Assert.Contains(host.Log, line => line.StartsWith("[Host] Main menu open: StartMenu, language English"));
+
+        Assert.StartsWith("No active object named 'ContinueButton'", host.Line("click ContinueButton"));
+        Assert.StartsWith("Error: unknown command", host.Line("get Day"));
+        Assert.True(host.Scenes.IsMenuOpen(Scenes.StartMenu));
+    }
+
+    /// <summary>
+    /// J2: with either child, a new game loads the rules and "Main", sets day 1 up, broadcasts
+    /// GameLoaded and writes the first autosave. A second press on "new game" while it loads is
+    /// refused by the scene loader.
+    /// </summary>
+    [Fact]
+    public void J2_NewGameWithEitherChildStartsDayOne()
+    {
+        foreach (var child in new[] { "Klaus", "Karin" })
+        {
+            string folder = NewFolder();
+            var host = Host.Boot(folder);
+            host.Line("click " + child + "Button");
+            host.Click("NewGameButton");
+            host.Click("NewGameButton");
+            Assert.True(host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f));
+            host.RunFor(1f);
+
+            Assert.Contains(host.Log, line => line.Contains("Already started loading"));
+            Assert.True(SceneService.IsSceneLoaded(Scenes.MainScene));
+            Assert.True(GameRules<MyChildRules>.Contains<IDayConfig>("Day001"));
+            Assert.Equal(1, GameTimeService.Instance.Day);
+            Assert.True(GameManager.Instance.IsLoaded);
+            Assert.False(host.Scenes.IsMenuOpen(Scenes.StartMenu));
+            Assert.True(File.Exists(AutoSaveFile(folder)));
+            Assert.Equal("1", host.Line("get Day"));
+            Assert.Equal(child, host.Line("get ChosenCharacter"));
+        }
+    }
+
+    /// <summary>
+    /// J3: a game is played a little (day 2, a property, an item, a trait) and autosaved; a second
+    /// run with that folder shows the continue button, and continuing restores what was saved.
+    /// Before any save there is no continue button to press.
+    /// </summary>
+    [Fact]
+    public void J3_ContinueRestoresTheAutosave()
+    {
+        string folder = NewFolder();
+        var host = Host.Boot(folder);
+        Assert.StartsWith("No active object", host.Line("click ContinueButton"));
+        NewGame(host, "Karin");
+        host.Line("changeday 2");
+        host.Line("set Comfort 0.5");
+        host.Line("add item Flowers");
+        host.Line("add buff EatGoodFood");
+        host.Scenes.SceneLoader.StartCoroutine(host.Scenes.SceneLoader.StartAutosave());
+        host.RunFor(1f);
+
+        host = Host.Boot(folder);
+        host.Line("click ContinueButton");
+        Assert.True(host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f));
+        host.RunFor(1f);
+
+        Assert.Equal(2, GameTimeService.Instance.Day);
+        Assert.Equal("Karin", GlobalProperties.Get<string>("ChosenCharacter"));
+        Assert.Equal(0.5f, GlobalProperties.Get<float>("Comfort"));
+        Assert.True(GameRules<MyChildRules>.Get<GameInventory>("PlayerInventory").HaveItem("Flowers"));
+        Assert.Contains(CharacterMoodMatrix.Instance.Traits, trait => trait.Name == "EatGoodFood");
+    }
+
+    /// <summary>
+    /// J4: an autosave and a chapter save are written; back to the menu closes the game; the chapter
+    /// menu offers only the chapter that was saved, and continuing from it restores its day; the
+    /// console's "quit" and the menu's quit button each end the game.
+    /// </summary>
+    [Fact]
+    public void J4_SaveLeaveContinueFromChapterAndQuit()
+    {
+        string folder = NewFolder();
+        var host = Host.Boot(folder);
+        NewGame(host, "Klaus");
+        host.Line("changeday 2");
+        var loader = host.Scenes.SceneLoader;
+        loader.StartCoroutine(loader.StartAutosave());
+        loader.StartCoroutine(loader.ChapterSaving("SecondChapter"));
+        host.RunFor(1f);
+        Assert.True(File.Exists(AutoSaveFile(folder)));
+        Assert.True(File.Exists(Path.Combine(folder, "Saves", "ChapterSave", "SecondChapter.json")));
+        host.Line("changeday 4");
+
+        host.Line("click BackToMenuButton");
+        Assert.True(host.RunUntil(() => host.Scenes.IsMenuOpen(Scenes.StartMenu), 30f));
+        Assert.False(SceneService.IsSceneLoaded(Scenes.MainScene));
+        Assert.Null(GameObject.Find("BackToMenuButton"));
+
+        host.Line("click ChaptersButton");
+        Assert.True(host.Scenes.IsMenuOpen(Scenes.ChapterMenu));
+        Assert.StartsWith("No active object", host.Line("click FirstChapterButton"));
+        host.Line("click SecondChapterButton");
+        Assert.True(host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f));
+        host.RunFor(1f);
+        Assert.Equal(2, GameTimeService.Instance.Day);
+        Assert.Equal("2", host.Line("get Day"));
+
+        host.Line("quit");
+        Assert.True(host.Quit);
+
+        host = Host.Boot(folder);
+        Assert.False(host.Quit);
+        host.Line("click QuitButton");
+        Assert.True(host.Quit);
+    }
+}
