@@ -113,7 +113,7 @@ namespace LantaroHost
         /// <summary>
         /// Takes one input line: "click NAME" sends a pointer click to the active object of that name, any
         /// other line goes to the developer console. Then the game runs until loads are done. Returns the
-        /// answer (the console's, or what the click found).
+        /// answer: the console's, or after a click the buttons that can be clicked then.
         /// </summary>
         public string Line(string line)
         {
@@ -126,6 +126,11 @@ namespace LantaroHost
             else if (line.StartsWith("click ", StringComparison.OrdinalIgnoreCase))
             {
                 answer = Click(line.Substring(6).Trim());
+                if (answer == null)
+                {
+                    Settle();
+                    return "Clickable: " + string.Join(", ", Scenes.Clickable());
+                }
             }
             else
             {
@@ -177,7 +182,7 @@ namespace LantaroHost
                 string line;
                 if (lines.TryTake(out line))
                 {
-                    Console.WriteLine("> " + line);
+                    if (Console.IsInputRedirected) Console.WriteLine("> " + line);
                     string answer = host.Line(line);
                     if (!string.IsNullOrEmpty(answer)) Console.WriteLine(answer);
                 }

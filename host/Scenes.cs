@@ -13,13 +13,13 @@ namespace LantaroHost
 {
     /// <summary>
     /// The objects Unity's scenes would hold, built in code when the scene loads: the first scene
-    /// ("Boot": services, boot sequence, main menu, developer console) and the scenes the game loads by
+    /// ("Loading": services, boot sequence, main menu, developer console) and the scenes the game loads by
     /// name ("Main"). Objects are built inactive, their inspector fields set, then activated, so Awake
     /// sees the fields set as in Unity.
     /// </summary>
     public sealed class Scenes
     {
-        public const string BootScene = "Boot";
+        public const string BootScene = "Loading";
         public const string MainScene = "Main";
         public const string ArtScene = "Art";
         public const string StartMenu = "StartMenu";
@@ -53,7 +53,7 @@ namespace LantaroHost
             return UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.interactable).Select(b => b.name);
         }
 
-        // ---- Boot: the first scene ----
+        // ---- Loading: the first scene ----
 
         void BuildBoot(Scene scene)
         {
@@ -63,17 +63,22 @@ namespace LantaroHost
             var services = Inactive("Services");
             Child<ServiceManager>(services);
             Child<Game>(services);
-            Child<SceneService>(services);
             Child<AssetBundleService>(services);
             Child<LocalisationService>(services);
             Child<GameEventService>(services);
             Child<DialogueService>(services);
-            Child<SoundService>(services);
+            var sound = Child<SoundService>(services);
+            Inspector.Set(sound, "_audioOpenWindow", "SFX/WindowOpen");
+            Inspector.Set(sound, "_audioCloseWindow", "SFX/WindowClose");
             Child<PRIBEVAN.Quality.QualitySettingService>(services);
             Child<PurchasingService>(services);
             Child<PRIBEVAN.Achievements.AchievementService>(services);
             Child<LoadingService>(services);
             Child<DebugFunctions>(services);
+            // Last: the game counts as loaded once the scene service is set up and loading nothing, and a
+            // behaviour that starts after that is told at once that the game has loaded. The services
+            // above start before it, so they hear GameLoaded when a game has really loaded.
+            Child<SceneService>(services);
 
             var eventSystem = Inactive("EventSystem");
             eventSystem.AddComponent<EventSystem>();
@@ -94,15 +99,16 @@ namespace LantaroHost
             var start = AddMenu(canvas, StartMenu);
             var chapters = AddMenu(canvas, ChapterMenu);
 
-            var chooser = start.gameObject.AddComponent<ChoseChild>();
-            Button(start.gameObject, "KlausButton", chooser.AdoptKlaus);
-            Button(start.gameObject, "KarinButton", chooser.AdoptKarin);
-            var newGame = Button<NewGame>(start.gameObject, "NewGameButton");
+            var buttons = Child(start.gameObject, "ButtonsGroup");
+            var chooser = buttons.AddComponent<ChoseChild>();
+            Button(buttons, "KlausButton", chooser.AdoptKlaus);
+            Button(buttons, "KarinButton", chooser.AdoptKarin);
+            var newGame = Button<NewGame>(buttons, "NewGameButton");
             Inspector.Set(newGame, "_loader", SceneLoader);
-            var continueButton = Button<ContinueGame>(start.gameObject, "ContinueButton");
-            var chaptersButton = Button<ChangeMenu>(start.gameObject, "ChaptersButton");
+            var continueButton = Button<ContinueGame>(buttons, "ContinueButton");
+            var chaptersButton = Button<ChangeMenu>(buttons, "ChaptersButton");
             Inspector.Set(chaptersButton, "_menu", chapters);
-            Button<ExitGame>(start.gameObject, "QuitButton");
+            Button<ExitGame>(buttons, "QuitButton");
 
             // The continue and chapter buttons show only when there is an autosave.
             var hasAutoSave = start.gameObject.AddComponent<HasAutoSaveEvent>();

@@ -79,7 +79,7 @@ public class StartTests
             Assert.True(SceneService.IsSceneLoaded(Scenes.MainScene));
             Assert.True(GameRules<MyChildRules>.Contains<IDayConfig>("Day001"));
             Assert.Equal(1, GameTimeService.Instance.Day);
-            Assert.True(GameManager.Instance.IsLoaded);
+            Assert.True(GameManager.Instance.IsLoaded && LocalisationService.Instance.IsLoaded && SoundService.Instance.IsLoaded);
             Assert.False(host.Scenes.IsMenuOpen(Scenes.StartMenu));
             Assert.True(File.Exists(AutoSaveFile(folder)));
             Assert.Equal("1", host.Line("get Day"));

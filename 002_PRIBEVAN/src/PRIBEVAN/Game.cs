@@ -302,11 +302,7 @@ namespace PRIBEVAN
 
 		private void OnExternalPauseChange(bool pauseStatus)
 		{
-			// This sets _isPaused before calling PauseGame or ResumeGame, and both of those return
-			// at once when the flag already matches. So from here neither the time scale nor the
-			// audio changes, and only the flag moves.
-			_isPaused = pauseStatus;
-			if (_isPaused)
+			if (pauseStatus)
 			{
 				PauseGame();
 			}

@@ -14,6 +14,16 @@ namespace Lantaro.MyChild
         private Coroutine _loadingScenes;
 
         /// <summary>
+        /// The base registers the root by name as an AbstractSceneRoot; it is also registered as a
+        /// UISceneRoot, the type it is looked up by (Game.Find&lt;UISceneRoot&gt;("Art")).
+        /// </summary>
+        protected override void OnRegister()
+        {
+            base.OnRegister();
+            Game.RegisterByName(this);
+        }
+
+        /// <summary>
         /// Loads the dependencies as the base does, keeping the loading so it can be waited for.
         /// </summary>
         protected override void RunLoadScenes()
