@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Lantaro.MyChild;
@@ -13,9 +12,9 @@ namespace LantaroHost
 {
     /// <summary>
     /// The objects Unity's scenes would hold, built in code when the scene loads: the first scene
-    /// ("Loading": services, boot sequence, main menu, developer console) and the scenes the game loads by
-    /// name ("Main"). Objects are built inactive, their inspector fields set, then activated, so Awake
-    /// sees the fields set as in Unity.
+    /// ("Loading": services, boot sequence, main menu, developer console) and the scenes the game loads
+    /// ("Main", the game, and "Art", which Main's scene root loads beside it). Objects are built inactive,
+    /// their inspector fields set, then activated, so Awake sees the fields set as in Unity.
     /// </summary>
     public sealed class Scenes
     {
@@ -28,7 +27,6 @@ namespace LantaroHost
         /// <summary>The chapters the chapter menu offers a button for (ContinueGameFromChapter).</summary>
         public static readonly string[] Chapters = { "FirstChapter", "SecondChapter" };
 
-        public MenuManager MenuManager { get; private set; }
         public SceneLoader SceneLoader { get; private set; }
         public BootSequence BootSequence { get; private set; }
 
@@ -90,7 +88,7 @@ namespace LantaroHost
             // boot sequence has finished.
             var canvas = Inactive("MenuCanvas");
             var canvasGroup = canvas.AddComponent<CanvasGroup>();
-            MenuManager = canvas.AddComponent<MenuManager>();
+            var menuManager = canvas.AddComponent<MenuManager>();
 
             var loaderObject = Inactive("SceneLoader");
             SceneLoader = loaderObject.AddComponent<SceneLoader>();
@@ -112,8 +110,6 @@ namespace LantaroHost
 
             // The continue and chapter buttons show only when there is an autosave.
             var hasAutoSave = start.gameObject.AddComponent<HasAutoSaveEvent>();
-            hasAutoSave.OnHasAutosave = new UnityEvent();
-            hasAutoSave.OnDontHaveAutosave = new UnityEvent();
             hasAutoSave.OnHasAutosave.AddPersistentListener(() => continueButton.gameObject.SetActive(true));
             hasAutoSave.OnDontHaveAutosave.AddPersistentListener(() => continueButton.gameObject.SetActive(false));
             var refresh = start.gameObject.AddComponent<RefreshMainMenu>();
@@ -130,16 +126,14 @@ namespace LantaroHost
                 Inspector.Set(fromChapter, "ChapterName", chapter);
                 var hasChapter = chapters.gameObject.AddComponent<HasChapterSaveEvent>();
                 Inspector.Set(hasChapter, "ChapterName", chapter);
-                hasChapter.OnHasChapter = new UnityEvent();
-                hasChapter.OnDontHaveChapter = new UnityEvent();
                 hasChapter.OnHasChapter.AddPersistentListener(() => fromChapter.gameObject.SetActive(true));
                 hasChapter.OnDontHaveChapter.AddPersistentListener(() => fromChapter.gameObject.SetActive(false));
             }
             var back = Button<ChangeMenu>(chapters.gameObject, "BackButton");
             Inspector.Set(back, "_menu", start);
 
-            Inspector.Set(MenuManager, "_firstMenu", start);
-            Inspector.Set(MenuManager, "_menus", new[] { start, chapters });
+            Inspector.Set(menuManager, "_firstMenu", start);
+            Inspector.Set(menuManager, "_menus", new[] { start, chapters });
 
             // The boot sequence and its parts; when it finishes, the menu is switched on.
             var boot = Inactive("BootSequence");
@@ -158,7 +152,6 @@ namespace LantaroHost
             sequence.OnFinishedBootSequence.AddPersistentListener(() => canvas.SetActive(true));
 
             Activate(saveData, services, eventSystem, console, loaderObject, boot);
-            Inspector.Deserialize(canvas);
 
             // The boot sequence starts once every service is set up.
             ServiceManager.Instance.OnAllServicesSetup += sequence.StartBootSequence;
@@ -203,14 +196,6 @@ namespace LantaroHost
             var child = Child(root, "Child");
             var character = child.AddComponent<Character>();
             child.AddComponent<Live2DController>();
-
-            // The child's Live2D model and the camera it renders with.
-            var live2DCamera = Child<Camera>(root);
-            live2DCamera.gameObject.name = "Live2DCam";
-            var live2DManager = Child<Live2DManager>(services);
-            var model = Child<LAppModelProxy>(services);
-            model._renderCam = live2DCamera;
-            Inspector.Set(live2DManager, "_live2DController", model);
             var matrix = Child<CharacterMoodMatrix>(child);
             Inspector.Set(character, "_moodMatrix", matrix);
             Inspector.Set(matrix, "_character", character);
@@ -221,6 +206,14 @@ namespace LantaroHost
             State<AngryState>(child, character);
             State<TraumaState>(child, character);
 
+            // The child's Live2D model and the camera it renders with.
+            var live2DCamera = Child<Camera>(root);
+            live2DCamera.gameObject.name = "Live2DCam";
+            var live2DManager = Child<Live2DManager>(services);
+            var model = Child<LAppModelProxy>(services);
+            model._renderCam = live2DCamera;
+            Inspector.Set(live2DManager, "_live2DController", model);
+
             // The dialogue runner and its panel.
             var dialogue = Child(root, "Dialogue");
             dialogue.AddComponent<Dialogue>();
@@ -229,7 +222,7 @@ namespace LantaroHost
 
             // The in-game menu: back to the main menu.
             var gameMenu = Child(root, "GameMenu");
-            var back = Button<GoBackToMenuCommand>(gameMenu, "BackToMenuButton");
+            Button<GoBackToMenuCommand>(gameMenu, "BackToMenuButton");
 
             // The game's developer console commands; they register when the game has loaded.
             var console = Child(root, "GConsoleCommands");
@@ -297,10 +290,9 @@ namespace LantaroHost
 
         // ---- helpers ----
 
-        /// <summary>The scene's objects come alive in order, their serialized fields filled as Unity loads them.</summary>
+        /// <summary>The scene's objects come alive in order, once their fields are set.</summary>
         static void Activate(params GameObject[] roots)
         {
-            foreach (var root in roots) Inspector.Deserialize(root);
             foreach (var root in roots) root.SetActive(true);
         }
 

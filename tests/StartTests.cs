@@ -107,6 +107,7 @@ public class StartTests
         host.RunFor(1f);
 
         host = Host.Boot(folder);
+        Assert.Contains("ContinueButton", host.Scenes.Clickable());
         host.Line("click ContinueButton");
         Assert.True(host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f));
         host.RunFor(1f);
