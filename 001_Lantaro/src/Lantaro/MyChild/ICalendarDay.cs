@@ -3,8 +3,7 @@ using PRIBEVAN.Storage;
 using Model;
 using UnityEngine;
 using Newtonsoft.Json;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
+using UnityNewtonsoft;
 
 namespace Lantaro.MyChild
 {

@@ -1,8 +1,7 @@
 using UnityEngine;
 using Model;
 using Newtonsoft.Json;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
+using UnityNewtonsoft;
 
 namespace Lantaro.MyChild
 {
