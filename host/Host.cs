@@ -24,6 +24,9 @@ namespace LantaroHost
         /// <summary>Environment variable read for the persistent data folder when no argument is given.</summary>
         public const string DataFolderVariable = "LANTARO_DATA";
 
+        /// <summary>Environment variable read for the server folder (asset bundles) when no second argument is given.</summary>
+        public const string ServerFolderVariable = "LANTARO_SERVER";
+
         /// <summary>Game time given to the game after each input line before the next one is taken.</summary>
         public const float SettleSeconds = 2f;
 
@@ -44,9 +47,10 @@ namespace LantaroHost
 
         /// <summary>
         /// Sets the engine up with the given persistent data folder, loads the first scene and runs frames
-        /// until the main menu is open (or the boot time is up).
+        /// until the main menu is open (or the boot time is up). With a server folder, the game's http(s) addresses
+        /// (asset bundles) are served from it; without one there is no network.
         /// </summary>
-        public static Host Boot(string persistentDataPath)
+        public static Host Boot(string persistentDataPath, string serverFolder = null)
         {
             Engine.Reset();
             string root = ProjectRoot();
@@ -57,6 +61,7 @@ namespace LantaroHost
                 Application.persistentDataPath = Path.GetFullPath(persistentDataPath);
             }
             ClearSessionStatics();
+            UnityEngine.Networking.UnityWebRequest.LocalRoot = string.IsNullOrEmpty(serverFolder) ? null : Path.GetFullPath(serverFolder);
 
             var host = new Host(new Scenes());
             Application.logMessageReceived += (message, stack, type) => host.Log.Add(message);
@@ -80,7 +85,26 @@ namespace LantaroHost
             GlobalProperties.Instance.Clear();
             GameRules<FrameworkRules>.Instance.Clear();
             GameRules<Lantaro.MyChild.MyChildRules>.Instance.Clear();
+            // The clock's property caches time their refresh on the real-time clock, which starts again at 0.
+            foreach (var field in new[] { "_lastTimeCheckMinorPeriod", "_lastTimeCheckPlace", "_lastTimeCheckPeriodOfDay" })
+                typeof(GameTimeService).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
+            // The key-value stores (settings, achievement counters) read their folder once per process and keep
+            // their entries in statics: they follow this boot's folder and start empty.
+            foreach (var store in new[] { typeof(DataSave_GARLEDEX), typeof(AchievementDataSave1), typeof(AchievementDataSave) })
+                store.GetField("path", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Application.persistentDataPath + "/SaveData");
+            DataSave_GARLEDEX.dataDic.Clear();
+            AchievementDataSave1.dataDic.Clear();
+            AchievementDataSave.dataDic.Clear();
+            AchievementDataSave.handcraft.Clear();
+            AchievementDataSave.toy.Clear();
+            AchievementDataSave.ingredient.Clear();
+            // The store is set up once per process: this boot's purchasing service sets it up again.
+            foreach (var field in new[] { "_storeController", "_deviceSpecificStoreExtensions" })
+                typeof(Lantaro.MyChild.PurchasingService).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
+
+        /// <summary>The repository's stand-in for the asset bundle server (a folder the server argument may name).</summary>
+        public static string RepositoryServerFolder => Path.Combine(ProjectRoot(), "host", "Server");
 
         static string ProjectRoot()
         {
@@ -153,6 +177,10 @@ namespace LantaroHost
             var data = new PointerEventData(eventSystem) { pointerCurrentRaycast = new RaycastResult { gameObject = target } };
             ExecuteEvents.Execute(target, data, ExecuteEvents.pointerClickHandler);
             eventSystem.pointerOverGameObject = null;
+            // A tap is also a press of the mouse button for a frame (Input), which e.g. moves a dialogue on.
+            Input.FeedKey(KeyCode.Mouse0, true);
+            Frame();
+            Input.FeedKey(KeyCode.Mouse0, false);
             return null;
         }
 
@@ -166,7 +194,7 @@ namespace LantaroHost
         public static int Main(string[] args)
         {
             string folder = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable(DataFolderVariable);
-            var host = Boot(folder);
+            var host = Boot(folder, args.Length > 1 ? args[1] : Environment.GetEnvironmentVariable(ServerFolderVariable));
 
             var lines = new BlockingCollection<string>();
             var reader = new Thread(() =>

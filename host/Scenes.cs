@@ -16,7 +16,7 @@ namespace LantaroHost
     /// ("Main", the game, and "Art", which Main's scene root loads beside it). Objects are built inactive,
     /// their inspector fields set, then activated, so Awake sees the fields set as in Unity.
     /// </summary>
-    public sealed class Scenes
+    public sealed partial class Scenes
     {
         public const string BootScene = "Loading";
         public const string MainScene = "Main";
@@ -37,6 +37,9 @@ namespace LantaroHost
             SceneManager.RegisterSceneBuilder(BootScene, BuildBoot);
             SceneManager.RegisterSceneBuilder(MainScene, BuildMain);
             SceneManager.RegisterSceneBuilder(ArtScene, BuildArt);
+            RegisterItems();
+            RegisterCareMore();
+            RegisterCare();
         }
 
         public bool IsMenuOpen(string name)
@@ -69,6 +72,7 @@ namespace LantaroHost
             Inspector.Set(sound, "_audioOpenWindow", "SFX/WindowOpen");
             Inspector.Set(sound, "_audioCloseWindow", "SFX/WindowClose");
             Child<PRIBEVAN.Quality.QualitySettingService>(services);
+            Child<GameSettingsManager>(services);
             Child<PurchasingService>(services);
             Child<PRIBEVAN.Achievements.AchievementService>(services);
             Child<LoadingService>(services);
@@ -133,7 +137,8 @@ namespace LantaroHost
             Inspector.Set(back, "_menu", start);
 
             Inspector.Set(menuManager, "_firstMenu", start);
-            Inspector.Set(menuManager, "_menus", new[] { start, chapters });
+            var options = BuildOptions(services, canvas, start, buttons);
+            Inspector.Set(menuManager, "_menus", new[] { start, chapters, options });
 
             // The boot sequence and its parts; when it finishes, the menu is switched on.
             var boot = Inactive("BootSequence");
@@ -150,6 +155,7 @@ namespace LantaroHost
             var languageCheck = boot.AddComponent<CheckForUpdateToChosenLanguage>();
             sequence.BootSequenceParts.AddRange(new BootSequencePart[] { prefsCheck, versionCheck, languageCheck });
             sequence.OnFinishedBootSequence.AddPersistentListener(() => canvas.SetActive(true));
+            sequence.OnFinishedBootSequence.AddPersistentListener(sound.LoadVolumePreferences);
 
             Activate(saveData, services, eventSystem, console, loaderObject, boot);
 
@@ -218,7 +224,14 @@ namespace LantaroHost
             var dialogue = Child(root, "Dialogue");
             dialogue.AddComponent<Dialogue>();
             dialogue.AddComponent<DialogueImplementation>();
+            dialogue.AddComponent<DialogueScreen>();
             BuildDialoguePanel(root);
+            BuildItemsUI(root);
+            BuildLive2DRepositioner(root);
+            BuildChildTouchAreas(root);
+            BuildStory(root);
+            BuildTime(root);
+            BuildFramework(root);
 
             // The in-game menu: back to the main menu.
             var gameMenu = Child(root, "GameMenu");
@@ -248,8 +261,8 @@ namespace LantaroHost
             panel.WaitingText = Child(speech.gameObject, "WaitingText").AddComponent<TMPro.TextMeshProUGUI>();
             var answers = Child(options.gameObject, "Answers").AddComponent<DialogueAnswers>();
             Inspector.Set(answers, "_canvasGroup", options.GetComponent<CanvasGroup>());
-            Inspector.Set(answers, "_singleAnswer", Answer(answers.gameObject, "SingleAnswer"));
-            Inspector.Set(answers, "_multipleAnswers", new[] { Answer(answers.gameObject, "Answer0"), Answer(answers.gameObject, "Answer1"), Answer(answers.gameObject, "Answer2") });
+            Inspector.Set(answers, "_singleAnswer", Answer(answers, "SingleAnswer", 0));
+            Inspector.Set(answers, "_multipleAnswers", new[] { Answer(answers, "Answer0", 0), Answer(answers, "Answer1", 1), Answer(answers, "Answer2", 2) });
             Inspector.Set(panel, "_dialogueAnswers", answers);
         }
 
@@ -262,9 +275,10 @@ namespace LantaroHost
             return panel;
         }
 
-        static DialogueAnswer Answer(GameObject parent, string name)
+        /// <summary>An answer button: its click selects the answer of that index.</summary>
+        static DialogueAnswer Answer(DialogueAnswers answers, string name, int index)
         {
-            var answer = Child(parent, name).AddComponent<DialogueAnswer>();
+            var answer = Button(answers.gameObject, name, () => answers.SelectAnswer(index)).gameObject.AddComponent<DialogueAnswer>();
             Inspector.Set(answer, "_textBox", Child(answer.gameObject, "Text").AddComponent<TMPro.TextMeshProUGUI>());
             return answer;
         }

@@ -1,13 +1,7 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
+using System.Linq;
 using Lantaro.MyChild;
+using LantaroHost;
 using PRIBEVAN;
-using PRIBEVAN.Events;
-using TMPro;
-using UnityEngine;
-using UnityEngine.Events;
 using Xunit;
 
 // The Unity stand-in (objects, frames, input, log) is one per process, so tests must not run at
@@ -15,226 +9,80 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// J23/J24: a dialogue file of the test's own (tests/Data/DialogueTest.json) is played through
-/// DialogueService, the runner and DialogueImplementation, with the dialogue panel and its answers
-/// built as the scene holds them.
+/// J23-J25, dialogue: each test boots the game through the host and starts a new game; the day's
+/// story dialogue starts by itself, its lines are printed by the host as the screen shows them, a
+/// click moves it on and a click on an answer chooses it.
 /// </summary>
 public class DialogueTests
 {
-    const float FrameTime = 1f / 30f;
+    static bool Shown(Host host, string text)
+    {
+        return host.Log.Contains("[Host] Dialogue: " + text);
+    }
 
     /// <summary>
-    /// Two lines are shown and each waits for a press; a "set" command sets a variable; a custom
-    /// macro runs; a macro line with too few words is reported and skipped; the chosen option leads
-    /// to its node, where an "if" reads the variable back. The service then hears the dialogue
-    /// complete, and the file's statistics count the tree.
+    /// J23: day 1's story dialogue, queued as a mandatory activity, plays once the child is on screen:
+    /// each line waits for a click, the options show as answers, the chosen answer leads to its node
+    /// (which sets the choice's property and adds a trait), and when the dialogue completes the panel
+    /// hides and the mandatory activity is done.
     /// </summary>
     [Fact]
-    public void DialoguePlaysLinesOptionCommandAndMacro()
+    public void J23_StoryDialoguePlaysFromTheStart()
     {
-        var errors = new List<string>();
-        Application.LogCallback onLog = (message, stack, type) =>
-        {
-            if (type == LogType.Error || type == LogType.Exception) errors.Add(message);
-        };
-        try
-        {
-            // Reset also drops earlier log listeners, so the test listens after it.
-            Engine.Reset();
-            Application.logMessageReceived += onLog;
-            Assert.True(GlobalProperties.Instance.LoadAllRules());
-            GlobalProperties.Set("ChosenCharacter", "Klaus", true);
-            GlobalProperties.Set("DialogueTest/Mood", 0, true);
-            // A new game starts the dialogue statistics afresh.
-            Dialogue.CreateAndSaveDefaultStatisticsList();
+        var host = ChildTests.NewGame("Klaus");
+        Assert.True(host.RunUntil(() => Shown(host, "Good morning. Did you sleep at all?"), 10f));
+        Assert.True(DialogueService.Instance.Controller.IsDialogueRunning());
 
-            var answers = BuildDialogueUI();
-            var runner = new GameObject("Dialogue", typeof(Dialogue), typeof(DialogueImplementation));
-            var implementation = runner.GetComponent<DialogueImplementation>();
+        host.Line("click DialogueSpeech");
+        host.Line("click DialogueSpeech");
+        Assert.Contains("[Host] Answers: Answer0 = This is your home now., Answer1 = Some people here will say strange words to you.", host.Log);
 
-            var services = new GameObject("Services");
-            services.AddComponent<ServiceManager>();
-            services.AddComponent<SceneService>();
-            services.AddComponent<Game>();
-            services.AddComponent<AssetBundleService>();
-            services.AddComponent<LocalisationService>();
-            services.AddComponent<DialogueService>();
+        host.Line("click Answer1");
+        Assert.True(Shown(host, "What kind of words?"));
+        host.Line("click DialogueSpeech");
 
-            // Everything starts and registers; then the game reports itself loaded, as the scene
-            // loader does once a day is set up.
-            Engine.Frame(FrameTime);
-            services.Broadcast<GameLoaded>();
-            ServiceManager.Instance.FinishedPulse = true;
-
-            var given = new List<string>();
-            DialogueService.Instance.Settings.MacroSettings.AddMacroExecutor(new MacroExecutor("give", args => given.Add(args[1]), 2));
-
-            Resources.Register("Dialogue/DialogueTest", new TextAsset(File.ReadAllText(DataFile("DialogueTest.json"))) { name = "DialogueTest" });
-            var dialogueEvent = new DialogueGameEvent { Name = "DialogueTest", File = "Dialogue/DialogueTest", Sequence = "Start" };
-            dialogueEvent.PreProcess();
-            dialogueEvent.Process();
-            Assert.NotNull(dialogueEvent.Text);
-
-            RunUntil(() => Game.IsReady() && DialogueService.Instance.IsLoaded);
-            string completed = null;
-            DialogueService.Instance.RegisterForComplete(name => completed = name);
-            DialogueService.Instance.Run(dialogueEvent);
-
-            AssertLineShown(implementation, "Good morning, little one.");
-            Press();
-            AssertLineShown(implementation, "The kettle is already warm.");
-            Press();
-
-            RunUntil(() => answers.MultipleAnswers[0].gameObject.activeSelf);
-            Assert.Equal("Go for a walk", answers.MultipleAnswers[0].TextBox.text);
-            Assert.Equal("Stay inside", answers.MultipleAnswers[1].TextBox.text);
-            Assert.Equal(3, GlobalProperties.Get<int>("DialogueTest/Mood"));
-            Assert.Equal(new[] { "Apple" }, given);
-            Assert.Contains(errors, e => e.Contains("Macro could not run") && e.Contains("give"));
-
-            // The answer button's handler.
-            answers.Component.SelectAnswer(0);
-
-            AssertLineShown(implementation, "The path by the lake is frozen.");
-            Press();
-            AssertLineShown(implementation, "You hum a song on the way.");
-            Press();
-
-            RunUntil(() => completed != null);
-            Assert.Equal("DialogueTest", completed);
-            Assert.False(DialogueService.Instance.Controller.IsDialogueRunning());
-
-            Dictionary<string, int> amounts;
-            int trees;
-            Assert.True(DialogueService.Instance.TryGetStatistics("DialogueTest", out amounts, out trees));
-            Assert.Equal(1, trees);
-            Assert.Equal(1, amounts["Green"]);
-        }
-        finally
-        {
-            Application.logMessageReceived -= onLog;
-            Engine.Reset();
-        }
-    }
-
-    class Answers
-    {
-        public DialogueAnswers Component;
-        public DialogueAnswer[] MultipleAnswers;
+        Assert.False(DialogueService.Instance.Controller.IsDialogueRunning());
+        Assert.False(Game.Find<DialoguePanel>().gameObject.activeInHierarchy);
+        Assert.True(GlobalProperties.Get<bool>("Ch1WarnStrangeWords"));
+        Assert.Contains(CharacterMoodMatrix.Instance.Traits, trait => trait.Name == "WarnedAboutGerman");
+        Assert.DoesNotContain("Story_Day_001", host.Line("listmandatory"));
     }
 
     /// <summary>
-    /// The dialogue panel with its speech and options panels, text boxes and answers. The objects
-    /// are filled in while inactive and woken together, as a scene load does.
+    /// J24: day 2's story dialogue branches on the HasItem evaluator: with berries in the inventory
+    /// the child asks to bake.
     /// </summary>
-    static Answers BuildDialogueUI()
+    [Fact]
+    public void J24_EvaluatorChoosesTheBranch()
     {
-        var root = new GameObject("DialogueUI");
-        root.SetActive(false);
+        var host = ChildTests.NewGame("Klaus");
+        host.Line("canceldialogue");
+        host.Line("add item Berries");
+        host.Line("changeday 2");
+        Assert.True(Shown(host, "Good morning. It smells nice in the kitchen."));
 
-        var panel = Panel<DialoguePanel>(root, "DialoguePanel");
-        var speech = Panel<BasicMenuPanel>(panel.gameObject, "DialogueSpeech");
-        var options = Panel<BasicMenuPanel>(panel.gameObject, "DialogueOptions");
-        SetField(panel, "_otherTextPanel", speech);
-        SetField(panel, "_otherOptionsPanel", options);
+        host.Line("click DialogueSpeech");
 
-        panel.Text = Child(speech.gameObject, "Text").AddComponent<TextMeshProUGUI>();
-        panel.WaitingText = Child(speech.gameObject, "WaitingText").AddComponent<TextMeshProUGUI>();
-
-        var answers = Child(options.gameObject, "Answers").AddComponent<DialogueAnswers>();
-        SetField(answers, "_canvasGroup", options.GetComponent<CanvasGroup>());
-        SetField(answers, "_singleAnswer", Answer(answers.gameObject, "SingleAnswer"));
-        var multiple = new[] { Answer(answers.gameObject, "Answer0"), Answer(answers.gameObject, "Answer1"), Answer(answers.gameObject, "Answer2") };
-        SetField(answers, "_multipleAnswers", multiple);
-        SetField(panel, "_dialogueAnswers", answers);
-
-        root.SetActive(true);
-        return new Answers { Component = answers, MultipleAnswers = multiple };
+        Assert.True(Shown(host, "Can we bake something with the berries?"));
+        Assert.False(Shown(host, "Is there anything to eat?"));
     }
 
-    /// <summary> A named panel with its canvas group and (empty) inspector callbacks. </summary>
-    static T Panel<T>(GameObject parent, string name) where T : AbstractNamedPanel
+    /// <summary>
+    /// J25: a line with variants is shown in the chosen child's variant; a prompt with no event of the
+    /// day falls back to the global prompts, and its contextual text (%ChildMood) is filled in.
+    /// </summary>
+    [Fact]
+    public void J25_VariantLineAndContextualPrompt()
     {
-        var panel = Child(parent, name).AddComponent<T>();
-        panel.gameObject.AddComponent<CanvasGroup>();
-        SetField(panel, "_name", name);
-        panel.OnEnabledCallback = new UnityEvent();
-        panel.OnEnablingCallback = new UnityEvent();
-        panel.OnDisabledCallback = new UnityEvent();
-        panel.OnDisablingCallback = new UnityEvent();
-        return panel;
-    }
+        var host = ChildTests.NewGame("Karin");
+        host.RunUntil(() => Shown(host, "Good morning. Did you sleep at all?"), 10f);
+        host.Line("click DialogueSpeech");
+        Assert.True(Shown(host, "Is this really where I live now? A girl needs her own room."));
+        host.Line("canceldialogue");
 
-    static DialogueAnswer Answer(GameObject parent, string name)
-    {
-        var answer = Child(parent, name).AddComponent<DialogueAnswer>();
-        SetField(answer, "_textBox", Child(answer.gameObject, "Text").AddComponent<TextMeshProUGUI>());
-        return answer;
-    }
+        host.Line("prompt AteFood");
 
-    static GameObject Child(GameObject parent, string name)
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        return child;
-    }
-
-    /// <summary> Sets a serialized field, as the scene data would. </summary>
-    static void SetField(object target, string field, object value)
-    {
-        for (var type = target.GetType(); type != null; type = type.BaseType)
-        {
-            var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (info != null)
-            {
-                info.SetValue(target, value);
-                return;
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
-    }
-
-    /// <summary> Waits until the line is the text on the panel and fully revealed. </summary>
-    static void AssertLineShown(DialogueImplementation implementation, string line)
-    {
-        RunUntil(() => implementation.Panel.Text.text == line && implementation.Panel.Text.maxVisibleCharacters >= line.Length);
-    }
-
-    /// <summary> A tap: down for one frame, then up. </summary>
-    static void Press()
-    {
-        Input.FeedKey(KeyCode.Mouse0, true);
-        Engine.Frame(FrameTime);
-        Input.FeedKey(KeyCode.Mouse0, false);
-        Engine.Frame(FrameTime);
-    }
-
-    static void RunUntil(Func<bool> condition, int maxFrames = 600)
-    {
-        for (int frame = 0; frame < maxFrames; frame++)
-        {
-            if (condition())
-            {
-                return;
-            }
-            Engine.Frame(FrameTime);
-        }
-        Assert.True(condition(), "Condition not met within " + maxFrames + " frames");
-    }
-
-    static string DataFile(string name)
-    {
-        foreach (var start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
-        {
-            for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
-            {
-                string path = Path.Combine(dir.FullName, "tests", "Data", name);
-                if (File.Exists(path))
-                {
-                    return path;
-                }
-            }
-        }
-        throw new FileNotFoundException(name);
+        Assert.Contains(host.Log, line => line.Contains("invoked event 'GlobalPrompts@AteFood'"));
+        Assert.True(Shown(host, "That was good, I feel happy now.") || Shown(host, "That was good, I feel tired now."));
     }
 }

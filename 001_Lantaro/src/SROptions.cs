@@ -273,7 +273,7 @@ public class SROptions
     public void PreviousDay()
     {
         var previousDayTimeStamp = Singleton<GameTimeService>.Instance.GetPreviousDay();
-        if (GameRules<MyChildRules>.Get<DayConfig>().All(t => t.Day != previousDayTimeStamp))
+        if (GameRules<MyChildRules>.Get<IDayConfig>().All(t => t.Day != previousDayTimeStamp))
         {
             return;
         }

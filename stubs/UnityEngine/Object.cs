@@ -315,6 +315,8 @@ namespace UnityEngine
                 for (int i = 0; i < list.Count; i++)
                 {
                     if (list[i] is Object e) { if (map.TryGetValue(e, out var m)) list[i] = m; }
+                    // A persistent call (UnityEvent) on an object of the copied hierarchy calls its copy, as in Unity.
+                    else if (list[i] is Delegate d && d.Target is Object dt && map.TryGetValue(dt, out var dm)) list[i] = Delegate.CreateDelegate(d.GetType(), dm, d.Method);
                     else if (IsFreshCopy(list[i]) && depth < MaxDepth) Remap(list[i], map, depth + 1);
                 }
                 return;

@@ -1448,7 +1448,6 @@ public class ActivityService : Service<ActivityService>
             }
 
             GameTimeService.Instance.UpdatePeriod(timePeriod.NextTimePeriod, 1);
-            LoadMandatoryActivities();
         }
     }
 
@@ -2122,6 +2121,7 @@ public class ActivityService : Service<ActivityService>
 
     public void RemoveBrokenPromise(string promise)
     {
+        if (!PromiseExist(promise)) return;
         GameEventService.Fire("BrokenPromise", this);
         RemovePromise(promise);
     }

@@ -285,7 +285,7 @@ namespace Fabric
             // forced. Asking for the same track again while it plays just re-posts it.
             if(IsMusicPlaying(_lastPlayingMusicEvent))
             {
-                if(_lastPlayingMusicEvent != musicEvent || restartIfPlaying)
+                if(!string.Equals(_lastPlayingMusicEvent, musicEvent, StringComparison.OrdinalIgnoreCase) || restartIfPlaying)
                 {
                     StopMusicEvent(_lastPlayingMusicEvent);
                 }

@@ -92,9 +92,12 @@ namespace UnityEngine
         readonly Hash128? m_Hash;
         AssetBundle m_Bundle;
 
+        readonly int m_StartFrame = Time.frameCount;
+
         public string error { get; }
-        public bool isDone => true;
-        public float progress => 1f;
+        // The answer is there at the next frame: a request never completes within the frame that made it.
+        public bool isDone => Time.frameCount > m_StartFrame;
+        public float progress => isDone ? 1f : 0f;
 
         public WWW(string url) : this(url, null) { }
 

@@ -436,7 +436,7 @@ namespace Lantaro.MyChild
                 { chapter.Name +".Informative", panel.InformativeValue },
             };
 
-            Analytics.CustomEvent(_chapterName + "Stats", data);
+            Analytics.CustomEvent(chapter.Name + "Stats", data);
         }
 
         void DispatchUserChoices(Chapter chapter, StatisticsPanel panel)
@@ -447,7 +447,7 @@ namespace Lantaro.MyChild
                 { chapter.Name +"."+ chapter.UserChoices[2], GlobalProperties.Get(chapter.UserChoices[2], false) },
             };
 
-            Analytics.CustomEvent(_chapterName + "UserChoices", data);
+            Analytics.CustomEvent(chapter.Name + "UserChoices", data);
         }
     }
 }

@@ -97,6 +97,9 @@ namespace Lantaro.MyChild
 						ActivityService.Instance.AddDialogue ( id );
 						break;
 					}
+					case "promise":
+						ActivityService.Instance.AddPromise ( args[ 2 ] );
+						break;
 					case "historical": {
 						string id = args[ 2 ];
 						if ( !GameRules<MyChildRules>.Contains<PageRule> ( id ) ) {

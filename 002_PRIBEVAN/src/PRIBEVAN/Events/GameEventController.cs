@@ -216,8 +216,8 @@ namespace PRIBEVAN.Events
 
         /// <summary>
         /// Iterates backwards because expired entries are removed by index. An entry whose invoker
-        /// can no longer be found is dropped without firing, and an event with no targetting stored
-        /// InvokerID -1.
+        /// can no longer be found is dropped without firing; an event with no targetting stored
+        /// InvokerID -1 and needs none.
         /// </summary>
         public void ProcessDelayedEvents()
         {
@@ -232,7 +232,7 @@ namespace PRIBEVAN.Events
 	                int invokerId = _delayedEvents[i].InvokerID;
 	                ManagedBehaviour invoker = Game.Instance.FindByInstanceID<ManagedBehaviour>(invokerId);
 
-	                if (invoker != null)
+	                if (invoker != null || invokerId == -1)
 	                {
 		                GameEvent gameEvent = GameRules<FrameworkRules>.Get<IGameEvent>(_delayedEvents[i].Name, false) as GameEvent;
 		                FireEventInternal(gameEvent, invoker);

@@ -63,9 +63,6 @@ namespace Lantaro.MyChild.Model
         }
         #endregion
 
-        /// <summary>
-        /// The macro lists and IsBroken are not copied, so a copy keeps its own values for them.
-        /// </summary>
         protected override void DeepCopyValues(GameItem copyValuesFrom)
         {
             base.DeepCopyValues(copyValuesFrom);
@@ -73,6 +70,10 @@ namespace Lantaro.MyChild.Model
             AlternateResource = castToThisType.AlternateResource;
             ClothingType = castToThisType.ClothingType;
             BreaksInto = castToThisType.BreaksInto;
+            IsBroken = castToThisType.IsBroken;
+            OnEquipMacros = castToThisType.OnEquipMacros;
+            OnBrokenMacros = castToThisType.OnBrokenMacros;
+            OnUnequipMacros = castToThisType.OnUnequipMacros;
         }
 
         protected override void OnInitialise()

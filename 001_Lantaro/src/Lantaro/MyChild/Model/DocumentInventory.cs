@@ -28,7 +28,7 @@ namespace Lantaro.MyChild.Model
                 if (document.DueDate != 0)
                     continue;
 
-                Items.Remove(document);
+                RemoveItem(document.Name, false, true);
                 numUnimportantDocuments--;
                 i--;
 

@@ -1,0 +1,141 @@
+using System;
+using System.IO;
+using Lantaro.MyChild;
+using Lantaro.MyChild.Model;
+using LantaroHost;
+using PRIBEVAN;
+using Xunit;
+
+/// <summary>
+/// J9-J13, care part A: each test boots the game through the host, starts a new game and plays the job as a
+/// user does: a move to the place ("goto"), clicks on the place's objects, console commands of the game.
+/// </summary>
+public class CareTests
+{
+    static Host NewGame()
+    {
+        var host = Host.Boot(Path.Combine(Path.GetTempPath(), "lantaro-care-" + Guid.NewGuid().ToString("N")));
+        host.Line("click KlausButton");
+        host.Line("click NewGameButton");
+        Assert.True(host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f), "the first day was not set up");
+        return host;
+    }
+
+    static int Count(string item)
+    {
+        return MyChildRules.Get<GameInventory>("PlayerInventory").NumItem(item);
+    }
+
+    static float Property(string name)
+    {
+        return GlobalProperties.Get<float>(name);
+    }
+
+    /// <summary>J9: at the table the porridge is picked up and given to the hungry child: it fills the stomach and one plate is gone.</summary>
+    [Fact]
+    public void J9_FeedTheChild()
+    {
+        var host = NewGame();
+        host.Line("goto Table");
+        host.Line("click Food");
+        host.Line("click ChildMouth");
+
+        Assert.Equal(0.9f, Property("StomachFull"), 3);
+        Assert.Equal(2, Count("Porridge"));
+        Assert.Equal("Porridge", GlobalProperties.Get<string>("LastEatenFood"));
+    }
+
+    /// <summary>
+    /// J9 rules: the same food twice counts as a repeat; a full child won't take porridge but takes the berry
+    /// cake (edible when full, fancy, comforting), whose last plate stays as an empty plate until the player
+    /// leaves the table.
+    /// </summary>
+    [Fact]
+    public void J9_FoodRules()
+    {
+        var host = NewGame();
+        host.Line("add item BerryCake");
+        host.Line("goto Table");
+        host.Line("click Food");
+        host.Line("click ChildMouth");
+        host.Line("click Food");
+        host.Line("click ChildMouth");
+        Assert.Equal("1", host.Line("get RepeatFoodCount"));
+        Assert.Equal(1f, Property("StomachFull"), 3);
+
+        host.Line("click Food");
+        Assert.StartsWith("No active object named 'ChildMouth'", host.Line("click ChildMouth"));
+        Assert.Equal(1, Count("Porridge"));
+
+        host.Line("click NextFood");
+        host.Line("click Food");
+        host.Line("click ChildMouth");
+        Assert.Equal("0", host.Line("get RepeatFoodCount"));
+        Assert.Equal("True", host.Line("get LastFoodFancy"));
+        Assert.Equal(0.6f, Property("Comfort"), 3);
+        Assert.Equal(1, Count("BerryCake"));
+        host.Line("goto Kitchen");
+        Assert.Equal(0, Count("BerryCake"));
+    }
+
+    /// <summary>J10: at the counter the berries go into the bowl and come out as a berry cake.</summary>
+    [Fact]
+    public void J10_BakeBerriesIntoCake()
+    {
+        var host = NewGame();
+        host.Line("goto Counter");
+        host.Line("click Bowl");
+
+        Assert.Equal(1, Count("Berries"));
+        Assert.Equal(1, Count("BerryCake"));
+        Assert.Equal("BerryCake", GlobalProperties.Get<string>("LastBakedFood"));
+        Assert.Equal("Berries", GlobalProperties.Get<string>("LastBakedIngredient"));
+    }
+
+    /// <summary>J11: at the crafting table the fox toy parts take two stitches; then they are a fox toy.</summary>
+    [Fact]
+    public void J11_CraftFoxToyInSteps()
+    {
+        var host = NewGame();
+        host.Line("goto Workroom");
+        host.Line("click Stitch");
+        Assert.Equal(1, Count("FoxToyParts"));
+        Assert.Equal(0, Count("FoxToy"));
+
+        host.Line("click Stitch");
+        Assert.Equal(0, Count("FoxToyParts"));
+        Assert.Equal(1, Count("FoxToy"));
+        Assert.Equal("FoxToy", GlobalProperties.Get<string>("LastCraftedItem"));
+    }
+
+    /// <summary>J12: the summer stocker spawns two blueberry pick-ups in the forest; picking one adds berries and removes it.</summary>
+    [Fact]
+    public void J12_PickUpSpawnedBerries()
+    {
+        var host = NewGame();
+        host.Line("goto Forest");
+        Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<ActivityPickUp>().Length);
+
+        host.Line("click PickUp");
+        Assert.Equal(3, Count("Berries"));
+        Assert.Equal("BlueberryPickUp", GlobalProperties.Get<string>("LastPickUpIngredient"));
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<ActivityPickUp>());
+    }
+
+    /// <summary>J13: a wash at the sink cleans the face; a wash in the tub cleans face and body.</summary>
+    [Fact]
+    public void J13_WashAtSinkAndTub()
+    {
+        var host = NewGame();
+        host.Line("set CleanlinessFace 0.5");
+        host.Line("set CleanlinessBody 0.5");
+        host.Line("goto Sink");
+        host.Line("click Washcloth");
+        Assert.Equal(0.53f, Property("CleanlinessFace"), 3);
+
+        host.Line("goto Tub");
+        host.Line("click Sponge");
+        Assert.Equal(0.59f, Property("CleanlinessFace"), 3);
+        Assert.Equal(0.56f, Property("CleanlinessBody"), 3);
+    }
+}

@@ -1,0 +1,108 @@
+using System;
+using System.IO;
+using Lantaro.MyChild;
+using LantaroHost;
+using PRIBEVAN;
+using Xunit;
+
+/// <summary>
+/// J19-J22, the child: each test boots the game through the host, starts a new game and plays it as a
+/// user does, with clicks on the child's portrait and the game's console commands.
+/// </summary>
+public class ChildTests
+{
+    internal static Host NewGame(string child)
+    {
+        var host = Host.Boot(Path.Combine(Path.GetTempPath(), "lantaro-child-" + Guid.NewGuid().ToString("N")));
+        host.Line("click " + child + "Button");
+        host.Line("click NewGameButton");
+        Assert.True(host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f), "the first day was not set up");
+        return host;
+    }
+
+    static LAppModel Model()
+    {
+        return Live2DManager.Instance.Live2DController.GetModel();
+    }
+
+    /// <summary>
+    /// J19: a tap on the child's body goes as a BodyMessage to the current mood state, which tickles:
+    /// comfort rises, the TICKLE motion plays and the tickle event fires.
+    /// </summary>
+    [Fact]
+    public void J19_TappingTheChildsBodyTicklesIt()
+    {
+        var host = NewGame("Klaus");
+        float comfort = GlobalProperties.Get<float>("Comfort");
+
+        host.Line("click ChildBody");
+
+        Assert.Equal(comfort + CharacterState.MicroIncrementOfComfortForTouchEvents, GlobalProperties.Get<float>("Comfort"), 3);
+        Assert.Contains(host.Log, line => line == "Live2D: motion TICKLE:0 (priority 3)");
+        Assert.Contains(host.Log, line => line.Contains("invoked event 'GlobalEvent/Live2D/Tickle'"));
+    }
+
+    /// <summary>
+    /// J20: the chapter's starting trait keeps the child anxious; happy traits added on top outweigh it,
+    /// the mood matrix switches the character to its happy state, and the mood shows as the happy
+    /// Live2D expression.
+    /// </summary>
+    [Fact]
+    public void J20_HappyTraitsMakeTheChildHappy()
+    {
+        var host = NewGame("Karin");
+        Assert.Equal(CharacterMode.Anxious, Game.Find<Character>().CurrentStateID);
+
+        int logged = host.Log.Count;
+        host.Line("add buff PlayWithBall");
+        host.Line("add buff EatGoodFood");
+
+        Assert.Equal(CharacterMode.Happy, Game.Find<Character>().CurrentStateID);
+        Assert.Equal("True", host.Line("get IsHappy"));
+        Assert.Equal("False", host.Line("get IsAnxious"));
+        Assert.True(GlobalProperties.Get<float>("Happiness") > GlobalProperties.Get<float>("Anxiety"));
+        var after = host.Log.GetRange(logged, host.Log.Count - logged);
+        Assert.Contains(after, line => line.EndsWith("Setting property Mood to value \"Happy\""));
+        Assert.Contains("Live2D: expression F02.exp.json", after);
+    }
+
+    /// <summary>
+    /// J21: a child left hungry for a whole day is in the "Starving" crisis; at the next change of
+    /// time the hope lost reaches the first warning threshold.
+    /// </summary>
+    [Fact]
+    public void J21_AStarvingDayCostsHope()
+    {
+        var host = NewGame("Klaus");
+        host.Line("set StomachFull 0.05");
+        host.Line("nextday");
+        host.Line("nextday");
+        Assert.Equal(0, HopeService.Instance.HopeLost);
+
+        host.Line("major Afternoon");
+
+        Assert.Equal(4, HopeService.Instance.HopeLost);
+        Assert.Equal("True", host.Line("get IsHopeFirstWarning"));
+        Assert.Equal("False", host.Line("get IsHopeLoseGame"));
+    }
+
+    /// <summary>
+    /// J22: a motion set by the console plays on the Live2D model, named as the motion group; a
+    /// parameter is set by its short name and by its raw name; an unknown one is refused.
+    /// </summary>
+    [Fact]
+    public void J22_MotionsAndParametersReachTheModel()
+    {
+        var host = NewGame("Klaus");
+
+        host.Line("motion Excited");
+        Assert.Equal("EXCITED:0", Model().CurrentMotion);
+        Assert.Equal("Excited", host.Line("get Motion"));
+
+        host.Line("param Backpack 1");
+        host.Line("paramDirectly PARAM_PLASTER_TOP 0.5");
+        Assert.Equal(1f, Model().Params["PARAM_BACKPACK"]);
+        Assert.Equal(0.5f, Model().Params["PARAM_PLASTER_TOP"]);
+        Assert.Equal("Invalid param name", host.Line("param Wings 1"));
+    }
+}

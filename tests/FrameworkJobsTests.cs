@@ -1,0 +1,215 @@
+using System;
+using System.IO;
+using System.Linq;
+using Lantaro.MyChild;
+using LantaroHost;
+using PRIBEVAN;
+using PRIBEVAN.Events;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J41 and J43-J49: the debug options and the framework's jobs, each from the start: the game is
+/// booted through the host and a new game started, then driven with clicks and console lines.
+/// </summary>
+public class FrameworkJobsTests
+{
+    Host _host;
+
+    string _folder;
+
+    void NewGame()
+    {
+        _folder = Path.Combine(Path.GetTempPath(), "lantaro-fw-" + Guid.NewGuid().ToString("N"));
+        _host = Host.Boot(_folder);
+        _host.Line("click KlausButton");
+        _host.Line("click NewGameButton");
+        Assert.True(_host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f), "the first day was not set up");
+    }
+
+    bool Logged(int from, string text)
+    {
+        return _host.Log.Skip(from).Any(line => line.Contains(text));
+    }
+
+    static GameEvent Event(string name)
+    {
+        return (GameEvent)GameRules<FrameworkRules>.Get<IGameEvent>(name, false);
+    }
+
+    static object Info(string category, string title)
+    {
+        return SRDebug.Instance.GetSystemInfo(category).First(e => e.Title == title).Value;
+    }
+
+    /// <summary>
+    /// J41: the bug report button opens SRDebugger's bug sheet; the system information the game
+    /// fills once loaded shows the game's state; the SROptions the debug panel offers act on the game.
+    /// </summary>
+    [Fact]
+    public void J41_DebugOptionsSystemInfoAndBugSheet()
+    {
+        NewGame();
+        int n = _host.Log.Count;
+        _host.Line("click BugReportButton");
+        Assert.True(Logged(n, "bug report sheet requested"));
+
+        SRDebug.Instance.RefreshSystemInfoFillers();
+        Assert.Equal("1", Info("Game State", "Day"));
+        Assert.Equal("LivingRoom", Info("Game State", "Scene"));
+        Assert.Equal("English", Info("Game Settings", "Language"));
+        Assert.Equal(1, Info("PlayerInventory", "Ball"));
+        Assert.Equal("Klaus", Info("Live2D", "Chosen child"));
+        Assert.StartsWith("Unlocked: True", (string)Info("Navigation", "Kitchen"));
+
+        var options = SROptions.Current;
+        int cash = GlobalProperties.Get<int>("Cash");
+        options.AddCash();
+        Assert.Equal(cash + 1000, GlobalProperties.Get<int>("Cash"));
+        options.NextDay();
+        Assert.Equal(2, options.Day);
+        options.PreviousDay();
+        Assert.Equal(1, options.Day);
+        options.PreviousDay();
+        Assert.Equal(1, options.Day);
+        options.MajorPeriod = PRIBEVAN.GameTime.TimeOfDayPeriod.Noon;
+        options.SwitchMajorPeriod();
+        Assert.Equal("Noon", _host.Line("get PeriodOfDay"));
+        options.ChangeChild = SROptions.Live2DOptions_Child.Karin;
+        Assert.Equal("Karin", GlobalProperties.Get<string>("ChosenCharacter"));
+        Assert.Equal(SROptions.Live2DOptions_Child.Karin, options.ChangeChild);
+        options.Navigation = SROptions.SRDOptionNavigations.Bathroom;
+        options.SwitchNavigation();
+        _host.RunFor(2f);
+        Assert.Equal("Bathroom", GlobalProperties.Get<string>("Place"));
+        options.ToggleFreeActivities = true;
+        Assert.True(ActivityService.Instance.ActivitiesAreFree);
+        options.DisableLoseGame = true;
+        Assert.True(GlobalProperties.Get<bool>("LoseGameDisabled"));
+        options.CleanCacheOnNextBoot();
+        Assert.Equal("1", DataSave_GARLEDEX.GetData_String("MCL_CLEAN_CACHE_BOOT"));
+
+        n = _host.Log.Count;
+        options.OpenGConsole();
+        options.ShowCredits();
+        Assert.True(Logged(n, "GConsole: console opened"));
+        Assert.True(Logged(n, "Unable to find EndCredits menu"));
+    }
+
+    /// <summary>
+    /// J43: a data-driven event fired from the console sets its property, fires its child at once and
+    /// its delayed child a second later; its restriction stops it while unmet; a listener hears an
+    /// event fire, and the EventFired broadcast reaches the scene's handlers.
+    /// </summary>
+    [Fact]
+    public void J43_DataDrivenGameEvents()
+    {
+        NewGame();
+        Assert.False(GlobalProperties.Get<bool>("Sample/ChainFired"));
+
+        Assert.Equal(string.Empty, GConsole.Eval("fire Sample/Chain"));
+        Assert.True(GlobalProperties.Get<bool>("Sample/ChainFired"));
+        Assert.Equal(1, GlobalProperties.Get<int>("Sample/ChildCount"));
+        Assert.Equal(0, Event("Sample/Delayed").InvocationCount);
+        _host.RunFor(0.8f);
+        Assert.Equal(0, Event("Sample/Delayed").InvocationCount);
+        _host.RunFor(0.4f);
+        Assert.Equal(1, Event("Sample/Delayed").InvocationCount);
+
+        // The restriction (Day >= 1) refuses the event, and so its children, while unmet.
+        _host.Line("forceset Day 0");
+        _host.Line("fire Sample/Chain");
+        Assert.Equal(1, Event("Sample/Chain").InvocationCount);
+        Assert.Equal(1, GlobalProperties.Get<int>("Sample/ChildCount"));
+        _host.Line("forceset Day 1");
+
+        // A listener of an observable event hears it fire.
+        int heard = 0;
+        GameEventService.AddListener("Utility/OutOfTimeWarning", () => heard++);
+        _host.Line("fire Utility/OutOfTimeWarning");
+        Assert.Equal(1, heard);
+    }
+
+    /// <summary>
+    /// J44: the scene's handlers run their commands: EventFiredHandlers switch the window blocker
+    /// (GameObject command) and the bottom panel (UI command) on their game events, and a
+    /// PropertyChangedHandler logs (Debug command) only when its condition holds.
+    /// </summary>
+    [Fact]
+    public void J44_HandlersRunTheirCommands()
+    {
+        NewGame();
+        Assert.Null(GameObject.Find("WindowBlocker"));
+        _host.Line("fire UIPanel/EnableWindowBlocker");
+        var blocker = GameObject.Find("WindowBlocker");
+        Assert.NotNull(blocker);
+        _host.Line("fire UIPanel/DisableWindowBlocker");
+        Assert.False(blocker.activeSelf);
+
+        Assert.Null(GameObject.Find("BottomPanel"));
+        _host.Line("fire UIPanel/ShowBottomPanel");
+        var bottom = Game.Find<AbstractNamedPanel>("BottomPanel");
+        Assert.True(bottom.gameObject.activeSelf);
+        Assert.True(bottom.TargetState);
+        _host.Line("fire UIPanel/HideBottomPanel");
+        Assert.False(bottom.TargetState);
+
+        int n = _host.Log.Count;
+        _host.Line("forceset ShowRippedClothing false");
+        Assert.False(Logged(n, "The child's clothes are ripped"));
+        _host.Line("break StandardClothes");
+        Assert.True(Logged(n, "The child's clothes are ripped"));
+    }
+
+    /// <summary>
+    /// J47: the game's save writes the saved datasets (global properties, with their type aliases)
+    /// and leaves out those marked DontSave (game events); continuing loads them back, the alias
+    /// giving an enum property its type again.
+    /// </summary>
+    [Fact]
+    public void J47_RuleStorageSavesAndLoadsDatasetsWithTypeAliases()
+    {
+        NewGame();
+        _host.Line("major Evening");
+        _host.Line("set Comfort 0.25");
+        _host.Scenes.SceneLoader.StartCoroutine(_host.Scenes.SceneLoader.StartAutosave());
+        _host.RunFor(1f);
+
+        string saved = DataSave_GARLEDEX.dataDic.First(kv => kv.Key.EndsWith("GlobalProperties/GamePropertyRules")).Value;
+        Assert.Contains("\"Type\": \"TimeOfDayPeriod\"", saved);
+        Assert.DoesNotContain(DataSave_GARLEDEX.dataDic.Keys, key => key.Contains("GameEventRules"));
+
+        _host = Host.Boot(_folder);
+        _host.Line("click ContinueButton");
+        Assert.True(_host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f));
+        Assert.Equal(PRIBEVAN.GameTime.TimeOfDayPeriod.Evening, GlobalProperties.Get<PRIBEVAN.GameTime.TimeOfDayPeriod>("PeriodOfDay"));
+        Assert.Equal(0.25f, GlobalProperties.Get<float>("Comfort"));
+        Assert.True(GameRules<FrameworkRules>.Contains<IGameEvent>("Sample/Chain"));
+    }
+
+    /// <summary>
+    /// J49: scenes: "Main"'s scene root has loaded "Art" beside it; moving to a room loads its
+    /// location scene additively through SceneService; an AddSceneEvent fired from the console loads
+    /// its scene and fires its OnReady events once it is ready.
+    /// </summary>
+    [Fact]
+    public void J49_ScenesLoadThroughSceneServiceAndAddSceneEvents()
+    {
+        NewGame();
+        Assert.True(SceneService.IsSceneLoaded(Scenes.MainScene));
+        Assert.True(SceneService.IsSceneLoaded(Scenes.ArtScene));
+
+        _host.Line("goto Bathroom");
+        Assert.True(SceneService.IsSceneLoaded("Locations/Bathroom"));
+        Assert.Equal("Bathroom", GlobalProperties.Get<string>("Place"));
+
+        Assert.False(SceneService.IsSceneLoaded("Locations/Workroom"));
+        int count = GlobalProperties.Get<int>("Sample/ChildCount");
+        _host.Line("fire Sample/AddScene");
+        Assert.True(SceneService.IsSceneLoaded("Locations/Workroom"));
+        Assert.Equal(count + 1, GlobalProperties.Get<int>("Sample/ChildCount"));
+        // Fired again, the scene is already there: only the OnReady events run.
+        _host.Line("fire Sample/AddScene");
+        Assert.Equal(count + 2, GlobalProperties.Get<int>("Sample/ChildCount"));
+    }
+}

@@ -1,0 +1,179 @@
+using System;
+using System.IO;
+using System.Linq;
+using Lantaro.MyChild;
+using LantaroHost;
+using PRIBEVAN;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J32-J35, the settings: each test boots the game through the host and uses the options menu as a
+/// user does (clicks; a slider is moved by setting its value and letting a moment pass, as a drag does).
+/// </summary>
+public class SettingsTests
+{
+    static string NewFolder()
+    {
+        return Path.Combine(Path.GetTempPath(), "lantaro-settings-" + Guid.NewGuid().ToString("N"));
+    }
+
+    static TextMeshProUGUI Text(string name)
+    {
+        return GameObject.Find(name).GetComponent<TextMeshProUGUI>();
+    }
+
+    /// <summary>
+    /// J32: in the options the language wheel switches to German: the localised labels, their font
+    /// and the list's highlighted flag follow, and the choice is saved. Back without confirming
+    /// returns to the language the options opened with, and the labels follow again.
+    /// </summary>
+    [Fact]
+    public void J32_LanguageChoiceUpdatesTextsAndFontsAndBackRevertsIt()
+    {
+        var host = Host.Boot(NewFolder());
+        host.Line("click OptionsButton");
+        Assert.True(host.Scenes.IsMenuOpen(Scenes.OptionsMenu));
+        var title = Text("OptionsTitle");
+        Assert.Equal("Options", title.text);
+
+        host.Line("click NextLanguageButton");
+        Assert.Equal("German", LocalisationService.Instance.Language);
+        Assert.Equal("German", DataSave_GARLEDEX.GetData_String(LocalisationService.LocalisationPlayerPrefsEntry, null));
+        Assert.Equal("Optionen", title.text);
+        Assert.Equal("GermanText SDF", title.font.name);
+        var highlighted = UnityEngine.Object.FindObjectsOfType<LanguageOption>().Where(o => o.transform.Find("Border").GetComponent<UnityEngine.UI.Image>().enabled);
+        Assert.Equal("German", Assert.Single(highlighted).LanguageName);
+
+        host.Line("click BackFromOptionsButton");
+        Assert.True(host.Scenes.IsMenuOpen(Scenes.StartMenu));
+        Assert.Equal("English", LocalisationService.Instance.Language);
+        Assert.Equal("Options", title.text);
+        Assert.Equal("Stanberry SDF", title.font.name);
+    }
+
+    /// <summary>
+    /// J33: German is not packaged, so the options offer its download. Offline the download ends on
+    /// the no-internet screen with the error; with the bundle server there, the bundle is downloaded,
+    /// confirm loads its texts, and the next start (offline) finds German in the cache.
+    /// </summary>
+    [Fact]
+    public void J33_LanguagePackDownloadsCachesAndLoadsOffline()
+    {
+        string folder = NewFolder();
+        var host = Host.Boot(folder);
+        host.Line("click OptionsButton");
+        host.Line("click NextLanguageButton");
+        Assert.Contains("DownloadLanguageButton", host.Scenes.Clickable());
+        Assert.DoesNotContain("ConfirmLanguageButton", host.Scenes.Clickable());
+
+        host.Line("click DownloadLanguageButton");
+        Assert.Equal("Cannot resolve destination host", Text("ErrorText").text);
+        host.Line("click NoInternetOkButton");
+        Assert.Null(GameObject.Find("ErrorText"));
+
+        // The connection is back: the server answers.
+        UnityEngine.Networking.UnityWebRequest.LocalRoot = Host.RepositoryServerFolder;
+        host.Line("click DownloadLanguageButton");
+        Assert.Contains("ConfirmLanguageButton", host.Scenes.Clickable());
+        host.Line("click ConfirmLanguageButton");
+        Assert.True(LocalisationService.Instance.HasLoadedBundle("German"));
+        Assert.Equal("Blumen", LocalisationService.GetText("Item_Flowers"));
+        host.Line("click BackFromOptionsButton");
+        Assert.Equal("German", LocalisationService.Instance.Language);
+
+        host = Host.Boot(folder);
+        Assert.True(host.Scenes.IsMenuOpen(Scenes.StartMenu));
+        Assert.Equal("German", LocalisationService.Instance.Language);
+        Assert.Equal("Blumen", LocalisationService.GetText("Item_Flowers"));
+    }
+
+    static bool Playing(string fabricEvent)
+    {
+        return Fabric.EventManager.Instance._activeEvents.Any(e => e._eventName == fabricEvent);
+    }
+
+    /// <summary>
+    /// J34: the options' sliders set the music and sound volumes; leaving with changes asks first:
+    /// discard puts the sliders and volumes back, keep saves them, and the next start restores them.
+    /// In the game the ambience follows the place, and the console plays, stops and fades audio;
+    /// asking for the music already playing keeps it playing.
+    /// </summary>
+    [Fact]
+    public void J34_VolumesAreSavedAndRestoredAndAudioFollowsTheGame()
+    {
+        string folder = NewFolder();
+        var host = Host.Boot(folder);
+        host.Line("click OptionsButton");
+        var music = GameObject.Find("MusicSlider").GetComponent<SliderExtended>();
+        var sfx = GameObject.Find("SFXSlider").GetComponent<SliderExtended>();
+        var dialog = GameObject.Find("SaveChangesDialog").GetComponent<CanvasGroup>();
+        Assert.Equal(1f, music.value);
+
+        music.value = 0.25f;
+        host.RunFor(0.1f);
+        host.Line("click BackFromOptionsButton");
+        Assert.Equal(1f, dialog.alpha);
+        host.Line("click DiscardChangesButton");
+        Assert.Equal(1f, SoundService.Instance.GetMusicVolume());
+        Assert.True(host.Scenes.IsMenuOpen(Scenes.StartMenu));
+
+        host.Line("click OptionsButton");
+        music.value = 0.25f;
+        sfx.value = 0.5f;
+        host.RunFor(0.1f);
+        host.Line("click BackFromOptionsButton");
+        host.Line("click KeepChangesButton");
+        Assert.True(host.Scenes.IsMenuOpen(Scenes.StartMenu));
+
+        host = Host.Boot(folder);
+        Assert.Equal(0.25f, SoundService.Instance.GetMusicVolume());
+        Assert.Equal(0.5f, SoundService.Instance.GetSFXVolume());
+        host.Line("click OptionsButton");
+        Assert.Equal(0.25f, GameObject.Find("MusicSlider").GetComponent<SliderExtended>().value);
+        host.Line("click BackFromOptionsButton");
+
+        host.Line("click KlausButton");
+        host.Line("click NewGameButton");
+        Assert.True(host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f), "the first day was not set up");
+        Assert.True(Playing("LivingRoomAmbience") && Playing("MainMusic"));
+        host.Line("goto Kitchen");
+        Assert.True(Playing("KitchenAmbience"));
+        Assert.False(Playing("LivingRoomAmbience"));
+        host.Line("play audio SFX/ButtonClick");
+        Assert.True(Playing("ButtonClick"));
+        host.Line("stop audio Ambience/Kitchen");
+        Assert.False(Playing("KitchenAmbience"));
+        host.Line("play music main");
+        Assert.True(Playing("MainMusic"));
+        host.Line("fade down music");
+        Assert.False(Playing("MainMusic"));
+    }
+
+    /// <summary>
+    /// J35: the first start writes the window settings file with the defaults (a 512x1024 window);
+    /// the next start applies the file's size; a broken file is deleted and the defaults are used.
+    /// </summary>
+    [Fact]
+    public void J35_WindowSettingsFileIsWrittenAppliedAndRepaired()
+    {
+        string folder = NewFolder();
+        string file = Path.Combine(folder, "GameSettings.json");
+        Host.Boot(folder);
+        Assert.Contains("\"Width\": 512", File.ReadAllText(file));
+        Assert.Equal(512, Screen.width);
+        Assert.Equal(1024, Screen.height);
+        Assert.False(Screen.fullScreen);
+
+        File.WriteAllText(file, "{\"Windowed\": true, \"Width\": 600, \"Height\": 900}");
+        Host.Boot(folder);
+        Assert.Equal(600, Screen.width);
+        Assert.Equal(900, Screen.height);
+
+        File.WriteAllText(file, "{ not json");
+        Host.Boot(folder);
+        Assert.False(File.Exists(file));
+        Assert.Equal(512, Screen.width);
+    }
+}

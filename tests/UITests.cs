@@ -1,0 +1,121 @@
+using System;
+using System.IO;
+using System.Linq;
+using Lantaro.MyChild;
+using Lantaro.MyChild.Model;
+using LantaroHost;
+using PRIBEVAN;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J29-J31, the interface: notifications, panels and menus, indicators and state-driven panels. Each test
+/// boots the game through the host, starts a new game and drives it with clicks and console lines.
+/// </summary>
+public class UITests
+{
+    static Host NewGame()
+    {
+        var host = Host.Boot(Path.Combine(Path.GetTempPath(), "lantaro-ui-" + Guid.NewGuid().ToString("N")));
+        host.Line("click KlausButton");
+        host.Line("click NewGameButton");
+        Assert.True(host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f), "the first day was not set up");
+        return host;
+    }
+
+    static string Text(Component panel, string child)
+    {
+        return panel.transform.Find(child).GetComponent<TMPro.TextMeshProUGUI>().text;
+    }
+
+    /// <summary>
+    /// J29: the console's queue macro puts a note on the note panel (its icon replaces the cog on the note
+    /// button, its text shows) and a tutorial on the upper panel; each goes when its time is up. A type with no
+    /// rule is refused.
+    /// </summary>
+    [Fact]
+    public void J29_QueuedNotesAndTutorialsShowAndGo()
+    {
+        var host = NewGame();
+        var note = Game.Find<NotePanel>("NotePanel");
+        var upper = Game.Find<UpperPanel>("UpperPanel");
+
+        host.Line("queue queue Note JournalNote");
+        Assert.True(note.HasActivateNotification);
+        Assert.Equal("A new page was added to the diary.", Text(note, "Text"));
+        Assert.True(GameObject.Find("JournalIcon") != null);
+
+        host.Line("queue queue Tutorial Kitchen");
+        Assert.True(upper.HasActivateNotification);
+        Assert.Equal("The kitchen", Text(upper, "Header"));
+        host.RunFor(4f);
+        Assert.False(note.HasActivateNotification);
+        Assert.False(upper.HasActivateNotification);
+        Assert.Null(GameObject.Find("JournalIcon"));
+
+        host.Line("queue queue Postcard Hello");
+        Assert.Contains(host.Log, line => line.Contains("Can't find the notification type: Postcard"));
+    }
+
+    /// <summary>
+    /// J30: in the game the console's show, hide and toggle macros switch a named panel (the inventory, hidden
+    /// at start), as does its button; a name no panel has is refused with the closest name. Back at the main
+    /// menu, its manager switches to the chapter menu and back.
+    /// </summary>
+    [Fact]
+    public void J30_NamedPanelsAndMenusSwitch()
+    {
+        var host = NewGame();
+        Func<bool> inventoryShown = () => GameObject.Find("InventoryPanel") != null;
+        Assert.False(inventoryShown());
+        host.Line("show InventoryPanel");
+        Assert.True(inventoryShown());
+        host.Line("hide InventoryPanel");
+        Assert.False(inventoryShown());
+        host.Line("toggle InventoryPanel");
+        Assert.True(inventoryShown());
+        host.Line("click InventoryButton");
+        Assert.False(inventoryShown());
+
+        host.Line("show InventoryPanels");
+        Assert.Contains(host.Log, line => line.Contains("No Panel named 'InventoryPanels' found, closest match is 'InventoryPanel'"));
+
+        host.Line("click BackToMenuButton");
+        Assert.True(host.RunUntil(() => host.Scenes.IsMenuOpen(Scenes.StartMenu), 30f));
+        host.Line("click ChaptersButton");
+        Assert.True(host.Scenes.IsMenuOpen(Scenes.ChapterMenu) && !host.Scenes.IsMenuOpen(Scenes.StartMenu));
+        host.Line("click BackButton");
+        Assert.True(host.Scenes.IsMenuOpen(Scenes.StartMenu) && !host.Scenes.IsMenuOpen(Scenes.ChapterMenu));
+    }
+
+    /// <summary>
+    /// J31: the history book's button glows while there is an unread page (checked when the time changes) and
+    /// opening the book clears it; the unread-mail panel follows its property and the cash display its value.
+    /// </summary>
+    [Fact]
+    public void J31_IndicatorsAndStatePanelsFollowTheGame()
+    {
+        var host = NewGame();
+        var glow = GameObject.Find("HistoryButton").transform.Find("Glow").gameObject;
+        Assert.False(glow.activeSelf);
+
+        host.Line("add historical This_Place");
+        host.Line("major Afternoon");
+        Assert.True(glow.activeSelf);
+        host.Line("click HistoryButton");
+        Assert.False(GlobalProperties.Get<bool>("Game/HasUnreadDiary"));
+        host.Line("major Evening");
+        Assert.False(glow.activeSelf);
+
+        var unreadMail = Game.Find<AbstractNamedPanel>("UnreadMailPanel");
+        host.Line("set HasUnreadMail true");
+        Assert.True(unreadMail.gameObject.activeSelf);
+        host.Line("set HasUnreadMail false");
+        Assert.False(unreadMail.gameObject.activeSelf);
+
+        host.Line("show InventoryPanel");
+        Assert.Equal("20", Text(GameObject.Find("Cash").transform, "Text"));
+        host.Line("set Cash 35");
+        Assert.Equal("35", Text(GameObject.Find("Cash").transform, "Text"));
+    }
+}
