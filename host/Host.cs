@@ -68,6 +68,7 @@ namespace LantaroHost
             host.Scenes.Register();
             SceneManager.LoadScene(Scenes.BootScene);
             host.RunUntil(() => host.Scenes.IsMenuOpen(Scenes.StartMenu), BootSeconds);
+            host.Frame(); // the menu's objects start (and register) before the first input, as in Unity
             Debug.Log(host.Scenes.IsMenuOpen(Scenes.StartMenu)
                 ? "[Host] Main menu open: " + Scenes.StartMenu + ", language " + LocalisationService.Instance.Language + ". Clickable: " + string.Join(", ", host.Scenes.Clickable())
                 : "[Host] The main menu did not open");
@@ -172,15 +173,15 @@ namespace LantaroHost
             {
                 return "No active object named '" + name + "'. Clickable: " + string.Join(", ", Scenes.Clickable());
             }
+            // A tap is also a press of the mouse button (Input) in the frame before the click, which e.g. moves a dialogue on.
+            Input.FeedKey(KeyCode.Mouse0, true);
+            Frame();
+            Input.FeedKey(KeyCode.Mouse0, false);
             var eventSystem = EventSystem.current;
             eventSystem.pointerOverGameObject = target;
             var data = new PointerEventData(eventSystem) { pointerCurrentRaycast = new RaycastResult { gameObject = target } };
             ExecuteEvents.Execute(target, data, ExecuteEvents.pointerClickHandler);
             eventSystem.pointerOverGameObject = null;
-            // A tap is also a press of the mouse button for a frame (Input), which e.g. moves a dialogue on.
-            Input.FeedKey(KeyCode.Mouse0, true);
-            Frame();
-            Input.FeedKey(KeyCode.Mouse0, false);
             return null;
         }
 

@@ -10,8 +10,9 @@ namespace LantaroHost
     /// <summary>
     /// The care rooms: the kitchen table (feed), the kitchen counter (bake), the crafting table in the work room
     /// (craft/mend), the forest with its pick-up spots and the pick-up prefab the spawner places there, the
-    /// bathroom sink and tub (wash). A drag of the game (food to the child, ingredient to the bowl ...) is a
-    /// click here on the object it starts or ends on.
+    /// bathroom sink and tub (wash); and in "Main" the Live2D repositioner that moves the child's portrait to the
+    /// room's panel. A drag of the game (food to the child, ingredient to the bowl ...) is a click here on the
+    /// object it starts or ends on.
     /// </summary>
     public sealed partial class Scenes
     {
@@ -34,6 +35,14 @@ namespace LantaroHost
             var fallback = Panel<Live2DPanel>(root, "Live2DFallbackPanel");
             fallback.gameObject.AddComponent<RectTransform>();
             Inspector.Set(repositioner.AddComponent<Live2DRepositioner>(), "_fallbackLive2DPanel", fallback);
+        }
+
+        /// <summary>Main: the game's canvas; it tells the game when the screen has changed (PostChangeScene).</summary>
+        static void BuildLocationCanvas(GameObject root)
+        {
+            var canvas = Child(root, "LocationCanvas");
+            canvas.AddComponent<RectTransform>();
+            canvas.AddComponent<CanvasPanel>();
         }
 
         static Live2DPanel Live2DPanel(GameObject parent, string sceneName)

@@ -12,6 +12,16 @@ namespace LantaroHost
     /// </summary>
     public sealed partial class Scenes
     {
+        /// <summary>A text style asset (as Unity keeps them): font size, style and colour, with a drop shadow.</summary>
+        public static PRIBEVAN.Style.TextStyleSetting TextStyle(int size, FontStyle style, Color color)
+        {
+            var setting = ScriptableObject.CreateInstance<PRIBEVAN.Style.TextStyleSetting>();
+            setting.FontSetting = new PRIBEVAN.Style.FontSetting { Size = size, Style = style, Color = color };
+            setting.ShadowSetting = new PRIBEVAN.Style.ShadowSetting { Enabled = true, Color = new Color(0f, 0f, 0f, 0.8f), Distance = new Vector2(2f, -2f) };
+            setting.OutlineSetting = new PRIBEVAN.Style.ShadowSetting();
+            return setting;
+        }
+
         static void BuildFramework(GameObject root)
         {
             Child<SRDebuggerExtension>(root);
@@ -30,6 +40,11 @@ namespace LantaroHost
             bottom.gameObject.SetActive(false);
             PanelHandler(root, "UIPanel/ShowBottomPanel", bottom, "Panel/Enable");
             PanelHandler(root, "UIPanel/HideBottomPanel", bottom, "Panel/Disable");
+            var title = Child(bottom.gameObject, "BottomPanelTitle");
+            var styled = title.AddComponent<PRIBEVAN.Style.StyledText>();
+            styled.Graphic = title.AddComponent<UnityEngine.UI.Text>();
+            // Panel titles: large bold warm white.
+            Inspector.Set(styled, "textStyleSetting", TextStyle(32, FontStyle.Bold, new Color(1f, 0.9f, 0.6f, 1f)));
 
             // Ripped clothes are reported in the log while shown.
             var ripped = Child(root, "RippedClothingHandler").AddComponent<PropertyChangedHandler>();
@@ -40,6 +55,35 @@ namespace LantaroHost
             Inspector.Set(warn, "_message", "The child's clothes are ripped");
             Inspector.Set(warn, "_runCommand", "Warning");
             Inspector.Set(ripped, "Command", new System.Collections.Generic.List<CommandBehaviour> { warn });
+
+            BuildTapBoyGoal(root);
+        }
+
+        /// <summary>
+        /// The tap-the-boy mini-game: its button starts the goal activity (tap on the target); each tap
+        /// on the target fires "GlobalEvent/Activity/TapBoy", and the first one that may fire completes
+        /// the goal, which the goal's handler hears (GoalCompleted) and logs.
+        /// </summary>
+        static void BuildTapBoyGoal(GameObject root)
+        {
+            var goalObject = Child(root, "TapBoyGoal");
+            var target = Child(goalObject, "TapBoyTarget");
+            target.AddComponent<RectTransform>().sizeDelta = new Vector2(100f, 100f);
+            var goal = goalObject.AddComponent<Lantaro.MyChild.Model.GoalActivityCommand>();
+            Inspector.Set(goal, "_runCommand", "TapOnObject");
+            Inspector.Set(goal, "_hitTestAgainstObject", target);
+            Inspector.Set(goal, "ProcEvent", new System.Collections.Generic.List<string> { "GlobalEvent/Activity/TapBoy" });
+            Inspector.Set(goal, "FailedProcCommand", new System.Collections.Generic.List<CommandBehaviour>());
+            Inspector.Set(goal, "SuccessRestriction", new System.Collections.Generic.List<string> { "GlobalEvent/Activity/TapBoy" });
+            Inspector.Set(goal, "FailureRestriction", new System.Collections.Generic.List<string>());
+            Button(root, "TapBoyGoalButton", goal.Run);
+
+            var completed = Child(goalObject, "TapBoyGoalCompleted").AddComponent<GoalCompletedHandler>();
+            Inspector.Set(completed, "_goalName", "ClickOnObjectGoalCommand");
+            var log = Child<DebugCommand>(completed.gameObject);
+            Inspector.Set(log, "_message", "TapBoy goal completed");
+            Inspector.Set(log, "_runCommand", "Warning");
+            Inspector.Set(completed, "Command", new System.Collections.Generic.List<CommandBehaviour> { log });
         }
 
         static void PanelHandler(GameObject root, string eventName, AbstractPanel panel, string command)

@@ -38,7 +38,7 @@ namespace LantaroHost
             SceneManager.RegisterSceneBuilder(MainScene, BuildMain);
             SceneManager.RegisterSceneBuilder(ArtScene, BuildArt);
             RegisterItems();
-            RegisterCareMore();
+            //RegisterCareMore();
             RegisterCare();
         }
 
@@ -228,6 +228,7 @@ namespace LantaroHost
             BuildDialoguePanel(root);
             BuildItemsUI(root);
             BuildLive2DRepositioner(root);
+            BuildLocationCanvas(root);
             BuildChildTouchAreas(root);
             BuildStory(root);
             BuildTime(root);

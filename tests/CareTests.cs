@@ -122,6 +122,26 @@ public class CareTests
         Assert.Single(UnityEngine.Object.FindObjectsOfType<ActivityPickUp>());
     }
 
+    /// <summary>
+    /// J12 spawn rules: a pick-up left in the forest is still there on the next visit; a despawn by item name
+    /// clears the forest, and a spawn at the forest fills a free spot again.
+    /// </summary>
+    [Fact]
+    public void J12_PickUpsStayDespawnAndSpawn()
+    {
+        var host = NewGame();
+        host.Line("goto Forest");
+        host.Line("click PickUp");
+        host.Line("goto Outside");
+        host.Line("goto Forest");
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<ActivityPickUp>());
+
+        host.Line("despawn BlueberryPickUp");
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<ActivityPickUp>());
+        host.Line("spawn BlueberryPickUp Forest");
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<ActivityPickUp>());
+    }
+
     /// <summary>J13: a wash at the sink cleans the face; a wash in the tub cleans face and body.</summary>
     [Fact]
     public void J13_WashAtSinkAndTub()

@@ -23,7 +23,6 @@ public class ConsoleTests
     /// <summary>True if a log line containing the text was written since the given log count.</summary>
     bool Logged(int from, string text)
     {
-        File.WriteAllLines("/tmp/fw/log.txt", _host.Log.Skip(from));
         return _host.Log.Skip(from).Any(line => line.Contains(text));
     }
 
@@ -95,7 +94,7 @@ public class ConsoleTests
         Assert.True(Logged(n, "Successfully invoked event 'GlobalEvent/Time/Noon'"));
         // The prompt's dialogue event fires as soon as a dialogue can run.
         var prompt = (PRIBEVAN.Events.GameEvent)GameRules<FrameworkRules>.Get<IGameEvent>("GlobalPrompts@AteFood", false);
-        /*TODO*/_host.RunUntil(() => prompt.InvocationCount == 1, 5f);
+        Assert.True(_host.RunUntil(() => prompt.InvocationCount == 1, 5f));
         Assert.True(Logged(n, "QueuedFromConsole"));
         Assert.Equal("Invalid macro", Line("queue nomacro"));
 

@@ -42,7 +42,7 @@ public class DialogueTests
         host.Line("click DialogueSpeech");
 
         Assert.False(DialogueService.Instance.Controller.IsDialogueRunning());
-        Assert.False(Game.Find<DialoguePanel>().gameObject.activeInHierarchy);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<DialoguePanel>());
         Assert.True(GlobalProperties.Get<bool>("Ch1WarnStrangeWords"));
         Assert.Contains(CharacterMoodMatrix.Instance.Traits, trait => trait.Name == "WarnedAboutGerman");
         Assert.DoesNotContain("Story_Day_001", host.Line("listmandatory"));

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Lantaro.MyChild;
+using Lantaro.MyChild.Model;
 using LantaroHost;
 using PRIBEVAN;
 using PRIBEVAN.Events;
@@ -170,19 +171,20 @@ public class FrameworkJobsTests
     public void J47_RuleStorageSavesAndLoadsDatasetsWithTypeAliases()
     {
         NewGame();
-        _host.Line("major Evening");
+        _host.Line("forceset ChildInteractionState Sleeping");
+        Assert.Equal(InteractionState.Sleeping, GlobalProperties.Get<InteractionState>("ChildInteractionState"));
         _host.Line("set Comfort 0.25");
         _host.Scenes.SceneLoader.StartCoroutine(_host.Scenes.SceneLoader.StartAutosave());
         _host.RunFor(1f);
 
         string saved = DataSave_GARLEDEX.dataDic.First(kv => kv.Key.EndsWith("GlobalProperties/GamePropertyRules")).Value;
-        Assert.Contains("\"Type\": \"TimeOfDayPeriod\"", saved);
+        Assert.Contains("\"Type\": \"ChildState\"", saved);
         Assert.DoesNotContain(DataSave_GARLEDEX.dataDic.Keys, key => key.Contains("GameEventRules"));
 
         _host = Host.Boot(_folder);
         _host.Line("click ContinueButton");
         Assert.True(_host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f));
-        Assert.Equal(PRIBEVAN.GameTime.TimeOfDayPeriod.Evening, GlobalProperties.Get<PRIBEVAN.GameTime.TimeOfDayPeriod>("PeriodOfDay"));
+        Assert.Equal(InteractionState.Sleeping, GlobalProperties.Get<InteractionState>("ChildInteractionState"));
         Assert.Equal(0.25f, GlobalProperties.Get<float>("Comfort"));
         Assert.True(GameRules<FrameworkRules>.Contains<IGameEvent>("Sample/Chain"));
     }
@@ -211,5 +213,80 @@ public class FrameworkJobsTests
         // Fired again, the scene is already there: only the OnReady events run.
         _host.Line("fire Sample/AddScene");
         Assert.Equal(count + 2, GlobalProperties.Get<int>("Sample/ChildCount"));
+    }
+
+    /// <summary>
+    /// J45: the tap-the-boy mini-game goal: its button starts the goal activity; a tap beside the
+    /// target does nothing, a tap on it fires the goal's event and completes the goal, whose
+    /// GoalCompleted message reaches the goal's handler.
+    /// </summary>
+    [Fact]
+    public void J45_MiniGameGoalCompletes()
+    {
+        NewGame();
+        var tap = Event("GlobalEvent/Activity/TapBoy");
+        int n = _host.Log.Count;
+        _host.Line("click TapBoyGoalButton");
+        var target = GameObject.Find("TapBoyTarget").transform.position;
+
+        Tap(new Vector3(target.x + 200f, target.y, 0f));
+        Assert.Equal(0, tap.InvocationCount);
+        Assert.False(Logged(n, "TapBoy goal completed"));
+
+        Tap(target);
+        Assert.Equal(1, tap.InvocationCount);
+        Assert.True(Logged(n, "TapBoy goal completed"));
+
+        // The goal is over: a further tap fires nothing.
+        Tap(target);
+        Assert.Equal(1, tap.InvocationCount);
+    }
+
+    void Tap(Vector3 at)
+    {
+        Input.FeedMousePosition(at);
+        Input.FeedKey(KeyCode.Mouse0, true);
+        _host.RunFor(0.2f);
+        Input.FeedKey(KeyCode.Mouse0, false);
+        _host.RunFor(0.2f);
+    }
+
+    /// <summary>
+    /// J46: a game event fired from the console broadcasts the game's ChangedScreen message (a
+    /// dispatcher sent through the message manager's root group) from its invoker; the game manager,
+    /// one of its receivers, hears it and moves the player's place.
+    /// </summary>
+    [Fact]
+    public void J46_ChangedScreenBroadcastReachesTheGameManager()
+    {
+        NewGame();
+        Assert.Equal("LivingRoom", GlobalProperties.Get<string>("Place"));
+        _host.Line("fire Sample/ChangeScreen");
+        Assert.Equal("Bathroom", GlobalProperties.Get<string>("Place"));
+    }
+
+    /// <summary>
+    /// J48: a styled text takes its style asset's font size, style and colour and gets the style's
+    /// shadow when it starts; given another style, it is restyled at once.
+    /// </summary>
+    [Fact]
+    public void J48_StyledTextTakesItsStyle()
+    {
+        NewGame();
+        _host.Line("fire UIPanel/ShowBottomPanel");
+        var title = GameObject.Find("BottomPanelTitle");
+        var text = title.GetComponent<UnityEngine.UI.Text>();
+        Assert.Equal(32, text.fontSize);
+        Assert.Equal(FontStyle.Bold, text.fontStyle);
+        Assert.Equal(new Color(1f, 0.9f, 0.6f, 1f), text.color);
+        var shadow = title.GetComponent<UnityEngine.UI.Shadow>();
+        Assert.NotNull(shadow);
+        Assert.Equal(new Vector2(2f, -2f), shadow.effectDistance);
+        Assert.Null(title.GetComponent<UnityEngine.UI.Outline>());
+
+        title.GetComponent<PRIBEVAN.Style.StyledText>().TextStyleSetting = Scenes.TextStyle(18, FontStyle.Italic, Color.red);
+        Assert.Equal(18, text.fontSize);
+        Assert.Equal(FontStyle.Italic, text.fontStyle);
+        Assert.Equal(Color.red, text.color);
     }
 }
