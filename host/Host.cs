@@ -86,6 +86,8 @@ namespace LantaroHost
             GlobalProperties.Instance.Clear();
             GameRules<FrameworkRules>.Instance.Clear();
             GameRules<Lantaro.MyChild.MyChildRules>.Instance.Clear();
+            // A ball left in play holds every dialogue back (GameManager's NotPlayingWithBall); a new process starts without.
+            Lantaro.MyChild.GameManager.SetIsBallBeingPlayedWith(false);
             // The clock's property caches time their refresh on the real-time clock, which starts again at 0.
             foreach (var field in new[] { "_lastTimeCheckMinorPeriod", "_lastTimeCheckPlace", "_lastTimeCheckPeriodOfDay" })
                 typeof(GameTimeService).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);

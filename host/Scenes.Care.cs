@@ -37,14 +37,6 @@ namespace LantaroHost
             Inspector.Set(repositioner.AddComponent<Live2DRepositioner>(), "_fallbackLive2DPanel", fallback);
         }
 
-        /// <summary>Main: the game's canvas; it tells the game when the screen has changed (PostChangeScene).</summary>
-        static void BuildLocationCanvas(GameObject root)
-        {
-            var canvas = Child(root, "LocationCanvas");
-            canvas.AddComponent<RectTransform>();
-            canvas.AddComponent<CanvasPanel>();
-        }
-
         static Live2DPanel Live2DPanel(GameObject parent, string sceneName)
         {
             var panel = Panel<Live2DPanel>(parent, sceneName + "Child");

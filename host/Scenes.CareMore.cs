@@ -11,9 +11,10 @@ using UnityEngine.UI;
 namespace LantaroHost
 {
     /// <summary>
-    /// Care, part B: the location scenes where the child's hair is combed (the closet), where it fishes
-    /// ("Locations/Lake"), plays ball ("Locations/LivingRoom"), draws ("Locations/Bedroom") and where the shop
-    /// is ("Locations/OutsideStore").
+    /// Care, part B: the location scenes where the child is dressed and combed ("Locations/BedroomCloset"),
+    /// fishes ("Locations/Lake"), plays ball ("Locations/LivingRoom"), draws ("Locations/Bedroom") and where the
+    /// shop is ("Locations/OutsideStore"). Each is a room (Scenes.Care.cs) the game switches on while the player
+    /// is there.
     /// </summary>
     public sealed partial class Scenes
     {

@@ -7,8 +7,9 @@ namespace LantaroHost
 {
     /// <summary>
     /// "Main"'s debug and framework objects: the SRDebugger system-information filler, the bug report
-    /// button, the console toggle SROptions opens, and the window blocker that the game events
-    /// "UIPanel/EnableWindowBlocker" / "UIPanel/DisableWindowBlocker" switch through event handlers.
+    /// button and the console toggle SROptions opens; the window blocker, the bottom panel (with its
+    /// styled title) and the bandaid panel that the "UIPanel/..." game events switch through event
+    /// handlers; a property handler on ripped clothes; the tap-the-boy mini-game goal.
     /// </summary>
     public sealed partial class Scenes
     {
@@ -56,6 +57,25 @@ namespace LantaroHost
             Inspector.Set(warn, "_runCommand", "Warning");
             Inspector.Set(ripped, "Command", new System.Collections.Generic.List<CommandBehaviour> { warn });
 
+            // The bandaid panel shows on its event only while the clothes are ripped; otherwise the log says so.
+            var bandaid = Panel<BasicMenuPanel>(root, "BandaidPanel");
+            bandaid.gameObject.SetActive(false);
+            var onBandaid = Child(root, "UIPanel_ShowBandaidPanelHandler").AddComponent<EventFiredHandler>();
+            Inspector.Set(onBandaid, "_eventName", "UIPanel/ShowBandaidPanel");
+            var logic = Child<LogicHandler>(onBandaid.gameObject);
+            Inspector.Set(logic, "_propertyName", "ShowRippedClothing");
+            Inspector.Set(logic, "_condition", ConditionalOperator.Equal);
+            Inspector.Set(logic, "_is", new GamePropertyConditionalValue { Type = PropertyType.Boolean, BoolVar = true });
+            var show = Child<UICommand>(logic.gameObject);
+            Inspector.Set(show, "_panel", bandaid);
+            Inspector.Set(show, "_runCommand", "Panel/Enable");
+            var nothing = Child<DebugCommand>(logic.gameObject);
+            Inspector.Set(nothing, "_message", "No ripped clothes to mend");
+            Inspector.Set(nothing, "_runCommand", "Warning");
+            Inspector.Set(logic, "Command", new System.Collections.Generic.List<CommandBehaviour> { show });
+            Inspector.Set(logic, "FalseCommand", new System.Collections.Generic.List<CommandBehaviour> { nothing });
+            Inspector.Set(onBandaid, "Command", new System.Collections.Generic.List<CommandBehaviour> { logic });
+
             BuildTapBoyGoal(root);
         }
 
@@ -68,7 +88,9 @@ namespace LantaroHost
         {
             var goalObject = Child(root, "TapBoyGoal");
             var target = Child(goalObject, "TapBoyTarget");
-            target.AddComponent<RectTransform>().sizeDelta = new Vector2(100f, 100f);
+            var targetRect = target.AddComponent<RectTransform>();
+            targetRect.sizeDelta = new Vector2(100f, 100f);
+            targetRect.position = new Vector3(300f, 300f, 0f);
             var goal = goalObject.AddComponent<Lantaro.MyChild.Model.GoalActivityCommand>();
             Inspector.Set(goal, "_runCommand", "TapOnObject");
             Inspector.Set(goal, "_hitTestAgainstObject", target);

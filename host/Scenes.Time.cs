@@ -9,9 +9,10 @@ using UnityEngine.UI;
 namespace LantaroHost
 {
     /// <summary>
-    /// The game's clock and day in "Main": the clock HUD (period icon and time-unit balls), the calendar
-    /// (six presses end the day), the end of day (PreDayLogic, the save screen, the day-roll tween that
-    /// starts on DayChangeBeforeTween) and a button per activity of the daily schedule.
+    /// The game's clock and day in "Main": the clock HUD (period icon and time-unit balls), the dial
+    /// clocks and their switch, the calendar (six presses end the day), the end of day (PreDayLogic,
+    /// the save screen, the day-roll tween that starts on DayChangeBeforeTween) and a button per
+    /// activity of the daily schedule.
     /// </summary>
     public sealed partial class Scenes
     {
@@ -35,6 +36,19 @@ namespace LantaroHost
             clock.WhiteGlow = Sprites("WhiteGlow")[0];
             clock.RedGlow = Sprites("RedGlow")[0];
 
+            // The dial clocks, plain and wired (shown when switched to), and the buttons that switch them.
+            var dials = Child(hud, "DialClocks");
+            var dial = Dial<TempClock>(dials);
+            var wired = Dial<TempWiredClock>(dials);
+            wired.secundaryOverly = Child(wired.gameObject, "SecondaryOverlay").AddComponent<Image>();
+            wired.TimePeriodImage = Child(wired.gameObject, "TimePeriod").AddComponent<Image>();
+            wired.TimePeriods = Sprites("MorningSky", "NoonSky", "AfternoonSky", "EveningSky");
+            wired.gameObject.SetActive(false);
+            var switcher = dials.AddComponent<SwitchClocks>();
+            switcher.Clocks = new[] { dial.gameObject, wired.gameObject };
+            Button(dials, "DialClockButton", () => switcher.SwitchClock(0));
+            Button(dials, "WiredClockButton", () => switcher.SwitchClock(1));
+
             // The calendar: the day's date; its button is wired by the calendar itself.
             var calendarObject = Child(hud, "Calendar");
             calendarObject.AddComponent<Button>();
@@ -45,8 +59,10 @@ namespace LantaroHost
             // The end of day, the save screen it shows, and the panel shown when the last chapter ends.
             var preDay = Child<PreDayLogic>(root);
             Inspector.Set(preDay, "_chapterSummaryPanel", root.GetComponentInChildren<ChapterSummaryPanel>(true));
-            Inspector.Set(preDay, "_completedGamePanel", Panel<BasicMenuPanel>(root, "CompletedGamePanel"));
-            Panel<BasicMenuPanel>(root, "Savescreen");
+            var completed = Panel<BasicMenuPanel>(root, "CompletedGamePanel");
+            Inspector.Set(completed, "_startDisabledMenu", true);
+            Inspector.Set(preDay, "_completedGamePanel", completed);
+            Inspector.Set(Panel<BasicMenuPanel>(root, "Savescreen"), "_startDisabledMenu", true);
 
             // The day roll: on DayChangeBeforeTween it is prepared, then run (which lets PreDayLogic go on).
             var day2Day = Child<TweenDay2Day>(hud);
@@ -71,6 +87,16 @@ namespace LantaroHost
                 Inspector.Set(button, "_button", button.GetComponent<Button>());
                 Inspector.Set(button, "activities", new List<string> { activity });
             }
+        }
+
+        static T Dial<T>(GameObject parent) where T : TempClock
+        {
+            var dial = Child<T>(parent);
+            dial.pointer = Child(dial.gameObject, "Pointer").AddComponent<RectTransform>();
+            dial.overlay = Child(dial.gameObject, "Overlay").AddComponent<Image>();
+            dial.Icon = Child(dial.gameObject, "Icon").AddComponent<Image>();
+            dial.Icons = Sprites("Morning", "Noon", "Afternoon", "Evening");
+            return dial;
         }
 
         static Sprite[] Sprites(params string[] names)

@@ -38,7 +38,7 @@ namespace LantaroHost
             SceneManager.RegisterSceneBuilder(MainScene, BuildMain);
             SceneManager.RegisterSceneBuilder(ArtScene, BuildArt);
             RegisterItems();
-            //RegisterCareMore();
+            RegisterCareMore();
             RegisterCare();
         }
 
@@ -228,11 +228,10 @@ namespace LantaroHost
             BuildDialoguePanel(root);
             BuildItemsUI(root);
             BuildLive2DRepositioner(root);
-            BuildLocationCanvas(root);
             BuildChildTouchAreas(root);
             BuildStory(root);
             BuildTime(root);
-            BuildFramework(root);
+            //BuildFramework(root);
 
             // The in-game menu: back to the main menu.
             var gameMenu = Child(root, "GameMenu");

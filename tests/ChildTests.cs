@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Lantaro.MyChild;
 using LantaroHost;
 using PRIBEVAN;
@@ -43,6 +44,31 @@ public class ChildTests
     }
 
     /// <summary>
+    /// What a tap does depends on where it lands and on the child: a tap on the head does not tickle;
+    /// a child traumatised by tickling refuses (its "WhenTickleNo" prompt) and gains no comfort; a child
+    /// in bed is tapped as the "TapBoy" activity, which the day's mandatory activities don't allow yet.
+    /// </summary>
+    [Fact]
+    public void TapsFollowWhereTheyLandAndHowTheChildIs()
+    {
+        var host = NewGame("Klaus");
+        float comfort = GlobalProperties.Get<float>("Comfort");
+
+        host.Line("click ChildHead");
+        host.Line("set TraumatizedForTickle true");
+        host.Line("click ChildBody");
+        Assert.DoesNotContain(host.Log, line => line.StartsWith("Live2D: motion TICKLE"));
+        Assert.Contains(host.Log, line => line.Contains("'GlobalPrompts@WhenTickleNo'"));
+        Assert.Equal(comfort, GlobalProperties.Get<float>("Comfort"));
+
+        host.Line("set TraumatizedForTickle false");
+        host.Line("set ChildAwayState InBed");
+        host.Line("click ChildBody");
+        Assert.Contains(host.Log, line => line.Contains("Trying to run activity \"TapBoy\" when not actually allowed"));
+        Assert.Equal(comfort, GlobalProperties.Get<float>("Comfort"));
+    }
+
+    /// <summary>
     /// J20: the chapter's starting trait keeps the child anxious; happy traits added on top outweigh it,
     /// the mood matrix switches the character to its happy state, and the mood shows as the happy
     /// Live2D expression.
@@ -64,6 +90,35 @@ public class ChildTests
         var after = host.Log.GetRange(logged, host.Log.Count - logged);
         Assert.Contains(after, line => line.EndsWith("Setting property Mood to value \"Happy\""));
         Assert.Contains("Live2D: expression F02.exp.json", after);
+    }
+
+    /// <summary>
+    /// Traits end by their own rule: a day's trait and a one-day trait at the next day, the chapter's
+    /// starting trait when the chapter changes (day 4 begins the second chapter); a removed trait goes
+    /// at once, and a trait the rules don't know is refused.
+    /// </summary>
+    [Fact]
+    public void TraitsEndByTheirRule()
+    {
+        var host = NewGame("Klaus");
+        host.Line("add buff Tickled");
+        host.Line("add buff EatGoodFood");
+        host.Line("add buff PlayWithBall");
+        host.Line("add buff Sulking");
+        Assert.Contains(host.Log, line => line.Contains("Could not find trait in trait rules: Sulking"));
+        host.Line("remove buff PlayWithBall");
+        Assert.Equal(new[] { "StartOfChapter1", "Tickled", "EatGoodFood" }, Traits());
+
+        host.Line("nextday");
+        Assert.Equal(new[] { "StartOfChapter1" }, Traits());
+        host.Line("nextday");
+        Assert.Equal("SecondChapter", host.Line("get Chapter"));
+        Assert.Empty(Traits());
+    }
+
+    static string[] Traits()
+    {
+        return CharacterMoodMatrix.Instance.Traits.Select(trait => trait.Name).ToArray();
     }
 
     /// <summary>

@@ -43,6 +43,17 @@ public class ConsoleTests
         Assert.StartsWith("Error: unknown command 'ForceLoad'", Line("ForceLoad"));
         int n;
 
+        // Dialogue: the day's start dialogue runs; cancelled, the prompt's dialogue runs at once.
+        Assert.Equal("[Story_Day_001@Start] ", Line("logDialogue"));
+        Line("canceldialogue");
+        Assert.False(Dialogue.Instance.IsRunning);
+        var prompt = (PRIBEVAN.Events.GameEvent)GameRules<FrameworkRules>.Get<IGameEvent>("GlobalPrompts@AteFood", false);
+        Line("prompt AteFood");
+        Assert.Equal(1, prompt.InvocationCount);
+        Assert.Equal("[GlobalPrompts@AteFood] ", Line("logDialogue"));
+        Line("canceldialogue");
+        Assert.False(Dialogue.Instance.IsRunning);
+
         // GConsoleMacros: properties.
         Assert.Equal("1", Line("get day"));
         Assert.Equal("Need to provide a game property name", Line("get"));
@@ -84,17 +95,13 @@ public class ConsoleTests
         Assert.True(Logged(n, "MainMusic"));
         Assert.True(Logged(n, "PauseEvent WindowOpen"));
 
-        // Events, prompts and queued macros.
+        // Events and queued macros.
         n = _host.Log.Count;
         Line("fire GlobalEvent/Time/Sunday");
         Line("fireASAP GlobalEvent/Time/Noon");
-        Line("prompt AteFood");
         Line("queue log warning QueuedFromConsole");
         Assert.True(Logged(n, "Successfully invoked event 'GlobalEvent/Time/Sunday'"));
         Assert.True(Logged(n, "Successfully invoked event 'GlobalEvent/Time/Noon'"));
-        // The prompt's dialogue event fires as soon as a dialogue can run.
-        var prompt = (PRIBEVAN.Events.GameEvent)GameRules<FrameworkRules>.Get<IGameEvent>("GlobalPrompts@AteFood", false);
-        Assert.True(_host.RunUntil(() => prompt.InvocationCount == 1, 5f));
         Assert.True(Logged(n, "QueuedFromConsole"));
         Assert.Equal("Invalid macro", Line("queue nomacro"));
 
@@ -153,9 +160,6 @@ public class ConsoleTests
         // Inventory listing, dialogue, evaluators, pages, child.
         Assert.Contains("Ball.", Line("inventory PlayerInventory"));
         Assert.Equal("Found no inventory : Attic", Line("inventory Attic"));
-        Assert.StartsWith("[", Line("logDialogue"));
-        Line("canceldialogue");
-        Assert.False(Dialogue.Instance.IsRunning);
         Assert.Equal("True", Line("eval HasItem Ball"));
         Assert.Equal("False", Line("eval HasItem BerryCake"));
         Assert.Equal("Couldn't find evaluator by name Nope", Line("eval Nope"));

@@ -49,6 +49,29 @@ public class DialogueTests
     }
 
     /// <summary>
+    /// A cancelled dialogue stops at once, but the day's dialogue activity keeps waiting for it; a
+    /// prompt waits while the child can't be talked to (hiding) and is said once the child is back.
+    /// </summary>
+    [Fact]
+    public void CancelAndRestrictionsHoldDialogueBack()
+    {
+        var host = ChildTests.NewGame("Klaus");
+        Assert.True(host.RunUntil(() => DialogueService.Instance.Controller.IsDialogueRunning(), 10f));
+        host.Line("canceldialogue");
+        Assert.False(DialogueService.Instance.Controller.IsDialogueRunning());
+        Assert.Contains("#Story_Day_001@Start", host.Line("listmandatory"));
+
+        host.Line("set ChildAwayState HideAndSeek");
+        host.Line("prompt Tickled");
+        Assert.False(GameManager.Instance.CanTalkToChild());
+        Assert.DoesNotContain(host.Log, line => line.Contains("'GlobalPrompts@Tickled'"));
+
+        host.Line("set ChildAwayState Available");
+        Assert.Contains(host.Log, line => line.Contains("invoked event 'GlobalPrompts@Tickled'"));
+        Assert.True(Shown(host, "Hehe, stop it!"));
+    }
+
+    /// <summary>
     /// J24: day 2's story dialogue branches on the HasItem evaluator: with berries in the inventory
     /// the child asks to bake.
     /// </summary>

@@ -99,8 +99,8 @@ public class FrameworkJobsTests
 
     /// <summary>
     /// J43: a data-driven event fired from the console sets its property, fires its child at once and
-    /// its delayed child a second later; its restriction stops it while unmet; a listener hears an
-    /// event fire, and the EventFired broadcast reaches the scene's handlers.
+    /// its delayed child a second later; its restriction stops it while unmet; a listener of an
+    /// observable event hears it fire.
     /// </summary>
     [Fact]
     public void J43_DataDrivenGameEvents()
@@ -132,6 +132,30 @@ public class FrameworkJobsTests
     }
 
     /// <summary>
+    /// The event rules behind J43: a one-shot event fires once only; a parent that fires one child at
+    /// random passes over a child that can't fire; an event with its own delay waits it out, also
+    /// when fired at once.
+    /// </summary>
+    [Fact]
+    public void OneShotRandomChildAndOwnDelay()
+    {
+        NewGame();
+        _host.Line("fire Sample/Once");
+        _host.Line("fire Sample/Once");
+        Assert.Equal(10, GlobalProperties.Get<int>("Sample/ChildCount"));
+
+        for (int i = 0; i < 4; i++) _host.Line("fire Sample/Pick");
+        Assert.Equal(14, GlobalProperties.Get<int>("Sample/ChildCount"));
+        Assert.Equal(1, Event("Sample/Once").InvocationCount);
+
+        Assert.Equal(string.Empty, GConsole.Eval("fire Sample/Later"));
+        _host.RunFor(0.4f);
+        Assert.Equal(0, Event("Sample/Later").InvocationCount);
+        _host.RunFor(0.2f);
+        Assert.Equal(1, Event("Sample/Later").InvocationCount);
+    }
+
+    /// <summary>
     /// J44: the scene's handlers run their commands: EventFiredHandlers switch the window blocker
     /// (GameObject command) and the bottom panel (UI command) on their game events, and a
     /// PropertyChangedHandler logs (Debug command) only when its condition holds.
@@ -160,6 +184,26 @@ public class FrameworkJobsTests
         Assert.False(Logged(n, "The child's clothes are ripped"));
         _host.Line("break StandardClothes");
         Assert.True(Logged(n, "The child's clothes are ripped"));
+    }
+
+    /// <summary>
+    /// The logic handler behind J44 runs its true commands or its false ones by its condition: the
+    /// bandaid panel's event shows the panel only while the clothes are ripped.
+    /// </summary>
+    [Fact]
+    public void LogicHandlerRunsTrueOrFalseCommands()
+    {
+        NewGame();
+        int n = _host.Log.Count;
+        _host.Line("fire UIPanel/ShowBandaidPanel");
+        Assert.True(Logged(n, "No ripped clothes to mend"));
+        Assert.Null(GameObject.Find("BandaidPanel"));
+
+        n = _host.Log.Count;
+        _host.Line("break StandardClothes");
+        _host.Line("fire UIPanel/ShowBandaidPanel");
+        Assert.False(Logged(n, "No ripped clothes to mend"));
+        Assert.NotNull(GameObject.Find("BandaidPanel"));
     }
 
     /// <summary>
@@ -242,6 +286,26 @@ public class FrameworkJobsTests
         Assert.Equal(1, tap.InvocationCount);
     }
 
+    /// <summary>
+    /// The goal activity's toggle: a second press on its button stops the running goal, so a tap then
+    /// does nothing; a third press starts it again.
+    /// </summary>
+    [Fact]
+    public void GoalButtonTogglesTheActivity()
+    {
+        NewGame();
+        var tap = Event("GlobalEvent/Activity/TapBoy");
+        _host.Line("click TapBoyGoalButton");
+        _host.Line("click TapBoyGoalButton");
+        var target = GameObject.Find("TapBoyTarget").transform.position;
+        Tap(target);
+        Assert.Equal(0, tap.InvocationCount);
+
+        _host.Line("click TapBoyGoalButton");
+        Tap(target);
+        Assert.Equal(1, tap.InvocationCount);
+    }
+
     void Tap(Vector3 at)
     {
         Input.FeedMousePosition(at);
@@ -249,6 +313,7 @@ public class FrameworkJobsTests
         _host.RunFor(0.2f);
         Input.FeedKey(KeyCode.Mouse0, false);
         _host.RunFor(0.2f);
+        Input.FeedMousePosition(Vector3.zero);
     }
 
     /// <summary>

@@ -89,6 +89,30 @@ public class SettingsTests
         Assert.Equal("Blumen", LocalisationService.GetText("Item_Flowers"));
     }
 
+    /// <summary>
+    /// J33, the boot's language check: the chosen language's pack is gone from the cache, so the next
+    /// start (online) stops at the mandatory update screen, which offers no skip; its download brings
+    /// the pack back and the boot goes on to the menu in that language.
+    /// </summary>
+    [Fact]
+    public void BootWithChosenPackMissingRequiresItsDownload()
+    {
+        string folder = NewFolder();
+        var host = Host.Boot(folder, Host.RepositoryServerFolder);
+        host.Line("click OptionsButton");
+        host.Line("click NextLanguageButton");
+        host.Line("click DownloadLanguageButton");
+        host.Line("click ConfirmLanguageButton");
+        Directory.Delete(Path.Combine(folder, "AssetBundleCache"), true);
+
+        host = Host.Boot(folder, Host.RepositoryServerFolder);
+        Assert.False(host.Scenes.IsMenuOpen(Scenes.StartMenu));
+        Assert.Equal(new[] { "DownloadUpdateButton" }, host.Scenes.Clickable());
+        host.Line("click DownloadUpdateButton");
+        Assert.True(host.RunUntil(() => host.Scenes.IsMenuOpen(Scenes.StartMenu), 5f));
+        Assert.Equal("Blumen", LocalisationService.GetText("Item_Flowers"));
+    }
+
     static bool Playing(string fabricEvent)
     {
         return Fabric.EventManager.Instance._activeEvents.Any(e => e._eventName == fabricEvent);

@@ -37,12 +37,13 @@ public class StoryTests
     /// <summary>The calendar's sixth press ends the day.</summary>
     static void EndDay(Host host)
     {
-        for (int i = 0; i < 6; i++) host.Line("click Calendar");
+        for (int i = 0; i < 5; i++) host.Click("Calendar");
+        host.Line("click Calendar");
     }
 
     /// <summary>
     /// J36: the first chapter ends with day 2: the summary shows the parenting statistics and the
-    /// chapter's choices (the one taken, with the share of players who took it) and reports them
+    /// chapter's choices (each with the share of players who chose the same) and reports them
     /// under the chapter's name; continuing starts the second chapter and writes its save; the
     /// chapter menu then shows the chapter's title and its first day.
     /// </summary>
@@ -58,9 +59,12 @@ public class StoryTests
 
         Assert.Contains("StatsContinueButton", host.Scenes.Clickable());
         Assert.Equal("40%\n" + LocalisationService.GetText("Menu_ChapterMenu_OptimisticStat"), Text("greenStat"));
-        var chapter = GameRules<MyChildRules>.Get<Chapter>("FirstChapter");
         var share = GameRules<MyChildRules>.Get<GameStat>(GameStat.GetRuleName("FirstChapter", 0)).Percentage;
         Assert.Equal(string.Format(LocalisationService.GetText("ChapterRules_FirstChapterPositiveUserChoices_0"), Math.Round(share, 1) + "%"), Text("Question"));
+        // A choice not taken shows the share of the players who did not take it either.
+        var other = GameRules<MyChildRules>.Get<GameStat>(GameStat.GetRuleName("FirstChapter", 1)).Percentage;
+        Assert.Equal(string.Format(LocalisationService.GetText("ChapterRules_FirstChapterNegativeUserChoices_1"), Math.Round(100 - other, 1) + "%"),
+            GameObject.Find("Choice1").transform.Find("Question").GetComponent<TextMeshProUGUI>().text);
         Assert.Equal(2, GameTimeService.Instance.Day);
 
         host.Line("click StatsContinueButton");

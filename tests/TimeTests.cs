@@ -50,9 +50,11 @@ public class TimeTests
 
     /// <summary>
     /// J5: day 1 is Thursday 19 July 1951, morning, minor period 1, with the morning's three time
-    /// units on the clock. A new major period fires its TIME_* event and the clock shows its units.
+    /// units on the clock. A new major period fires its TIME_* event, the clock shows its icon and
+    /// the dial clocks (switched from the plain to the wired one) show three quarters of the day.
     /// The next day after day 2 is day 4 (the day skipper skips day 3), a Sunday in the second
-    /// chapter, whose day config turns overtime on; going back skips day 3 again.
+    /// chapter, whose day config turns overtime on, and whose evening is a Sunday evening; going back
+    /// skips day 3 again.
     /// </summary>
     [Fact]
     public void J5_ClockPeriodsDaysSkipperAndCalendar()
@@ -69,6 +71,12 @@ public class TimeTests
         Assert.Equal("Changed to period Evening", host.Line("major Evening"));
         Assert.Equal(1, Fired(host, "GlobalEvent/Time/Evening", logged));
         Assert.Equal("Evening", Clock().PeriodIconImage.sprite.name);
+        Assert.Equal(0.75f, GameObject.Find("TempClock").GetComponent<TempClock>().overlay.fillAmount, 3);
+        host.Line("click WiredClockButton");
+        Assert.Null(GameObject.Find("TempClock"));
+        var wired = GameObject.Find("TempWiredClock").GetComponent<TempWiredClock>();
+        Assert.Equal("EveningSky", wired.TimePeriodImage.sprite.name);
+        Assert.Equal(0.75f, wired.secundaryOverly.fillAmount, 3);
 
         Assert.Equal("Changing to day 2", host.Line("nextday"));
         Assert.Equal("Morning", host.Line("get PeriodOfDay"));
@@ -78,13 +86,15 @@ public class TimeTests
         Assert.Equal("SecondChapter", host.Line("get Chapter"));
         Assert.Equal("True", host.Line("get Navigation/Outside/IsOvertimeAccessible"));
         Assert.Equal("22", CalendarDay());
+        host.Line("major Evening");
+        Assert.Equal(1, Fired(host, "GlobalEvent/Time/Sunday/Evening", logged));
         Assert.Equal("Changing to day 2", host.Line("previousday"));
     }
 
     /// <summary>
-    /// J6: six presses on the calendar end the day: the save screen covers the change, the day moves
-    /// on with its DayChange events, the child is available again, the game is autosaved,
-    /// the day roll starts and the next day's first mandatory is queued.
+    /// J6: six presses on the calendar within one period end the day: the save screen covers the
+    /// change, the day moves on with its DayChange events, the child is available again, the game
+    /// is autosaved, the day roll starts and the next day's first mandatory is queued.
     /// </summary>
     [Fact]
     public void J6_EndOfDayMovesToTheNextDayAndSaves()
@@ -94,7 +104,12 @@ public class TimeTests
         var firstSave = File.GetLastWriteTimeUtc(autosave);
         host.Line("set ChildAwayState InBed");
         int logged = host.Log.Count;
+        // The presses count within one period of the day.
         for (int i = 0; i < 5; i++) host.Click("Calendar");
+        host.Line("major Noon");
+        host.Click("Calendar");
+        Assert.Equal(0, Fired(host, "GlobalEvent/Time/DayChangeDuringTween", logged));
+        for (int i = 0; i < 4; i++) host.Click("Calendar");
         Assert.Equal(0, Fired(host, "GlobalEvent/Time/DayChangeDuringTween", logged));
         host.Line("click Calendar");
 
@@ -110,10 +125,9 @@ public class TimeTests
 
     /// <summary>
     /// J7: the day's mandatories are queued in order and nothing runs while the opening dialogue
-    /// is on; once it is over an activity's cost moves the minor period,
-    /// one that would leave no time for the mandatory is refused, the
-    /// mandatory itself fills the period and the next major period with its mandatory follows. A
-    /// promise is kept by running its activity.
+    /// is on; once it is over, an activity's cost moves the minor period, one that would leave no
+    /// time for the mandatory is refused, the mandatory itself fills the period and the next major
+    /// period follows with its mandatory, queued once. (Promises: PromisesAreKeptOrBrokenOnce.)
     /// </summary>
     [Fact]
     public void J7_ScheduleRunsActivitiesWithinTheirTime()
@@ -136,12 +150,6 @@ public class TimeTests
         Assert.Equal("Afternoon", host.Line("get PeriodOfDay"));
         Assert.Equal("1", host.Line("get MinorPeriod"));
         Assert.Equal("Current mandatory tasks : \tPlayWithBall\n", host.Line("listmandatory"));
-
-        logged = host.Log.Count;
-        host.Line("add promise Fish");
-        host.Line("click FishActivityButton");
-        Assert.Equal("3", host.Line("get MinorPeriod"));
-        Assert.Equal(1, Fired(host, "KeptPromise", logged));
     }
 
     /// <summary>
@@ -170,5 +178,32 @@ public class TimeTests
         host.Line("nextday");
         Assert.Equal(1, Fired(host, "BrokenPromise", logged));
         Assert.Empty(ActivityService.Instance.CurrentPromisActivities);
+    }
+
+    /// <summary>
+    /// The end of a chapter's last day shows the chapter summary until the player goes on, then
+    /// starts the next chapter's first day and saves that chapter; the end of the last chapter
+    /// shows the completed game and prunes the autosaves instead of starting a day.
+    /// </summary>
+    [Fact]
+    public void ChapterEndSavesTheNextChapterAndTheLastEndsTheGame()
+    {
+        var host = NewGame("Klaus");
+        Assert.Null(GameObject.Find("CompletedGamePanel"));
+        Assert.Null(GameObject.Find("Savescreen"));
+        host.Line("changeday 2");
+        for (int i = 0; i < 6; i++) host.Click("Calendar");
+        host.RunFor(2f);
+        Assert.Equal(2, GameTimeService.Instance.Day);
+        host.Line("click StatsContinueButton");
+        Assert.True(host.RunUntil(() => GameTimeService.Instance.Day == 4, 10f));
+        Assert.Equal("SecondChapter", host.Line("get Chapter"));
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Saves", "ChapterSave", "SecondChapter.json")));
+
+        for (int i = 0; i < 6; i++) host.Click("Calendar");
+        host.Line("click StatsContinueButton");
+        Assert.True(host.RunUntil(() => GameObject.Find("CompletedGamePanel") != null, 10f));
+        Assert.Equal(4, GameTimeService.Instance.Day);
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "Saves", "GameAutosave", "AutoSave.json")));
     }
 }

@@ -15,7 +15,7 @@ public class SwitchClocks : UnityEngine.MonoBehaviour {
             go.SetActive(false);
         }
 
-        TempClock tempClock = Clocks[num].GetComponentInChildren<TempClock>();
+        TempClock tempClock = Clocks[num].GetComponentInChildren<TempClock>(true);
         if (tempClock != null)
             tempClock.ForceUpdate();
 
