@@ -231,7 +231,7 @@ namespace LantaroHost
             BuildChildTouchAreas(root);
             BuildStory(root);
             BuildTime(root);
-            //BuildFramework(root);
+            BuildFramework(root);
 
             // The in-game menu: back to the main menu.
             var gameMenu = Child(root, "GameMenu");
