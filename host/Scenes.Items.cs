@@ -12,8 +12,8 @@ namespace LantaroHost
     /// <summary>
     /// The game's interface for items and notifications: the notification panels (UpperPanel, NotePanel with
     /// its note icons, MailPanel), the player's inventory panel, the diary and the history book with their page
-    /// prefabs, and the indicators and state-driven panels on them, in "Main"; the documents, letters and lock
-    /// box in the work room ("Locations/WorkRoom").
+    /// prefabs, and the indicators and state-driven panels on them, in "Main"; the documents, letters, lock box
+    /// and photos in the work room ("Locations/WorkRoom").
     /// </summary>
     public sealed partial class Scenes
     {
@@ -214,6 +214,27 @@ namespace LantaroHost
             lockBoxHandler.leftButton = Button(lockBox, "LockBoxLeftButton", lockBoxHandler.LeftShift).gameObject;
             lockBoxHandler.rightButton = Button(lockBox, "LockBoxRightButton", lockBoxHandler.RightShift).gameObject;
             Button(room, "LockBoxButton", () => lockBox.SetActive(true));
+
+            // The photos, four at a time; a click on one shows it up close.
+            var photos = Child(room, "Pictures");
+            photos.SetActive(false);
+            var picturesHandler = photos.AddComponent<PicturesHandler>();
+            picturesHandler.pictureCloseUp = Child(photos, "PictureCloseUp").AddComponent<Image>();
+            picturesHandler.pictures = new GameObject[4];
+            for (int i = 0; i < 4; i++)
+            {
+                var picture = Child(photos, "Picture" + i).AddComponent<Image>();
+                Button(picture.gameObject, "Picture" + i + "Button", () => picturesHandler.SetCloseUpImage(picture));
+                picturesHandler.pictures[i] = picture.gameObject;
+            }
+            picturesHandler.leftButton = Button(photos, "PicturesLeftButton", picturesHandler.LeftShift).gameObject;
+            picturesHandler.rightButton = Button(photos, "PicturesRightButton", picturesHandler.RightShift).gameObject;
+            Button(room, "PicturesButton", () => photos.SetActive(true));
+
+            // Each of them is put away with its close button.
+            letterHandler.closeButton = Button(letters, "CloseLettersButton", () => letters.SetActive(false)).gameObject;
+            lockBoxHandler.closeButton = Button(lockBox, "CloseLockBoxButton", () => lockBox.SetActive(false)).gameObject;
+            picturesHandler.closeButton = Button(photos, "ClosePicturesButton", () => photos.SetActive(false)).gameObject;
             BuildCraftTable(room);
 
             Activate(room);

@@ -79,7 +79,7 @@ public class ConsoleTests
         Assert.True(GlobalProperties.Get<bool>("ShowRippedClothing"));
         Line("equip Braids");
         Assert.Equal("Braids", GlobalProperties.Get<string>("LastHairStyleEquipped"));
-        Line("unequip Braids");
+        Assert.Equal(string.Empty, Line("unequip Braids"));
         Line("spawn Flowers BedUnderBook");
         Assert.Equal("Flowers", SpawnService.Instance.GetReservedItemForSpawnablePlacement("BedUnderBook"));
         Line("despawn BedUnderBook");

@@ -84,7 +84,8 @@ public class ItemsTests
     /// <summary>
     /// J27: on day 2 the evening's mail comes on the mail panel; closing it files the aunt's letter with the
     /// documents, and the form due that day becomes the next task, required in the documents. In the work room
-    /// the pile shows only that form: read up close, answered line by line and sent, which puts the close-up away; the letters show it too.
+    /// the pile shows only that form: read up close, answered line by line and sent, which puts the close-up
+    /// away; the letters show it too, and the photos the family photo.
     /// </summary>
     [Fact]
     public void J27_MailAndTheWorkRoom()
@@ -122,6 +123,12 @@ public class ItemsTests
         Assert.Equal("Child benefit form", Text("Letters", "Title"));
         host.Line("click LetterRightButton");
         Assert.Equal(string.Empty, Text("Letters", "Title"));
+        host.Line("click CloseLettersButton");
+        Assert.Null(GameObject.Find("Letters"));
+
+        host.Line("click PicturesButton");
+        Assert.NotNull(GameObject.Find("Picture0"));
+        Assert.Null(GameObject.Find("Picture1"));
     }
 
     /// <summary>

@@ -118,4 +118,30 @@ public class UITests
         host.Line("set Cash 35");
         Assert.Equal("35", Text(GameObject.Find("Cash").transform, "Text"));
     }
+
+    /// <summary>
+    /// The upper panel shows one banner at a time: of those waiting, the higher priority first (an alert
+    /// before a tutorial), and one queued again while it is already showing or waiting is dropped.
+    /// </summary>
+    [Fact]
+    public void BannersGoByPriorityAndOnlyOnce()
+    {
+        var host = NewGame();
+        var upper = Game.Find<UpperPanel>("UpperPanel");
+        Func<string> showing = () => upper.HasActivateNotification ? upper.NextNotification.ContentRuleName : null;
+        host.Line("queue queue Tutorial Kitchen");
+        Assert.Equal("Kitchen", showing());
+
+        // Queued at once while the kitchen tutorial shows.
+        GConsole.Eval("queue queue Tutorial Cooking");
+        GConsole.Eval("queue queue GameAlert OutOfTime");
+        GConsole.Eval("queue queue Tutorial Kitchen");
+        GConsole.Eval("queue queue GameAlert OutOfTime");
+        Assert.True(host.RunUntil(() => showing() == "OutOfTime", 5f));
+        Assert.Equal("No time left", Text(upper, "Header"));
+        Assert.True(host.RunUntil(() => showing() == "Cooking", 5f));
+        Assert.True(host.RunUntil(() => showing() == null, 5f));
+        host.RunFor(1f);
+        Assert.Null(showing());
+    }
 }
