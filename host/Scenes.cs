@@ -254,6 +254,8 @@ namespace LantaroHost
         {
             var panel = Panel<DialoguePanel>(root, "DialoguePanel");
             var speech = Panel<BasicMenuPanel>(panel.gameObject, "DialogueSpeech");
+            speech.gameObject.AddComponent<Button>(); // a tap on the speech moves the dialogue on (the runner reads it as a mouse press)
+            Inspector.Set(speech, "_startDisabledMenu", true);
             var options = Panel<BasicMenuPanel>(panel.gameObject, "DialogueOptions");
             Inspector.Set(panel, "_otherTextPanel", speech);
             Inspector.Set(panel, "_otherOptionsPanel", options);

@@ -93,6 +93,23 @@ public class ChildTests
     }
 
     /// <summary>
+    /// A sleeping child keeps its state whatever the traits say; once awake, the happy traits take over.
+    /// </summary>
+    [Fact]
+    public void ASleepingChildKeepsItsState()
+    {
+        var host = NewGame("Klaus");
+        host.Line("forceset ChildInteractionState Sleeping");
+        host.Line("add buff PlayWithBall");
+        host.Line("add buff EatGoodFood");
+        host.Line("add buff Tickled");
+        Assert.Equal(CharacterMode.Anxious, Game.Find<Character>().CurrentStateID);
+
+        host.Line("forceset ChildInteractionState Normal");
+        Assert.Equal(CharacterMode.Happy, Game.Find<Character>().CurrentStateID);
+    }
+
+    /// <summary>
     /// Traits end by their own rule: a day's trait and a one-day trait at the next day, the chapter's
     /// starting trait when the chapter changes (day 4 begins the second chapter); a removed trait goes
     /// at once, and a trait the rules don't know is refused.
