@@ -7,6 +7,7 @@ using LantaroHost;
 using PRIBEVAN;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// J14-J18, care part B: each test boots the game through the host, starts a new game and plays the job
@@ -16,15 +17,6 @@ using Xunit;
 /// </summary>
 public class CareMoreTests
 {
-    static Host NewGame()
-    {
-        var host = Host.Boot(Path.Combine(Path.GetTempPath(), "lantaro-caremore-" + Guid.NewGuid().ToString("N")));
-        host.Line("click KlausButton");
-        host.Line("click NewGameButton");
-        Assert.True(host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f), "the first day was not set up");
-        return host;
-    }
-
     static int Count(string inventory, string item)
     {
         return MyChildRules.Get<GameInventory>(inventory).NumItem(item);

@@ -5,6 +5,7 @@ using Lantaro.MyChild.Model;
 using LantaroHost;
 using PRIBEVAN;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// J9-J13, care part A: each test boots the game through the host, starts a new game and plays the job as a
@@ -12,15 +13,6 @@ using Xunit;
 /// </summary>
 public class CareTests
 {
-    static Host NewGame()
-    {
-        var host = Host.Boot(Path.Combine(Path.GetTempPath(), "lantaro-care-" + Guid.NewGuid().ToString("N")));
-        host.Line("click KlausButton");
-        host.Line("click NewGameButton");
-        Assert.True(host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f), "the first day was not set up");
-        return host;
-    }
-
     static int Count(string item)
     {
         return MyChildRules.Get<GameInventory>("PlayerInventory").NumItem(item);

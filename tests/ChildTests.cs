@@ -5,6 +5,7 @@ using Lantaro.MyChild;
 using LantaroHost;
 using PRIBEVAN;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// J19-J22, the child: each test boots the game through the host, starts a new game and plays it as a
@@ -12,15 +13,6 @@ using Xunit;
 /// </summary>
 public class ChildTests
 {
-    internal static Host NewGame(string child)
-    {
-        var host = Host.Boot(Path.Combine(Path.GetTempPath(), "lantaro-child-" + Guid.NewGuid().ToString("N")));
-        host.Line("click " + child + "Button");
-        host.Line("click NewGameButton");
-        Assert.True(host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f), "the first day was not set up");
-        return host;
-    }
-
     static LAppModel Model()
     {
         return Live2DManager.Instance.Live2DController.GetModel();

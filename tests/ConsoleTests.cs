@@ -34,7 +34,7 @@ public class ConsoleTests
     [Fact]
     public void J40_EveryConsoleCommandAnswersOrActs()
     {
-        _host = Host.Boot(Path.Combine(Path.GetTempPath(), "lantaro-console-" + Guid.NewGuid().ToString("N")));
+        _host = Host.Boot(Play.NewFolder());
         Assert.Equal(new[] { "quit" }, GConsole.CommandNames);
         Line("click KlausButton");
         Line("click NewGameButton");

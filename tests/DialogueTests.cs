@@ -29,7 +29,7 @@ public class DialogueTests
     [Fact]
     public void J23_StoryDialoguePlaysFromTheStart()
     {
-        var host = ChildTests.NewGame("Klaus");
+        var host = Play.NewGame("Klaus");
         Assert.True(host.RunUntil(() => Shown(host, "Good morning. Did you sleep at all?"), 10f));
         Assert.True(DialogueService.Instance.Controller.IsDialogueRunning());
 
@@ -55,7 +55,7 @@ public class DialogueTests
     [Fact]
     public void CancelAndRestrictionsHoldDialogueBack()
     {
-        var host = ChildTests.NewGame("Klaus");
+        var host = Play.NewGame("Klaus");
         Assert.True(host.RunUntil(() => DialogueService.Instance.Controller.IsDialogueRunning(), 10f));
         host.Line("canceldialogue");
         Assert.False(DialogueService.Instance.Controller.IsDialogueRunning());
@@ -78,7 +78,7 @@ public class DialogueTests
     [Fact]
     public void J24_EvaluatorChoosesTheBranch()
     {
-        var host = ChildTests.NewGame("Klaus");
+        var host = Play.NewGame("Klaus");
         host.Line("canceldialogue");
         host.Line("add item Berries");
         host.Line("changeday 2");
@@ -97,7 +97,7 @@ public class DialogueTests
     [Fact]
     public void J25_VariantLineAndContextualPrompt()
     {
-        var host = ChildTests.NewGame("Karin");
+        var host = Play.NewGame("Karin");
         host.RunUntil(() => Shown(host, "Good morning. Did you sleep at all?"), 10f);
         host.Line("click DialogueSpeech");
         Assert.True(Shown(host, "Is this really where I live now? A girl needs her own room."));

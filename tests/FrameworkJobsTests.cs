@@ -21,11 +21,8 @@ public class FrameworkJobsTests
 
     void NewGame()
     {
-        _folder = Path.Combine(Path.GetTempPath(), "lantaro-fw-" + Guid.NewGuid().ToString("N"));
-        _host = Host.Boot(_folder);
-        _host.Line("click KlausButton");
-        _host.Line("click NewGameButton");
-        Assert.True(_host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f), "the first day was not set up");
+        _folder = Play.NewFolder();
+        _host = Play.NewGame(folder: _folder);
     }
 
     bool Logged(int from, string text)

@@ -7,6 +7,7 @@ using LantaroHost;
 using PRIBEVAN;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// J26-J28, items: inventories and their displays, the work room and mail, the diary and the history book.
@@ -14,15 +15,6 @@ using Xunit;
 /// </summary>
 public class ItemsTests
 {
-    static Host NewGame()
-    {
-        var host = Host.Boot(Path.Combine(Path.GetTempPath(), "lantaro-items-" + Guid.NewGuid().ToString("N")));
-        host.Line("click KlausButton");
-        host.Line("click NewGameButton");
-        Assert.True(host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f), "the first day was not set up");
-        return host;
-    }
-
     static GameInventory Inventory(string name)
     {
         return GameRules<MyChildRules>.Get<GameInventory>(name);

@@ -32,10 +32,7 @@ public class NavigationTests
     [Fact]
     public void J8_RouteFindingFollowsPlaceAndDestination()
     {
-        var host = Host.Boot(Path.Combine(Path.GetTempPath(), "lantaro-nav-" + Guid.NewGuid().ToString("N")));
-        host.Line("click KlausButton");
-        host.Line("click NewGameButton");
-        Assert.True(host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f), "the first day was not set up");
+        var host = Play.NewGame();
         Assert.Equal("LivingRoom", GlobalProperties.Get<string>("Place"));
         Assert.False(NavigationService.Instance.HasAnyPath());
 

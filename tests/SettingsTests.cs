@@ -7,6 +7,7 @@ using PRIBEVAN;
 using TMPro;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// J32-J35, the settings: each test boots the game through the host and uses the options menu as a
@@ -14,11 +15,6 @@ using Xunit;
 /// </summary>
 public class SettingsTests
 {
-    static string NewFolder()
-    {
-        return Path.Combine(Path.GetTempPath(), "lantaro-settings-" + Guid.NewGuid().ToString("N"));
-    }
-
     static TextMeshProUGUI Text(string name)
     {
         return GameObject.Find(name).GetComponent<TextMeshProUGUI>();

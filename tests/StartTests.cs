@@ -7,6 +7,7 @@ using LantaroHost;
 using PRIBEVAN;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// J1-J4, the start: each test boots the game through the host's own set-up (Host.Boot) and plays it
@@ -14,11 +15,6 @@ using Xunit;
 /// </summary>
 public class StartTests
 {
-    static string NewFolder()
-    {
-        return Path.Combine(Path.GetTempPath(), "lantaro-start-" + Guid.NewGuid().ToString("N"));
-    }
-
     static string AutoSaveFile(string folder)
     {
         return Path.Combine(folder, "Saves", "GameAutosave", "AutoSave.json");

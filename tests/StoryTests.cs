@@ -8,6 +8,7 @@ using PRIBEVAN;
 using TMPro;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// J36-J39, the story and meta jobs: each test boots the game through the host and plays it with
@@ -15,20 +16,6 @@ using Xunit;
 /// </summary>
 public class StoryTests
 {
-    static string NewFolder()
-    {
-        return Path.Combine(Path.GetTempPath(), "lantaro-story-" + Guid.NewGuid().ToString("N"));
-    }
-
-    static Host NewGame(string folder)
-    {
-        var host = Host.Boot(folder);
-        host.Line("click KlausButton");
-        host.Line("click NewGameButton");
-        Assert.True(host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f), "the first day was not set up");
-        return host;
-    }
-
     static string Text(string name)
     {
         return GameObject.Find(name).GetComponent<TextMeshProUGUI>().text;
@@ -51,7 +38,7 @@ public class StoryTests
     public void J36_ChapterEndShowsSummaryAndStatistics()
     {
         string folder = NewFolder();
-        var host = NewGame(folder);
+        var host = NewGame(folder: folder);
         host.Line("changeday 2");
         host.Line("set Hopeful 40.5");
         host.Line("set Ch1WarnStrangeWords true");
@@ -90,7 +77,7 @@ public class StoryTests
     [Fact]
     public void J37_SeasonsTimedStockAndGlobalEventMacros()
     {
-        var host = NewGame(NewFolder());
+        var host = NewGame();
         var shop = GameRules<MyChildRules>.Get<GameInventory>("ShopInventory");
         Assert.Equal("Summer", host.Line("get Season"));
         Assert.False(shop.HaveItem("Berries"));
@@ -119,7 +106,7 @@ public class StoryTests
     public void J38_AchievementCountersAndSteamUnlocks()
     {
         string folder = NewFolder();
-        var host = NewGame(folder);
+        var host = NewGame(folder: folder);
         bool achieved;
         Assert.False(Steamworks.SteamUserStats.GetAchievement(AchievementNameKeys.PlayTogether, out achieved) && achieved);
         host.Line("goto Livingroom");

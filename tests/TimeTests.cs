@@ -7,6 +7,7 @@ using LantaroHost;
 using PRIBEVAN;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// J5-J7, time: the game is booted through the host and a new game started; the clock, the end of
@@ -15,15 +16,6 @@ using Xunit;
 /// </summary>
 public class TimeTests
 {
-    static Host NewGame(string child)
-    {
-        var host = Host.Boot(Path.Combine(Path.GetTempPath(), "lantaro-time-" + Guid.NewGuid().ToString("N")));
-        host.Line("click " + child + "Button");
-        host.Line("click NewGameButton");
-        Assert.True(host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f), "the first day was not set up");
-        return host;
-    }
-
     /// <summary>Plays the day's opening dialogue to its end: taps on the dialogue, the first answer when offered.</summary>
     static void PlayOpeningDialogue(Host host)
     {

@@ -7,6 +7,7 @@ using LantaroHost;
 using PRIBEVAN;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// J29-J31, the interface: notifications, panels and menus, indicators and state-driven panels. Each test
@@ -14,15 +15,6 @@ using Xunit;
 /// </summary>
 public class UITests
 {
-    static Host NewGame()
-    {
-        var host = Host.Boot(Path.Combine(Path.GetTempPath(), "lantaro-ui-" + Guid.NewGuid().ToString("N")));
-        host.Line("click KlausButton");
-        host.Line("click NewGameButton");
-        Assert.True(host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f), "the first day was not set up");
-        return host;
-    }
-
     static string Text(Component panel, string child)
     {
         return panel.transform.Find(child).GetComponent<TMPro.TextMeshProUGUI>().text;
