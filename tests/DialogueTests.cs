@@ -1,7 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Lantaro.MyChild;
 using LantaroHost;
 using PRIBEVAN;
+using UnityEngine;
 using Xunit;
 
 // The Unity stand-in (objects, frames, input, log) is one per process, so tests must not run at
@@ -18,6 +22,47 @@ public class DialogueTests
     static bool Shown(Host host, string text)
     {
         return host.Log.Contains("[Host] Dialogue: " + text);
+    }
+
+    /// <summary>
+    /// The runner on a dialogue file of the test's own (Data/DialogueTest.json), run through DialogueService
+    /// and DialogueImplementation: two lines, each waiting for a click; a "set" command sets a variable; a
+    /// custom macro runs; a macro line one word short is reported and skipped; the chosen option leads to its
+    /// node, whose "if" reads the variable back; the service then hears the dialogue complete.
+    /// </summary>
+    [Fact]
+    public void OwnFilePlaysLinesOptionCommandAndMacro()
+    {
+        var host = Play.NewGame("Klaus");
+        host.Line("canceldialogue");
+        GlobalProperties.Set("DialogueTest/Mood", 0, true);
+        var given = new List<string>();
+        DialogueService.Instance.Settings.MacroSettings.AddMacroExecutor(new MacroExecutor("give", args => given.Add(args[1]), 2));
+        string file = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "DialogueTest.json"));
+        Resources.Register("Dialogue/DialogueTest", new TextAsset(file) { name = "DialogueTest" });
+        var dialogueEvent = new DialogueGameEvent { Name = "DialogueTest", File = "Dialogue/DialogueTest", Sequence = "Start" };
+        dialogueEvent.PreProcess();
+        dialogueEvent.Process();
+        string completed = null;
+        DialogueService.Instance.RegisterForComplete(name => completed = name);
+
+        DialogueService.Instance.Run(dialogueEvent);
+
+        Assert.True(host.RunUntil(() => Shown(host, "Good morning, little one."), 10f));
+        host.Line("click DialogueSpeech");
+        Assert.True(Shown(host, "The kettle is already warm."));
+        host.Line("click DialogueSpeech");
+        Assert.Contains("[Host] Answers: Answer0 = Go for a walk, Answer1 = Stay inside", host.Log);
+        Assert.Equal(3, GlobalProperties.Get<int>("DialogueTest/Mood"));
+        Assert.Equal(new[] { "Apple" }, given);
+        Assert.Contains(host.Log, line => line.Contains("Macro could not run") && line.Contains("give"));
+
+        host.Line("click Answer0");
+        Assert.True(Shown(host, "The path by the lake is frozen."));
+        host.Line("click DialogueSpeech");
+        Assert.True(Shown(host, "You hum a song on the way."));
+        host.Line("click DialogueSpeech");
+        Assert.Equal("DialogueTest", completed);
     }
 
     /// <summary>
