@@ -77,6 +77,51 @@ namespace LantaroHost
             Inspector.Set(onBandaid, "Command", new System.Collections.Generic.List<CommandBehaviour> { logic });
 
             BuildTapBoyGoal(root);
+            BuildSampleCommands(root);
+        }
+
+        /// <summary>
+        /// "Sample/Commands" plays a sound, sets an animator bool, moves an object and adds the
+        /// workroom scene (Audio, Animator, Movement and Scene commands); "Sample/Timers" starts a
+        /// delayed handler and a repeating timed handler, which log when their time is up.
+        /// </summary>
+        static void BuildSampleCommands(GameObject root)
+        {
+            var onCommands = Child(root, "Sample_CommandsHandler").AddComponent<EventFiredHandler>();
+            Inspector.Set(onCommands, "_eventName", "Sample/Commands");
+            var audio = Child<AudioCommand>(onCommands.gameObject);
+            Inspector.Set(audio, "_audioName", "SFX/ButtonClick");
+            Inspector.Set(audio, "_runCommand", "Audio/PlayGlobal");
+            var animator = Child<AnimatorCommand>(onCommands.gameObject);
+            Inspector.Set(animator, "_animator", Child(root, "SampleAnimated").AddComponent<Animator>());
+            Inspector.Set(animator, "_variableName", "Waving");
+            Inspector.Set(animator, "_setBool", true);
+            Inspector.Set(animator, "_runCommand", "Animator/SetBool");
+            var move = Child<MovementCommand>(onCommands.gameObject);
+            Inspector.Set(move, "_gameObjectToMove", Child(root, "SampleMover"));
+            Inspector.Set(move, "_destinationPosition", new Vector3(100f, 0f, 0f));
+            Inspector.Set(move, "_time", 1f);
+            Inspector.Set(move, "_runCommand", "Vector3/Position");
+            var scene = Child<SceneCommand>(onCommands.gameObject);
+            Inspector.Set(scene, "_mode", SceneCommandLoadMode.Additive);
+            Inspector.Set(scene, "_scenes", new System.Collections.Generic.List<string> { "Locations/Workroom" });
+            Inspector.Set(scene, "_runCommand", "Load Scenes");
+            Inspector.Set(onCommands, "Command", new System.Collections.Generic.List<CommandBehaviour> { audio, animator, move, scene });
+
+            var onTimers = Child(root, "Sample_TimersHandler").AddComponent<EventFiredHandler>();
+            Inspector.Set(onTimers, "_eventName", "Sample/Timers");
+            var delayed = Child<DelayedHandler>(onTimers.gameObject);
+            Inspector.Set(delayed, "_delay", 0.5f);
+            var timed = Child<TimedHandler>(onTimers.gameObject);
+            Inspector.Set(timed, "_delay", 0.5f);
+            foreach (var (handler, message) in new (AbstractHandler, string)[] { (delayed, "Delayed handler ran"), (timed, "Timed handler ran") })
+            {
+                var log = Child<DebugCommand>(handler.gameObject);
+                Inspector.Set(log, "_message", message);
+                Inspector.Set(log, "_runCommand", "Warning");
+                Inspector.Set(handler, "Command", new System.Collections.Generic.List<CommandBehaviour> { log });
+            }
+            Inspector.Set(onTimers, "Command", new System.Collections.Generic.List<CommandBehaviour> { delayed, timed });
         }
 
         /// <summary>

@@ -96,7 +96,7 @@ public class FrameworkJobsTests
 
     /// <summary>
     /// J43: a data-driven event fired from the console sets its property, fires its child at once and
-    /// its delayed child a second later; its restriction stops it while unmet; a listener of an
+    /// its delayed child a second later, and so meets another event's trigger; its restriction stops it while unmet; a listener of an
     /// observable event hears it fire.
     /// </summary>
     [Fact]
@@ -104,6 +104,8 @@ public class FrameworkJobsTests
     {
         NewGame();
         Assert.False(GlobalProperties.Get<bool>("Sample/ChainFired"));
+        _host.RunFor(0.6f);
+        Assert.Equal(0, Event("Sample/Triggered").InvocationCount);
 
         Assert.Equal(string.Empty, GConsole.Eval("fire Sample/Chain"));
         Assert.True(GlobalProperties.Get<bool>("Sample/ChainFired"));
@@ -113,6 +115,8 @@ public class FrameworkJobsTests
         Assert.Equal(0, Event("Sample/Delayed").InvocationCount);
         _host.RunFor(0.4f);
         Assert.Equal(1, Event("Sample/Delayed").InvocationCount);
+        // The trigger of a one-shot event (on Sample/ChainFired) has fired it, once.
+        Assert.Equal(1, Event("Sample/Triggered").InvocationCount);
 
         // The restriction (Day >= 1) refuses the event, and so its children, while unmet.
         _host.Line("forceset Day 0");
@@ -181,6 +185,35 @@ public class FrameworkJobsTests
         Assert.False(Logged(n, "The child's clothes are ripped"));
         _host.Line("break StandardClothes");
         Assert.True(Logged(n, "The child's clothes are ripped"));
+    }
+
+    /// <summary>
+    /// J44, the other commands and handlers: "Sample/Commands" plays a sound (Audio), sets an
+    /// animator bool (Animator), moves an object over a second (Movement) and adds a scene
+    /// (Scene); "Sample/Timers" runs a delayed handler once and a timed handler again and again.
+    /// </summary>
+    [Fact]
+    public void J44_MoreCommandsAndHandlers()
+    {
+        NewGame();
+        var mover = GameObject.Find("SampleMover").transform;
+        Assert.False(SceneService.IsSceneLoaded("Locations/Workroom"));
+        Assert.Equal(string.Empty, GConsole.Eval("fire Sample/Commands"));
+        Assert.Contains(Fabric.EventManager.Instance._activeEvents, e => e._eventName == "ButtonClick");
+        Assert.True(GameObject.Find("SampleAnimated").GetComponent<Animator>().GetBool("Waving"));
+        _host.RunFor(0.5f);
+        Assert.InRange(mover.position.x, 1f, 99f);
+        _host.RunFor(2.5f);
+        Assert.True(SceneService.IsSceneLoaded("Locations/Workroom"));
+        Assert.Equal(new Vector3(100f, 0f, 0f), mover.position);
+
+        int n = _host.Log.Count;
+        Assert.Equal(string.Empty, GConsole.Eval("fire Sample/Timers"));
+        _host.RunFor(0.3f);
+        Assert.False(Logged(n, "handler ran"));
+        _host.RunFor(1.6f);
+        Assert.Equal(1, _host.Log.Skip(n).Count(line => line.Contains("Delayed handler ran")));
+        Assert.True(_host.Log.Skip(n).Count(line => line.Contains("Timed handler ran")) >= 2);
     }
 
     /// <summary>

@@ -84,6 +84,26 @@ namespace PRIBEVAN
 			return null;
 		}
 
+		/// <summary>
+		/// Once the game (and so its rules) has loaded, the controller evaluates every game event's
+		/// triggers.
+		/// </summary>
+		protected override void OnGameLoaded()
+		{
+			base.OnGameLoaded();
+			_controller.AddSetting(new PRIBEVAN.Events.EventTypeTrigger<PRIBEVAN.Events.GameEvent>(true));
+		}
+
+		/// <summary>
+		/// A closed game session leaves no triggers or delayed events of its rules behind: the next
+		/// game starts with a new controller.
+		/// </summary>
+		public override void PostGameReset()
+		{
+			base.PostGameReset();
+			_controller = new PRIBEVAN.Events.GameEventController(this);
+		}
+
 		private bool TryFire(string eventName, object invoker, Action<string> onFired)
 		{
 			if (!CanEventFire(eventName) || !_controller.FireEvent(eventName, invoker))

@@ -204,7 +204,7 @@ namespace PRIBEVAN.Events
         public void Update()
         {
             _timeSinceLastInterval += Time.deltaTime;
-            if (_timeSinceLastInterval < TriggerProcessTimeInterval) { _timeSinceLastInterval = 0.0f; }
+            if (_timeSinceLastInterval >= TriggerProcessTimeInterval) { _timeSinceLastInterval = 0.0f; ProcessEventTriggers(); }
 
             ProcessDelayedEvents();
         }
