@@ -7,45 +7,17 @@ namespace PRIBEVAN
     /// Fades like HideUIBehaviour and keeps the owner active, but input changes at the start of
     /// the fade: a showing panel takes clicks at once, a hiding one stops taking them at once.
     /// </summary>
-    public class HideInstantBlockUIBehaviour : AbstractUIBehaviour, IEnableOverTime, IDisableOverTime, IFadeable
+    public class HideInstantBlockUIBehaviour : HideUIBehaviour, IEnableOverTime, IDisableOverTime
     {
         float _fadeMultiplier = 1.5f;
 
-        protected HideInstantBlockUIBehaviour() { }
-
-        public HideInstantBlockUIBehaviour(AbstractUIElement behaviour, float fadeTime, CanvasGroup canvasGroup) : base(behaviour, canvasGroup)
+        public HideInstantBlockUIBehaviour(AbstractUIElement behaviour, float fadeTime, CanvasGroup canvasGroup) : base(behaviour, fadeTime, canvasGroup)
         {
-            FadeTime = Mathf.Clamp(fadeTime, 0, float.MaxValue);
-            Log.ErrorIf("UI", canvasGroup == null, "Fade transitions must have a canvasGroup, value was null!");
         }
 
-        #region Properties
-        /// <summary>
-        /// Returns x seconds for the entire fade.
-        /// </summary>
-        public float FadeTime { get; private set; }
-        private new AbstractUIElement Behaviour { get { return (AbstractUIElement)base.Behaviour; } }
-        public override bool IsDisablingObjects => false;
-        #endregion
+        private new AbstractUIElement Behaviour { get { return (AbstractUIElement)((AbstractUIBehaviour)this).Behaviour; } }
 
-        #region Abstract Methods
-        protected override void OnCancelledEnabling()
-        {
-            CanvasGroup.alpha = 1;
-            CanvasGroup.interactable = true;
-            CanvasGroup.blocksRaycasts = WasBlockingRaycasts;
-        }
-
-        protected override void OnCancelledDisabling()
-        {
-            CanvasGroup.alpha = 0;
-            CanvasGroup.interactable = false;
-            CanvasGroup.blocksRaycasts = false;
-        }
-        #endregion
-
-        #region IEnumerator
-        public IEnumerator Enabling(System.Action onComplete)
+        public new IEnumerator Enabling(System.Action onComplete)
         {
             CanvasGroup canvasGroup = CanvasGroup;
             canvasGroup.alpha = 0;
@@ -57,8 +29,7 @@ namespace PRIBEVAN
 
             while (FadeTime > 0 && canvasGroup.alpha < 1)
             {
-                float increaseBy = FadeTime * Time.smoothDeltaTime * _fadeMultiplier;
-                canvasGroup.alpha = MathExtensions.IncrementUntil(canvasGroup.alpha, increaseBy, 1);
+                canvasGroup.alpha = MathExtensions.IncrementUntil(canvasGroup.alpha, FadeTime * Time.smoothDeltaTime * _fadeMultiplier, 1);
                 yield return null;
             }
             canvasGroup.alpha = 1;
@@ -66,7 +37,7 @@ namespace PRIBEVAN
             Behaviour.OnEnabledCompleted();
         }
 
-        public IEnumerator Disabling(System.Action onComplete)
+        public new IEnumerator Disabling(System.Action onComplete)
         {
             CanvasGroup canvasGroup = CanvasGroup;
             canvasGroup.alpha = 1;
@@ -78,14 +49,12 @@ namespace PRIBEVAN
 
             while (FadeTime > 0 && canvasGroup.alpha > 0)
             {
-                float decreaseBy = FadeTime * Time.smoothDeltaTime * _fadeMultiplier;
-                canvasGroup.alpha = MathExtensions.DecrementUntil(canvasGroup.alpha, decreaseBy, 0);
+                canvasGroup.alpha = MathExtensions.DecrementUntil(canvasGroup.alpha, FadeTime * Time.smoothDeltaTime * _fadeMultiplier, 0);
                 yield return null;
             }
             canvasGroup.alpha = 0;
             onComplete?.Invoke();
             Behaviour.OnDisabledCompleted();
         }
-        #endregion
     }
 }
