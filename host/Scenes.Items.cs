@@ -160,7 +160,8 @@ namespace LantaroHost
 
         void BuildWorkRoom(Scene scene)
         {
-            var room = Inactive("WorkRoom");
+            var workRoom = Room("WorkRoom");
+            var room = workRoom.gameObject;
 
             // The pile of documents, one at a time: the shown one can be read up close, answered line by line and sent.
             var documents = Child(room, "Documents");
@@ -171,6 +172,8 @@ namespace LantaroHost
             Inspector.Set(pile, "_itemDisplayList", new List<ItemDisplay> { document });
             Inspector.Set(pile, "_previousButton", Button(documents, "PreviousDocumentButton", pile.Previous));
             Inspector.Set(pile, "_nextButton", Button(documents, "NextDocumentButton", pile.Next));
+            workRoom.OnEnabled.AddPersistentListener(pile.ExternalOnEnable);
+            workRoom.OnDisabled.AddPersistentListener(pile.ExternalOnDisable);
             var count = documents.AddComponent<DisplayInventoryCount>();
             count.InventoryName = "DocumentsInventory";
             count.textCount = Child(documents, "DocumentCount").AddComponent<TMPro.TextMeshProUGUI>();
@@ -183,12 +186,15 @@ namespace LantaroHost
             document.OnItemUpdated.AddPersistentListener(spawner.UpdateActiveGameitem);
             document.OnItemUpdated.AddPersistentListener(writing.UpdateGameItem);
             Button(documents, "DocumentButton", spawner.SpawnDocument);
+            // Writing the answer is the day's "WriteLetter" activity: it starts with the answer and ends when it is sent.
             spawner.ActionRespondButton = Button(closeUp, "RespondButton", writing.SetupLines).gameObject;
+            spawner.ActionRespondButton.GetComponent<Button>().onClick.AddPersistentListener(WriteLetter(closeUp, "Start Activity").Run);
             spawner.ActionRespondButtonText = Child(spawner.ActionRespondButton, "Text").AddComponent<TMPro.TextMeshProUGUI>();
             spawner.ActionCloseButton = Button(closeUp, "CloseDocumentButton", spawner.DespawnDocument).gameObject;
             spawner.ActionCloseButtonText = Child(spawner.ActionCloseButton, "Text").AddComponent<TMPro.TextMeshProUGUI>();
             Button(closeUp, "WriteButton", writing.WriteLine);
             var sendButton = Button(closeUp, "SendButton", writing.SendLetter);
+            sendButton.onClick.AddPersistentListener(WriteLetter(closeUp, "Stop Activity").Run);
             sendButton.onClick.AddPersistentListener(spawner.DespawnDocument);
             var send = sendButton.gameObject;
             send.SetActive(false);
@@ -236,8 +242,15 @@ namespace LantaroHost
             lockBoxHandler.closeButton = Button(lockBox, "CloseLockBoxButton", () => lockBox.SetActive(false)).gameObject;
             picturesHandler.closeButton = Button(photos, "ClosePicturesButton", () => photos.SetActive(false)).gameObject;
             BuildCraftTable(room);
+            Open(workRoom);
+        }
 
-            Activate(room);
+        static ActivityCommand WriteLetter(GameObject parent, string command)
+        {
+            var activity = Child(parent, command.Replace(" ", "") + "Command").AddComponent<ActivityCommand>();
+            Inspector.Set(activity, "activityType", "WriteLetter");
+            Inspector.Set(activity, "_runCommand", command);
+            return activity;
         }
     }
 }

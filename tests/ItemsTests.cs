@@ -64,6 +64,17 @@ public class ItemsTests
         Assert.Equal(2, player.NumItem("Porridge"));
         Assert.Equal("Porridge", Shown("MiddleItem"));
 
+        // Down to three items with the third in the middle: when it goes, the two left are shown.
+        foreach (var item in player.SortedItems.Select(i => i.Name).Skip(3).ToList())
+            while (player.HaveItem(item)) host.Line("remove item " + item);
+        var three = player.SortedItems.Select(i => i.Name).ToList();
+        host.Line("click NextItemButton");
+        host.Line("click NextItemButton");
+        Assert.Equal(three[2], Shown("MiddleItem"));
+        while (player.HaveItem(three[2])) host.Line("remove item " + three[2]);
+        Assert.Equal(three[0], Shown("MiddleItem"));
+        Assert.Equal(three[1], Shown("NextItem"));
+
         var shop = Inventory("ShopInventory");
         Assert.Equal(0, shop.NumItem("RedSweater"));
         host.Line("changeday 2");
@@ -83,7 +94,9 @@ public class ItemsTests
     public void J27_MailAndTheWorkRoom()
     {
         var host = NewGame();
+        PlayDialogue(host);
         host.Line("changeday 2");
+        PlayDialogue(host);
         host.Line("major Evening");
         Assert.True(GlobalProperties.Get<bool>("HasUnreadMail"));
         Assert.Equal("A letter", Text("MailPanel", "Title"));
@@ -110,6 +123,8 @@ public class ItemsTests
         Assert.NotNull(GameObject.Find("SendButton"));
         host.Line("click SendButton");
         Assert.Null(GameObject.Find("CloseUp_TitleText(Clone)"));
+        // Writing it was the day's task: only bedtime is left.
+        Assert.Equal("Current mandatory tasks : \tGetInBed", host.Line("listmandatory").Trim());
 
         host.Line("click LettersButton");
         Assert.Equal("Child benefit form", Text("Letters", "Title"));
@@ -121,6 +136,17 @@ public class ItemsTests
         host.Line("click PicturesButton");
         Assert.NotNull(GameObject.Find("Picture0"));
         Assert.Null(GameObject.Find("Picture1"));
+        // Out of the room its buttons do nothing.
+        host.Line("goto Livingroom");
+        host.Line("click LettersButton");
+        Assert.Null(GameObject.Find("Letters"));
+    }
+
+    /// <summary>Plays the dialogue on screen to its end, taking the first answer where there are answers.</summary>
+    static void PlayDialogue(Host host)
+    {
+        while (DialogueService.Instance.Controller.IsDialogueRunning())
+            host.Line(GameObject.Find("Answer0") != null ? "click Answer0" : "click DialogueSpeech");
     }
 
     /// <summary>
@@ -181,6 +207,15 @@ public class ItemsTests
         host.Line("click ArchiveButton");
         Assert.False(documents.HaveItem("ChurchNotice"));
         Assert.True(Inventory("LockRoomInventory").HaveItem("ChurchNotice"));
+
+        // The last letter archived, the letters show from the first again: a second click archives nothing.
+        while (GameObject.Find("LetterRightButton") != null) host.Line("click LetterRightButton");
+        string last = documents.Items.Last().Name;
+        host.Line("click ArchiveButton");
+        host.Line("click ArchiveButton");
+        Assert.True(Inventory("LockRoomInventory").HaveItem(last));
+        Assert.Equal("Child benefit form", Text("Letters", "Title"));
+        Assert.DoesNotContain(host.Log, line => line.Contains("ArgumentOutOfRangeException"));
 
         host.Line("click LockBoxButton");
         host.Line("click LockBoxRightButton");

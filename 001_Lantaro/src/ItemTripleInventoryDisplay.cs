@@ -113,7 +113,7 @@ public class ItemTripleInventoryDisplay: Lantaro.MyChild.Inventory.ItemInventory
     {
         if (items.Count == 0) return;
 
-        if (Index > 2) Index = 0;
+        if (Index > items.Count - 1) Index = 0;
 
         if (Index > items.Count - 1)
         {

@@ -70,13 +70,15 @@ public class LetterHandler : WorkRoomHandler
     }
 
     /// <summary>
-    /// Moves the current letter into the lock room archive; currentIndex and the view are not
-    /// updated here.
+    /// Moves the current letter into the lock room archive and shows the letters from the first
+    /// again, as on opening.
     /// </summary>
     public void ArchiveLetter()
     {
         GameItem item = currentGameInventory.Items[currentIndex];
         _archive.AddItem(item);
         currentGameInventory.RemoveItem(item);
+        Initialize();
+        UpdateShowing();
     }
 }
