@@ -47,6 +47,12 @@ public class UITests
 
         host.Line("queue queue Postcard Hello");
         Assert.Contains(host.Log, line => line.Contains("Can't find the notification type: Postcard"));
+
+        // A note with no rule is reported and done with; the next note shows.
+        GConsole.Eval("queue queue Note NoSuchNote");
+        host.Line("queue queue Note LettersToWrite");
+        Assert.Contains(host.Log, line => line.Contains("Notification rule NoSuchNote can't be found"));
+        Assert.Equal("There are letters to answer in the workroom.", Text(note, "Text"));
     }
 
     /// <summary>

@@ -41,7 +41,8 @@ namespace Lantaro.MyChild
 
         /// <summary>
         /// The rule dictionary is only logged when missing or empty, not guarded, so a missing
-        /// cache or content key throws on the next lookup.
+        /// cache throws on the next lookup. A missing content rule is left to the notification's
+        /// ShowNotification, which reports it and completes.
         /// </summary>
         protected override void Appear(ModalNotification notification)
         {
@@ -63,7 +64,8 @@ namespace Lantaro.MyChild
              + (loadedCollection != null ? "exists" : "was null"));
 
 
-            var notificationRule = dictionary[notification.ContentRuleName];
+            NoteNotification notificationRule;
+            if (!dictionary.TryGetValue(notification.ContentRuleName, out notificationRule)) return;
 
 
             NoteIcon noteIcon = Game.Find<NoteIcon>("Cog");
@@ -145,7 +147,8 @@ namespace Lantaro.MyChild
              + (loadedCollection != null ? "exists" : "was null"));
 
 
-            var notificationRule = dictionary[notification.ContentRuleName];
+            NoteNotification notificationRule;
+            if (!dictionary.TryGetValue(notification.ContentRuleName, out notificationRule)) return;
 
 
             NoteIcon noteIcon = Game.Find<NoteIcon>("Cog");
