@@ -157,10 +157,16 @@ namespace LantaroHost
         {
             var handler = Child(root, eventName.Replace('/', '_') + "Handler").AddComponent<EventFiredHandler>();
             Inspector.Set(handler, "_eventName", eventName);
-            var run = Child<UICommand>(handler.gameObject);
+            Inspector.Set(handler, "Command", new System.Collections.Generic.List<CommandBehaviour> { PanelCommand(handler.gameObject, panel, command) });
+        }
+
+        /// <summary>A UI command that runs the named panel command ("Panel/Enable", "Panel/Disable") on the panel.</summary>
+        static UICommand PanelCommand(GameObject parent, AbstractPanel panel, string command)
+        {
+            var run = Child<UICommand>(parent);
             Inspector.Set(run, "_panel", panel);
             Inspector.Set(run, "_runCommand", command);
-            Inspector.Set(handler, "Command", new System.Collections.Generic.List<CommandBehaviour> { run });
+            return run;
         }
 
         /// <summary>A handler that runs one GameObject command on the target when the named game event fires.</summary>

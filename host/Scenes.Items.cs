@@ -57,6 +57,16 @@ namespace LantaroHost
             Inspector.Set(noteButton, "_defaultIcon", cog);
             Inspector.Set(noteButton, "_noteIcon", cog);
             Inspector.Set(noteButton, "_allOtherNoteIcons", new List<NoteIcon> { NoteIcon(noteButton.gameObject, "Journal", false), NoteIcon(noteButton.gameObject, "Letter", false), NoteIcon(noteButton.gameObject, "Money", false) });
+            // The note button glows while a note is up.
+            var noteGlow = noteButton.gameObject.AddComponent<CommandIndicator>();
+            Inspector.Set(noteGlow, "_indicatorSettings", ScriptableObject.CreateInstance<IndicatorSettings>());
+            noteGlow.Glow = Child(noteButton.gameObject, "Glow");
+            var appeared = new PRIBEVAN.Notifications.NotificationAppeared();
+            appeared.AddPersistentListener(_ => noteGlow.SetIndicatorState(true));
+            Inspector.Set(note, "_onNotificationAppeared", appeared);
+            var completed = new PRIBEVAN.Notifications.NotificationCompleted();
+            completed.AddPersistentListener(_ => noteGlow.SetIndicatorState(false));
+            Inspector.Set(note, "_onNotificationCompleted", completed);
 
             // Mail: the mail panel, closed by its button; a panel shows while there is unread mail.
             var mail = ModalPanel<MailModalPanel>(ui, "MailPanel");
@@ -81,6 +91,12 @@ namespace LantaroHost
             var cash = Child(inventory.gameObject, "Cash").AddComponent<DisplayProperty>();
             Inspector.Set(cash, "_buttonStatePropertyName", "Cash");
             cash.textField = Child(cash.gameObject, "Text").AddComponent<TMPro.TextMeshProUGUI>();
+
+            // A sign that the child is hungry, up while its stomach is less than a third full.
+            var hungry = Panel<ConditionalPanel>(ui, "HungryPanel");
+            Inspector.Set(hungry, "_propertyName", "StomachFull");
+            Inspector.Set(hungry, "_condition", ConditionalOperator.LessThan);
+            Inspector.Set(hungry, "_is", new GamePropertyConditionalValue { Type = PropertyType.Decimal, FloatVar = 0.3f });
 
             // The diary (photos and drawings the player has) and the history book; both glow while there is an
             // unread page and clear it when opened.
@@ -192,7 +208,11 @@ namespace LantaroHost
             spawner.ActionRespondButtonText = Child(spawner.ActionRespondButton, "Text").AddComponent<TMPro.TextMeshProUGUI>();
             spawner.ActionCloseButton = Button(closeUp, "CloseDocumentButton", spawner.DespawnDocument).gameObject;
             spawner.ActionCloseButtonText = Child(spawner.ActionCloseButton, "Text").AddComponent<TMPro.TextMeshProUGUI>();
-            Button(closeUp, "WriteButton", writing.WriteLine);
+            // The pen is out only while the letter is being written.
+            var pen = Panel<ActivityPanel>(closeUp, "WritingPanel");
+            pen.Activity = "WriteLetter";
+            pen.HideOnOtherStartedActivity = pen.ShowOnlyIfStarted = true;
+            Button(pen.gameObject, "WriteButton", writing.WriteLine);
             var sendButton = Button(closeUp, "SendButton", writing.SendLetter);
             sendButton.onClick.AddPersistentListener(WriteLetter(closeUp, "Stop Activity").Run);
             sendButton.onClick.AddPersistentListener(spawner.DespawnDocument);
@@ -241,6 +261,12 @@ namespace LantaroHost
             letterHandler.closeButton = Button(letters, "CloseLettersButton", () => letters.SetActive(false)).gameObject;
             lockBoxHandler.closeButton = Button(lockBox, "CloseLockBoxButton", () => lockBox.SetActive(false)).gameObject;
             picturesHandler.closeButton = Button(photos, "ClosePicturesButton", () => photos.SetActive(false)).gameObject;
+            // Flowers the player has stand in a vase on the desk.
+            var flowers = Panel<ConditionalItemPanel>(room, "Flowers");
+            Inspector.Set(flowers, "_item", "Flowers");
+            Inspector.Set(flowers, "_inventoryName", "PlayerInventory");
+            Inspector.Set(flowers, "_conditionBools", new List<string>());
+            Inspector.Set(flowers, "_image", flowers.gameObject.AddComponent<Image>());
             BuildCraftTable(room);
             Open(workRoom);
         }

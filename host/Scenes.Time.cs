@@ -77,7 +77,11 @@ namespace LantaroHost
             prepare.EventsOnRun.AddPersistentListener(day2Day.PrepareTween);
             var roll = Child<TweenCommand>(onDayChange.gameObject);
             roll.TweensToFire = new List<AbstractTween> { day2Day };
-            Inspector.Set(onDayChange, "Command", new List<PRIBEVAN.Commands.CommandBehaviour> { prepare, roll });
+            // The day-to-day panel covers the screen while the days roll on.
+            var dayToDay = Panel<DayToDayPanel>(hud, "DayToDayPanel");
+            Inspector.Set(dayToDay, "_startDisabled", true);
+            Inspector.Set(roll, "Command", new List<PRIBEVAN.Commands.CommandBehaviour> { PanelCommand(roll.gameObject, dayToDay, "Panel/Disable") });
+            Inspector.Set(onDayChange, "Command", new List<PRIBEVAN.Commands.CommandBehaviour> { PanelCommand(onDayChange.gameObject, dayToDay, "Panel/Enable"), prepare, roll });
 
             // The daily schedule's activities, each on its own button.
             var activities = Child(root, "Activities");
@@ -86,6 +90,12 @@ namespace LantaroHost
                 var button = Button<ActivityButton>(activities, activity + "ActivityButton");
                 Inspector.Set(button, "_button", button.GetComponent<Button>());
                 Inspector.Set(button, "activities", new List<string> { activity });
+                // The button glows while its activity is the next task and can run.
+                var indicator = button.gameObject.AddComponent<InteractableIndicator>();
+                Inspector.Set(indicator, "_activityType", activity);
+                Inspector.Set(indicator, "_indicatorSettings", ScriptableObject.CreateInstance<IndicatorSettings>());
+                indicator.button = button.GetComponent<Button>();
+                indicator.Glow = Child(button.gameObject, "Glow");
             }
         }
 

@@ -48,7 +48,7 @@ public class InteractableIndicator : BaseIndicator
 
     protected override bool IsInteractable()
     {
-        return Singleton<ActivityService>.Instance.CanRunActivity(_activity);
+        return Singleton<ActivityService>.Instance.CanRunActivity(_activity, false);
     }
 
     bool HaveLabel()
