@@ -15,7 +15,8 @@ namespace LantaroHost
     /// <summary>
     /// The start: does Unity's part for the game. It sets the stand-in engine up, loads the first scene
     /// (built in code by <see cref="Scenes"/>), runs frames on a fixed step and takes input lines:
-    /// "click NAME" clicks the named object, any other line goes to the game's developer console.
+    /// "click NAME" clicks the named object, "drag NAME [VALUE]" drags it, "look NAME" prints what it shows,
+    /// "srinfo"/"sroption" reach SRDebugger's panel, any other line goes to the game's developer console.
     /// </summary>
     public sealed class Host
     {
@@ -71,7 +72,7 @@ namespace LantaroHost
             host.Frame(); // the menu's objects start (and register) before the first input, as in Unity
             Debug.Log(host.Scenes.IsMenuOpen(Scenes.StartMenu)
                 ? "[Host] Main menu open: " + Scenes.StartMenu + ", language " + LocalisationService.Instance.Language + ". Clickable: " + string.Join(", ", host.Scenes.Clickable())
-                : "[Host] The main menu did not open");
+                : "[Host] The main menu did not open. Clickable: " + string.Join(", ", host.Scenes.Clickable()));
             return host;
         }
 
@@ -159,6 +160,23 @@ namespace LantaroHost
                     return "Clickable: " + string.Join(", ", Scenes.Clickable());
                 }
             }
+            else if (line.StartsWith("drag ", StringComparison.OrdinalIgnoreCase))
+            {
+                answer = Drag(line.Substring(5).Trim());
+            }
+            else if (line.StartsWith("look ", StringComparison.OrdinalIgnoreCase))
+            {
+                return Look(line.Substring(5).Trim());
+            }
+            else if (line.StartsWith("srinfo ", StringComparison.OrdinalIgnoreCase))
+            {
+                return SRDebugger.OptionsPanel.Info(line.Substring(7).Trim());
+            }
+            else if (line.StartsWith("sroption ", StringComparison.OrdinalIgnoreCase))
+            {
+                var parts = line.Substring(9).Trim().Split(new[] { ' ' }, 2);
+                answer = SRDebugger.OptionsPanel.Set(SROptions.Current, parts[0], parts.Length > 1 ? parts[1] : null);
+            }
             else
             {
                 answer = GConsole.Eval(line);
@@ -167,7 +185,10 @@ namespace LantaroHost
             return answer;
         }
 
-        /// <summary>Sends a pointer click to the active object of that name, as Unity's EventSystem does for a tap.</summary>
+        /// <summary>
+        /// Sends a pointer click to the active object of that name, as Unity's EventSystem does for a tap: the
+        /// pointer goes onto the object, and the click reaches it only if the raycaster hits it (not a disabled image).
+        /// </summary>
         public string Click(string name)
         {
             var target = GameObject.Find(name);
@@ -176,15 +197,90 @@ namespace LantaroHost
                 return "No active object named '" + name + "'. Clickable: " + string.Join(", ", Scenes.Clickable());
             }
             // A tap is also a press of the mouse button (Input) in the frame before the click, which e.g. moves a dialogue on.
+            Input.FeedMousePosition(ScreenPoint(target, 0.5f, 0.5f));
             Input.FeedKey(KeyCode.Mouse0, true);
             Frame();
             Input.FeedKey(KeyCode.Mouse0, false);
+            var graphic = target.GetComponent<UnityEngine.UI.Graphic>();
+            if (graphic == null || graphic.enabled) Pointer(target, ExecuteEvents.pointerClickHandler);
+            return null;
+        }
+
+        /// <summary>
+        /// A mouse drag: with a value, moves the slider of that name to it; else holds the button down and sweeps the
+        /// pointer across the object row by row (begin drag, drag at each step, end drag), then lets go.
+        /// </summary>
+        public string Drag(string args)
+        {
+            var parts = args.Split(new[] { ' ' }, 2);
+            var target = GameObject.Find(parts[0]);
+            if (target == null)
+            {
+                return "No active object named '" + parts[0] + "'. Clickable: " + string.Join(", ", Scenes.Clickable());
+            }
+            if (parts.Length > 1)
+            {
+                var slider = target.GetComponent<UnityEngine.UI.Slider>();
+                if (slider == null) return "'" + parts[0] + "' is no slider";
+                slider.value = float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+                return parts[0] + " = " + slider.value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            }
+            Input.FeedMousePosition(ScreenPoint(target, 0.05f, 0.9f));
+            Input.FeedKey(KeyCode.Mouse0, true);
+            Frame();
+            Pointer(target, ExecuteEvents.beginDragHandler);
+            for (int row = 0; row < 5; row++)
+            {
+                for (int step = 0; step <= 8; step++)
+                {
+                    float x = 0.05f + 0.9f * (row % 2 == 0 ? step : 8 - step) / 8f;
+                    Input.FeedMousePosition(ScreenPoint(target, x, 0.9f - 0.2f * row));
+                    Frame();
+                    Pointer(target, ExecuteEvents.dragHandler);
+                }
+            }
+            Pointer(target, ExecuteEvents.endDragHandler);
+            Input.FeedKey(KeyCode.Mouse0, false);
+            Frame();
+            return null;
+        }
+
+        /// <summary>What the screen shows of the active object of that name: it and its active children, with their texts.</summary>
+        public string Look(string name)
+        {
+            var target = GameObject.Find(name);
+            if (target == null) return "No active object named '" + name + "'";
+            var lines = new List<string>();
+            Look(target.transform, "", lines);
+            return string.Join(Environment.NewLine, lines);
+        }
+
+        static void Look(Transform t, string indent, List<string> lines)
+        {
+            var text = t.GetComponent<UnityEngine.UI.Text>();
+            var tmp = t.GetComponent<TMPro.TMP_Text>();
+            string shown = text != null ? text.text : tmp != null ? tmp.text : null;
+            lines.Add(indent + t.name + (string.IsNullOrEmpty(shown) ? "" : ": " + shown));
+            foreach (Transform child in t)
+                if (child.gameObject.activeSelf) Look(child, indent + "  ", lines);
+        }
+
+        /// <summary>A point of the object on screen (screen and world are one here): x and y are shares of its rectangle.</summary>
+        static Vector3 ScreenPoint(GameObject target, float x, float y)
+        {
+            var rect = target.transform as RectTransform;
+            if (rect == null) return target.transform.position;
+            var r = rect.rect;
+            return rect.TransformPoint(new Vector3(r.xMin + r.width * x, r.yMin + r.height * y, 0f));
+        }
+
+        static void Pointer<T>(GameObject target, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
+        {
             var eventSystem = EventSystem.current;
             eventSystem.pointerOverGameObject = target;
-            var data = new PointerEventData(eventSystem) { pointerCurrentRaycast = new RaycastResult { gameObject = target } };
-            ExecuteEvents.Execute(target, data, ExecuteEvents.pointerClickHandler);
+            var data = new PointerEventData(eventSystem) { pointerCurrentRaycast = new RaycastResult { gameObject = target }, position = Input.mousePosition };
+            ExecuteEvents.Execute(target, data, handler);
             eventSystem.pointerOverGameObject = null;
-            return null;
         }
 
         /// <summary>Runs the game for a while after an input, and on while a scene load or unload is going on.</summary>

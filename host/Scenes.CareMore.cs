@@ -181,7 +181,7 @@ namespace LantaroHost
             var card = Child(panel.gameObject, "ScratchCard");
             card.AddComponent<Camera>();
             var paintCard = card.AddComponent<PaintCard>();
-            paintCard.Eraser = new Material(Shader.Find("Scratch Card/Eraser"));
+            paintCard.Eraser = new Material(Shader.Find("Scratch Card/Eraser")) { mainTexture = new Texture2D(8, 8) };
             paintCard.Progress = new Material(Shader.Find("Scratch Card/Progress"));
             paintCard.ScratchSurface = new Material(Shader.Find("Scratch Card/Mask"));
             paintCard.ScratchSurfaceImageSource = surfaceImage;

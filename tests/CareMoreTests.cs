@@ -122,13 +122,8 @@ public class CareMoreTests
         Assert.Equal("House_Color", GameObject.Find("ColorImage").GetComponent<UnityEngine.UI.Image>().sprite.name);
         Assert.False(GlobalProperties.Get<bool>("Navigation/Bed/IsAccessible"));
 
-        // Nothing renders the scratch mask here, so the share scratched off is given to the stand-in.
-        var card = GameObject.Find("ScratchCard");
-        card.GetComponent<EraseProgress>().SetProgress(0.5f);
-        host.RunFor(0.5f);
         Assert.NotNull(GameObject.Find("ScratchSurface"));
-        card.GetComponent<EraseProgress>().SetProgress(0.9f);
-        host.RunFor(1f);
+        host.Line("drag ScratchSurface");
         Assert.Null(GameObject.Find("ScratchSurface"));
         Assert.Null(GameObject.Find("DrawingPanel"));
         Assert.True(GlobalProperties.Get<bool>("Navigation/Bed/IsAccessible"));

@@ -35,11 +35,6 @@ public class FrameworkJobsTests
         return (GameEvent)GameRules<FrameworkRules>.Get<IGameEvent>(name, false);
     }
 
-    static object Info(string category, string title)
-    {
-        return SRDebug.Instance.GetSystemInfo(category).First(e => e.Title == title).Value;
-    }
-
     /// <summary>
     /// J41: the bug report button opens SRDebugger's bug sheet; the system information the game
     /// fills once loaded shows the game's state; the SROptions the debug panel offers act on the game.
@@ -52,44 +47,40 @@ public class FrameworkJobsTests
         _host.Line("click BugReportButton");
         Assert.True(Logged(n, "bug report sheet requested"));
 
-        SRDebug.Instance.RefreshSystemInfoFillers();
-        Assert.Equal("1", Info("Game State", "Day"));
-        Assert.Equal("LivingRoom", Info("Game State", "Scene"));
-        Assert.Equal("English", Info("Game Settings", "Language"));
-        Assert.Equal(1, Info("PlayerInventory", "Ball"));
-        Assert.Equal("Klaus", Info("Live2D", "Chosen child"));
-        Assert.StartsWith("Unlocked: True", (string)Info("Navigation", "Kitchen"));
+        string state = _host.Line("srinfo Game State");
+        Assert.Contains("Day: 1", state);
+        Assert.Contains("Scene: LivingRoom", state);
+        Assert.Contains("Language: English", _host.Line("srinfo Game Settings"));
+        Assert.Contains("Ball: 1", _host.Line("srinfo PlayerInventory"));
+        Assert.Contains("Chosen child: Klaus", _host.Line("srinfo Live2D"));
+        Assert.Contains("Kitchen: Unlocked: True", _host.Line("srinfo Navigation"));
 
-        var options = SROptions.Current;
         int cash = GlobalProperties.Get<int>("Cash");
-        options.AddCash();
+        _host.Line("sroption AddCash");
         Assert.Equal(cash + 1000, GlobalProperties.Get<int>("Cash"));
-        options.NextDay();
-        Assert.Equal(2, options.Day);
-        options.PreviousDay();
-        Assert.Equal(1, options.Day);
-        options.PreviousDay();
-        Assert.Equal(1, options.Day);
-        options.MajorPeriod = PRIBEVAN.GameTime.TimeOfDayPeriod.Noon;
-        options.SwitchMajorPeriod();
+        _host.Line("sroption NextDay");
+        Assert.Equal("Day = 2", _host.Line("sroption Day"));
+        _host.Line("sroption PreviousDay");
+        _host.Line("sroption PreviousDay");
+        Assert.Equal("1", _host.Line("get Day"));
+        _host.Line("sroption MajorPeriod Noon");
+        _host.Line("sroption SwitchMajorPeriod");
         Assert.Equal("Noon", _host.Line("get PeriodOfDay"));
-        options.ChangeChild = SROptions.Live2DOptions_Child.Karin;
+        _host.Line("sroption ChangeChild Karin");
         Assert.Equal("Karin", GlobalProperties.Get<string>("ChosenCharacter"));
-        Assert.Equal(SROptions.Live2DOptions_Child.Karin, options.ChangeChild);
-        options.Navigation = SROptions.SRDOptionNavigations.Bathroom;
-        options.SwitchNavigation();
-        _host.RunFor(2f);
+        _host.Line("sroption Navigation Bathroom");
+        _host.Line("sroption SwitchNavigation");
         Assert.Equal("Bathroom", GlobalProperties.Get<string>("Place"));
-        options.ToggleFreeActivities = true;
+        _host.Line("sroption ToggleFreeActivities true");
         Assert.True(ActivityService.Instance.ActivitiesAreFree);
-        options.DisableLoseGame = true;
+        _host.Line("sroption DisableLoseGame true");
         Assert.True(GlobalProperties.Get<bool>("LoseGameDisabled"));
-        options.CleanCacheOnNextBoot();
+        _host.Line("sroption CleanCacheOnNextBoot");
         Assert.Equal("1", DataSave_GARLEDEX.GetData_String("MCL_CLEAN_CACHE_BOOT"));
 
         n = _host.Log.Count;
-        options.OpenGConsole();
-        options.ShowCredits();
+        _host.Line("sroption OpenGConsole");
+        _host.Line("sroption ShowCredits");
         Assert.True(Logged(n, "GConsole: console opened"));
         Assert.True(Logged(n, "Unable to find EndCredits menu"));
     }
@@ -290,9 +281,9 @@ public class FrameworkJobsTests
     }
 
     /// <summary>
-    /// J45: the tap-the-boy mini-game goal: its button starts the goal activity; a tap beside the
-    /// target does nothing, a tap on it fires the goal's event and completes the goal, whose
-    /// GoalCompleted message reaches the goal's handler.
+    /// J45: the tap-the-boy mini-game goal: its button starts the goal activity and a second press stops it; a tap
+    /// beside the target (on the button) or while stopped does nothing, a tap on it fires the goal's event and
+    /// completes the goal, whose GoalCompleted message reaches the goal's handler.
     /// </summary>
     [Fact]
     public void J45_MiniGameGoalCompletes()
@@ -301,49 +292,19 @@ public class FrameworkJobsTests
         var tap = Event("GlobalEvent/Activity/TapBoy");
         int n = _host.Log.Count;
         _host.Line("click TapBoyGoalButton");
-        var target = GameObject.Find("TapBoyTarget").transform.position;
-
-        Tap(new Vector3(target.x + 200f, target.y, 0f));
+        _host.Line("click TapBoyGoalButton");
+        _host.Line("click TapBoyTarget");
         Assert.Equal(0, tap.InvocationCount);
         Assert.False(Logged(n, "TapBoy goal completed"));
 
-        Tap(target);
+        _host.Line("click TapBoyGoalButton");
+        _host.Line("click TapBoyTarget");
         Assert.Equal(1, tap.InvocationCount);
         Assert.True(Logged(n, "TapBoy goal completed"));
 
         // The goal is over: a further tap fires nothing.
-        Tap(target);
+        _host.Line("click TapBoyTarget");
         Assert.Equal(1, tap.InvocationCount);
-    }
-
-    /// <summary>
-    /// The goal activity's toggle: a second press on its button stops the running goal, so a tap then
-    /// does nothing; a third press starts it again.
-    /// </summary>
-    [Fact]
-    public void GoalButtonTogglesTheActivity()
-    {
-        NewGame();
-        var tap = Event("GlobalEvent/Activity/TapBoy");
-        _host.Line("click TapBoyGoalButton");
-        _host.Line("click TapBoyGoalButton");
-        var target = GameObject.Find("TapBoyTarget").transform.position;
-        Tap(target);
-        Assert.Equal(0, tap.InvocationCount);
-
-        _host.Line("click TapBoyGoalButton");
-        Tap(target);
-        Assert.Equal(1, tap.InvocationCount);
-    }
-
-    void Tap(Vector3 at)
-    {
-        Input.FeedMousePosition(at);
-        Input.FeedKey(KeyCode.Mouse0, true);
-        _host.RunFor(0.2f);
-        Input.FeedKey(KeyCode.Mouse0, false);
-        _host.RunFor(0.2f);
-        Input.FeedMousePosition(Vector3.zero);
     }
 
     /// <summary>

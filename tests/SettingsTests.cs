@@ -127,12 +127,10 @@ public class SettingsTests
         var host = Host.Boot(folder);
         host.Line("click OptionsButton");
         var music = GameObject.Find("MusicSlider").GetComponent<SliderExtended>();
-        var sfx = GameObject.Find("SFXSlider").GetComponent<SliderExtended>();
         var dialog = GameObject.Find("SaveChangesDialog").GetComponent<CanvasGroup>();
         Assert.Equal(1f, music.value);
 
-        music.value = 0.25f;
-        host.RunFor(0.1f);
+        host.Line("drag MusicSlider 0.25");
         host.Line("click BackFromOptionsButton");
         Assert.Equal(1f, dialog.alpha);
         host.Line("click DiscardChangesButton");
@@ -140,9 +138,8 @@ public class SettingsTests
         Assert.True(host.Scenes.IsMenuOpen(Scenes.StartMenu));
 
         host.Line("click OptionsButton");
-        music.value = 0.25f;
-        sfx.value = 0.5f;
-        host.RunFor(0.1f);
+        host.Line("drag MusicSlider 0.25");
+        host.Line("drag SFXSlider 0.5");
         host.Line("click BackFromOptionsButton");
         host.Line("click KeepChangesButton");
         Assert.True(host.Scenes.IsMenuOpen(Scenes.StartMenu));

@@ -1,27 +1,20 @@
-// Stand-in for EraseProgress (Scratch Card asset): the share of the card's mask already scratched off.
+// Stand-in for EraseProgress (Scratch Card asset): the share of the card's mask already scratched off, read from
+// the mask its camera renders to (the area the eraser's quads covered).
 using UnityEngine;
 
 public class EraseProgress : MonoBehaviour
 {
-    float _progress;
-
     /// <summary>Erased share of the surface, 0 to 1.</summary>
     public float GetProgress()
     {
-        return _progress;
+        var camera = GetComponent<Camera>();
+        return camera != null && camera.targetTexture != null ? camera.targetTexture.CoveredShare : 0f;
     }
 
+    /// <summary>The mask starts again cleared.</summary>
     public void ResetProgress()
     {
-        _progress = 0f;
-    }
-
-    /// <summary>
-    /// The real component counts the erased pixels of the mask texture, which nothing renders
-    /// here; the host or a test sets the share scratched off instead.
-    /// </summary>
-    public void SetProgress(float progress)
-    {
-        _progress = Mathf.Clamp01(progress);
+        var camera = GetComponent<Camera>();
+        if (camera != null && camera.targetTexture != null) camera.targetTexture.Clear();
     }
 }

@@ -84,6 +84,34 @@ namespace UnityEngine
         }
 
         public bool Create() => true;
+
+        // The pixels drawn on (GL quads), one flag a pixel.
+        bool[] m_Covered;
+
+        internal void Clear() => m_Covered = null;
+
+        internal void Cover(float xMin, float yMin, float xMax, float yMax)
+        {
+            if (m_Covered == null) m_Covered = new bool[width * height];
+            for (int y = 0; y < height; y++)
+                for (int x = 0; x < width; x++)
+                {
+                    float u = (x + 0.5f) / width, v = (y + 0.5f) / height;
+                    if (u >= xMin && u <= xMax && v >= yMin && v <= yMax) m_Covered[y * width + x] = true;
+                }
+        }
+
+        /// <summary>The share of the pixels drawn on since the last clear.</summary>
+        internal float CoveredShare
+        {
+            get
+            {
+                if (m_Covered == null || m_Covered.Length == 0) return 0f;
+                int n = 0;
+                foreach (var c in m_Covered) if (c) n++;
+                return (float)n / m_Covered.Length;
+            }
+        }
     }
 
     public sealed class Sprite : Object

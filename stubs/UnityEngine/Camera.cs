@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Camera / Ray (Unity engine): camera data; screen and world points map one to one (nothing is rendered).
+// Stand-in for UnityEngine.Camera / Ray (Unity engine): camera data; screen and world points map one to one. Nothing is
+// rendered, but each frame every enabled camera calls OnPostRender on its object's behaviours, with GL drawing to its targetTexture.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -37,6 +38,19 @@ namespace UnityEngine
         {
             s_Cameras.Remove(this);
             base.OnDestroyInternal();
+        }
+
+        // After LateUpdate, as Unity renders: each enabled camera, then its object's enabled behaviours' OnPostRender.
+        internal static void Render()
+        {
+            foreach (var c in s_Cameras.ToArray())
+            {
+                if (c.m_Destroyed || !c.isActiveAndEnabled) continue;
+                GL.Target = c.targetTexture;
+                foreach (var b in c.GetComponents<MonoBehaviour>())
+                    if (b.m_Started && b.isActiveAndEnabled) Lifecycle.Call(b, "OnPostRender");
+            }
+            GL.Target = null;
         }
 
         public Ray ScreenPointToRay(Vector3 position) => new Ray(position, Vector3.forward);

@@ -55,6 +55,7 @@ namespace UnityEngine
                 if (!c.m_Finished && c.m_Wait != Coroutine.Wait.EndOfFrame && c.Ready) c.Step();
 
             CallOnRunning("LateUpdate");
+            Camera.Render();
 
             InEndOfFrame = true;
             try

@@ -1,6 +1,7 @@
 // Stand-in for Unity's immediate-mode drawing (UnityEngine.GUI / GUIStyle / GUIUtility / GL, and WebCamDevice; Unity
-// engine): compile-only data, nothing is drawn and OnGUI is never called here.
+// engine): compile-only data, nothing is drawn and OnGUI is never called here; GL marks what its quads cover.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -58,19 +59,36 @@ namespace UnityEngine
         public static string systemCopyBuffer { get; set; } = "";
     }
 
-    // Low-level immediate drawing (Unity engine GL): nothing is drawn here.
+    // Low-level immediate drawing (Unity engine GL): nothing is drawn, but the quads drawn during a camera's
+    // OnPostRender mark the area they cover on its render texture (coordinates 0..1 as under LoadOrtho).
     public static class GL
     {
         public const int QUADS = 7;
+        static readonly List<Vector2> s_Vertices = new List<Vector2>();
+        internal static RenderTexture Target;
+
         public static void PushMatrix() { }
         public static void PopMatrix() { }
         public static void LoadOrtho() { }
-        public static void Begin(int mode) { }
-        public static void End() { }
+        public static void Begin(int mode) => s_Vertices.Clear();
         public static void Color(Color c) { }
         public static void TexCoord2(float x, float y) { }
-        public static void Vertex3(float x, float y, float z) { }
-        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
+        public static void Vertex3(float x, float y, float z) => s_Vertices.Add(new Vector2(x, y));
+
+        public static void End()
+        {
+            for (int i = 0; i + 3 < s_Vertices.Count && Target != null; i += 4)
+            {
+                var quad = s_Vertices.GetRange(i, 4);
+                Target.Cover(Mathf.Min(quad[0].x, quad[2].x), Mathf.Min(quad[0].y, quad[2].y), Mathf.Max(quad[0].x, quad[2].x), Mathf.Max(quad[0].y, quad[2].y));
+            }
+            s_Vertices.Clear();
+        }
+
+        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor)
+        {
+            if (clearColor && Target != null) Target.Clear();
+        }
     }
 
     public struct WebCamDevice
