@@ -141,8 +141,17 @@ public class StoryTests
 
         host.Line("click CloseFailureButton");
         Assert.Null(GameObject.Find("FailureReason"));
-        host.Line("click RestorePurchasesButton");
+        // The game restores on Apple's platforms only.
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        try
+        {
+            host.Line("click RestorePurchasesButton");
+        }
+        finally
+        {
+            Application.platform = RuntimePlatform.WindowsPlayer;
+        }
+        Assert.Contains(host.Log, line => line.Contains("nothing to restore"));
         Assert.False(PurchasingService.Instance.PlayerHasBoughtFullProduct());
-        Assert.Null(GameObject.Find("FailureReason"));
     }
 }

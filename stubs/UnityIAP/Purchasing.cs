@@ -1,4 +1,4 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing, Unity's in-app purchasing package): billing that answers UNPAID. Products exist with metadata, none is ever owned, every purchase fails (PaymentDeclined), restore restores nothing. Only a test's own call to UnityPurchasing.SetOwnedForTests can mark a product owned.
+// Stand-in for Unity IAP (UnityEngine.Purchasing, Unity's in-app purchasing package): billing that answers UNPAID. Products exist with metadata, none is ever owned, every purchase fails (PaymentDeclined), restore restores nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -78,10 +78,10 @@ namespace UnityEngine.Purchasing
         public ProductMetadata metadata { get; }
         public bool availableToPurchase => true;
 
-        /// <summary>False: nothing is ever bought here (unless a test marked the product owned).</summary>
-        public bool hasReceipt => UnityPurchasing.IsOwnedForTests(definition.id);
+        /// <summary>False: nothing is ever bought here, so no product has a receipt.</summary>
+        public bool hasReceipt => false;
 
-        public string receipt => hasReceipt ? "{\"Store\":\"StandIn\",\"TransactionID\":\"test-" + definition.id + "\",\"Payload\":\"\"}" : null;
+        public string receipt => null;
     }
 
     public class ProductCollection
@@ -144,35 +144,12 @@ namespace UnityEngine.Purchasing
 
     public static class UnityPurchasing
     {
-        static readonly HashSet<string> s_OwnedForTests = new HashSet<string>();
-
-        static UnityPurchasing()
-        {
-            Engine.Resetting += () => s_OwnedForTests.Clear();
-        }
-
         /// <summary>Initialises the store at once: the listener gets OnInitialized with the builder's products.</summary>
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             var store = new StandInStore(listener, builder.Definitions.Select(d => new Product(d)));
             Debug.Log("Purchasing: store initialised with " + store.products.all.Length + " product(s); nothing can be bought here");
             listener.OnInitialized(store, store);
-        }
-
-        /// <summary>
-        /// FOR TESTS ONLY: marks a product as owned (hasReceipt true, a receipt string) or, with
-        /// owned false, not owned again. The game's code never calls this; the store itself never
-        /// sells anything.
-        /// </summary>
-        public static void SetOwnedForTests(string productId, bool owned = true)
-        {
-            if (owned) s_OwnedForTests.Add(productId);
-            else s_OwnedForTests.Remove(productId);
-        }
-
-        internal static bool IsOwnedForTests(string productId)
-        {
-            return s_OwnedForTests.Contains(productId);
         }
     }
 

@@ -143,14 +143,13 @@ namespace PRIBEVAN
         }
 
         /// <summary>
-        /// An answer that is not shown is logged and not passed on.
+        /// The value is passed on even when the check logs an error.
         /// </summary>
         public void SelectAnswer(int answer)
         {
-            if(answer >= _availableAnswers)
+            if(answer > _availableAnswers)
             {
                 Log.Error("Dialogue", "Dialogue answer was not a valid answer under this component's gameobject. Selected answer index was : " + answer);
-                return;
             }
             Singleton<DialogueService>.Instance.SelectedOption(answer);
         }

@@ -467,7 +467,7 @@ namespace PRIBEVAN {
             if (text.StartsWith("<<"))
             {
                 // Ok! let's remove the annoying <<
-                text = text.Substring(2, text.Length - (text.EndsWith(">>") ? 4 : 2)).Trim();
+                text = text.Substring(2, text.Length - 4).Trim();
             }
 
             string[] tokens = text.Split(' ');
@@ -590,11 +590,11 @@ namespace PRIBEVAN {
                 {
                     Log.Error("Dialogue:Experimental", "Sending Message to Object without verification, did it get there?");
                     GameObject foundgo = GameObject.Find(tokens[1]);
-                    if (foundgo != null && tokens.Length > 2)
+                    if (foundgo != null)
                     {
                         // Takes "tell Obj Method arg" or "tell Obj to Method arg"; needs at least
                         // three tokens.
-                        int tokenOffset = (tokens.Length > 3 && tokens[2].Equals("to", StringComparison.OrdinalIgnoreCase))?3:2;
+                        int tokenOffset = (tokens[2].Equals("to", StringComparison.OrdinalIgnoreCase))?3:2;
                         string param = string.Empty;
                         if (tokens.Length > (tokenOffset+1)) // adding extra to:
                         {
