@@ -99,7 +99,11 @@ namespace LantaroHost
             return options;
         }
 
-        /// <summary>A text with a localisation listener on the key.</summary>
+        /// <summary>
+        /// A text with a localisation listener on the key (it sets the text and the font). Without a key the
+        /// code sets the text: the listener is switched off (it only hands out the text) and a font listener
+        /// follows the language.
+        /// </summary>
         static TextMeshProLocalisationListener Label(GameObject parent, string name, string text, string key)
         {
             var go = Child(parent, name);
@@ -108,7 +112,11 @@ namespace LantaroHost
             tmp.font = Font;
             var label = go.AddComponent<TextMeshProLocalisationListener>();
             if (key != null) Inspector.Set(label, "_localisationKey", key);
-            go.AddComponent<TextMeshProLocalisationFontListener>();
+            else
+            {
+                label.enabled = false;
+                go.AddComponent<TextMeshProLocalisationFontListener>();
+            }
             return label;
         }
 

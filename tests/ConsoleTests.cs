@@ -73,6 +73,11 @@ public class ConsoleTests
         Assert.Equal(balls, Player().NumItem("Ball"));
         Line("add buff EatGoodFood");
         Assert.True(Game.Find<Character>().MoodMatrix.HasTraitOrTraitWithLabel("EatGoodFood"));
+        // The mood's properties change (Happiness is new) after the console's first get.
+        Line("add buff BrokenPromise");
+        _host.RunFor(0.1f);
+        Assert.Equal("0.5", Line("get Sadness"));
+        Assert.Equal("0.2", Line("get Happiness"));
         Line("changeclothes RedSweater");
         Assert.Equal("RedSweater", GlobalProperties.Get<string>("LastClothingEquipped"));
         Line("break RedSweater");

@@ -23,7 +23,8 @@ public class SettingsTests
     /// <summary>
     /// J32: in the options the language wheel switches to German: the localised labels, their font
     /// and the list's highlighted flag follow, and the choice is saved. Back without confirming
-    /// returns to the language the options opened with, and the labels follow again.
+    /// returns to the language the options opened with, and the labels follow again; reopened, the
+    /// options offer confirm for English and the wheel goes on from English. No label logs a missing key.
     /// </summary>
     [Fact]
     public void J32_LanguageChoiceUpdatesTextsAndFontsAndBackRevertsIt()
@@ -47,6 +48,13 @@ public class SettingsTests
         Assert.Equal("English", LocalisationService.Instance.Language);
         Assert.Equal("Options", title.text);
         Assert.Equal("Stanberry SDF", title.font.name);
+
+        host.Line("click OptionsButton");
+        Assert.Contains("ConfirmLanguageButton", host.Scenes.Clickable());
+        Assert.DoesNotContain("DownloadLanguageButton", host.Scenes.Clickable());
+        host.Line("click NextLanguageButton");
+        Assert.Equal("German", LocalisationService.Instance.Language);
+        Assert.DoesNotContain(host.Log, line => line.Contains("does not exist"));
     }
 
     /// <summary>
@@ -83,6 +91,10 @@ public class SettingsTests
         Assert.True(host.Scenes.IsMenuOpen(Scenes.StartMenu));
         Assert.Equal("German", LocalisationService.Instance.Language);
         Assert.Equal("Blumen", LocalisationService.GetText("Item_Flowers"));
+        // J32: the options first opened in German; back in English the labels take English's font.
+        host.Line("click OptionsButton");
+        host.Line("click NextLanguageButton");
+        Assert.Equal("Stanberry SDF", Text("OptionsTitle").font.name);
     }
 
     /// <summary>

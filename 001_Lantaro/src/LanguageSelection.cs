@@ -19,6 +19,7 @@ public class LanguageSelection : ManagedBehaviour
     private void OnEnable()
     {
         LocalisationService.Instance.OnLanguageUpdated.AddListener(OnLanguageUpdated);
+        UpdateButtonStates();
     }
     private void OnDisable()
     {

@@ -53,6 +53,7 @@ namespace Lantaro.MyChild
 
         public void PreviousLanguage()
         {
+            UpdateLocalVariables();
             // Wraps from the first entry to the last: with 4 keys, index 0 becomes 3.
             _newLanguageIndex = _currentLanguageIndex - 1;
 
@@ -66,6 +67,7 @@ namespace Lantaro.MyChild
 
         public void NextLanguage()
         {
+            UpdateLocalVariables();
             // Wraps from the last entry to the first: with 4 keys, index 3 becomes (3 + 1) % 4 =
             // 0. With no keys the modulo throws.
             _newLanguageIndex = (_currentLanguageIndex + 1) % localisationKeys.Count;

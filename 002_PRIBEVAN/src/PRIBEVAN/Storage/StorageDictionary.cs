@@ -15,10 +15,9 @@ namespace PRIBEVAN.Storage
         where TData : class, IStorage
     {
         /// <summary>
-        /// The key caches are never cleared, so entries added after the first GetNames or
-        /// GetSortedKeys are missing from them.
+        /// The key caches are rebuilt when entries have been added since they were made.
         /// </summary>
-        bool hasCachedKeys;
+        bool hasCachedKeys { get { return _cachedKeys != null && _cachedKeys.Length == Count; } }
         string[] _cachedKeys;
         string[] _cachedSortedKeys;
 
@@ -153,8 +152,6 @@ namespace PRIBEVAN.Storage
             // Sorted names come from the values, not the keys, so they differ when a value's Name
             // differs from its key.
             _cachedSortedKeys = NamedUtils.GetNames(values);
-
-            hasCachedKeys = true;
         }
 
         public string[] GetNames()
