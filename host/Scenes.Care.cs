@@ -37,11 +37,14 @@ namespace LantaroHost
             Inspector.Set(repositioner.AddComponent<Live2DRepositioner>(), "_fallbackLive2DPanel", fallback);
         }
 
+        /// <summary>A room's portrait panel: the child's model is shown (and so updated) while it is attached there.</summary>
         static Live2DPanel Live2DPanel(GameObject parent, string sceneName)
         {
             var panel = Panel<Live2DPanel>(parent, sceneName + "Child");
             panel.gameObject.AddComponent<RectTransform>();
             Inspector.Set(panel, "_sceneName", sceneName);
+            panel.AttachedEvent.AddPersistentListener(() => LAppModelProxy.Instance.SetVisible(true));
+            panel.DettachedEvent.AddPersistentListener(() => LAppModelProxy.Instance.SetVisible(false));
             return panel;
         }
 
@@ -117,7 +120,7 @@ namespace LantaroHost
             var foods = Child(room.gameObject, "Foods");
             var eat = foods.AddComponent<ActivityEat>();
             var previous = Item(foods, "PreviousFoodItem");
-            var middle = Item(foods, "Food");
+            var middle = Item(foods, "FoodItem");
             var next = Item(foods, "NextFoodItem");
             var display = Display<ItemTripleInventoryDisplay>(foods, "Food", ItemType.Food, previous, middle, next);
             display.PreviousItem = previous;
@@ -126,8 +129,10 @@ namespace LantaroHost
             middle.OnItemUpdated.AddPersistentListener(eat.UpdateGameItem);
             Inspector.Set(eat, "StandardImage", middle.GetComponent<Image>());
             Inspector.Set(eat, "RemainingImage", Child(foods, "RemainingFood").AddComponent<Image>());
-            Inspector.Set(eat, "DraggableImage", Child(foods, "DraggedFood").AddComponent<Image>());
-            UsableWithItem(middle, middle.gameObject.AddComponent<Button>()).onClick.AddPersistentListener(eat.StartEatingActivity);
+            // The food is picked up by its drag image ("Food"), which the game hides once the plate is empty.
+            var food = Child(foods, "Food");
+            Inspector.Set(eat, "DraggableImage", food.AddComponent<Image>());
+            UsableWithItem(middle, food.AddComponent<Button>()).onClick.AddPersistentListener(eat.StartEatingActivity);
 
             // The child takes the food only when it can eat it now.
             var mouth = Button(room.gameObject, "ChildMouth", eat.StopEatingActivity);

@@ -35,6 +35,7 @@ namespace LantaroHost
         {
             var closetPanel = Room("BedroomCloset");
             var closet = closetPanel.gameObject;
+            Inspector.Set(closet.GetComponentInChildren<Live2DPanel>(true), "_showBody", true);
             var wardrobe = Child(closet, "Wardrobe");
             var change = wardrobe.AddComponent<ActivityChangeClothes>();
             var clothes = Item(wardrobe, "Clothes");
@@ -115,6 +116,7 @@ namespace LantaroHost
         {
             var roomPanel = Room("LivingRoom");
             var room = roomPanel.gameObject;
+            Inspector.Set(room.GetComponentInChildren<Live2DPanel>(true), "_showBody", true);
             var ballInactive = ActivityButton(room, "Ball_Inactive", "PlayWithBall").gameObject;
             var ballActive = Child(room, "Ball_Active");
             var ball = Child(ballActive, "Ball");
@@ -223,8 +225,8 @@ namespace LantaroHost
         }
 
         /// <summary>
-        /// The store: the shop button runs "Shop" and opens the counter; a tap on an item on the shelf moves one
-        /// into the cart; the buy button buys the cart, the reset button (or leaving) puts it back.
+        /// The store: the shop button runs "Shop" and opens the counter; each shelf is a purchase button for one
+        /// item; the buy button buys the cart, the reset button (or leaving) puts it back.
         /// </summary>
         void BuildStore(Scene scene)
         {
@@ -234,15 +236,9 @@ namespace LantaroHost
             var shop = counter.AddComponent<ShopActivity>();
             foreach (var item in new[] { "Porridge", "Flour", "Backpack", "Flowers", "Berries", "RedSweater" })
             {
-                var take = Command<GameItemCommand>(Child(counter, item + "Shelf"), "GameItem/Remove");
-                Inspector.Set(take, "_gameItem", item);
-                Inspector.Set(take, "_inventory", "ShopInventory");
-                var put = Command<GameItemCommand>(take.gameObject, "GameItem/Add");
-                Inspector.Set(put, "_gameItem", item);
-                Inspector.Set(put, "_inventory", "ShoppingCartInventory");
-                var button = take.gameObject.AddComponent<Button>();
-                button.onClick.AddPersistentListener(take.Run);
-                button.onClick.AddPersistentListener(put.Run);
+                var shelf = Button<Lantaro.MyChild.UI.PurchaseButton>(counter, item + "Shelf");
+                Inspector.Set(shelf, "_button", shelf.GetComponent<Button>());
+                Inspector.Set(shelf, "_gameItem", item);
             }
             Button(counter, "BuyButton", shop.PurchaseShoppingCart);
             Button(counter, "ResetCartButton", shop.ResetShoppingCart);

@@ -81,8 +81,8 @@ public class CareMoreTests
     }
 
     /// <summary>
-    /// J16: in the living room a tap on the resting ball runs "PlayWithBall" and the ball is in play; each tap
-    /// throws it, and after the second throw it is put back, play has ended and the bottom panel shows again.
+    /// J16: in the living room a tap on the resting ball runs "PlayWithBall", which makes the child happy (its
+    /// trait), and the ball is in play; each tap throws it, and after the second throw it is put back, play has ended and the bottom panel shows again.
     /// </summary>
     [Fact]
     public void J16_BallPlayEndsAfterTwoThrows()
@@ -90,9 +90,12 @@ public class CareMoreTests
         var host = NewGame();
         host.Line("goto Livingroom");
         host.Line("canceldialogue");
+        float happiness = GlobalProperties.Get<float>("Happiness");
         host.Line("click Ball_Inactive");
         Assert.Equal("PlayWithBall", host.Line("get LastActivity"));
         Assert.True(GameManager.IsBallBeingPlayedWith());
+        Assert.True(CharacterMoodMatrix.Instance.HasTraitOrTraitWithLabel("PlayWithBall"));
+        Assert.True(GlobalProperties.Get<float>("Happiness") > happiness);
 
         host.Line("click Ball");
         Assert.NotNull(GameObject.Find("Ball"));
@@ -135,9 +138,10 @@ public class CareMoreTests
     }
 
     /// <summary>
-    /// J18: in the store the shop button runs "Shop"; taps on the shelf move items into the cart, buying moves
-    /// the cart to the player (food by its usages); a reset, or leaving the store, puts the cart back on the
-    /// shelf and refunds its cash.
+    /// J18: in the store the shop button runs "Shop"; each shelf puts one item into the cart for its price
+    /// from the cash, and refuses when the shop has none or the cash is short; buying moves the cart to the
+    /// player (food by its usages); a reset, or leaving the store, puts the cart back on the shelf and gives
+    /// the cash back.
     /// </summary>
     [Fact]
     public void J18_ShopBuysAndResetsTheCart()
@@ -146,24 +150,31 @@ public class CareMoreTests
         host.Line("goto Shop");
         host.Line("canceldialogue");
         host.Line("click ShopButton");
+        host.Line("click BerriesShelf");
+        Assert.Empty(MyChildRules.Get<GameInventory>("ShoppingCartInventory").Items);
         host.Line("click PorridgeShelf");
         host.Line("click PorridgeShelf");
         host.Line("click FlourShelf");
         Assert.Equal(2, Count("ShoppingCartInventory", "Porridge"));
         Assert.Equal(3, Count("ShopInventory", "Porridge"));
+        Assert.Equal(20 - 3 * 2, GlobalProperties.Get<int>("Cash"));
+        Assert.Equal(3 * 2, GlobalProperties.Get<int>("ShoppingCart"));
 
         host.Line("click BuyButton");
         Assert.Equal(3 + 2 * 2, Count("PlayerInventory", "Porridge"));
         Assert.Equal(2, Count("PlayerInventory", "Flour"));
         Assert.Empty(MyChildRules.Get<GameInventory>("ShoppingCartInventory").Items);
+        Assert.Equal(0, GlobalProperties.Get<int>("ShoppingCart"));
 
+        host.Line("set Cash 3");
+        host.Line("click BackpackShelf");
         host.Line("click FlourShelf");
-        host.Line("set ShoppingCart 2");
-        int cash = GlobalProperties.Get<int>("Cash");
+        Assert.Equal(0, Count("ShoppingCartInventory", "Backpack"));
+        Assert.Equal(1, GlobalProperties.Get<int>("Cash"));
         host.Line("click ResetCartButton");
         Assert.Equal(2, Count("ShopInventory", "Flour"));
         Assert.Empty(MyChildRules.Get<GameInventory>("ShoppingCartInventory").Items);
-        Assert.Equal(cash + 2, GlobalProperties.Get<int>("Cash"));
+        Assert.Equal(3, GlobalProperties.Get<int>("Cash"));
         Assert.Equal(0, GlobalProperties.Get<int>("ShoppingCart"));
 
         // Leaving the store with something in the cart puts it back too.
@@ -171,11 +182,12 @@ public class CareMoreTests
         host.Line("goto Outside");
         Assert.Equal(3, Count("ShopInventory", "Porridge"));
         Assert.Empty(MyChildRules.Get<GameInventory>("ShoppingCartInventory").Items);
+        Assert.Equal(3, GlobalProperties.Get<int>("Cash"));
     }
 
     /// <summary>
-    /// J14's rules: a wearable is put on and taken off through the child's Live2D parameter, and breaking it
-    /// takes it off and out of the inventory; clothes the player does not own are not changed into, an item
+    /// J14's rules: a wearable the player owns is put on and taken off ("unequip") through the child's Live2D
+    /// parameter, and breaking it takes it off and out of the inventory; clothes the player does not own are not changed into, an item
     /// that can't be worn is refused; combing past the last style starts again at the first.
     /// </summary>
     [Fact]
@@ -186,6 +198,10 @@ public class CareMoreTests
         int logged = host.Log.Count;
         host.Line("equip Backpack");
         Assert.Contains(host.Log.Skip(logged), line => line == "Live2D: param PARAM_BACKPACK = 1");
+        logged = host.Log.Count;
+        host.Line("unequip Backpack");
+        Assert.Contains(host.Log.Skip(logged), line => line == "Live2D: param PARAM_BACKPACK = 0");
+        host.Line("equip Backpack");
         logged = host.Log.Count;
         host.Line("break Backpack");
         Assert.Contains(host.Log.Skip(logged), line => line == "Live2D: param PARAM_BACKPACK = 0");

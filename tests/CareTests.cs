@@ -40,7 +40,7 @@ public class CareTests
     /// <summary>
     /// J9 rules: the same food twice counts as a repeat; a full child won't take porridge but takes the berry
     /// cake (edible when full, fancy, comforting), whose last plate stays as an empty plate until the player
-    /// leaves the table.
+    /// leaves the table; the empty plate can't be picked up, so it feeds nothing.
     /// </summary>
     [Fact]
     public void J9_FoodRules()
@@ -66,16 +66,26 @@ public class CareTests
         Assert.Equal("True", host.Line("get LastFoodFancy"));
         Assert.Equal(0.6f, Property("Comfort"), 3);
         Assert.Equal(1, Count("BerryCake"));
+        host.Line("set StomachFull 0.3");
+        host.Line("click Food");
+        host.Line("click ChildMouth");
+        Assert.Equal(0.3f, Property("StomachFull"), 3);
         host.Line("goto Kitchen");
         Assert.Equal(0, Count("BerryCake"));
     }
 
-    /// <summary>J10: at the counter the berries go into the bowl and come out as a berry cake.</summary>
+    /// <summary>
+    /// J10: at the counter the second ingredient (the flour) is baked; the counter then shows the berries at
+    /// once, which go into the bowl and come out as a berry cake.
+    /// </summary>
     [Fact]
     public void J10_BakeBerriesIntoCake()
     {
         var host = NewGame();
         host.Line("goto Counter");
+        host.Line("click NextIngredient");
+        host.Line("click Bowl");
+        Assert.Equal(0, Count("Flour"));
         host.Line("click Bowl");
 
         Assert.Equal(1, Count("Berries"));
@@ -84,20 +94,31 @@ public class CareTests
         Assert.Equal("Berries", GlobalProperties.Get<string>("LastBakedIngredient"));
     }
 
-    /// <summary>J11: at the crafting table the fox toy parts take two stitches; then they are a fox toy.</summary>
+    /// <summary>
+    /// J11: at the crafting table the fox toy parts take a stitch and are not done yet. The red sweater is torn
+    /// (the game's "break"); the torn sweater, worn and taken off, is left to mend, and one stitch makes it the
+    /// red sweater again.
+    /// </summary>
     [Fact]
-    public void J11_CraftFoxToyInSteps()
+    public void J11_CraftAndMendTheTornSweater()
     {
         var host = NewGame();
+        host.Line("changeclothes RedSweater");
+        host.Line("break RedSweater");
+        host.Line("changeclothes StandardClothes");
+        host.Line("changeclothes RedSweaterTorn");
+        host.Line("changeclothes StandardClothes");
+        Assert.Equal(0, Count("RedSweaterTorn"));
         host.Line("goto Workroom");
         host.Line("click Stitch");
         Assert.Equal(1, Count("FoxToyParts"));
         Assert.Equal(0, Count("FoxToy"));
 
+        host.Line("click NextCraftItem");
         host.Line("click Stitch");
-        Assert.Equal(0, Count("FoxToyParts"));
-        Assert.Equal(1, Count("FoxToy"));
-        Assert.Equal("FoxToy", GlobalProperties.Get<string>("LastCraftedItem"));
+        Assert.Equal(0, Count("RedSweaterParts"));
+        Assert.Equal(1, Count("RedSweater"));
+        Assert.Equal("RedSweater", GlobalProperties.Get<string>("LastCraftedItem"));
     }
 
     /// <summary>J12: the summer stocker spawns two blueberry pick-ups in the forest; picking one adds berries and removes it.</summary>

@@ -20,7 +20,8 @@ public class ChildTests
 
     /// <summary>
     /// J19: a tap on the child's body goes as a BodyMessage to the current mood state, which tickles:
-    /// comfort rises, the TICKLE motion plays and the tickle event fires.
+    /// comfort rises, the TICKLE motion plays and the tickle event fires; each of three taps in a row tickles,
+    /// and a motion started after them plays too (J22).
     /// </summary>
     [Fact]
     public void J19_TappingTheChildsBodyTicklesIt()
@@ -28,11 +29,17 @@ public class ChildTests
         var host = NewGame("Klaus");
         float comfort = GlobalProperties.Get<float>("Comfort");
 
-        host.Line("click ChildBody");
-
-        Assert.Equal(comfort + CharacterState.MicroIncrementOfComfortForTouchEvents, GlobalProperties.Get<float>("Comfort"), 3);
-        Assert.Contains(host.Log, line => line == "Live2D: motion TICKLE:0 (priority 3)");
+        for (int i = 1; i <= 3; i++)
+        {
+            host.Line("click ChildBody");
+            Assert.Equal(comfort + i * CharacterState.MicroIncrementOfComfortForTouchEvents, GlobalProperties.Get<float>("Comfort"), 3);
+        }
+        Assert.Equal(3, host.Log.Count(line => line == "Live2D: motion TICKLE:0 (priority 3)"));
         Assert.Contains(host.Log, line => line.Contains("invoked event 'GlobalEvent/Live2D/Tickle'"));
+
+        host.Line("motion Excited");
+        Assert.Equal("EXCITED:0", Model().CurrentMotion);
+        Assert.False(Live2DController.AreMotionsQueued);
     }
 
     /// <summary>

@@ -582,8 +582,14 @@ namespace Lantaro.MyChild
 					return;
 				}
 
-				// Unequip always acts on the rule item, even when the player owns a copy.
-				var gameItem = GameRules<MyChildRules>.Get<GameItem>(itemName, false);
+				GameItem gameItem;
+				var playerInventory = GameRules<MyChildRules>.Get<GameInventory>("PlayerInventory", false);
+				// Unequips the owned instance when the player has one, otherwise the rule item.
+				if (playerInventory.HaveItem(itemName)) {
+					gameItem = playerInventory.GetItem(itemName);
+				} else {
+					gameItem = GameRules<MyChildRules>.Get<GameItem>(itemName, false);
+				}
 
 				var equippableItem = gameItem as IEquippableItem;
 				if (equippableItem == null) {

@@ -136,8 +136,8 @@ namespace Lantaro.MyChild.Inventory
 
         protected virtual void UpdateDisplayInternal()
         {
-            // A negative index, or one past the item count, goes back to the start.
-            if ((Index > ItemCount) || (Index < 0))
+            // A negative index, or one past the last item, goes back to the start.
+            if ((Index >= ItemCount) || (Index < 0))
             {
                 ResetIndex();
             }
