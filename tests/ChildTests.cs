@@ -21,7 +21,7 @@ public class ChildTests
     /// <summary>
     /// J19: a tap on the child's body goes as a BodyMessage to the current mood state, which tickles:
     /// comfort rises, the TICKLE motion plays and the tickle event fires; each of three taps in a row tickles,
-    /// and a motion started after them plays too (J22).
+    /// and a motion started after them plays too (J22); a drag on the head strokes it.
     /// </summary>
     [Fact]
     public void J19_TappingTheChildsBodyTicklesIt()
@@ -40,6 +40,11 @@ public class ChildTests
         host.Line("motion Excited");
         Assert.Equal("EXCITED:0", Model().CurrentMotion);
         Assert.False(Live2DController.AreMotionsQueued);
+
+        // A stroke of the head (a drag) ruffles the hair and comforts too.
+        host.Line("drag ChildHead");
+        Assert.Equal(comfort + 4 * CharacterState.MicroIncrementOfComfortForTouchEvents, GlobalProperties.Get<float>("Comfort"), 3);
+        Assert.Contains(host.Log, line => line.StartsWith("Live2D: motion RUFFLE"));
     }
 
     /// <summary>
