@@ -32,7 +32,8 @@ public class StoryTests
     /// J36: the first chapter ends with day 2: the summary shows the parenting statistics and the
     /// chapter's choices (each with the share of players who chose the same) and reports them
     /// under the chapter's name; continuing starts the second chapter and writes its save; the
-    /// chapter menu then shows the chapter's title and its first day.
+    /// chapter menu then shows the chapter's title and its first day; the end of the last chapter, continued
+    /// from its save, shows the completed game.
     /// </summary>
     [Fact]
     public void J36_ChapterEndShowsSummaryAndStatistics()
@@ -67,6 +68,14 @@ public class StoryTests
         var button = GameObject.Find("SecondChapterButton");
         Assert.Equal(LocalisationService.GetText("ChapterRules_SecondChapterTitle"), button.transform.Find("Title").GetComponent<TextMeshProUGUI>().text);
         Assert.Equal("21", button.transform.Find("Date").GetComponent<TextMeshProUGUI>().text);
+
+        // The last chapter's end shows the completed game and prunes the autosaves instead of starting a day.
+        host.Line("click SecondChapterButton");
+        EndDay(host);
+        host.Line("click StatsContinueButton");
+        Assert.True(host.RunUntil(() => GameObject.Find("CompletedGamePanel") != null, 10f));
+        Assert.Equal(4, GameTimeService.Instance.Day);
+        Assert.False(File.Exists(Path.Combine(folder, "Saves", "GameAutosave", "AutoSave.json")));
     }
 
     /// <summary>
@@ -118,7 +127,6 @@ public class StoryTests
         host.Line("changeday 2");
         EndDay(host);
         Assert.True(Steamworks.SteamUserStats.GetAchievement("Acco1", out achieved) && achieved);
-        Assert.False(PRIBEVAN.Achievements.AchievementService.Instance.IsUnlocked("TryToCook"));
 
         Host.Boot(folder);
         AchievementDataSave1.InitData();

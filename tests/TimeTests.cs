@@ -171,31 +171,4 @@ public class TimeTests
         Assert.Equal(1, Fired(host, "BrokenPromise", logged));
         Assert.Empty(ActivityService.Instance.CurrentPromisActivities);
     }
-
-    /// <summary>
-    /// The end of a chapter's last day shows the chapter summary until the player goes on, then
-    /// starts the next chapter's first day and saves that chapter; the end of the last chapter
-    /// shows the completed game and prunes the autosaves instead of starting a day.
-    /// </summary>
-    [Fact]
-    public void ChapterEndSavesTheNextChapterAndTheLastEndsTheGame()
-    {
-        var host = NewGame("Klaus");
-        Assert.Null(GameObject.Find("CompletedGamePanel"));
-        Assert.Null(GameObject.Find("Savescreen"));
-        host.Line("changeday 2");
-        for (int i = 0; i < 6; i++) host.Click("Calendar");
-        host.RunFor(2f);
-        Assert.Equal(2, GameTimeService.Instance.Day);
-        host.Line("click StatsContinueButton");
-        Assert.True(host.RunUntil(() => GameTimeService.Instance.Day == 4, 10f));
-        Assert.Equal("SecondChapter", host.Line("get Chapter"));
-        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Saves", "ChapterSave", "SecondChapter.json")));
-
-        for (int i = 0; i < 6; i++) host.Click("Calendar");
-        host.Line("click StatsContinueButton");
-        Assert.True(host.RunUntil(() => GameObject.Find("CompletedGamePanel") != null, 10f));
-        Assert.Equal(4, GameTimeService.Instance.Day);
-        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "Saves", "GameAutosave", "AutoSave.json")));
-    }
 }
