@@ -58,6 +58,7 @@ namespace LantaroHost
             room.AddComponent<RectTransform>();
             room.AddComponent<CanvasGroup>();
             Live2DPanel(room, sceneName);
+            NavigationButtons(room, sceneName);
             return room.AddComponent<MultiScenePanel>();
         }
 

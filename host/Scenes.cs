@@ -51,7 +51,7 @@ namespace LantaroHost
         /// <summary>Names of the buttons that can be clicked now.</summary>
         public IEnumerable<string> Clickable()
         {
-            return UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.interactable).Select(b => b.name);
+            return UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.IsInteractable()).Select(b => b.name);
         }
 
         // ---- Loading: the first scene ----
@@ -245,9 +245,10 @@ namespace LantaroHost
             Activate(root);
         }
 
+        /// <summary>Art holds its start room, the living room, as a dependency; Navigation replaces it when the player moves.</summary>
         void BuildArt(Scene scene)
         {
-            Activate(Root(ArtScene));
+            Activate(Root(ArtScene, "Locations/LivingRoom"));
         }
 
         static void BuildDialoguePanel(GameObject root)

@@ -1,64 +1,51 @@
-using System;
-using System.IO;
 using System.Linq;
 using Lantaro.MyChild;
 using LantaroHost;
 using PRIBEVAN;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J8, moving between rooms: the game is booted through the host and a new game started; the route
-/// finding of NavigationService then follows the player's place and the destination the game sets.
+/// J8, moving between rooms: a new game is started through the host and the player moves with the rooms'
+/// navigation buttons, as a user does.
 /// </summary>
 public class NavigationTests
 {
-    static Navigation Room(string name)
+    static bool Glows(string button)
     {
-        return GameRules<MyChildRules>.GetAs<INavigation, Navigation>(name, false);
-    }
-
-    static string Next()
-    {
-        var next = NavigationService.Instance.NextNavigationInPath();
-        return next == null ? null : next.Name;
+        return GameObject.Find(button).transform.Find("Glow").gameObject.activeSelf;
     }
 
     /// <summary>
-    /// From the living room the way to the tub leads through the bathroom; once the player is in the
-    /// bathroom the tub is next. A far room is reached over the hub rooms and outside. An unknown room
-    /// name is refused with a logged error and the route stays as it was; clearing the destination
-    /// clears the route.
+    /// Once the opening dialogue is over, the living room's button to the bedroom moves the player there: the
+    /// bedroom loads, Place changes and the bedroom's own buttons are the ones to click; its button back
+    /// returns the player. The button on the way to a destination glows (the route the navigation service
+    /// finds). A locked room's button can't be clicked, and a press on it leaves the player where they are.
     /// </summary>
     [Fact]
-    public void J8_RouteFindingFollowsPlaceAndDestination()
+    public void J8_NavigationButtonsMoveThePlayer()
     {
         var host = Play.NewGame();
-        Assert.Equal("LivingRoom", GlobalProperties.Get<string>("Place"));
-        Assert.False(NavigationService.Instance.HasAnyPath());
+        for (int i = 0; i < 10 && host.Line("listmandatory").Contains("#Story_Day_"); i++)
+            host.Line(GameObject.Find("Answer0") != null ? "click Answer0" : "click DialogueSpeech");
+        Assert.Contains("LivingRoomToBedroom", host.Scenes.Clickable());
 
-        GlobalProperties.Set("Navigation/NavigateTo", "Tub");
-        Assert.Equal("Bathroom", Next());
-        Assert.True(NavigationService.Instance.CurrentPathContainsNavigation(Room("Tub")));
+        Assert.Contains("BedroomToLivingRoom", host.Line("click LivingRoomToBedroom"));
+        Assert.Equal("Bedroom", host.Line("get Place"));
+        Assert.True(SceneService.IsSceneLoaded("Locations/Bedroom"));
+        Assert.DoesNotContain("LivingRoomToBathroom", host.Scenes.Clickable());
 
-        // The player arrives in the bathroom: the game reports the new screen as the place.
-        GameTimeService.Instance.UpdateArea(Room("Bathroom").SceneName);
-        Assert.Equal("Tub", Next());
+        host.Line("set Navigation/NavigateTo Closet");
+        Assert.True(Glows("BedroomToBedroomCloset"));
+        Assert.False(Glows("BedroomToOutside"));
 
-        // From the bathroom to the lake: back through the living room and outside.
-        GlobalProperties.Set("Navigation/NavigateTo", "Lake");
-        Assert.Equal("Livingroom", Next());
-        Assert.True(NavigationService.Instance.CurrentPathContainsNavigation(Room("Outside")));
-        Assert.True(NavigationService.Instance.CurrentPathContainsNavigation(Room("Lake")));
-        Assert.False(NavigationService.Instance.CurrentPathContainsNavigation(Room("Kitchen")));
+        Assert.Contains("LivingRoomToBedroom", host.Line("click BedroomToLivingRoom"));
+        Assert.Equal("LivingRoom", host.Line("get Place"));
+        Assert.True(Glows("LivingRoomToBedroom"));
 
-        // A room the rules don't know is refused and the route is kept.
-        int logged = host.Log.Count;
-        GlobalProperties.Set("Navigation/NavigateTo", "Attic");
-        Assert.Contains(host.Log.Skip(logged), line => line.Contains("Unable to parse destination Attic"));
-        Assert.Equal("Livingroom", Next());
-
-        NavigationService.Instance.ClearPath();
-        Assert.False(NavigationService.Instance.HasAnyPath());
-        Assert.Equal(string.Empty, GlobalProperties.Get<string>("Navigation/NavigateTo"));
+        host.Line("lock Bedroom");
+        Assert.DoesNotContain("LivingRoomToBedroom", host.Scenes.Clickable());
+        host.Line("click LivingRoomToBedroom");
+        Assert.Equal("LivingRoom", host.Line("get Place"));
     }
 }

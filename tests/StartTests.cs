@@ -83,10 +83,17 @@ public class StartTests
         }
     }
 
+    /// <summary>Ends the day as a user does: six presses on the calendar within one period.</summary>
+    static void EndDay(Host host)
+    {
+        for (int i = 0; i < 5; i++) host.Click("Calendar");
+        host.Line("click Calendar");
+    }
+
     /// <summary>
-    /// J3: a game is played a little (day 2, a property, an item, a trait) and autosaved; a second
-    /// run with that folder shows the continue button, and continuing restores what was saved.
-    /// Before any save there is no continue button to press.
+    /// J3: a game is played a little (a property, an item, a trait) and its day ended, which autosaves it;
+    /// a second run with that folder shows the continue button, and continuing restores what was saved and
+    /// shows the living room with the day's opening dialogue. Before any save there is no continue button.
     /// </summary>
     [Fact]
     public void J3_ContinueRestoresTheAutosave()
@@ -95,12 +102,11 @@ public class StartTests
         var host = Host.Boot(folder);
         Assert.StartsWith("No active object", host.Line("click ContinueButton"));
         NewGame(host, "Karin");
-        host.Line("changeday 2");
         host.Line("set Comfort 0.5");
         host.Line("add item Flowers");
-        host.Line("add buff EatGoodFood");
-        host.Scenes.SceneLoader.StartCoroutine(host.Scenes.SceneLoader.StartAutosave());
-        host.RunFor(1f);
+        host.Line("add buff BrokenPromise");
+        EndDay(host);
+        Assert.Equal(2, GameTimeService.Instance.Day);
 
         host = Host.Boot(folder);
         Assert.Contains("ContinueButton", host.Scenes.Clickable());
@@ -112,12 +118,18 @@ public class StartTests
         Assert.Equal("Karin", GlobalProperties.Get<string>("ChosenCharacter"));
         Assert.Equal(0.5f, GlobalProperties.Get<float>("Comfort"));
         Assert.True(GameRules<MyChildRules>.Get<GameInventory>("PlayerInventory").HaveItem("Flowers"));
-        Assert.Contains(CharacterMoodMatrix.Instance.Traits, trait => trait.Name == "EatGoodFood");
+        Assert.Contains(CharacterMoodMatrix.Instance.Traits, trait => trait.Name == "BrokenPromise");
+        Assert.Equal("LivingRoom", host.Line("get Place"));
+        Assert.Contains("LivingRoomToBedroom", host.Scenes.Clickable());
+        Assert.Contains(host.Log, line => line.Contains("Running dialogue event: Story_Day_002@Start"));
+        Assert.Contains("DialogueSpeech", host.Scenes.Clickable());
     }
 
     /// <summary>
-    /// J4: an autosave and a chapter save are written; back to the menu closes the game; the chapter
-    /// menu offers only the chapter that was saved, and continuing from it restores its day; the
+    /// J4: the end of the first chapter's last day (its summary closed) autosaves and writes the second chapter's
+    /// save; back to
+    /// the menu closes the game and its rooms without an exception; a second new game loads fresh rooms; the
+    /// chapter menu offers only the chapter that was saved, and continuing from it restores its day; the
     /// console's "quit" and the menu's quit button each end the game.
     /// </summary>
     [Fact]
@@ -126,19 +138,31 @@ public class StartTests
         string folder = NewFolder();
         var host = Host.Boot(folder);
         NewGame(host, "Klaus");
+        var firstBall = GameObject.Find("Ball_Inactive");
         host.Line("changeday 2");
-        var loader = host.Scenes.SceneLoader;
-        loader.StartCoroutine(loader.StartAutosave());
-        loader.StartCoroutine(loader.ChapterSaving("SecondChapter"));
-        host.RunFor(1f);
+        EndDay(host);
+        host.Line("click StatsContinueButton");
         Assert.True(File.Exists(AutoSaveFile(folder)));
         Assert.True(File.Exists(Path.Combine(folder, "Saves", "ChapterSave", "SecondChapter.json")));
-        host.Line("changeday 4");
 
-        host.Line("click BackToMenuButton");
-        Assert.True(host.RunUntil(() => host.Scenes.IsMenuOpen(Scenes.StartMenu), 30f));
+        int logged = host.Log.Count;
+        string menu = host.Line("click BackToMenuButton");
+        Assert.True(host.Scenes.IsMenuOpen(Scenes.StartMenu));
+        host.RunFor(2f);
+        Assert.DoesNotContain(host.Log.Skip(logged), line => line.Contains("Exception"));
         Assert.False(SceneService.IsSceneLoaded(Scenes.MainScene));
+        Assert.False(SceneService.IsSceneLoaded("Locations/LivingRoom"));
+        Assert.DoesNotContain("Ball_Inactive", menu);
+        Assert.Null(GameObject.Find("Ball_Inactive"));
         Assert.Null(GameObject.Find("BackToMenuButton"));
+
+        host.Line("click NewGameButton");
+        Assert.True(host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f));
+        Assert.Equal(1, GameTimeService.Instance.Day);
+        var ball = GameObject.Find("Ball_Inactive");
+        Assert.True(ball != null && ball != firstBall);
+        Assert.Contains("LivingRoomToBedroom", host.Scenes.Clickable());
+        host.Line("click BackToMenuButton");
 
         host.Line("click ChaptersButton");
         Assert.True(host.Scenes.IsMenuOpen(Scenes.ChapterMenu));
@@ -146,8 +170,8 @@ public class StartTests
         host.Line("click SecondChapterButton");
         Assert.True(host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f));
         host.RunFor(1f);
-        Assert.Equal(2, GameTimeService.Instance.Day);
-        Assert.Equal("2", host.Line("get Day"));
+        Assert.Equal(4, GameTimeService.Instance.Day);
+        Assert.Equal("4", host.Line("get Day"));
 
         host.Line("quit");
         Assert.True(host.Quit);

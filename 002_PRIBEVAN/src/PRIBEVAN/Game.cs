@@ -1008,31 +1008,42 @@ namespace PRIBEVAN
 			return list;
 		}
 
+		/// <summary>
+		/// The rooms, scenes of their own that Navigation loads beside "Art".
+		/// </summary>
+		private static readonly string[] _roomScenes =
+		{
+			"Assets/Scenes/Locations/Bathroom.unity",
+			"Assets/Scenes/Locations/BathroomSink.unity",
+			"Assets/Scenes/Locations/BathroomTub.unity",
+			"Assets/Scenes/Locations/Bedroom.unity",
+			"Assets/Scenes/Locations/BedroomBed.unity",
+			"Assets/Scenes/Locations/BedroomCloset.unity",
+			"Assets/Scenes/Locations/Forest.unity",
+			"Assets/Scenes/Locations/GrandparentsInside.unity",
+			"Assets/Scenes/Locations/GrandparentsOutside.unity",
+			"Assets/Scenes/Locations/Kitchen.unity",
+			"Assets/Scenes/Locations/KitchenCounter.unity",
+			"Assets/Scenes/Locations/KitchenTable.unity",
+			"Assets/Scenes/Locations/Lake.unity",
+			"Assets/Scenes/Locations/LivingRoom.unity",
+			"Assets/Scenes/Locations/Outside.unity",
+			"Assets/Scenes/Locations/Outside2.unity",
+			"Assets/Scenes/Locations/OutsideStore.unity",
+			"Assets/Scenes/Locations/SchoolRoad.unity",
+			"Assets/Scenes/Locations/SchoolYard.unity",
+			"Assets/Scenes/Locations/Train.unity",
+			"Assets/Scenes/Locations/WorkRoom.unity",
+		};
+
 		private void RemoveTheScene()
 		{
 			// Removing these paths from LoadedScenes must happen before the unload, so the menu
 			// flow does not treat them as loaded later on.
-			SceneService.LoadedScenes.Remove("Assets/Scenes/Locations/Bathroom.unity");
-			SceneService.LoadedScenes.Remove("Assets/Scenes/Locations/BathroomSink.unity");
-			SceneService.LoadedScenes.Remove("Assets/Scenes/Locations/BathroomTub.unity");
-			SceneService.LoadedScenes.Remove("Assets/Scenes/Locations/Bedroom.unity");
-			SceneService.LoadedScenes.Remove("Assets/Scenes/Locations/BedroomBed.unity");
-			SceneService.LoadedScenes.Remove("Assets/Scenes/Locations/BedroomCloset.unity");
-			SceneService.LoadedScenes.Remove("Assets/Scenes/Locations/Forest.unity");
-			SceneService.LoadedScenes.Remove("Assets/Scenes/Locations/GrandparentsInside.unity");
-			SceneService.LoadedScenes.Remove("Assets/Scenes/Locations/GrandparentsOutside.unity");
-			SceneService.LoadedScenes.Remove("Assets/Scenes/Locations/Kitchen.unity");
-			SceneService.LoadedScenes.Remove("Assets/Scenes/Locations/KitchenCounter.unity");
-			SceneService.LoadedScenes.Remove("Assets/Scenes/Locations/KitchenTable.unity");
-			SceneService.LoadedScenes.Remove("Assets/Scenes/Locations/Lake.unity");
-			SceneService.LoadedScenes.Remove("Assets/Scenes/Locations/LivingRoom.unity");
-			SceneService.LoadedScenes.Remove("Assets/Scenes/Locations/Outside.unity");
-			SceneService.LoadedScenes.Remove("Assets/Scenes/Locations/Outside2.unity");
-			SceneService.LoadedScenes.Remove("Assets/Scenes/Locations/OutsideStore.unity");
-			SceneService.LoadedScenes.Remove("Assets/Scenes/Locations/SchoolRoad.unity");
-			SceneService.LoadedScenes.Remove("Assets/Scenes/Locations/SchoolYard.unity");
-			SceneService.LoadedScenes.Remove("Assets/Scenes/Locations/Train.unity");
-			SceneService.LoadedScenes.Remove("Assets/Scenes/Locations/WorkRoom.unity");
+			foreach (string scene in _roomScenes)
+			{
+				SceneService.LoadedScenes.Remove(scene);
+			}
 		}
 
 		private IEnumerator BackToMenuCoroutine()
@@ -1051,7 +1062,8 @@ namespace PRIBEVAN
 
 		private IEnumerator UnloadAllScenes()
 		{
-			// These three scenes are unloaded; every other open scene stays loaded.
+			// The rooms loaded beside Art go first, then the game's own scenes.
+			yield return SceneService.UnloadScenes(_roomScenes);
 			yield return SceneService.UnloadScenes(new string[] 
 			{
 				"Art", 
