@@ -169,6 +169,17 @@ namespace Lantaro.MyChild
 
             return true;
         }
+        /// <summary>
+        /// The navigation rule outlives the room's scene, so its listeners go with the button.
+        /// </summary>
+        private void OnDestroy()
+        {
+            if (_navigation != null)
+            {
+                _navigation.OnLock.RemoveListener(OnNavigationLock);
+                _navigation.OnUnlock.RemoveListener(OnNavigationUnlock);
+            }
+        }
         private void OnNavigationLock(INavigation arg0)
         {
             _panel.CanvasGroup.interactable = false;
