@@ -4,6 +4,7 @@ using Lantaro.MyChild;
 using Lantaro.MyChild.Model;
 using PRIBEVAN;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace LantaroHost
@@ -17,6 +18,14 @@ namespace LantaroHost
     /// </summary>
     public sealed partial class Scenes
     {
+        /// <summary>The rooms with nothing to do in them but their navigation buttons.</summary>
+        static readonly string[] PlainRooms = { "Kitchen", "Bathroom", "BedroomBed", "Outside", "Work", "School", "SchoolRoad", "SchoolYard", "Outside2", "Train" };
+
+        void RegisterRooms()
+        {
+            foreach (var name in PlainRooms) SceneManager.RegisterSceneBuilder("Locations/" + name, _ => Open(Room(name)));
+        }
+
         static void NavigationButtons(GameObject room, string sceneName)
         {
             var rooms = GameRules<MyChildRules>.GetAs<INavigation, Navigation>(false);

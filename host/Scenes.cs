@@ -40,6 +40,7 @@ namespace LantaroHost
             RegisterItems();
             RegisterCareMore();
             RegisterCare();
+            RegisterRooms();
         }
 
         public bool IsMenuOpen(string name)
