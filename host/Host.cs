@@ -61,7 +61,6 @@ namespace LantaroHost
             {
                 Application.persistentDataPath = Path.GetFullPath(persistentDataPath);
             }
-            ClearSessionStatics();
             UnityEngine.Networking.UnityWebRequest.LocalRoot = string.IsNullOrEmpty(serverFolder) ? null : Path.GetFullPath(serverFolder);
 
             var host = new Host(new Scenes());
@@ -74,37 +73,6 @@ namespace LantaroHost
                 ? "[Host] Main menu open: " + Scenes.StartMenu + ", language " + LocalisationService.Instance.Language + ". Clickable: " + string.Join(", ", host.Scenes.Clickable())
                 : "[Host] The main menu did not open. Clickable: " + string.Join(", ", host.Scenes.Clickable()));
             return host;
-        }
-
-        /// <summary>
-        /// One process runs one game in Unity; a second boot in the same process (tests) starts from the
-        /// state a new process has: the game's own stores that outlive the scenes are emptied.
-        /// </summary>
-        static void ClearSessionStatics()
-        {
-            SceneService.LoadedScenes.Clear();
-            GlobalProperties.Instance.DeregisterAll();
-            GlobalProperties.Instance.Clear();
-            GameRules<FrameworkRules>.Instance.Clear();
-            GameRules<Lantaro.MyChild.MyChildRules>.Instance.Clear();
-            // A ball left in play holds every dialogue back (GameManager's NotPlayingWithBall); a new process starts without.
-            Lantaro.MyChild.GameManager.SetIsBallBeingPlayedWith(false);
-            // The clock's property caches time their refresh on the real-time clock, which starts again at 0.
-            foreach (var field in new[] { "_lastTimeCheckMinorPeriod", "_lastTimeCheckPlace", "_lastTimeCheckPeriodOfDay" })
-                typeof(GameTimeService).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
-            // The key-value stores (settings, achievement counters) read their folder once per process and keep
-            // their entries in statics: they follow this boot's folder and start empty.
-            foreach (var store in new[] { typeof(DataSave_GARLEDEX), typeof(AchievementDataSave1), typeof(AchievementDataSave) })
-                store.GetField("path", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Application.persistentDataPath + "/SaveData");
-            DataSave_GARLEDEX.dataDic.Clear();
-            AchievementDataSave1.dataDic.Clear();
-            AchievementDataSave.dataDic.Clear();
-            AchievementDataSave.handcraft.Clear();
-            AchievementDataSave.toy.Clear();
-            AchievementDataSave.ingredient.Clear();
-            // The store is set up once per process: this boot's purchasing service sets it up again.
-            foreach (var field in new[] { "_storeController", "_deviceSpecificStoreExtensions" })
-                typeof(Lantaro.MyChild.PurchasingService).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         /// <summary>The repository's stand-in for the asset bundle server (a folder the server argument may name).</summary>

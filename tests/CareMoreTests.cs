@@ -26,6 +26,7 @@ public class CareMoreTests
     /// J14: in the closet a piece of clothing is dressed on the child (picked up, dropped on the child): the
     /// red sweater, and the standard clothes come off. The sweater is torn (the game's "break" macro); taking
     /// it off swaps it for the torn one, which shows ripped when worn. Each comb steps to the next hair style.
+    /// Wearables are put on and off ("equip", "unequip", "break") and what can't be worn is refused.
     /// </summary>
     [Fact]
     public void J14_DressBreakAndComb()
@@ -52,6 +53,31 @@ public class CareMoreTests
         host.Line("click CombButton");
         Assert.Equal("Braids", host.Line("get LastHairStyleEquipped"));
         Assert.Equal(CharacterHairstyle.Variety1, Live2DManager.Instance.Live2DController.CurrentHairStyle);
+        // Combing past the last style starts again at the first.
+        host.Line("click CombButton");
+        Assert.Equal("StandardHair", host.Line("get LastHairStyleEquipped"));
+        Assert.Equal(CharacterHairstyle.Standard, Live2DManager.Instance.Live2DController.CurrentHairStyle);
+
+        // A wearable the player owns is put on and taken off through the child's Live2D parameter, and breaking
+        // it takes it off and out of the inventory; clothes the player does not own are not changed into, an
+        // item that can't be worn is refused.
+        host.Line("add item Backpack");
+        int logged = host.Log.Count;
+        host.Line("equip Backpack");
+        Assert.Contains(host.Log.Skip(logged), line => line == "Live2D: param PARAM_BACKPACK = 1");
+        logged = host.Log.Count;
+        host.Line("unequip Backpack");
+        Assert.Contains(host.Log.Skip(logged), line => line == "Live2D: param PARAM_BACKPACK = 0");
+        host.Line("equip Backpack");
+        logged = host.Log.Count;
+        host.Line("break Backpack");
+        Assert.Contains(host.Log.Skip(logged), line => line == "Live2D: param PARAM_BACKPACK = 0");
+        Assert.Equal(0, Count("PlayerInventory", "Backpack"));
+        host.Line("changeclothes RedSweater");
+        Assert.Equal("RedSweaterTorn", host.Line("get LastClothingEquipped"));
+        logged = host.Log.Count;
+        host.Line("equip Porridge");
+        Assert.Contains(host.Log.Skip(logged), line => line.Contains("Unable to equip item Porridge"));
     }
 
     /// <summary>
@@ -178,42 +204,6 @@ public class CareMoreTests
         Assert.Equal(3, Count("ShopInventory", "Porridge"));
         Assert.Empty(MyChildRules.Get<GameInventory>("ShoppingCartInventory").Items);
         Assert.Equal(3, GlobalProperties.Get<int>("Cash"));
-    }
-
-    /// <summary>
-    /// J14's rules: a wearable the player owns is put on and taken off ("unequip") through the child's Live2D
-    /// parameter, and breaking it takes it off and out of the inventory; clothes the player does not own are not changed into, an item
-    /// that can't be worn is refused; combing past the last style starts again at the first.
-    /// </summary>
-    [Fact]
-    public void J14_WearablesRefusalsAndCombWrap()
-    {
-        var host = NewGame();
-        host.Line("add item Backpack");
-        int logged = host.Log.Count;
-        host.Line("equip Backpack");
-        Assert.Contains(host.Log.Skip(logged), line => line == "Live2D: param PARAM_BACKPACK = 1");
-        logged = host.Log.Count;
-        host.Line("unequip Backpack");
-        Assert.Contains(host.Log.Skip(logged), line => line == "Live2D: param PARAM_BACKPACK = 0");
-        host.Line("equip Backpack");
-        logged = host.Log.Count;
-        host.Line("break Backpack");
-        Assert.Contains(host.Log.Skip(logged), line => line == "Live2D: param PARAM_BACKPACK = 0");
-        Assert.Equal(0, Count("PlayerInventory", "Backpack"));
-
-        host.Line("changeclothes RedSweaterTorn");
-        Assert.Equal("StandardClothes", host.Line("get LastClothingEquipped"));
-        logged = host.Log.Count;
-        host.Line("equip Porridge");
-        Assert.Contains(host.Log.Skip(logged), line => line.Contains("Unable to equip item Porridge"));
-
-        host.Line("goto Closet");
-        host.Line("click CombButton");
-        host.Line("click CombButton");
-        host.Line("click CombButton");
-        Assert.Equal("StandardHair", host.Line("get LastHairStyleEquipped"));
-        Assert.Equal(CharacterHairstyle.Standard, Live2DManager.Instance.Live2DController.CurrentHairStyle);
     }
 
     /// <summary>

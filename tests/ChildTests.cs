@@ -83,9 +83,13 @@ public class ChildTests
         var host = NewGame("Karin");
         Assert.Equal(CharacterMode.Anxious, Game.Find<Character>().CurrentStateID);
 
+        // A sleeping child keeps its state whatever the traits say; once awake, the happy traits take over.
+        host.Line("forceset ChildInteractionState Sleeping");
         int logged = host.Log.Count;
         host.Line("add buff PlayWithBall");
         host.Line("add buff EatGoodFood");
+        Assert.Equal(CharacterMode.Anxious, Game.Find<Character>().CurrentStateID);
+        host.Line("forceset ChildInteractionState Normal");
 
         Assert.Equal(CharacterMode.Happy, Game.Find<Character>().CurrentStateID);
         Assert.Equal("True", host.Line("get IsHappy"));
@@ -94,23 +98,6 @@ public class ChildTests
         var after = host.Log.GetRange(logged, host.Log.Count - logged);
         Assert.Contains(after, line => line.EndsWith("Setting property Mood to value \"Happy\""));
         Assert.Contains("Live2D: expression F02.exp.json", after);
-    }
-
-    /// <summary>
-    /// A sleeping child keeps its state whatever the traits say; once awake, the happy traits take over.
-    /// </summary>
-    [Fact]
-    public void ASleepingChildKeepsItsState()
-    {
-        var host = NewGame("Klaus");
-        host.Line("forceset ChildInteractionState Sleeping");
-        host.Line("add buff PlayWithBall");
-        host.Line("add buff EatGoodFood");
-        host.Line("add buff Tickled");
-        Assert.Equal(CharacterMode.Anxious, Game.Find<Character>().CurrentStateID);
-
-        host.Line("forceset ChildInteractionState Normal");
-        Assert.Equal(CharacterMode.Happy, Game.Find<Character>().CurrentStateID);
     }
 
     /// <summary>

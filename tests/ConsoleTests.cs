@@ -34,7 +34,7 @@ public class ConsoleTests
     [Fact]
     public void J40_EveryConsoleCommandAnswersOrActs()
     {
-        _host = Host.Boot(Play.NewFolder());
+        _host = Play.Boot(Play.NewFolder());
         Assert.Equal(new[] { "quit" }, GConsole.CommandNames);
         Line("click KlausButton");
         Line("click NewGameButton");
@@ -64,6 +64,9 @@ public class ConsoleTests
         Line("forceset Comfort 0.75");
         Assert.Equal(0.75f, GlobalProperties.Get<float>("Comfort"));
         Assert.True(Logged(n, "#Subscription# Property \"Comfort\" has updated to 0.75"));
+        // J42: a value the property's type can't take is refused, and the property keeps its value.
+        Line("set Comfort two");
+        Assert.Equal("0.75", Line("get Comfort"));
 
         // Items, buffs and clothes.
         int balls = Player().NumItem("Ball");
@@ -80,8 +83,6 @@ public class ConsoleTests
         Assert.Equal("0.2", Line("get Happiness"));
         Line("changeclothes RedSweater");
         Assert.Equal("RedSweater", GlobalProperties.Get<string>("LastClothingEquipped"));
-        Line("break RedSweater");
-        Assert.True(GlobalProperties.Get<bool>("ShowRippedClothing"));
         Line("equip Braids");
         Assert.Equal("Braids", GlobalProperties.Get<string>("LastHairStyleEquipped"));
         Assert.Equal(string.Empty, Line("unequip Braids"));

@@ -143,7 +143,7 @@ public class DialogueTests
     public void J25_VariantLineAndContextualPrompt()
     {
         var host = Play.NewGame("Karin");
-        host.RunUntil(() => Shown(host, "Good morning. Did you sleep at all?"), 10f);
+        Assert.True(host.RunUntil(() => Shown(host, "Good morning. Did you sleep at all?"), 10f));
         host.Line("click DialogueSpeech");
         Assert.True(Shown(host, "Is this really where I live now? A girl needs her own room."));
         host.Line("canceldialogue");

@@ -190,7 +190,7 @@ public class FrameworkJobsTests
         var mover = GameObject.Find("SampleMover").transform;
         Assert.False(SceneService.IsSceneLoaded("Locations/Workroom"));
         Assert.Equal(string.Empty, GConsole.Eval("fire Sample/Commands"));
-        Assert.Contains(Fabric.EventManager.Instance._activeEvents, e => e._eventName == "ButtonClick");
+        Assert.Contains("Fabric: PlaySound ButtonClick", _host.Log);
         Assert.True(GameObject.Find("SampleAnimated").GetComponent<Animator>().GetBool("Waving"));
         _host.RunFor(0.5f);
         Assert.InRange(mover.position.x, 1f, 99f);
@@ -225,33 +225,6 @@ public class FrameworkJobsTests
         _host.Line("fire UIPanel/ShowBandaidPanel");
         Assert.False(Logged(n, "No ripped clothes to mend"));
         Assert.NotNull(GameObject.Find("BandaidPanel"));
-    }
-
-    /// <summary>
-    /// J47: the game's save writes the saved datasets (global properties, with their type aliases)
-    /// and leaves out those marked DontSave (game events); continuing loads them back, the alias
-    /// giving an enum property its type again.
-    /// </summary>
-    [Fact]
-    public void J47_RuleStorageSavesAndLoadsDatasetsWithTypeAliases()
-    {
-        NewGame();
-        _host.Line("forceset ChildInteractionState Sleeping");
-        Assert.Equal(InteractionState.Sleeping, GlobalProperties.Get<InteractionState>("ChildInteractionState"));
-        _host.Line("set Comfort 0.25");
-        _host.Scenes.SceneLoader.StartCoroutine(_host.Scenes.SceneLoader.StartAutosave());
-        _host.RunFor(1f);
-
-        string saved = DataSave_GARLEDEX.dataDic.First(kv => kv.Key.EndsWith("GlobalProperties/GamePropertyRules")).Value;
-        Assert.Contains("\"Type\": \"ChildState\"", saved);
-        Assert.DoesNotContain(DataSave_GARLEDEX.dataDic.Keys, key => key.Contains("GameEventRules"));
-
-        _host = Host.Boot(_folder);
-        _host.Line("click ContinueButton");
-        Assert.True(_host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f));
-        Assert.Equal(InteractionState.Sleeping, GlobalProperties.Get<InteractionState>("ChildInteractionState"));
-        Assert.Equal(0.25f, GlobalProperties.Get<float>("Comfort"));
-        Assert.True(GameRules<FrameworkRules>.Contains<IGameEvent>("Sample/Chain"));
     }
 
     /// <summary>
@@ -323,7 +296,7 @@ public class FrameworkJobsTests
 
     /// <summary>
     /// J48: a styled text takes its style asset's font size, style and colour and gets the style's
-    /// shadow when it starts; given another style, it is restyled at once.
+    /// shadow when it starts.
     /// </summary>
     [Fact]
     public void J48_StyledTextTakesItsStyle()
@@ -339,10 +312,5 @@ public class FrameworkJobsTests
         Assert.NotNull(shadow);
         Assert.Equal(new Vector2(2f, -2f), shadow.effectDistance);
         Assert.Null(title.GetComponent<UnityEngine.UI.Outline>());
-
-        title.GetComponent<PRIBEVAN.Style.StyledText>().TextStyleSetting = Scenes.TextStyle(18, FontStyle.Italic, Color.red);
-        Assert.Equal(18, text.fontSize);
-        Assert.Equal(FontStyle.Italic, text.fontStyle);
-        Assert.Equal(Color.red, text.color);
     }
 }

@@ -29,7 +29,7 @@ public class SettingsTests
     [Fact]
     public void J32_LanguageChoiceUpdatesTextsAndFontsAndBackRevertsIt()
     {
-        var host = Host.Boot(NewFolder());
+        var host = Play.Boot(NewFolder());
         host.Line("click OptionsButton");
         Assert.True(host.Scenes.IsMenuOpen(Scenes.OptionsMenu));
         var title = Text("OptionsTitle");
@@ -66,7 +66,7 @@ public class SettingsTests
     public void J33_LanguagePackDownloadsCachesAndLoadsOffline()
     {
         string folder = NewFolder();
-        var host = Host.Boot(folder);
+        var host = Play.Boot(folder);
         host.Line("click OptionsButton");
         host.Line("click NextLanguageButton");
         Assert.Contains("DownloadLanguageButton", host.Scenes.Clickable());
@@ -87,7 +87,7 @@ public class SettingsTests
         host.Line("click BackFromOptionsButton");
         Assert.Equal("German", LocalisationService.Instance.Language);
 
-        host = Host.Boot(folder);
+        host = Play.Boot(folder);
         Assert.True(host.Scenes.IsMenuOpen(Scenes.StartMenu));
         Assert.Equal("German", LocalisationService.Instance.Language);
         Assert.Equal("Blumen", LocalisationService.GetText("Item_Flowers"));
@@ -106,14 +106,14 @@ public class SettingsTests
     public void BootWithChosenPackMissingRequiresItsDownload()
     {
         string folder = NewFolder();
-        var host = Host.Boot(folder, Host.RepositoryServerFolder);
+        var host = Play.Boot(folder, Host.RepositoryServerFolder);
         host.Line("click OptionsButton");
         host.Line("click NextLanguageButton");
         host.Line("click DownloadLanguageButton");
         host.Line("click ConfirmLanguageButton");
         Directory.Delete(Path.Combine(folder, "AssetBundleCache"), true);
 
-        host = Host.Boot(folder, Host.RepositoryServerFolder);
+        host = Play.Boot(folder, Host.RepositoryServerFolder);
         Assert.False(host.Scenes.IsMenuOpen(Scenes.StartMenu));
         Assert.Equal(new[] { "DownloadUpdateButton" }, host.Scenes.Clickable());
         host.Line("click DownloadUpdateButton");
@@ -121,9 +121,11 @@ public class SettingsTests
         Assert.Equal("Blumen", LocalisationService.GetText("Item_Flowers"));
     }
 
-    static bool Playing(string fabricEvent)
+    /// <summary>The audio event plays: the last the audio device was told of it was to play.</summary>
+    static bool Playing(Host host, string fabricEvent)
     {
-        return Fabric.EventManager.Instance._activeEvents.Any(e => e._eventName == fabricEvent);
+        var last = host.Log.LastOrDefault(line => line.StartsWith("Fabric: ") && line.EndsWith(" " + fabricEvent));
+        return last != null && (last.StartsWith("Fabric: PlaySound ") || last.StartsWith("Fabric: StopFadingOut "));
     }
 
     /// <summary>
@@ -136,7 +138,7 @@ public class SettingsTests
     public void J34_VolumesAreSavedAndRestoredAndAudioFollowsTheGame()
     {
         string folder = NewFolder();
-        var host = Host.Boot(folder);
+        var host = Play.Boot(folder);
         host.Line("click OptionsButton");
         var music = GameObject.Find("MusicSlider").GetComponent<SliderExtended>();
         var dialog = GameObject.Find("SaveChangesDialog").GetComponent<CanvasGroup>();
@@ -156,7 +158,7 @@ public class SettingsTests
         host.Line("click KeepChangesButton");
         Assert.True(host.Scenes.IsMenuOpen(Scenes.StartMenu));
 
-        host = Host.Boot(folder);
+        host = Play.Boot(folder);
         Assert.Equal(0.25f, SoundService.Instance.GetMusicVolume());
         Assert.Equal(0.5f, SoundService.Instance.GetSFXVolume());
         host.Line("click OptionsButton");
@@ -166,18 +168,18 @@ public class SettingsTests
         host.Line("click KlausButton");
         host.Line("click NewGameButton");
         Assert.True(host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f), "the first day was not set up");
-        Assert.True(Playing("LivingRoomAmbience") && Playing("MainMusic"));
+        Assert.True(Playing(host, "LivingRoomAmbience") && Playing(host, "MainMusic"));
         host.Line("goto Kitchen");
-        Assert.True(Playing("KitchenAmbience"));
-        Assert.False(Playing("LivingRoomAmbience"));
+        Assert.True(Playing(host, "KitchenAmbience"));
+        Assert.False(Playing(host, "LivingRoomAmbience"));
         host.Line("play audio SFX/ButtonClick");
-        Assert.True(Playing("ButtonClick"));
+        Assert.True(Playing(host, "ButtonClick"));
         host.Line("stop audio Ambience/Kitchen");
-        Assert.False(Playing("KitchenAmbience"));
+        Assert.False(Playing(host, "KitchenAmbience"));
         host.Line("play music main");
-        Assert.True(Playing("MainMusic"));
+        Assert.True(Playing(host, "MainMusic"));
         host.Line("fade down music");
-        Assert.False(Playing("MainMusic"));
+        Assert.False(Playing(host, "MainMusic"));
     }
 
     /// <summary>
@@ -189,19 +191,19 @@ public class SettingsTests
     {
         string folder = NewFolder();
         string file = Path.Combine(folder, "GameSettings.json");
-        Host.Boot(folder);
+        Play.Boot(folder);
         Assert.Contains("\"Width\": 512", File.ReadAllText(file));
         Assert.Equal(512, Screen.width);
         Assert.Equal(1024, Screen.height);
         Assert.False(Screen.fullScreen);
 
         File.WriteAllText(file, "{\"Windowed\": true, \"Width\": 600, \"Height\": 900}");
-        Host.Boot(folder);
+        Play.Boot(folder);
         Assert.Equal(600, Screen.width);
         Assert.Equal(900, Screen.height);
 
         File.WriteAllText(file, "{ not json");
-        Host.Boot(folder);
+        Play.Boot(folder);
         Assert.False(File.Exists(file));
         Assert.Equal(512, Screen.width);
     }

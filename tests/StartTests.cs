@@ -20,14 +20,6 @@ public class StartTests
         return Path.Combine(folder, "Saves", "GameAutosave", "AutoSave.json");
     }
 
-    /// <summary>Starts a new game with the child and waits until its first day is set up.</summary>
-    static void NewGame(Host host, string child)
-    {
-        host.Line("click " + child + "Button");
-        host.Line("click NewGameButton");
-        Assert.True(host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f), "the first day was not set up");
-    }
-
     /// <summary>
     /// J1: the boot sets the save store and every service up, loads the language, runs the boot
     /// sequence's parts and opens the main menu, and the log says so. A click on the continue button,
@@ -36,7 +28,7 @@ public class StartTests
     [Fact]
     public void J1_BootReachesTheMainMenu()
     {
-        var host = Host.Boot(NewFolder());
+        var host = Play.Boot(NewFolder());
 
         Assert.True(host.Scenes.IsMenuOpen(Scenes.StartMenu));
         Assert.False(host.Scenes.IsMenuOpen(Scenes.ChapterMenu));
@@ -64,7 +56,7 @@ public class StartTests
         foreach (var child in new[] { "Klaus", "Karin" })
         {
             string folder = NewFolder();
-            var host = Host.Boot(folder);
+            var host = Play.Boot(folder);
             host.Line("click " + child + "Button");
             host.Click("NewGameButton");
             host.Click("NewGameButton");
@@ -99,16 +91,19 @@ public class StartTests
     public void J3_ContinueRestoresTheAutosave()
     {
         string folder = NewFolder();
-        var host = Host.Boot(folder);
-        Assert.StartsWith("No active object", host.Line("click ContinueButton"));
-        NewGame(host, "Karin");
+        Assert.StartsWith("No active object", Play.Boot(folder).Line("click ContinueButton"));
+        var host = NewGame("Karin", folder);
         host.Line("set Comfort 0.5");
         host.Line("add item Flowers");
         host.Line("add buff BrokenPromise");
         EndDay(host);
         Assert.Equal(2, GameTimeService.Instance.Day);
+        // The saved datasets keep an enum property's type alias, and leave out those marked DontSave (game events).
+        string saved = DataSave_GARLEDEX.dataDic.First(kv => kv.Key.EndsWith("GlobalProperties/GamePropertyRules")).Value;
+        Assert.Contains("\"Type\": \"ChildState\"", saved);
+        Assert.DoesNotContain(DataSave_GARLEDEX.dataDic.Keys, key => key.Contains("GameEventRules"));
 
-        host = Host.Boot(folder);
+        host = Play.Boot(folder);
         Assert.Contains("ContinueButton", host.Scenes.Clickable());
         host.Line("click ContinueButton");
         Assert.True(host.RunUntil(() => ServiceManager.Instance.FinishedPulse, 30f));
@@ -117,6 +112,8 @@ public class StartTests
         Assert.Equal(2, GameTimeService.Instance.Day);
         Assert.Equal("Karin", GlobalProperties.Get<string>("ChosenCharacter"));
         Assert.Equal(0.5f, GlobalProperties.Get<float>("Comfort"));
+        Assert.IsType<InteractionState>(GlobalProperties.Instance["ChildInteractionState"].Value);
+        Assert.True(GameRules<FrameworkRules>.Contains<IGameEvent>("Sample/Chain"));
         Assert.True(GameRules<MyChildRules>.Get<GameInventory>("PlayerInventory").HaveItem("Flowers"));
         Assert.Contains(CharacterMoodMatrix.Instance.Traits, trait => trait.Name == "BrokenPromise");
         Assert.Equal("LivingRoom", host.Line("get Place"));
@@ -136,8 +133,7 @@ public class StartTests
     public void J4_SaveLeaveContinueFromChapterAndQuit()
     {
         string folder = NewFolder();
-        var host = Host.Boot(folder);
-        NewGame(host, "Klaus");
+        var host = NewGame("Klaus", folder);
         var firstBall = GameObject.Find("Ball_Inactive");
         host.Line("changeday 2");
         EndDay(host);
@@ -176,7 +172,7 @@ public class StartTests
         host.Line("quit");
         Assert.True(host.Quit);
 
-        host = Host.Boot(folder);
+        host = Play.Boot(folder);
         Assert.False(host.Quit);
         host.Line("click QuitButton");
         Assert.True(host.Quit);

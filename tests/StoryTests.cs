@@ -128,7 +128,7 @@ public class StoryTests
         EndDay(host);
         Assert.True(Steamworks.SteamUserStats.GetAchievement("Acco1", out achieved) && achieved);
 
-        Host.Boot(folder);
+        Play.Boot(folder);
         AchievementDataSave1.InitData();
         Assert.Equal(1, AchievementDataSave1.GetData_Int("playBall"));
     }
@@ -140,7 +140,7 @@ public class StoryTests
     [Fact]
     public void J39_FullGamePurchaseIsDeclinedAndRestoreFindsNothing()
     {
-        var host = Host.Boot(NewFolder());
+        var host = Play.Boot(NewFolder());
         Assert.False(PurchasingService.Instance.PlayerHasBoughtFullProduct());
         host.Line("click BuyFullGameButton");
         Assert.Equal(PurchasingService.PAYWALL_ID, GameObject.Find("BuyFullGameButton").transform.Find("Title").GetComponent<UnityEngine.UI.Text>().text);
