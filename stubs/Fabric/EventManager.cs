@@ -1,4 +1,4 @@
-// Stand-in for Fabric.EventManager (Fabric audio middleware): audio is a device, so events posted are logged and tracked (posted list, active set); nothing is played.
+// Stand-in for Fabric.EventManager (Fabric audio middleware): audio is a device, so events posted are logged and tracked (active set); nothing is played.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -28,9 +28,6 @@ namespace Fabric
 
         /// <summary>Names of the events Fabric knows (the stand-in learns them as they are posted).</summary>
         public List<string> _eventList = new List<string>();
-
-        /// <summary>Every event posted, in order, as "Action EventName".</summary>
-        public readonly List<string> PostedEvents = new List<string>();
 
         /// <summary>The manager, created on first use (Fabric's manager object lives in the first scene).</summary>
         public static EventManager Instance
@@ -79,7 +76,6 @@ namespace Fabric
                 return false;
             if (!_eventList.Contains(eventName))
                 _eventList.Add(eventName);
-            PostedEvents.Add(action + " " + eventName);
             Debug.Log("Fabric: " + action + " " + eventName);
 
             var active = _activeEvents.Find(e => e._eventName == eventName);
@@ -110,11 +106,6 @@ namespace Fabric
                 && (parentGameObject == null || e._parentGameObject == parentGameObject));
         }
 
-        internal void StopAll()
-        {
-            foreach (var active in _activeEvents)
-                PostedEvents.Add("Stop " + active._eventName);
-            _activeEvents.Clear();
-        }
+        internal void StopAll() => _activeEvents.Clear();
     }
 }

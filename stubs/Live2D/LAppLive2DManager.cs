@@ -1,4 +1,4 @@
-// Stand-in for LAppLive2DManager (Live2D Cubism 2 sample framework): the list of models on screen, forwarding motions, expressions and touches to them.
+// Stand-in for LAppLive2DManager (Live2D Cubism 2 sample framework): the list of models on screen, forwarding motions and expressions to them (touches and the touch mode are taken and dropped).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -33,11 +33,6 @@ public class LAppLive2DManager
         }
     }
 
-    public bool TouchMode2D { get; private set; }
-
-    /// <summary>Where the last touch began, moved or ended (screen position).</summary>
-    public Vector3 LastTouchPosition { get; private set; }
-
     public void AddModel(MonoBehaviour owner)
     {
         if (!_owners.Contains(owner))
@@ -70,23 +65,11 @@ public class LAppLive2DManager
         foreach (var model in GetModels) model.SetExpression(name);
     }
 
-    public void SetTouchMode2D(bool value)
-    {
-        TouchMode2D = value;
-    }
+    public void SetTouchMode2D(bool value) { }
 
-    public void TouchesBegan(Vector3 position)
-    {
-        LastTouchPosition = position;
-    }
+    public void TouchesBegan(Vector3 position) { }
 
-    public void TouchesMoved(Vector3 position)
-    {
-        LastTouchPosition = position;
-    }
+    public void TouchesMoved(Vector3 position) { }
 
-    public void TouchesEnded(Vector3 position)
-    {
-        LastTouchPosition = position;
-    }
+    public void TouchesEnded(Vector3 position) { }
 }

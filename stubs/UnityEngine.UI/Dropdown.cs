@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Dropdown (Unity UI): a list of options and the chosen index, shown in the caption text.
+// Stand-in for UnityEngine.UI.Dropdown (Unity UI): a list of options and the chosen index (no caption is drawn here).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -23,21 +23,14 @@ namespace UnityEngine.UI
         [Serializable]
         public class DropdownEvent : UnityEvent<int> { }
 
-        [SerializeField] Text m_CaptionText;
         [SerializeField] int m_Value;
         [SerializeField] List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
 
-        public Text captionText
-        {
-            get => m_CaptionText;
-            set { m_CaptionText = value; RefreshShownValue(); }
-        }
-
         public List<OptionData> options
         {
             get => m_Options;
-            set { m_Options = value; RefreshShownValue(); }
+            set => m_Options = value;
         }
 
         public DropdownEvent onValueChanged
@@ -46,7 +39,7 @@ namespace UnityEngine.UI
             set => m_OnValueChanged = value;
         }
 
-        /// <summary>The chosen index, kept within the options; a change is shown and reported through onValueChanged.</summary>
+        /// <summary>The chosen index, kept within the options; a change is reported through onValueChanged.</summary>
         public int value
         {
             get => m_Value;
@@ -56,28 +49,19 @@ namespace UnityEngine.UI
                 int newValue = Mathf.Clamp(value, 0, m_Options.Count - 1);
                 if (newValue == m_Value) return;
                 m_Value = newValue;
-                RefreshShownValue();
                 m_OnValueChanged.Invoke(m_Value);
             }
-        }
-
-        public void RefreshShownValue()
-        {
-            if (m_CaptionText == null) return;
-            m_CaptionText.text = m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value].text ?? "" : "";
         }
 
         public void AddOptions(List<string> options)
         {
             foreach (var s in options) m_Options.Add(new OptionData(s));
-            RefreshShownValue();
         }
 
         public void ClearOptions()
         {
             m_Options.Clear();
             m_Value = 0;
-            RefreshShownValue();
         }
     }
 }

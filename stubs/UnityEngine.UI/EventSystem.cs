@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems.EventSystem (Unity UI): the current event system and the selected object.
+// Stand-in for UnityEngine.EventSystems.EventSystem (Unity UI): the current event system; nothing gets selected here.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -6,9 +6,6 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         static readonly List<EventSystem> s_Systems = new List<EventSystem>();
-
-        GameObject m_CurrentSelected;
-        bool m_Selecting;
 
         /// <summary>The first enabled event system, or null when none is in the scene.</summary>
         public static EventSystem current
@@ -25,37 +22,13 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public GameObject currentSelectedGameObject => m_CurrentSelected;
+        public GameObject currentSelectedGameObject => null;
 
         /// <summary>Host-facing: the object the pointer is over (no screen raycasting here; the host sets it, e.g. while it
         /// sends a click). IsPointerOverGameObject answers from it.</summary>
         public GameObject pointerOverGameObject { get; set; }
 
         public bool IsPointerOverGameObject() => pointerOverGameObject != null && pointerOverGameObject.activeInHierarchy;
-
-        public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
-
-        /// <summary>Moves the selection: the old object gets OnDeselect, the new one OnSelect.</summary>
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
-        {
-            if (m_Selecting)
-            {
-                Debug.LogError("Attempting to select " + selected + " while already selecting an object.");
-                return;
-            }
-            if (selected == m_CurrentSelected) return;
-            m_Selecting = true;
-            try
-            {
-                ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.deselectHandler);
-                m_CurrentSelected = selected;
-                ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.selectHandler);
-            }
-            finally
-            {
-                m_Selecting = false;
-            }
-        }
 
         protected override void OnEnable()
         {

@@ -87,11 +87,6 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0, T1> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0, T1> call) => AddCall(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => RemoveCall(call);
-        /// <summary>Host-facing: adds a call as if it were set up in the inspector (counted by GetPersistentEventCount).</summary>
-        public void AddPersistentListener(UnityAction<T0, T1> call) => AddPersistentCall(call);
-
         public void Invoke(T0 arg0, T1 arg1)
         {
             foreach (var d in CallsToInvoke()) ((UnityAction<T0, T1>)d)(arg0, arg1);

@@ -19,7 +19,7 @@ namespace UnityEngine
             var text = message == null ? "Null" : message.ToString();
             var prefix = type == LogType.Log ? "" : "[" + type + "] ";
             var line = prefix + text;
-            if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert)
+            if (type == LogType.Error || type == LogType.Exception)
                 Console.Error.WriteLine(line);
             else
                 Console.WriteLine(line);
@@ -33,14 +33,7 @@ namespace UnityEngine
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogError(object message, Object context) => Write(LogType.Error, message, context);
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
-        public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception, context);
 
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
-
-        // Drawing only shows in Unity's scene view: nothing to do here.
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         // Pauses Unity's editor; no editor here.
         public static void Break() { }
     }

@@ -26,9 +26,6 @@ namespace UnityEngine
         /// <summary>True once Application.Quit was called; the host ends its loop.</summary>
         public static bool QuitRequested { get; private set; }
 
-        /// <summary>Raised once when Application.Quit is called.</summary>
-        public static event Action Quit;
-
         /// <summary>Raised by Reset, after the objects are destroyed, so other stand-ins can clear their statics.</summary>
         public static event Action Resetting;
 
@@ -92,7 +89,6 @@ namespace UnityEngine
             s_Invokes.Clear();
             s_PendingDestroy.Clear();
             QuitRequested = false;
-            Quit = null;
             Time.Reset();
             Input.ResetState();
             SceneManager.ResetState();
@@ -109,7 +105,6 @@ namespace UnityEngine
             foreach (var b in s_Behaviours.ToArray())
                 if (!b.m_Destroyed && b.m_Awoken) Lifecycle.Call(b, "OnApplicationQuit");
             QuitRequested = true;
-            Quit?.Invoke();
         }
 
         // ---- registries ----

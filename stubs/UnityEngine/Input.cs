@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input / KeyCode / Touch (Unity engine input), fed by the host through Input.Feed* (not Unity API).
+// Stand-in for UnityEngine.Input / KeyCode / Touch (Unity engine input), fed by the host through Input.Feed* (not Unity API); no touches.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -33,10 +33,9 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
-        static Touch[] s_Touches = new Touch[0];
 
         public static Vector3 mousePosition { get; private set; }
-        public static Touch[] touches => (Touch[])s_Touches.Clone();
+        public static Touch[] touches => new Touch[0];
 
         public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
         public static bool GetMouseButton(int button) => s_Held.Contains(KeyCode.Mouse0 + button);
@@ -62,9 +61,6 @@ namespace UnityEngine
         /// <summary>Host-facing: moves the pointer (screen pixels).</summary>
         public static void FeedMousePosition(Vector3 position) => mousePosition = position;
 
-        /// <summary>Host-facing: the touches of the next frame.</summary>
-        public static void FeedTouches(params Touch[] touches) => s_Touches = touches ?? new Touch[0];
-
         // End of each frame: key-down and key-up last one frame.
         internal static void EndFrame()
         {
@@ -77,7 +73,6 @@ namespace UnityEngine
             s_Held.Clear();
             s_Down.Clear();
             s_Up.Clear();
-            s_Touches = new Touch[0];
             mousePosition = Vector3.zero;
         }
     }

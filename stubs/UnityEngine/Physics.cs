@@ -23,16 +23,6 @@ namespace UnityEngine
     {
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
-
-        public override Bounds bounds
-        {
-            get
-            {
-                var s = transform.lossyScale;
-                var r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z));
-                return new Bounds(transform.TransformPoint(center), new Vector3(2 * r, 2 * r, 2 * r));
-            }
-        }
     }
 
     public class Collider2D : Behaviour

@@ -10,7 +10,6 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly List<string> s_Folders = new List<string>();
-        static bool s_DefaultFolders = true;
         static readonly Dictionary<string, Object> s_Registered = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
         static readonly Dictionary<(string, Type), Object> s_Cache = new Dictionary<(string, Type), Object>();
 
@@ -19,31 +18,11 @@ namespace UnityEngine
 
         // ---- host-facing (not Unity API) ----
 
-        /// <summary>Host-facing: adds a folder whose files Resources.Load finds (searched in the order added).
-        /// Until one is added, the folders "001_Lantaro/Resources" and "002_PRIBEVAN/Resources" of the project are used.</summary>
+        /// <summary>Host-facing: adds a folder whose files Resources.Load finds (searched in the order added).</summary>
         public static void AddFolder(string folder)
         {
-            if (s_DefaultFolders)
-            {
-                s_DefaultFolders = false;
-                s_Folders.Clear();
-            }
             var full = Path.GetFullPath(folder);
             if (!s_Folders.Contains(full)) s_Folders.Add(full);
-        }
-
-        /// <summary>Host-facing: the folders searched.</summary>
-        public static IReadOnlyList<string> Folders
-        {
-            get
-            {
-                if (s_DefaultFolders && s_Folders.Count == 0)
-                {
-                    s_Folders.Add(Path.Combine(ProjectFolders.Root, "001_Lantaro", "Resources"));
-                    s_Folders.Add(Path.Combine(ProjectFolders.Root, "002_PRIBEVAN", "Resources"));
-                }
-                return s_Folders;
-            }
         }
 
         /// <summary>Host-facing: makes an asset built in code loadable at a resource path. A GameObject becomes a prefab:
@@ -126,7 +105,7 @@ namespace UnityEngine
         {
             var dirPart = Path.GetDirectoryName(path)?.Replace('\\', '/') ?? "";
             var name = Path.GetFileName(path);
-            foreach (var folder in Folders)
+            foreach (var folder in s_Folders)
             {
                 var dir = FindDirectory(folder, dirPart);
                 if (dir == null) continue;

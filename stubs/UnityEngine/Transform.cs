@@ -28,16 +28,6 @@ namespace UnityEngine
             set => SetParent(value, true);
         }
 
-        public Transform root
-        {
-            get
-            {
-                var t = this;
-                while (t.m_Parent != null) t = t.m_Parent;
-                return t;
-            }
-        }
-
         public int childCount => m_Children.Count;
 
         public Transform GetChild(int index) => m_Children[index];

@@ -29,7 +29,6 @@ namespace UnityEngine.SceneManagement
         internal SceneData Data => m_Data;
 
         public string name => m_Data?.name;
-        public string path => m_Data?.path;
         public bool isLoaded => m_Data != null && m_Data.isLoaded;
 
         public GameObject[] GetRootGameObjects()
@@ -41,8 +40,6 @@ namespace UnityEngine.SceneManagement
             return list.ToArray();
         }
 
-        public static bool operator ==(Scene a, Scene b) => a.m_Data == b.m_Data;
-        public static bool operator !=(Scene a, Scene b) => a.m_Data != b.m_Data;
         public bool Equals(Scene other) => m_Data == other.m_Data;
         public override bool Equals(object obj) => obj is Scene s && Equals(s);
         public override int GetHashCode() => m_Data?.GetHashCode() ?? 0;
