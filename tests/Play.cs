@@ -34,6 +34,13 @@ static class Play
         return host;
     }
 
+    /// <summary>Ends the day as a user does: six presses on the calendar within one period.</summary>
+    internal static void EndDay(Host host)
+    {
+        for (int i = 0; i < 5; i++) host.Click("Calendar");
+        host.Line("click Calendar");
+    }
+
     /// <summary>The game's own stores that outlive the scenes in one process are emptied.</summary>
     static void ClearSessionStatics(string folder)
     {

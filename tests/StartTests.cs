@@ -75,13 +75,6 @@ public class StartTests
         }
     }
 
-    /// <summary>Ends the day as a user does: six presses on the calendar within one period.</summary>
-    static void EndDay(Host host)
-    {
-        for (int i = 0; i < 5; i++) host.Click("Calendar");
-        host.Line("click Calendar");
-    }
-
     /// <summary>
     /// J3: a game is played a little (a property, an item, a trait) and its day ended, which autosaves it;
     /// a second run with that folder shows the continue button, and continuing restores what was saved and

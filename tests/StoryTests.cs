@@ -21,13 +21,6 @@ public class StoryTests
         return GameObject.Find(name).GetComponent<TextMeshProUGUI>().text;
     }
 
-    /// <summary>The calendar's sixth press ends the day.</summary>
-    static void EndDay(Host host)
-    {
-        for (int i = 0; i < 5; i++) host.Click("Calendar");
-        host.Line("click Calendar");
-    }
-
     /// <summary>
     /// J36: the first chapter ends with day 2: the summary shows the parenting statistics and the
     /// chapter's choices (each with the share of players who chose the same) and reports them
