@@ -68,7 +68,7 @@ namespace LantaroHost
             host.Scenes.Register();
             SceneManager.LoadScene(Scenes.BootScene);
             host.RunUntil(() => host.Scenes.IsMenuOpen(Scenes.StartMenu), BootSeconds);
-            host.Frame(); // the menu's objects start (and register) before the first input, as in Unity
+            host.Settle(); // the menu's objects start (and register) before the first input, as in Unity
             Debug.Log(host.Scenes.IsMenuOpen(Scenes.StartMenu)
                 ? "[Host] Main menu open: " + Scenes.StartMenu + ", language " + LocalisationService.Instance.Language + ". Clickable: " + string.Join(", ", host.Scenes.Clickable())
                 : "[Host] The main menu did not open. Clickable: " + string.Join(", ", host.Scenes.Clickable()));
