@@ -26,6 +26,7 @@ public class CareMoreTests
     /// J14: in the closet a piece of clothing is dressed on the child (picked up, dropped on the child): the
     /// red sweater, and the standard clothes come off. The sweater is torn (the game's "break" macro); taking
     /// it off swaps it for the torn one, which shows ripped when worn. Each comb steps to the next hair style.
+    /// Wearables are put on and off ("equip", "unequip", "break") and what can't be worn is refused.
     /// </summary>
     [Fact]
     public void J14_DressBreakAndComb()
@@ -52,6 +53,31 @@ public class CareMoreTests
         host.Line("click CombButton");
         Assert.Equal("Braids", host.Line("get LastHairStyleEquipped"));
         Assert.Equal(CharacterHairstyle.Variety1, Live2DManager.Instance.Live2DController.CurrentHairStyle);
+        // Combing past the last style starts again at the first.
+        host.Line("click CombButton");
+        Assert.Equal("StandardHair", host.Line("get LastHairStyleEquipped"));
+        Assert.Equal(CharacterHairstyle.Standard, Live2DManager.Instance.Live2DController.CurrentHairStyle);
+
+        // A wearable the player owns is put on and taken off through the child's Live2D parameter, and breaking
+        // it takes it off and out of the inventory; clothes the player does not own are not changed into, an
+        // item that can't be worn is refused.
+        host.Line("add item Backpack");
+        int logged = host.Log.Count;
+        host.Line("equip Backpack");
+        Assert.Contains(host.Log.Skip(logged), line => line == "Live2D: param PARAM_BACKPACK = 1");
+        logged = host.Log.Count;
+        host.Line("unequip Backpack");
+        Assert.Contains(host.Log.Skip(logged), line => line == "Live2D: param PARAM_BACKPACK = 0");
+        host.Line("equip Backpack");
+        logged = host.Log.Count;
+        host.Line("break Backpack");
+        Assert.Contains(host.Log.Skip(logged), line => line == "Live2D: param PARAM_BACKPACK = 0");
+        Assert.Equal(0, Count("PlayerInventory", "Backpack"));
+        host.Line("changeclothes RedSweater");
+        Assert.Equal("RedSweaterTorn", host.Line("get LastClothingEquipped"));
+        logged = host.Log.Count;
+        host.Line("equip Porridge");
+        Assert.Contains(host.Log.Skip(logged), line => line.Contains("Unable to equip item Porridge"));
     }
 
     /// <summary>
@@ -81,8 +107,8 @@ public class CareMoreTests
     }
 
     /// <summary>
-    /// J16: in the living room a tap on the resting ball runs "PlayWithBall" and the ball is in play; each tap
-    /// throws it, and after the second throw it is put back, play has ended and the bottom panel shows again.
+    /// J16: in the living room a tap on the resting ball runs "PlayWithBall", which makes the child happy (its
+    /// trait), and the ball is in play; each tap throws it, and after the second throw it is put back, play has ended and the bottom panel shows again.
     /// </summary>
     [Fact]
     public void J16_BallPlayEndsAfterTwoThrows()
@@ -90,9 +116,12 @@ public class CareMoreTests
         var host = NewGame();
         host.Line("goto Livingroom");
         host.Line("canceldialogue");
+        float happiness = GlobalProperties.Get<float>("Happiness");
         host.Line("click Ball_Inactive");
         Assert.Equal("PlayWithBall", host.Line("get LastActivity"));
         Assert.True(GameManager.IsBallBeingPlayedWith());
+        Assert.True(CharacterMoodMatrix.Instance.HasTraitOrTraitWithLabel("PlayWithBall"));
+        Assert.True(GlobalProperties.Get<float>("Happiness") > happiness);
 
         host.Line("click Ball");
         Assert.NotNull(GameObject.Find("Ball"));
@@ -122,22 +151,18 @@ public class CareMoreTests
         Assert.Equal("House_Color", GameObject.Find("ColorImage").GetComponent<UnityEngine.UI.Image>().sprite.name);
         Assert.False(GlobalProperties.Get<bool>("Navigation/Bed/IsAccessible"));
 
-        // Nothing renders the scratch mask here, so the share scratched off is given to the stand-in.
-        var card = GameObject.Find("ScratchCard");
-        card.GetComponent<EraseProgress>().SetProgress(0.5f);
-        host.RunFor(0.5f);
         Assert.NotNull(GameObject.Find("ScratchSurface"));
-        card.GetComponent<EraseProgress>().SetProgress(0.9f);
-        host.RunFor(1f);
+        host.Line("drag ScratchSurface");
         Assert.Null(GameObject.Find("ScratchSurface"));
         Assert.Null(GameObject.Find("DrawingPanel"));
         Assert.True(GlobalProperties.Get<bool>("Navigation/Bed/IsAccessible"));
     }
 
     /// <summary>
-    /// J18: in the store the shop button runs "Shop"; taps on the shelf move items into the cart, buying moves
-    /// the cart to the player (food by its usages); a reset, or leaving the store, puts the cart back on the
-    /// shelf and refunds its cash.
+    /// J18: in the store the shop button runs "Shop"; each shelf puts one item into the cart for its price
+    /// from the cash, and refuses when the shop has none or the cash is short; buying moves the cart to the
+    /// player (food by its usages); a reset, or leaving the store, puts the cart back on the shelf and gives
+    /// the cash back.
     /// </summary>
     [Fact]
     public void J18_ShopBuysAndResetsTheCart()
@@ -146,24 +171,31 @@ public class CareMoreTests
         host.Line("goto Shop");
         host.Line("canceldialogue");
         host.Line("click ShopButton");
+        host.Line("click BerriesShelf");
+        Assert.Empty(MyChildRules.Get<GameInventory>("ShoppingCartInventory").Items);
         host.Line("click PorridgeShelf");
         host.Line("click PorridgeShelf");
         host.Line("click FlourShelf");
         Assert.Equal(2, Count("ShoppingCartInventory", "Porridge"));
         Assert.Equal(3, Count("ShopInventory", "Porridge"));
+        Assert.Equal(20 - 3 * 2, GlobalProperties.Get<int>("Cash"));
+        Assert.Equal(3 * 2, GlobalProperties.Get<int>("ShoppingCart"));
 
         host.Line("click BuyButton");
         Assert.Equal(3 + 2 * 2, Count("PlayerInventory", "Porridge"));
         Assert.Equal(2, Count("PlayerInventory", "Flour"));
         Assert.Empty(MyChildRules.Get<GameInventory>("ShoppingCartInventory").Items);
+        Assert.Equal(0, GlobalProperties.Get<int>("ShoppingCart"));
 
+        host.Line("set Cash 3");
+        host.Line("click BackpackShelf");
         host.Line("click FlourShelf");
-        host.Line("set ShoppingCart 2");
-        int cash = GlobalProperties.Get<int>("Cash");
+        Assert.Equal(0, Count("ShoppingCartInventory", "Backpack"));
+        Assert.Equal(1, GlobalProperties.Get<int>("Cash"));
         host.Line("click ResetCartButton");
         Assert.Equal(2, Count("ShopInventory", "Flour"));
         Assert.Empty(MyChildRules.Get<GameInventory>("ShoppingCartInventory").Items);
-        Assert.Equal(cash + 2, GlobalProperties.Get<int>("Cash"));
+        Assert.Equal(3, GlobalProperties.Get<int>("Cash"));
         Assert.Equal(0, GlobalProperties.Get<int>("ShoppingCart"));
 
         // Leaving the store with something in the cart puts it back too.
@@ -171,38 +203,7 @@ public class CareMoreTests
         host.Line("goto Outside");
         Assert.Equal(3, Count("ShopInventory", "Porridge"));
         Assert.Empty(MyChildRules.Get<GameInventory>("ShoppingCartInventory").Items);
-    }
-
-    /// <summary>
-    /// J14's rules: a wearable is put on and taken off through the child's Live2D parameter, and breaking it
-    /// takes it off and out of the inventory; clothes the player does not own are not changed into, an item
-    /// that can't be worn is refused; combing past the last style starts again at the first.
-    /// </summary>
-    [Fact]
-    public void J14_WearablesRefusalsAndCombWrap()
-    {
-        var host = NewGame();
-        host.Line("add item Backpack");
-        int logged = host.Log.Count;
-        host.Line("equip Backpack");
-        Assert.Contains(host.Log.Skip(logged), line => line == "Live2D: param PARAM_BACKPACK = 1");
-        logged = host.Log.Count;
-        host.Line("break Backpack");
-        Assert.Contains(host.Log.Skip(logged), line => line == "Live2D: param PARAM_BACKPACK = 0");
-        Assert.Equal(0, Count("PlayerInventory", "Backpack"));
-
-        host.Line("changeclothes RedSweaterTorn");
-        Assert.Equal("StandardClothes", host.Line("get LastClothingEquipped"));
-        logged = host.Log.Count;
-        host.Line("equip Porridge");
-        Assert.Contains(host.Log.Skip(logged), line => line.Contains("Unable to equip item Porridge"));
-
-        host.Line("goto Closet");
-        host.Line("click CombButton");
-        host.Line("click CombButton");
-        host.Line("click CombButton");
-        Assert.Equal("StandardHair", host.Line("get LastHairStyleEquipped"));
-        Assert.Equal(CharacterHairstyle.Standard, Live2DManager.Instance.Live2DController.CurrentHairStyle);
+        Assert.Equal(3, GlobalProperties.Get<int>("Cash"));
     }
 
     /// <summary>

@@ -20,7 +20,8 @@ public class ChildTests
 
     /// <summary>
     /// J19: a tap on the child's body goes as a BodyMessage to the current mood state, which tickles:
-    /// comfort rises, the TICKLE motion plays and the tickle event fires.
+    /// comfort rises, the TICKLE motion plays and the tickle event fires; each of three taps in a row tickles,
+    /// and a motion started after them plays too (J22); a drag on the head strokes it.
     /// </summary>
     [Fact]
     public void J19_TappingTheChildsBodyTicklesIt()
@@ -28,11 +29,22 @@ public class ChildTests
         var host = NewGame("Klaus");
         float comfort = GlobalProperties.Get<float>("Comfort");
 
-        host.Line("click ChildBody");
-
-        Assert.Equal(comfort + CharacterState.MicroIncrementOfComfortForTouchEvents, GlobalProperties.Get<float>("Comfort"), 3);
-        Assert.Contains(host.Log, line => line == "Live2D: motion TICKLE:0 (priority 3)");
+        for (int i = 1; i <= 3; i++)
+        {
+            host.Line("click ChildBody");
+            Assert.Equal(comfort + i * CharacterState.MicroIncrementOfComfortForTouchEvents, GlobalProperties.Get<float>("Comfort"), 3);
+        }
+        Assert.Equal(3, host.Log.Count(line => line == "Live2D: motion TICKLE:0 (priority 3)"));
         Assert.Contains(host.Log, line => line.Contains("invoked event 'GlobalEvent/Live2D/Tickle'"));
+
+        host.Line("motion Excited");
+        Assert.Equal("EXCITED:0", Model().CurrentMotion);
+        Assert.False(Live2DController.AreMotionsQueued);
+
+        // A stroke of the head (a drag) ruffles the hair and comforts too.
+        host.Line("drag ChildHead");
+        Assert.Equal(comfort + 4 * CharacterState.MicroIncrementOfComfortForTouchEvents, GlobalProperties.Get<float>("Comfort"), 3);
+        Assert.Contains(host.Log, line => line.StartsWith("Live2D: motion RUFFLE"));
     }
 
     /// <summary>
@@ -71,9 +83,13 @@ public class ChildTests
         var host = NewGame("Karin");
         Assert.Equal(CharacterMode.Anxious, Game.Find<Character>().CurrentStateID);
 
+        // A sleeping child keeps its state whatever the traits say; once awake, the happy traits take over.
+        host.Line("forceset ChildInteractionState Sleeping");
         int logged = host.Log.Count;
         host.Line("add buff PlayWithBall");
         host.Line("add buff EatGoodFood");
+        Assert.Equal(CharacterMode.Anxious, Game.Find<Character>().CurrentStateID);
+        host.Line("forceset ChildInteractionState Normal");
 
         Assert.Equal(CharacterMode.Happy, Game.Find<Character>().CurrentStateID);
         Assert.Equal("True", host.Line("get IsHappy"));
@@ -82,23 +98,6 @@ public class ChildTests
         var after = host.Log.GetRange(logged, host.Log.Count - logged);
         Assert.Contains(after, line => line.EndsWith("Setting property Mood to value \"Happy\""));
         Assert.Contains("Live2D: expression F02.exp.json", after);
-    }
-
-    /// <summary>
-    /// A sleeping child keeps its state whatever the traits say; once awake, the happy traits take over.
-    /// </summary>
-    [Fact]
-    public void ASleepingChildKeepsItsState()
-    {
-        var host = NewGame("Klaus");
-        host.Line("forceset ChildInteractionState Sleeping");
-        host.Line("add buff PlayWithBall");
-        host.Line("add buff EatGoodFood");
-        host.Line("add buff Tickled");
-        Assert.Equal(CharacterMode.Anxious, Game.Find<Character>().CurrentStateID);
-
-        host.Line("forceset ChildInteractionState Normal");
-        Assert.Equal(CharacterMode.Happy, Game.Find<Character>().CurrentStateID);
     }
 
     /// <summary>

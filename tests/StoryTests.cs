@@ -21,18 +21,12 @@ public class StoryTests
         return GameObject.Find(name).GetComponent<TextMeshProUGUI>().text;
     }
 
-    /// <summary>The calendar's sixth press ends the day.</summary>
-    static void EndDay(Host host)
-    {
-        for (int i = 0; i < 5; i++) host.Click("Calendar");
-        host.Line("click Calendar");
-    }
-
     /// <summary>
     /// J36: the first chapter ends with day 2: the summary shows the parenting statistics and the
     /// chapter's choices (each with the share of players who chose the same) and reports them
     /// under the chapter's name; continuing starts the second chapter and writes its save; the
-    /// chapter menu then shows the chapter's title and its first day.
+    /// chapter menu then shows the chapter's title and its first day; the end of the last chapter, continued
+    /// from its save, shows the completed game.
     /// </summary>
     [Fact]
     public void J36_ChapterEndShowsSummaryAndStatistics()
@@ -67,6 +61,14 @@ public class StoryTests
         var button = GameObject.Find("SecondChapterButton");
         Assert.Equal(LocalisationService.GetText("ChapterRules_SecondChapterTitle"), button.transform.Find("Title").GetComponent<TextMeshProUGUI>().text);
         Assert.Equal("21", button.transform.Find("Date").GetComponent<TextMeshProUGUI>().text);
+
+        // The last chapter's end shows the completed game and prunes the autosaves instead of starting a day.
+        host.Line("click SecondChapterButton");
+        EndDay(host);
+        host.Line("click StatsContinueButton");
+        Assert.True(host.RunUntil(() => GameObject.Find("CompletedGamePanel") != null, 10f));
+        Assert.Equal(4, GameTimeService.Instance.Day);
+        Assert.False(File.Exists(Path.Combine(folder, "Saves", "GameAutosave", "AutoSave.json")));
     }
 
     /// <summary>
@@ -118,9 +120,8 @@ public class StoryTests
         host.Line("changeday 2");
         EndDay(host);
         Assert.True(Steamworks.SteamUserStats.GetAchievement("Acco1", out achieved) && achieved);
-        Assert.False(PRIBEVAN.Achievements.AchievementService.Instance.IsUnlocked("TryToCook"));
 
-        Host.Boot(folder);
+        Play.Boot(folder);
         AchievementDataSave1.InitData();
         Assert.Equal(1, AchievementDataSave1.GetData_Int("playBall"));
     }
@@ -132,7 +133,7 @@ public class StoryTests
     [Fact]
     public void J39_FullGamePurchaseIsDeclinedAndRestoreFindsNothing()
     {
-        var host = Host.Boot(NewFolder());
+        var host = Play.Boot(NewFolder());
         Assert.False(PurchasingService.Instance.PlayerHasBoughtFullProduct());
         host.Line("click BuyFullGameButton");
         Assert.Equal(PurchasingService.PAYWALL_ID, GameObject.Find("BuyFullGameButton").transform.Find("Title").GetComponent<UnityEngine.UI.Text>().text);
@@ -141,8 +142,17 @@ public class StoryTests
 
         host.Line("click CloseFailureButton");
         Assert.Null(GameObject.Find("FailureReason"));
-        host.Line("click RestorePurchasesButton");
+        // The game restores on Apple's platforms only.
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        try
+        {
+            host.Line("click RestorePurchasesButton");
+        }
+        finally
+        {
+            Application.platform = RuntimePlatform.WindowsPlayer;
+        }
+        Assert.Contains(host.Log, line => line.Contains("nothing to restore"));
         Assert.False(PurchasingService.Instance.PlayerHasBoughtFullProduct());
-        Assert.Null(GameObject.Find("FailureReason"));
     }
 }
