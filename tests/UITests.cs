@@ -87,34 +87,66 @@ public class UITests
     }
 
     /// <summary>
-    /// J31: the history book's button glows while there is an unread page (checked when the time changes) and
-    /// opening the book clears it; the unread-mail panel follows its property and the cash display its value.
+    /// J31: the button of the next task (eating) glows once it can run, not while the day's dialogue is on; the
+    /// note button glows while a note is up; the hungry sign follows the child's stomach. The history book's
+    /// button glows while there is an unread page (checked when the time changes) and opening the book clears
+    /// it; the unread-mail panel follows its property and the cash display its value. The day-to-day panel
+    /// covers the day roll. In the work room the flowers stand there while the player has some, and the pen
+    /// comes out when the answer is begun (the letter-writing activity starts).
     /// </summary>
     [Fact]
     public void J31_IndicatorsAndStatePanelsFollowTheGame()
     {
         var host = NewGame();
-        var glow = GameObject.Find("HistoryButton").transform.Find("Glow").gameObject;
-        Assert.False(glow.activeSelf);
+        Assert.DoesNotContain("Glow", host.Line("look EatActivityButton"));
+        while (DialogueService.Instance.Controller.IsDialogueRunning())
+            host.Line(GameObject.Find("Answer0") != null ? "click Answer0" : "click DialogueSpeech");
+        Assert.Contains("Glow", host.Line("look EatActivityButton"));
+        Assert.DoesNotContain("Glow", host.Line("look DrawActivityButton"));
 
+        Assert.DoesNotContain("Glow", host.Line("look NoteButton"));
+        host.Line("queue queue Note JournalNote");
+        Assert.Contains("Glow", host.Line("look NoteButton"));
+        host.RunFor(4f);
+        Assert.DoesNotContain("Glow", host.Line("look NoteButton"));
+
+        host.Line("set StomachFull 0.1");
+        Assert.Equal("HungryPanel", host.Line("look HungryPanel"));
+        host.Line("set StomachFull 0.9");
+        Assert.StartsWith("No active object", host.Line("look HungryPanel"));
+
+        Assert.DoesNotContain("Glow", host.Line("look HistoryButton"));
         host.Line("add historical This_Place");
         host.Line("major Afternoon");
-        Assert.True(glow.activeSelf);
+        Assert.Contains("Glow", host.Line("look HistoryButton"));
         host.Line("click HistoryButton");
         Assert.False(GlobalProperties.Get<bool>("Game/HasUnreadDiary"));
         host.Line("major Evening");
-        Assert.False(glow.activeSelf);
+        Assert.DoesNotContain("Glow", host.Line("look HistoryButton"));
 
-        var unreadMail = Game.Find<AbstractNamedPanel>("UnreadMailPanel");
         host.Line("set HasUnreadMail true");
-        Assert.True(unreadMail.gameObject.activeSelf);
+        Assert.Equal("UnreadMailPanel", host.Line("look UnreadMailPanel"));
         host.Line("set HasUnreadMail false");
-        Assert.False(unreadMail.gameObject.activeSelf);
+        Assert.StartsWith("No active object", host.Line("look UnreadMailPanel"));
 
         host.Line("show InventoryPanel");
-        Assert.Equal("20", Text(GameObject.Find("Cash").transform, "Text"));
+        Assert.Contains("Text: 20", host.Line("look Cash"));
         host.Line("set Cash 35");
-        Assert.Equal("35", Text(GameObject.Find("Cash").transform, "Text"));
+        Assert.Contains("Text: 35", host.Line("look Cash"));
+
+        Assert.StartsWith("No active object", host.Line("look DayToDayPanel"));
+        for (int i = 0; i < 6; i++) host.Click("Calendar");
+        Assert.True(host.RunUntil(() => host.Look("DayToDayPanel") == "DayToDayPanel", 10f));
+        Assert.True(host.RunUntil(() => host.Look("DayToDayPanel").StartsWith("No active object"), 10f));
+
+        host.Line("goto Workroom");
+        Assert.StartsWith("No active object", host.Line("look Flowers"));
+        host.Line("add item Flowers");
+        Assert.Equal("Flowers", host.Line("look Flowers"));
+        host.Line("click DocumentButton");
+        Assert.DoesNotContain("WritingPanel", host.Line("look CloseUp"));
+        host.Line("click RespondButton");
+        Assert.Contains("WriteButton", host.Line("look WritingPanel"));
     }
 
     /// <summary>
