@@ -96,21 +96,21 @@ namespace LantaroHost
             return button;
         }
 
-        static ParticlesCommand Particles(GameObject parent)
+        /// <summary>A bench (baking, crafting): the item shown, its progress picture and its particles.</summary>
+        static T Bench<T>(GameObject bench, ItemDisplay item) where T : Component
         {
-            var particles = Child(parent, "Particles").AddComponent<ParticlesCommand>();
-            Inspector.Set(particles, "_runCommand", "ParticleSystem/Play");
-            return particles;
-        }
-
-        static ImageReplacementProgress Progress(GameObject parent)
-        {
-            var go = Child(parent, "Progress");
-            go.AddComponent<Image>();
-            go.AddComponent<CanvasGroup>();
-            var progress = go.AddComponent<ImageReplacementProgress>();
-            Inspector.Set(progress, "Image", new List<Sprite> { Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero) });
-            return progress;
+            var activity = bench.AddComponent<T>();
+            var progress = Child(bench, "Progress");
+            progress.AddComponent<Image>();
+            progress.AddComponent<CanvasGroup>();
+            var replacement = progress.AddComponent<ImageReplacementProgress>();
+            Inspector.Set(replacement, "Image", new List<Sprite> { Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero) });
+            var particles = Command<ParticlesCommand>(Child(bench, "Particles"), "ParticleSystem/Play");
+            Inspector.Set(activity, "_itemDisplay", item);
+            Inspector.Set(activity, "_imageReplacementProgress", replacement);
+            Inspector.Set(activity, "_particlesCommand", particles);
+            Inspector.Set(activity, "_particlesParentTransform", bench.transform);
+            return activity;
         }
 
         // ---- Locations/KitchenTable: the food on the table; picked up ("Food") and given to the child ("ChildMouth") ----
@@ -157,11 +157,7 @@ namespace LantaroHost
             var display = Display<ItemSingleInventoryDisplay>(counter, "Ingredient", ItemType.FoodIngredient, ingredient);
             room.OnEnabled.AddPersistentListener(display.ExternalOnEnable);
             room.OnDisabled.AddPersistentListener(display.ExternalOnDisable);
-            var bake = counter.AddComponent<ActivityBake>();
-            Inspector.Set(bake, "_itemDisplay", ingredient);
-            Inspector.Set(bake, "_imageReplacementProgress", Progress(counter));
-            Inspector.Set(bake, "_particlesCommand", Particles(counter));
-            Inspector.Set(bake, "_particlesParentTransform", counter.transform);
+            var bake = Bench<ActivityBake>(counter, ingredient);
             ingredient.OnItemUpdated.AddPersistentListener(bake.UpdateGameItem);
             UsableWithItem(ingredient, Button(counter, "Bowl", bake.UpdateBakingItems));
             Open(room);
@@ -174,11 +170,7 @@ namespace LantaroHost
             var table = Child(room, "CraftTable");
             var item = Item(table, "CraftItem");
             Display<ItemSingleInventoryDisplay>(table, "CraftItem", ItemType.Crafting, item);
-            var craft = table.AddComponent<ActivityCraft>();
-            Inspector.Set(craft, "_itemDisplay", item);
-            Inspector.Set(craft, "_imageReplacementProgress", Progress(table));
-            Inspector.Set(craft, "_particlesCommand", Particles(table));
-            Inspector.Set(craft, "_particlesParentTransform", table.transform);
+            var craft = Bench<ActivityCraft>(table, item);
             item.OnItemUpdated.AddPersistentListener(craft.UpdateGameItem);
             item.OnItemUpdated.AddPersistentListener(_ => craft.UpdateBakingItems());
             UsableWithItem(item, Button(table, "Stitch", craft.UpdateCfartingStatus));

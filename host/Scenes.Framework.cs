@@ -14,7 +14,7 @@ namespace LantaroHost
     public sealed partial class Scenes
     {
         /// <summary>A text style asset (as Unity keeps them): font size, style and colour, with a drop shadow.</summary>
-        public static PRIBEVAN.Style.TextStyleSetting TextStyle(int size, FontStyle style, Color color)
+        static PRIBEVAN.Style.TextStyleSetting TextStyle(int size, FontStyle style, Color color)
         {
             var setting = ScriptableObject.CreateInstance<PRIBEVAN.Style.TextStyleSetting>();
             setting.FontSetting = new PRIBEVAN.Style.FontSetting { Size = size, Style = style, Color = color };
@@ -52,29 +52,19 @@ namespace LantaroHost
             Inspector.Set(ripped, "_name", "ShowRippedClothing");
             Inspector.Set(ripped, "_condition", ConditionalOperator.Equal);
             Inspector.Set(ripped, "_is", new GamePropertyConditionalValue { Type = PropertyType.Boolean, BoolVar = true });
-            var warn = Child<DebugCommand>(ripped.gameObject);
-            Inspector.Set(warn, "_message", "The child's clothes are ripped");
-            Inspector.Set(warn, "_runCommand", "Warning");
-            Inspector.Set(ripped, "Command", new System.Collections.Generic.List<CommandBehaviour> { warn });
+            Commands(ripped, Warning(ripped.gameObject, "The child's clothes are ripped"));
 
             // The bandaid panel shows on its event only while the clothes are ripped; otherwise the log says so.
             var bandaid = Panel<BasicMenuPanel>(root, "BandaidPanel");
             bandaid.gameObject.SetActive(false);
-            var onBandaid = Child(root, "UIPanel_ShowBandaidPanelHandler").AddComponent<EventFiredHandler>();
-            Inspector.Set(onBandaid, "_eventName", "UIPanel/ShowBandaidPanel");
+            var onBandaid = OnEvent(root, "UIPanel/ShowBandaidPanel");
             var logic = Child<LogicHandler>(onBandaid.gameObject);
             Inspector.Set(logic, "_propertyName", "ShowRippedClothing");
             Inspector.Set(logic, "_condition", ConditionalOperator.Equal);
             Inspector.Set(logic, "_is", new GamePropertyConditionalValue { Type = PropertyType.Boolean, BoolVar = true });
-            var show = Child<UICommand>(logic.gameObject);
-            Inspector.Set(show, "_panel", bandaid);
-            Inspector.Set(show, "_runCommand", "Panel/Enable");
-            var nothing = Child<DebugCommand>(logic.gameObject);
-            Inspector.Set(nothing, "_message", "No ripped clothes to mend");
-            Inspector.Set(nothing, "_runCommand", "Warning");
-            Inspector.Set(logic, "Command", new System.Collections.Generic.List<CommandBehaviour> { show });
-            Inspector.Set(logic, "FalseCommand", new System.Collections.Generic.List<CommandBehaviour> { nothing });
-            Inspector.Set(onBandaid, "Command", new System.Collections.Generic.List<CommandBehaviour> { logic });
+            Commands(logic, PanelCommand(logic.gameObject, bandaid, "Panel/Enable"));
+            Inspector.Set(logic, "FalseCommand", new System.Collections.Generic.List<CommandBehaviour> { Warning(logic.gameObject, "No ripped clothes to mend") });
+            Commands(onBandaid, logic);
 
             BuildTapBoyGoal(root);
             BuildSampleCommands(root);
@@ -87,8 +77,7 @@ namespace LantaroHost
         /// </summary>
         static void BuildSampleCommands(GameObject root)
         {
-            var onCommands = Child(root, "Sample_CommandsHandler").AddComponent<EventFiredHandler>();
-            Inspector.Set(onCommands, "_eventName", "Sample/Commands");
+            var onCommands = OnEvent(root, "Sample/Commands");
             var audio = Child<AudioCommand>(onCommands.gameObject);
             Inspector.Set(audio, "_audioName", "SFX/ButtonClick");
             Inspector.Set(audio, "_runCommand", "Audio/PlayGlobal");
@@ -106,22 +95,16 @@ namespace LantaroHost
             Inspector.Set(scene, "_mode", SceneCommandLoadMode.Additive);
             Inspector.Set(scene, "_scenes", new System.Collections.Generic.List<string> { "Locations/Workroom" });
             Inspector.Set(scene, "_runCommand", "Load Scenes");
-            Inspector.Set(onCommands, "Command", new System.Collections.Generic.List<CommandBehaviour> { audio, animator, move, scene });
+            Commands(onCommands, audio, animator, move, scene);
 
-            var onTimers = Child(root, "Sample_TimersHandler").AddComponent<EventFiredHandler>();
-            Inspector.Set(onTimers, "_eventName", "Sample/Timers");
+            var onTimers = OnEvent(root, "Sample/Timers");
             var delayed = Child<DelayedHandler>(onTimers.gameObject);
             Inspector.Set(delayed, "_delay", 0.5f);
             var timed = Child<TimedHandler>(onTimers.gameObject);
             Inspector.Set(timed, "_delay", 0.5f);
-            foreach (var (handler, message) in new (AbstractHandler, string)[] { (delayed, "Delayed handler ran"), (timed, "Timed handler ran") })
-            {
-                var log = Child<DebugCommand>(handler.gameObject);
-                Inspector.Set(log, "_message", message);
-                Inspector.Set(log, "_runCommand", "Warning");
-                Inspector.Set(handler, "Command", new System.Collections.Generic.List<CommandBehaviour> { log });
-            }
-            Inspector.Set(onTimers, "Command", new System.Collections.Generic.List<CommandBehaviour> { delayed, timed });
+            Commands(delayed, Warning(delayed.gameObject, "Delayed handler ran"));
+            Commands(timed, Warning(timed.gameObject, "Timed handler ran"));
+            Commands(onTimers, delayed, timed);
         }
 
         /// <summary>
@@ -147,37 +130,50 @@ namespace LantaroHost
 
             var completed = Child(goalObject, "TapBoyGoalCompleted").AddComponent<GoalCompletedHandler>();
             Inspector.Set(completed, "_goalName", "ClickOnObjectGoalCommand");
-            var log = Child<DebugCommand>(completed.gameObject);
-            Inspector.Set(log, "_message", "TapBoy goal completed");
-            Inspector.Set(log, "_runCommand", "Warning");
-            Inspector.Set(completed, "Command", new System.Collections.Generic.List<CommandBehaviour> { log });
+            Commands(completed, Warning(completed.gameObject, "TapBoy goal completed"));
         }
 
         static void PanelHandler(GameObject root, string eventName, AbstractPanel panel, string command)
         {
-            var handler = Child(root, eventName.Replace('/', '_') + "Handler").AddComponent<EventFiredHandler>();
-            Inspector.Set(handler, "_eventName", eventName);
-            Inspector.Set(handler, "Command", new System.Collections.Generic.List<CommandBehaviour> { PanelCommand(handler.gameObject, panel, command) });
+            var handler = OnEvent(root, eventName);
+            Commands(handler, PanelCommand(handler.gameObject, panel, command));
         }
 
         /// <summary>A UI command that runs the named panel command ("Panel/Enable", "Panel/Disable") on the panel.</summary>
         static UICommand PanelCommand(GameObject parent, AbstractPanel panel, string command)
         {
-            var run = Child<UICommand>(parent);
-            Inspector.Set(run, "_panel", panel);
-            Inspector.Set(run, "_runCommand", command);
-            return run;
+            return Command<UICommand>(Child(parent, "UICommand"), command, panel);
         }
 
         /// <summary>A handler that runs one GameObject command on the target when the named game event fires.</summary>
         static void EventHandler(GameObject root, string eventName, GameObject target, string command)
         {
+            var handler = OnEvent(root, eventName);
+            var run = Command<GameObjectCommand>(Child(handler.gameObject, "GameObjectCommand"), command);
+            Inspector.Set(run, "_gameObject", target);
+            Commands(handler, run);
+        }
+
+        /// <summary>A handler of the named game event (its commands are set with <see cref="Commands"/>).</summary>
+        static EventFiredHandler OnEvent(GameObject root, string eventName)
+        {
             var handler = Child(root, eventName.Replace('/', '_') + "Handler").AddComponent<EventFiredHandler>();
             Inspector.Set(handler, "_eventName", eventName);
-            var run = Child<GameObjectCommand>(handler.gameObject);
-            Inspector.Set(run, "_gameObject", target);
-            Inspector.Set(run, "_runCommand", command);
-            Inspector.Set(handler, "Command", new System.Collections.Generic.List<CommandBehaviour> { run });
+            return handler;
+        }
+
+        static void Commands(Component handler, params CommandBehaviour[] commands)
+        {
+            Inspector.Set(handler, "Command", new System.Collections.Generic.List<CommandBehaviour>(commands));
+        }
+
+        /// <summary>A debug command that logs the message as a warning.</summary>
+        static DebugCommand Warning(GameObject parent, string message)
+        {
+            var log = Child<DebugCommand>(parent);
+            Inspector.Set(log, "_message", message);
+            Inspector.Set(log, "_runCommand", "Warning");
+            return log;
         }
     }
 }

@@ -221,30 +221,18 @@ namespace LantaroHost
             writing.FinishedWriting.AddPersistentListener(() => send.SetActive(true));
 
             // The letters (documents) and the lock box (archived letters), each opened by its button.
-            var letters = Child(room, "Letters");
-            letters.SetActive(false);
-            var letterHandler = letters.AddComponent<LetterHandler>();
-            letterHandler.title = Child(letters, "Title").AddComponent<Text>();
-            letterHandler.body = Child(letters, "Body").AddComponent<Text>();
-            letterHandler.leftButton = Button(letters, "LetterLeftButton", letterHandler.LeftShift).gameObject;
-            letterHandler.rightButton = Button(letters, "LetterRightButton", letterHandler.RightShift).gameObject;
-            letterHandler.actionButton = Button(letters, "ArchiveButton", letterHandler.ArchiveLetter).gameObject;
+            var letterHandler = WorkRoomView<LetterHandler>(room, "Letters", "Letter");
+            letterHandler.title = Child(letterHandler.gameObject, "Title").AddComponent<Text>();
+            letterHandler.body = Child(letterHandler.gameObject, "Body").AddComponent<Text>();
+            letterHandler.actionButton = Button(letterHandler.gameObject, "ArchiveButton", letterHandler.ArchiveLetter).gameObject;
             letterHandler.actionButton.AddComponent<Image>();
-            Button(room, "LettersButton", () => letters.SetActive(true));
-
-            var lockBox = Child(room, "LockBox");
-            lockBox.SetActive(false);
-            var lockBoxHandler = lockBox.AddComponent<LockBoxHandler>();
-            lockBoxHandler.title = Child(lockBox, "Title").AddComponent<Text>();
-            lockBoxHandler.body = Child(lockBox, "Body").AddComponent<Text>();
-            lockBoxHandler.leftButton = Button(lockBox, "LockBoxLeftButton", lockBoxHandler.LeftShift).gameObject;
-            lockBoxHandler.rightButton = Button(lockBox, "LockBoxRightButton", lockBoxHandler.RightShift).gameObject;
-            Button(room, "LockBoxButton", () => lockBox.SetActive(true));
+            var lockBoxHandler = WorkRoomView<LockBoxHandler>(room, "LockBox", "LockBox");
+            lockBoxHandler.title = Child(lockBoxHandler.gameObject, "Title").AddComponent<Text>();
+            lockBoxHandler.body = Child(lockBoxHandler.gameObject, "Body").AddComponent<Text>();
 
             // The photos, four at a time; a click on one shows it up close.
-            var photos = Child(room, "Pictures");
-            photos.SetActive(false);
-            var picturesHandler = photos.AddComponent<PicturesHandler>();
+            var picturesHandler = WorkRoomView<PicturesHandler>(room, "Pictures", "Pictures");
+            var photos = picturesHandler.gameObject;
             picturesHandler.pictureCloseUp = Child(photos, "PictureCloseUp").AddComponent<Image>();
             picturesHandler.pictures = new GameObject[4];
             for (int i = 0; i < 4; i++)
@@ -253,14 +241,6 @@ namespace LantaroHost
                 Button(picture.gameObject, "Picture" + i + "Button", () => picturesHandler.SetCloseUpImage(picture));
                 picturesHandler.pictures[i] = picture.gameObject;
             }
-            picturesHandler.leftButton = Button(photos, "PicturesLeftButton", picturesHandler.LeftShift).gameObject;
-            picturesHandler.rightButton = Button(photos, "PicturesRightButton", picturesHandler.RightShift).gameObject;
-            Button(room, "PicturesButton", () => photos.SetActive(true));
-
-            // Each of them is put away with its close button.
-            letterHandler.closeButton = Button(letters, "CloseLettersButton", () => letters.SetActive(false)).gameObject;
-            lockBoxHandler.closeButton = Button(lockBox, "CloseLockBoxButton", () => lockBox.SetActive(false)).gameObject;
-            picturesHandler.closeButton = Button(photos, "ClosePicturesButton", () => photos.SetActive(false)).gameObject;
             // Flowers the player has stand in a vase on the desk.
             var flowers = Panel<ConditionalItemPanel>(room, "Flowers");
             Inspector.Set(flowers, "_item", "Flowers");
@@ -277,6 +257,22 @@ namespace LantaroHost
             Inspector.Set(activity, "activityType", "WriteLetter");
             Inspector.Set(activity, "_runCommand", command);
             return activity;
+        }
+
+        /// <summary>
+        /// A view of the work room (the letters, the lock box, the photos): opened by its button, paged with its left
+        /// and right buttons and put away with its close button.
+        /// </summary>
+        static T WorkRoomView<T>(GameObject room, string name, string pager) where T : WorkRoomHandler
+        {
+            var view = Child(room, name);
+            view.SetActive(false);
+            var handler = view.AddComponent<T>();
+            handler.leftButton = Button(view, pager + "LeftButton", handler.LeftShift).gameObject;
+            handler.rightButton = Button(view, pager + "RightButton", handler.RightShift).gameObject;
+            handler.closeButton = Button(view, "Close" + name + "Button", () => view.SetActive(false)).gameObject;
+            Button(room, name + "Button", () => view.SetActive(true));
+            return handler;
         }
     }
 }

@@ -80,8 +80,8 @@ namespace LantaroHost
             // The day-to-day panel covers the screen while the days roll on.
             var dayToDay = Panel<DayToDayPanel>(hud, "DayToDayPanel");
             Inspector.Set(dayToDay, "_startDisabled", true);
-            Inspector.Set(roll, "Command", new List<PRIBEVAN.Commands.CommandBehaviour> { PanelCommand(roll.gameObject, dayToDay, "Panel/Disable") });
-            Inspector.Set(onDayChange, "Command", new List<PRIBEVAN.Commands.CommandBehaviour> { PanelCommand(onDayChange.gameObject, dayToDay, "Panel/Enable"), prepare, roll });
+            Commands(roll, PanelCommand(roll.gameObject, dayToDay, "Panel/Disable"));
+            Commands(onDayChange, PanelCommand(onDayChange.gameObject, dayToDay, "Panel/Enable"), prepare, roll);
 
             // The daily schedule's activities, each on its own button.
             var activities = Child(root, "Activities");

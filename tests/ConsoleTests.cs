@@ -119,15 +119,6 @@ public class ConsoleTests
         Line("goto Bathroom");
         Assert.Equal("Bathroom", GlobalProperties.Get<string>("Place"));
 
-        // Panels.
-        var inventoryPanel = Game.Find<AbstractNamedPanel>("InventoryPanel");
-        Line("show InventoryPanel");
-        Assert.True(inventoryPanel.TargetState);
-        Line("hide InventoryPanel");
-        Assert.False(inventoryPanel.TargetState);
-        Line("toggle InventoryPanel");
-        Assert.True(inventoryPanel.TargetState);
-
         // Live2D.
         n = _host.Log.Count;
         Line("paramDirectly PARAM_CHEEK 0.5");

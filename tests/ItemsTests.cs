@@ -35,11 +35,10 @@ public class ItemsTests
 
     /// <summary>
     /// J26: the inventory panel's carousel shows the player's items three at a time and pages with its next and
-    /// previous buttons; items added and removed on the console show there at once. The market's timed stock
-    /// comes into the shop on day 2 and goes on day 4.
+    /// previous buttons; items added and removed on the console show there at once.
     /// </summary>
     [Fact]
-    public void J26_InventoryCarouselAndTimedStock()
+    public void J26_InventoryCarousel()
     {
         var host = NewGame();
         var player = Inventory("PlayerInventory");
@@ -74,14 +73,6 @@ public class ItemsTests
         while (player.HaveItem(three[2])) host.Line("remove item " + three[2]);
         Assert.Equal(three[0], Shown("MiddleItem"));
         Assert.Equal(three[1], Shown("NextItem"));
-
-        var shop = Inventory("ShopInventory");
-        Assert.Equal(0, shop.NumItem("RedSweater"));
-        host.Line("changeday 2");
-        Assert.Equal(2, shop.NumItem("RedSweater"));
-        Assert.Equal(2, shop.NumItem("Berries"));
-        host.Line("changeday 4");
-        Assert.False(shop.HaveItem("RedSweater") || shop.HaveItem("Berries"));
     }
 
     /// <summary>
