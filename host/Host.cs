@@ -213,7 +213,7 @@ namespace LantaroHost
             return null;
         }
 
-        /// <summary>What the screen shows of the active object of that name: it and its active children, with their texts.</summary>
+        /// <summary>What the screen shows of the active object of that name: it and its active children (not those faded out), with their texts.</summary>
         public string Look(string name)
         {
             var target = GameObject.Find(name);
@@ -230,7 +230,10 @@ namespace LantaroHost
             string shown = text != null ? text.text : tmp != null ? tmp.text : null;
             lines.Add(indent + t.name + (string.IsNullOrEmpty(shown) ? "" : ": " + shown));
             foreach (Transform child in t)
-                if (child.gameObject.activeSelf) Look(child, indent + "  ", lines);
+            {
+                var group = child.GetComponent<CanvasGroup>();
+                if (child.gameObject.activeSelf && (group == null || group.alpha > 0f)) Look(child, indent + "  ", lines);
+            }
         }
 
         /// <summary>A point of the object on screen (screen and world are one here): x and y are shares of its rectangle.</summary>

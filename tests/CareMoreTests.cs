@@ -217,7 +217,9 @@ public class CareMoreTests
         host.Line("goto Lake");
         host.Line("canceldialogue");
         host.Line("click FishButton");
+        // Just after a bob the float lies still for two seconds at least.
         var bob = GameObject.Find("Float").GetComponent<TweenDuckBobbing>();
+        Assert.True(host.RunUntil(bob.IsPlaying, 6f));
         Assert.True(host.RunUntil(() => !bob.IsPlaying(), 3f));
         host.Click("ReelInButton");
         host.RunFor(0.2f);

@@ -23,33 +23,23 @@ public class CareTests
         return GlobalProperties.Get<float>(name);
     }
 
-    /// <summary>J9: at the table the porridge is picked up and given to the hungry child: it fills the stomach and one plate is gone.</summary>
-    [Fact]
-    public void J9_FeedTheChild()
-    {
-        var host = NewGame();
-        host.Line("goto Table");
-        host.Line("click Food");
-        host.Line("click ChildMouth");
-
-        Assert.Equal(0.9f, Property("StomachFull"), 3);
-        Assert.Equal(2, Count("Porridge"));
-        Assert.Equal("Porridge", GlobalProperties.Get<string>("LastEatenFood"));
-    }
-
     /// <summary>
-    /// J9 rules: the same food twice counts as a repeat; a full child won't take porridge but takes the berry
+    /// J9: at the table the porridge is picked up and given to the hungry child: it fills the stomach and one
+    /// plate is gone. The same food twice counts as a repeat; a full child won't take porridge but takes the berry
     /// cake (edible when full, fancy, comforting), whose last plate stays as an empty plate until the player
     /// leaves the table; the empty plate can't be picked up, so it feeds nothing.
     /// </summary>
     [Fact]
-    public void J9_FoodRules()
+    public void J9_FeedTheChild()
     {
         var host = NewGame();
         host.Line("add item BerryCake");
         host.Line("goto Table");
         host.Line("click Food");
         host.Line("click ChildMouth");
+        Assert.Equal(0.9f, Property("StomachFull"), 3);
+        Assert.Equal(2, Count("Porridge"));
+        Assert.Equal("Porridge", GlobalProperties.Get<string>("LastEatenFood"));
         host.Line("click Food");
         host.Line("click ChildMouth");
         Assert.Equal("1", host.Line("get RepeatFoodCount"));
@@ -133,18 +123,9 @@ public class CareTests
         Assert.Equal(3, Count("Berries"));
         Assert.Equal("BlueberryPickUp", GlobalProperties.Get<string>("LastPickUpIngredient"));
         Assert.Single(UnityEngine.Object.FindObjectsOfType<ActivityPickUp>());
-    }
 
-    /// <summary>
-    /// J12 spawn rules: a pick-up left in the forest is still there on the next visit; a despawn by item name
-    /// clears the forest, and a spawn at the forest fills a free spot again.
-    /// </summary>
-    [Fact]
-    public void J12_PickUpsStayDespawnAndSpawn()
-    {
-        var host = NewGame();
-        host.Line("goto Forest");
-        host.Line("click PickUp");
+        // A pick-up left in the forest is still there on the next visit; a despawn by item name clears the
+        // forest, and a spawn at the forest fills a free spot again.
         host.Line("goto Outside");
         host.Line("goto Forest");
         Assert.Single(UnityEngine.Object.FindObjectsOfType<ActivityPickUp>());

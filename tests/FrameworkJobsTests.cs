@@ -150,7 +150,8 @@ public class FrameworkJobsTests
     /// <summary>
     /// J44: the scene's handlers run their commands: EventFiredHandlers switch the window blocker
     /// (GameObject command) and the bottom panel (UI command) on their game events, and a
-    /// PropertyChangedHandler logs (Debug command) only when its condition holds.
+    /// PropertyChangedHandler logs (Debug command) only when its condition holds, and a LogicHandler runs its true
+    /// or its false commands.
     /// </summary>
     [Fact]
     public void J44_HandlersRunTheirCommands()
@@ -171,11 +172,19 @@ public class FrameworkJobsTests
         _host.Line("fire UIPanel/HideBottomPanel");
         Assert.False(bottom.TargetState);
 
+        // The bandaid panel's LogicHandler runs its false commands while the clothes are whole, its true ones once ripped.
         int n = _host.Log.Count;
         _host.Line("forceset ShowRippedClothing false");
+        _host.Line("fire UIPanel/ShowBandaidPanel");
+        Assert.True(Logged(n, "No ripped clothes to mend"));
+        Assert.Null(GameObject.Find("BandaidPanel"));
         Assert.False(Logged(n, "The child's clothes are ripped"));
+        n = _host.Log.Count;
         _host.Line("break StandardClothes");
         Assert.True(Logged(n, "The child's clothes are ripped"));
+        _host.Line("fire UIPanel/ShowBandaidPanel");
+        Assert.False(Logged(n, "No ripped clothes to mend"));
+        Assert.NotNull(GameObject.Find("BandaidPanel"));
     }
 
     /// <summary>
@@ -205,26 +214,6 @@ public class FrameworkJobsTests
         _host.RunFor(1.6f);
         Assert.Equal(1, _host.Log.Skip(n).Count(line => line.Contains("Delayed handler ran")));
         Assert.True(_host.Log.Skip(n).Count(line => line.Contains("Timed handler ran")) >= 2);
-    }
-
-    /// <summary>
-    /// The logic handler behind J44 runs its true commands or its false ones by its condition: the
-    /// bandaid panel's event shows the panel only while the clothes are ripped.
-    /// </summary>
-    [Fact]
-    public void LogicHandlerRunsTrueOrFalseCommands()
-    {
-        NewGame();
-        int n = _host.Log.Count;
-        _host.Line("fire UIPanel/ShowBandaidPanel");
-        Assert.True(Logged(n, "No ripped clothes to mend"));
-        Assert.Null(GameObject.Find("BandaidPanel"));
-
-        n = _host.Log.Count;
-        _host.Line("break StandardClothes");
-        _host.Line("fire UIPanel/ShowBandaidPanel");
-        Assert.False(Logged(n, "No ripped clothes to mend"));
-        Assert.NotNull(GameObject.Find("BandaidPanel"));
     }
 
     /// <summary>

@@ -11,7 +11,7 @@ using static Play;
 
 /// <summary>
 /// J32-J35, the settings: each test boots the game through the host and uses the options menu as a
-/// user does (clicks; a slider is moved by setting its value and letting a moment pass, as a drag does).
+/// user does (clicks, and drags of the sliders).
 /// </summary>
 public class SettingsTests
 {
@@ -60,7 +60,8 @@ public class SettingsTests
     /// <summary>
     /// J33: German is not packaged, so the options offer its download. Offline the download ends on
     /// the no-internet screen with the error; with the bundle server there, the bundle is downloaded,
-    /// confirm loads its texts, and the next start (offline) finds German in the cache.
+    /// confirm loads its texts, and the next start (offline) finds German in the cache; without it in the cache,
+    /// the start asks for its download.
     /// </summary>
     [Fact]
     public void J33_LanguagePackDownloadsCachesAndLoadsOffline()
@@ -91,34 +92,21 @@ public class SettingsTests
         Assert.True(host.Scenes.IsMenuOpen(Scenes.StartMenu));
         Assert.Equal("German", LocalisationService.Instance.Language);
         Assert.Equal("Blumen", LocalisationService.GetText("Item_Flowers"));
-        // J32: the options first opened in German; back in English the labels take English's font.
-        host.Line("click OptionsButton");
-        host.Line("click NextLanguageButton");
-        Assert.Equal("Stanberry SDF", Text("OptionsTitle").font.name);
-    }
 
-    /// <summary>
-    /// J33, the boot's language check: the chosen language's pack is gone from the cache, so the next
-    /// start (online) stops at the mandatory update screen, which offers no skip; its download brings
-    /// the pack back and the boot goes on to the menu in that language.
-    /// </summary>
-    [Fact]
-    public void BootWithChosenPackMissingRequiresItsDownload()
-    {
-        string folder = NewFolder();
-        var host = Play.Boot(folder, Host.RepositoryServerFolder);
-        host.Line("click OptionsButton");
-        host.Line("click NextLanguageButton");
-        host.Line("click DownloadLanguageButton");
-        host.Line("click ConfirmLanguageButton");
+        // The chosen language's pack gone from the cache, the next start (online) stops at the mandatory update
+        // screen, which offers no skip; its download brings the pack back and the boot goes on to the menu.
         Directory.Delete(Path.Combine(folder, "AssetBundleCache"), true);
-
         host = Play.Boot(folder, Host.RepositoryServerFolder);
         Assert.False(host.Scenes.IsMenuOpen(Scenes.StartMenu));
         Assert.Equal(new[] { "DownloadUpdateButton" }, host.Scenes.Clickable());
         host.Line("click DownloadUpdateButton");
         Assert.True(host.RunUntil(() => host.Scenes.IsMenuOpen(Scenes.StartMenu), 5f));
         Assert.Equal("Blumen", LocalisationService.GetText("Item_Flowers"));
+
+        // J32: the options first opened in German; back in English the labels take English's font.
+        host.Line("click OptionsButton");
+        host.Line("click NextLanguageButton");
+        Assert.Equal("Stanberry SDF", Text("OptionsTitle").font.name);
     }
 
     /// <summary>The audio event plays: the last the audio device was told of it was to play.</summary>
