@@ -22,7 +22,7 @@ public class UITests
 
     /// <summary>
     /// J29: the console's queue macro puts a note on the note panel (its icon replaces the cog on the note
-    /// button, its text shows) and a tutorial on the upper panel; each goes when its time is up. A type with no
+    /// button, its text shows) and a tutorial on the upper panel, banners by priority; each goes when its time is up. A type with no
     /// rule is refused.
     /// </summary>
     [Fact]
@@ -38,11 +38,23 @@ public class UITests
         Assert.True(GameObject.Find("JournalIcon") != null);
 
         host.Line("queue queue Tutorial Kitchen");
-        Assert.True(upper.HasActivateNotification);
+        Func<string> showing = () => upper.HasActivateNotification ? upper.NextNotification.ContentRuleName : null;
+        Assert.Equal("Kitchen", showing());
         Assert.Equal("The kitchen", Text(upper, "Header"));
-        host.RunFor(4f);
+
+        // The upper panel shows one banner at a time: of those waiting, the higher priority first (an alert
+        // before a tutorial), and one queued again while it is already showing or waiting is dropped.
+        GConsole.Eval("queue queue Tutorial Cooking");
+        GConsole.Eval("queue queue GameAlert OutOfTime");
+        GConsole.Eval("queue queue Tutorial Kitchen");
+        GConsole.Eval("queue queue GameAlert OutOfTime");
+        Assert.True(host.RunUntil(() => showing() == "OutOfTime", 5f));
+        Assert.Equal("No time left", Text(upper, "Header"));
+        Assert.True(host.RunUntil(() => showing() == "Cooking", 5f));
+        Assert.True(host.RunUntil(() => showing() == null, 5f));
+        host.RunFor(1f);
+        Assert.Null(showing());
         Assert.False(note.HasActivateNotification);
-        Assert.False(upper.HasActivateNotification);
         Assert.Null(GameObject.Find("JournalIcon"));
 
         host.Line("queue queue Postcard Hello");
@@ -147,31 +159,5 @@ public class UITests
         Assert.DoesNotContain("WritingPanel", host.Line("look CloseUp"));
         host.Line("click RespondButton");
         Assert.Contains("WriteButton", host.Line("look WritingPanel"));
-    }
-
-    /// <summary>
-    /// The upper panel shows one banner at a time: of those waiting, the higher priority first (an alert
-    /// before a tutorial), and one queued again while it is already showing or waiting is dropped.
-    /// </summary>
-    [Fact]
-    public void BannersGoByPriorityAndOnlyOnce()
-    {
-        var host = NewGame();
-        var upper = Game.Find<UpperPanel>("UpperPanel");
-        Func<string> showing = () => upper.HasActivateNotification ? upper.NextNotification.ContentRuleName : null;
-        host.Line("queue queue Tutorial Kitchen");
-        Assert.Equal("Kitchen", showing());
-
-        // Queued at once while the kitchen tutorial shows.
-        GConsole.Eval("queue queue Tutorial Cooking");
-        GConsole.Eval("queue queue GameAlert OutOfTime");
-        GConsole.Eval("queue queue Tutorial Kitchen");
-        GConsole.Eval("queue queue GameAlert OutOfTime");
-        Assert.True(host.RunUntil(() => showing() == "OutOfTime", 5f));
-        Assert.Equal("No time left", Text(upper, "Header"));
-        Assert.True(host.RunUntil(() => showing() == "Cooking", 5f));
-        Assert.True(host.RunUntil(() => showing() == null, 5f));
-        host.RunFor(1f);
-        Assert.Null(showing());
     }
 }
