@@ -582,14 +582,9 @@ namespace Lantaro.MyChild
 					return;
 				}
 
-				GameItem gameItem;
+				// Unequips the owned instance when the player has one, otherwise the rule item, as Equip does.
 				var playerInventory = GameRules<MyChildRules>.Get<GameInventory>("PlayerInventory", false);
-				// Unequips the owned instance when the player has one, otherwise the rule item.
-				if (playerInventory.HaveItem(itemName)) {
-					gameItem = playerInventory.GetItem(itemName);
-				} else {
-					gameItem = GameRules<MyChildRules>.Get<GameItem>(itemName, false);
-				}
+				var gameItem = playerInventory.HaveItem(itemName) ? playerInventory.GetItem(itemName) : GameRules<MyChildRules>.Get<GameItem>(itemName, false);
 
 				var equippableItem = gameItem as IEquippableItem;
 				if (equippableItem == null) {
