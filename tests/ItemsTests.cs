@@ -133,13 +133,6 @@ public class ItemsTests
         Assert.Null(GameObject.Find("Letters"));
     }
 
-    /// <summary>Plays the dialogue on screen to its end, taking the first answer where there are answers.</summary>
-    static void PlayDialogue(Host host)
-    {
-        while (DialogueService.Instance.Controller.IsDialogueRunning())
-            host.Line(GameObject.Find("Answer0") != null ? "click Answer0" : "click DialogueSpeech");
-    }
-
     /// <summary>
     /// J28: a history page unlocked on the console marks the books unread and puts a note up; the history book
     /// opens on that page (its title and text filled in) and is then read. The diary holds a page per photo or

@@ -26,8 +26,7 @@ public class NavigationTests
     public void J8_NavigationButtonsMoveThePlayer()
     {
         var host = Play.NewGame();
-        for (int i = 0; i < 10 && host.Line("listmandatory").Contains("#Story_Day_"); i++)
-            host.Line(GameObject.Find("Answer0") != null ? "click Answer0" : "click DialogueSpeech");
+        Play.PlayDialogue(host);
         Assert.Contains("LivingRoomToBedroom", host.Scenes.Clickable());
 
         Assert.Contains("BedroomToLivingRoom", host.Line("click LivingRoomToBedroom"));

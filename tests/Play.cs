@@ -34,6 +34,13 @@ static class Play
         return host;
     }
 
+    /// <summary>Plays the dialogue on screen to its end, taking the first answer where there are answers.</summary>
+    internal static void PlayDialogue(Host host)
+    {
+        while (DialogueService.Instance.Controller.IsDialogueRunning())
+            host.Line(GameObject.Find("Answer0") != null ? "click Answer0" : "click DialogueSpeech");
+    }
+
     /// <summary>Ends the day as a user does: six presses on the calendar within one period.</summary>
     internal static void EndDay(Host host)
     {

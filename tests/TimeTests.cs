@@ -16,14 +16,6 @@ using static Play;
 /// </summary>
 public class TimeTests
 {
-    /// <summary>Plays the day's opening dialogue to its end: taps on the dialogue, the first answer when offered.</summary>
-    static void PlayOpeningDialogue(Host host)
-    {
-        for (int i = 0; i < 10 && host.Line("listmandatory").Contains("#Story_Day_"); i++)
-            host.Line(GameObject.Find("Answer0") != null ? "click Answer0" : "click DialoguePanel");
-        Assert.DoesNotContain("#Story_Day_", host.Line("listmandatory"));
-    }
-
     /// <summary>How often the game event was fired since the given log line.</summary>
     static int Fired(Host host, string gameEvent, int since = 0)
     {
@@ -128,7 +120,7 @@ public class TimeTests
         Assert.Equal("Current mandatory tasks : \t#Story_Day_001@Start\n\tEat\n", host.Line("listmandatory"));
         host.Line("click DrawActivityButton");
         Assert.Equal("1", host.Line("get MinorPeriod"));
-        PlayOpeningDialogue(host);
+        PlayDialogue(host);
 
         host.Line("click DrawActivityButton");
         host.Line("click DrawActivityButton");
@@ -153,7 +145,7 @@ public class TimeTests
     public void PromisesAreKeptOrBrokenOnce()
     {
         var host = NewGame("Karin");
-        PlayOpeningDialogue(host);
+        PlayDialogue(host);
         int logged = host.Log.Count;
         host.Line("add promise PlayWithBall");
         host.Line("add promise Fish");

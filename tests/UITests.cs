@@ -111,8 +111,7 @@ public class UITests
     {
         var host = NewGame();
         Assert.DoesNotContain("Glow", host.Line("look EatActivityButton"));
-        while (DialogueService.Instance.Controller.IsDialogueRunning())
-            host.Line(GameObject.Find("Answer0") != null ? "click Answer0" : "click DialogueSpeech");
+        PlayDialogue(host);
         Assert.Contains("Glow", host.Line("look EatActivityButton"));
         Assert.DoesNotContain("Glow", host.Line("look DrawActivityButton"));
 
