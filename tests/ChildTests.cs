@@ -21,7 +21,8 @@ public class ChildTests
     /// <summary>
     /// J19: a tap on the child's body goes as a BodyMessage to the current mood state, which tickles:
     /// comfort rises, the TICKLE motion plays and the tickle event fires; each of three taps in a row tickles,
-    /// and a motion started after them plays too (J22); a drag on the head strokes it.
+    /// and a motion started after them plays too (J22); a drag on the head strokes it. Where a tap lands and how
+    /// the child is decide the rest.
     /// </summary>
     [Fact]
     public void J19_TappingTheChildsBodyTicklesIt()
@@ -45,23 +46,15 @@ public class ChildTests
         host.Line("drag ChildHead");
         Assert.Equal(comfort + 4 * CharacterState.MicroIncrementOfComfortForTouchEvents, GlobalProperties.Get<float>("Comfort"), 3);
         Assert.Contains(host.Log, line => line.StartsWith("Live2D: motion RUFFLE"));
-    }
 
-    /// <summary>
-    /// What a tap does depends on where it lands and on the child: a tap on the head does not tickle;
-    /// a child traumatised by tickling refuses (its "WhenTickleNo" prompt) and gains no comfort; a child
-    /// in bed is tapped as the "TapBoy" activity, which the day's mandatory activities don't allow yet.
-    /// </summary>
-    [Fact]
-    public void TapsFollowWhereTheyLandAndHowTheChildIs()
-    {
-        var host = NewGame("Klaus");
-        float comfort = GlobalProperties.Get<float>("Comfort");
-
+        // A tap on the head does not tickle; a child traumatised by tickling refuses (its "WhenTickleNo" prompt)
+        // and gains no comfort; a child in bed is tapped as the "TapBoy" activity, which the day's mandatory
+        // activities don't allow yet.
+        comfort = GlobalProperties.Get<float>("Comfort");
         host.Line("click ChildHead");
         host.Line("set TraumatizedForTickle true");
         host.Line("click ChildBody");
-        Assert.DoesNotContain(host.Log, line => line.StartsWith("Live2D: motion TICKLE"));
+        Assert.Equal(3, host.Log.Count(line => line.StartsWith("Live2D: motion TICKLE")));
         Assert.Contains(host.Log, line => line.Contains("'GlobalPrompts@WhenTickleNo'"));
         Assert.Equal(comfort, GlobalProperties.Get<float>("Comfort"));
 

@@ -121,23 +121,16 @@ public class FrameworkJobsTests
         GameEventService.AddListener("Utility/OutOfTimeWarning", () => heard++);
         _host.Line("fire Utility/OutOfTimeWarning");
         Assert.Equal(1, heard);
-    }
 
-    /// <summary>
-    /// The event rules behind J43: a one-shot event fires once only; a parent that fires one child at
-    /// random passes over a child that can't fire; an event with its own delay waits it out, also
-    /// when fired at once.
-    /// </summary>
-    [Fact]
-    public void OneShotRandomChildAndOwnDelay()
-    {
-        NewGame();
+        // A one-shot event fires once only; a parent that fires one child at random passes over a child that
+        // can't fire; an event with its own delay waits it out, also when fired at once.
+        int count = GlobalProperties.Get<int>("Sample/ChildCount");
         _host.Line("fire Sample/Once");
         _host.Line("fire Sample/Once");
-        Assert.Equal(10, GlobalProperties.Get<int>("Sample/ChildCount"));
+        Assert.Equal(count + 10, GlobalProperties.Get<int>("Sample/ChildCount"));
 
         for (int i = 0; i < 4; i++) _host.Line("fire Sample/Pick");
-        Assert.Equal(14, GlobalProperties.Get<int>("Sample/ChildCount"));
+        Assert.Equal(count + 14, GlobalProperties.Get<int>("Sample/ChildCount"));
         Assert.Equal(1, Event("Sample/Once").InvocationCount);
 
         Assert.Equal(string.Empty, GConsole.Eval("fire Sample/Later"));
@@ -185,17 +178,10 @@ public class FrameworkJobsTests
         _host.Line("fire UIPanel/ShowBandaidPanel");
         Assert.False(Logged(n, "No ripped clothes to mend"));
         Assert.NotNull(GameObject.Find("BandaidPanel"));
-    }
 
-    /// <summary>
-    /// J44, the other commands and handlers: "Sample/Commands" plays a sound (Audio), sets an
-    /// animator bool (Animator), moves an object over a second (Movement) and adds a scene
-    /// (Scene); "Sample/Timers" runs a delayed handler once and a timed handler again and again.
-    /// </summary>
-    [Fact]
-    public void J44_MoreCommandsAndHandlers()
-    {
-        NewGame();
+        // "Sample/Commands" plays a sound (Audio), sets an animator bool (Animator), moves an object over a
+        // second (Movement) and adds a scene (Scene); "Sample/Timers" runs a delayed handler once and a timed
+        // handler again and again.
         var mover = GameObject.Find("SampleMover").transform;
         Assert.False(SceneService.IsSceneLoaded("Locations/Workroom"));
         Assert.Equal(string.Empty, GConsole.Eval("fire Sample/Commands"));
@@ -207,7 +193,7 @@ public class FrameworkJobsTests
         Assert.True(SceneService.IsSceneLoaded("Locations/Workroom"));
         Assert.Equal(new Vector3(100f, 0f, 0f), mover.position);
 
-        int n = _host.Log.Count;
+        n = _host.Log.Count;
         Assert.Equal(string.Empty, GConsole.Eval("fire Sample/Timers"));
         _host.RunFor(0.3f);
         Assert.False(Logged(n, "handler ran"));

@@ -111,7 +111,7 @@ public class TimeTests
     /// J7: the day's mandatories are queued in order and nothing runs while the opening dialogue
     /// is on; once it is over, an activity's cost moves the minor period, one that would leave no
     /// time for the mandatory is refused, the mandatory itself fills the period and the next major
-    /// period follows with its mandatory, queued once. (Promises: PromisesAreKeptOrBrokenOnce.)
+    /// period follows with its mandatory, queued once. Promises are kept or broken once.
     /// </summary>
     [Fact]
     public void J7_ScheduleRunsActivitiesWithinTheirTime()
@@ -134,19 +134,13 @@ public class TimeTests
         Assert.Equal("Afternoon", host.Line("get PeriodOfDay"));
         Assert.Equal("1", host.Line("get MinorPeriod"));
         Assert.Equal("Current mandatory tasks : \tPlayWithBall\n", host.Line("listmandatory"));
-    }
 
-    /// <summary>
-    /// A promise made with "add promise" is kept by running its activity, and is then not reported
-    /// broken when its time is up; a promise not kept is reported broken once when its days are
-    /// over. A promise for something that is not an activity is not made.
-    /// </summary>
-    [Fact]
-    public void PromisesAreKeptOrBrokenOnce()
-    {
-        var host = NewGame("Karin");
+        // A promise made with "add promise" is kept by running its activity, and is then not reported broken when
+        // its time is up; a promise not kept is reported broken once when its days are over. A promise for
+        // something that is not an activity is not made.
+        host.Line("nextday");
         PlayDialogue(host);
-        int logged = host.Log.Count;
+        logged = host.Log.Count;
         host.Line("add promise PlayWithBall");
         host.Line("add promise Fish");
         host.Line("add promise Nothing");
