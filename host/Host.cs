@@ -189,8 +189,10 @@ namespace LantaroHost
             if (parts.Length > 1)
             {
                 var slider = target.GetComponent<UnityEngine.UI.Slider>();
-                if (slider == null) return "'" + parts[0] + "' is no slider";
-                slider.value = float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+                float value;
+                if (slider == null || !float.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value))
+                    return "'" + parts[0] + "' is no slider to set to '" + parts[1] + "'";
+                slider.value = value;
                 return parts[0] + " = " + slider.value.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
             Input.FeedMousePosition(ScreenPoint(target, 0.05f, 0.9f));
