@@ -215,7 +215,7 @@ namespace LantaroHost
             return null;
         }
 
-        /// <summary>What the screen shows of the active object of that name: it and its active children (not those faded out), with their texts.</summary>
+        /// <summary>What the screen shows of the active object of that name: it and its active children (not those faded out), with their pictures and texts.</summary>
         public string Look(string name)
         {
             var target = GameObject.Find(name);
@@ -229,7 +229,9 @@ namespace LantaroHost
         {
             var text = t.GetComponent<UnityEngine.UI.Text>();
             var tmp = t.GetComponent<TMPro.TMP_Text>();
+            var image = t.GetComponent<UnityEngine.UI.Image>();
             string shown = text != null ? text.text : tmp != null ? tmp.text : null;
+            if (image != null && image.enabled && image.sprite != null) shown = "[" + image.sprite.name + "]" + (string.IsNullOrEmpty(shown) ? "" : " " + shown);
             lines.Add(indent + t.name + (string.IsNullOrEmpty(shown) ? "" : ": " + shown));
             foreach (Transform child in t)
             {

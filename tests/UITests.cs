@@ -153,7 +153,7 @@ public class UITests
         host.Line("goto Workroom");
         Assert.StartsWith("No active object", host.Line("look Flowers"));
         host.Line("add item Flowers");
-        Assert.Equal("Flowers", host.Line("look Flowers"));
+        Assert.Equal("Flowers: [Flowers]", host.Line("look Flowers"));
         host.Line("click DocumentButton");
         Assert.DoesNotContain("WritingPanel", host.Line("look CloseUp"));
         host.Line("click RespondButton");

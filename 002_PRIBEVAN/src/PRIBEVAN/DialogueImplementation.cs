@@ -478,8 +478,9 @@ namespace PRIBEVAN {
                     for (int i = 1; i < tokens.Length; i++)
                     {
                         // A leading $ is removed from arguments, so "$gold" reaches the executor
-                        // as "gold". An empty token comes from two spaces in a row.
-                        if (tokens[i].StartsWith("$"))
+                        // as "gold". An empty token, from two spaces in a row, would fail this
+                        // index.
+                        if (tokens[i][0] == '$')
                         {
                             tokens[i] = tokens[i].Substring(1);
                         }
@@ -538,7 +539,7 @@ namespace PRIBEVAN {
                     bool isWaitingExecutor = (am != null);
                     for (int i = 1; i < tokens.Length; i++)
                     {
-                        if (tokens[i].StartsWith("$"))
+                        if (tokens[i][0] == '$')
                         {
                             tokens[i] = tokens[i].Substring(1);
                         }
