@@ -267,7 +267,10 @@ public abstract class BaseIndicator : ManagedBehaviour
             return;
         }
 
-        SetupTweenSequence();
+        if (_tweenSequence == null)
+        {
+            SetupTweenSequence();
+        }
         _tweenSequence.Play();
     }
 
