@@ -52,6 +52,7 @@ public class CalendarHandler : MonoBehaviour
         foreach (var day in calendarDays)
         {
             day.GetComponent<CalendarCell>().ClearAll();
+            day.GetComponent<Button>().enabled = false;
         }
     }
 
