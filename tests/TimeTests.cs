@@ -62,8 +62,10 @@ public class TimeTests
         Assert.Equal("EveningSky", wired.TimePeriodImage.sprite.name);
         Assert.Equal(0.75f, wired.secundaryOverly.fillAmount, 3);
 
+        Assert.Equal(2, Clock().TimeUnitImages_Unused.Count(image => image.enabled));
         Assert.Equal("Changing to day 2", host.Line("nextday"));
         Assert.Equal("Morning", host.Line("get PeriodOfDay"));
+        Assert.Equal(3, Clock().TimeUnitImages_Unused.Count(image => image.enabled));
         Assert.Equal("Changing to day 4", host.Line("nextday"));
         Assert.Equal("Sunday", host.Line("get NamedDay"));
         Assert.Equal(1, Fired(host, "GlobalEvent/Time/Sunday", logged));

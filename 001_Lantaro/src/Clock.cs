@@ -153,12 +153,14 @@ public class Clock : ManagedBehaviour
     public void OutOfTimeTriggered()
     {
         #region Check Tween Playing State
-        // A sequence that is still playing is extended rather than replaced, so the warning queues
-        // after the running animation.
-        if (!_tweenSequence.IsPlaying())
+        // A sequence that is still playing is forced to its end state before the warning starts
+        // in a new sequence.
+        if (_tweenSequence.IsPlaying())
         {
-            _tweenSequence = DOTween.Sequence();
+            _tweenSequence.Complete(true);
         }
+
+        _tweenSequence = DOTween.Sequence();
         #endregion
 
         switch (_currentMajorPeriod)
@@ -335,11 +337,13 @@ public class Clock : ManagedBehaviour
 
         if (_tweenSequence != null)
         {
-            if(!_tweenSequence.IsPlaying())
+            if(_tweenSequence.IsPlaying())
             {
-                _tweenSequence = DOTween.Sequence();
+                _tweenSequence.Complete(true);
             }
         }
+
+        _tweenSequence = DOTween.Sequence();
 
         #endregion
 
@@ -392,7 +396,11 @@ public class Clock : ManagedBehaviour
         PeriodIconImageTween.sprite = GetCorrectIconForCurrentPeriod(PeriodIconSprites);
         // Unused-ball sprites are swapped inside the sequence, after the spend animation, so the
         // old balls do not change sprite mid-animation.
-        _tweenSequence.AppendCallback(() => AssignImagesCorrectIconForCurrentPeriod(TimeUnitSprites_Unused, TimeUnitImages_Unused));
+        _tweenSequence.AppendCallback(() =>
+        {
+            AssignImagesCorrectIconForCurrentPeriod(TimeUnitSprites_Unused, TimeUnitImages_Unused);
+            UpdateGraphicsForMajorPeriod();
+        });
 
         Tweener iconAppear = PeriodIconImageTween.DOFade(1.0f, 0.5f);
         _tweenSequence.Append(iconAppear);
@@ -449,6 +457,7 @@ public class Clock : ManagedBehaviour
     private void OnDaychanged()
     {
         UpdateCurrentPeriodValues();
+        UpdateGraphicsForMajorPeriod();
         UpdateSprites();
 
         switch (_currentMajorPeriod)
