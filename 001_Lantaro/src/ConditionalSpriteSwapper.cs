@@ -115,6 +115,14 @@ public class ConditionalSpriteSwapper : CommandBehaviour
         EvaluateConditions();
     }
 
+    void OnDestroy()
+    {
+        if (_automaticExecution)
+        {
+            GlobalProperties.Deregister(_propertyName, OnPropertyUpdated);
+        }
+    }
+
     /// <summary>
     /// Entries are tested in list order and the loop stops at the first match, so put the most
     /// specific values first. If none match, the current sprite is left unchanged.
