@@ -519,9 +519,9 @@ public class LAppModelProxy : PRIBEVAN.Service<LAppModelProxy>
         {
             TryEquipUnequipClothing(outfitSettings.SeasonalClothing[previousSeason], false);
         }
-        else if (!string.IsNullOrEmpty(_currentOutfitName) && _currentOutfitName != outfitName)
+        if (!string.IsNullOrEmpty(_currentOutfitName) && _currentOutfitName != outfitName)
         {
-            TryEquipUnequipClothing(_currentOutfit.SeasonalClothing[_currentSeasonOutfit], false);
+            TryEquipUnequipClothing(_currentOutfit.SeasonalClothing[previousSeason], false);
         }
 
         TryEquipUnequipClothing(outfitSettings.SeasonalClothing[_currentSeasonOutfit], equip);
