@@ -138,16 +138,16 @@ namespace Lantaro.MyChild
 				case DiaryFlipMode.Forwards:
 				while (_book.Index < PageToFlipTo)
 				{
-					// Each flip starts without waiting for it to finish, so TimeBetweenPages
-					// should not be shorter than PageFlipTime or animations overlap.
-					StartCoroutine(FlipForwards(xc, xl, h, frameTime, dx));
+					// Each flip finishes before the pause begins, so animations never overlap
+					// whatever TimeBetweenPages is.
+					yield return StartCoroutine(FlipForwards(xc, xl, h, frameTime, dx));
 					yield return new WaitForSeconds(TimeBetweenPages);
 				}
 				break;
 				case DiaryFlipMode.Backwards:
 				while (_book.Index > PageToFlipTo)
 				{
-					StartCoroutine(FlipBackwards(xc, xl, h, frameTime, dx));
+					yield return StartCoroutine(FlipBackwards(xc, xl, h, frameTime, dx));
 					yield return new WaitForSeconds(TimeBetweenPages);
 				}
 				break;
