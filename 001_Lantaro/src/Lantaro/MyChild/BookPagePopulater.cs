@@ -141,7 +141,7 @@ namespace Lantaro.MyChild
             }
             else
             {
-                PRIBEVAN.Log.Error("Trying to find resource to invalid gameitem to be shown in book. Looking for item of type " + gi.ItemType);
+                PRIBEVAN.Log.Error("Trying to find resource to invalid gameitem to be shown in book. Looking for item of type " + (gi != null ? gi.ItemType.ToString() : "none, no item named " + gameItemName));
                 return;
             }
             // Resources.Load returns null for a path that does not exist, which leaves the sprite
