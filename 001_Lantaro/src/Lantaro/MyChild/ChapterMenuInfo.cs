@@ -30,6 +30,12 @@ namespace Lantaro.MyChild
 
         private void LanguageUpdated()
         {
+            // A destroyed menu stops listening instead of updating its texts.
+            if (this == null)
+            {
+                LocalisationService.Instance.OnLanguageUpdated.RemoveListener(LanguageUpdated);
+                return;
+            }
             UpdateButton();
             UpdateCalendar();
         }
