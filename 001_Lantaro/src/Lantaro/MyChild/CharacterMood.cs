@@ -635,7 +635,7 @@ namespace Lantaro.MyChild
             {
                 // For label names, a trait matches by its label, whether or not it is applied. A
                 // plain name also requires the trait to be applied.
-                Trait foundTrait = _activeTraits.Find(trait => trait.Name.Equals(StringComparison.OrdinalIgnoreCase) && trait.HasLabel(traitName, StringComparison.InvariantCultureIgnoreCase));
+                Trait foundTrait = _activeTraits.Find(trait => trait.Name.Equals(traitName, StringComparison.OrdinalIgnoreCase) || trait.HasLabel(traitName, StringComparison.InvariantCultureIgnoreCase));
 
                 return foundTrait != null; 
             }
@@ -1009,7 +1009,7 @@ namespace Lantaro.MyChild
 
         public override void Entered()
         {
-            base.Exited();
+            base.Entered();
             gameObject.SetActive(true);
 
             GlobalProperties.Set(PropertyName, true);
