@@ -46,6 +46,7 @@ public class ChildTests
         host.Line("drag ChildHead");
         Assert.Equal(comfort + 4 * CharacterState.MicroIncrementOfComfortForTouchEvents, GlobalProperties.Get<float>("Comfort"), 3);
         Assert.Contains(host.Log, line => line.StartsWith("Live2D: motion RUFFLE"));
+        Assert.Contains(host.Log, line => line.Contains("invoked event 'GlobalEvent/Live2D/RuffleHair'"));
 
         // A tap on the head does not tickle; a child traumatised by tickling refuses (its "WhenTickleNo" prompt)
         // and gains no comfort; a child in bed is tapped as the "TapBoy" activity, which the day's mandatory

@@ -73,8 +73,7 @@ namespace Lantaro.MyChild
         }
         
         /// <summary>
-        /// Routes input by kind. EndDrag does nothing here, so OnEndDrag is never reached from this
-        /// method.
+        /// Routes input by kind.
         /// </summary>
         public virtual void OnBodyTouched(Partner.BodyPart bodyPart, Partner.BodyInputType bodyInputType)
         {
@@ -96,6 +95,11 @@ namespace Lantaro.MyChild
                     OnDrag(bodyPart);
                     break;
                 case Partner.BodyInputType.EndDrag:
+                    // A drag refused at its start does not end in a ruffle.
+                    if (GlobalProperties.Get<bool>("TraumatizedForTickle"))
+                        break;
+
+                    OnEndDrag(bodyPart);
                     break;
                 case Partner.BodyInputType.Click:
                     OnClicked(bodyPart);
