@@ -261,7 +261,7 @@ namespace Lantaro.MyChild
 
             }
 
-            if (mandatoryCost > periodCost && eventCost > 0)
+            if (mandatoryCost > periodCost)
             {
                 Validate_AddError($"DayConfig {_dayConfigValidating.Name} is invalid due to period {majorPeriodRule.MajorPeriod} has cost of {majorPeriodRule.NumMinorPeriods} while mandatory cost is calculated at {mandatoryCost}" + (eventCost > 0 ? $" ({eventCost} which comes from dialogue)" : string.Empty));
             }
