@@ -35,6 +35,7 @@ public class StoryTests
         var host = NewGame(folder: folder);
         host.Line("changeday 2");
         host.Line("set Hopeful 40.5");
+        Assert.Equal("Hopeful", host.Line("get Parenting"));
         host.Line("set Ch1WarnStrangeWords true");
         EndDay(host);
 

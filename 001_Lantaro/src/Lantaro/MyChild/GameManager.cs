@@ -117,7 +117,7 @@ namespace Lantaro.MyChild
 																				(args) => args[1].EqualsInvariantLower("Motion") && Live2DController.AreMotionsQueued,
 																				4, 5));
 					settings.MacroSettings.AddMacroExecutor(new MacroExecutor("ignore", args => { }, 1));
-					settings.MacroSettings.AddMacroExecutor(new MacroExecutor("remove", Macro.MultiPurpose.Remove, 2, 3));
+					settings.MacroSettings.AddMacroExecutor(new MacroExecutor("remove", Macro.MultiPurpose.Remove, 3, 4));
 					settings.MacroSettings.AddMacroExecutor(new MacroExecutor("lock", Macro.Navigation.Lock, 2));
 					settings.MacroSettings.AddMacroExecutor(new MacroExecutor("goto", Macro.Navigation.GoTo, 2));
 					settings.MacroSettings.AddMacroExecutor(new MacroExecutor("unlock", Macro.Navigation.Unlock, 2));
@@ -265,6 +265,10 @@ namespace Lantaro.MyChild
 				GlobalProperties.Set("Open", 0f, true);
 				GlobalProperties.Set("Hopeful", 0f, true);
 			}
+
+			GlobalProperties.Register("Authoritative", RegisterOnParentingStrengthChange);
+			GlobalProperties.Register("Open", RegisterOnParentingStrengthChange);
+			GlobalProperties.Register("Hopeful", RegisterOnParentingStrengthChange);
 
 			GlobalProperties.Register("Place", OnPlaceChanged);
 			// Resets the child to the living room on every load, before the handler is registered.
