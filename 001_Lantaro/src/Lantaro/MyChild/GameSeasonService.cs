@@ -69,6 +69,7 @@ namespace Lantaro.MyChild
             base.PostGameReset();
             _initialized = false;
             _gameSeasons = null;
+            _currentSeason = null;
         }
 
         /// <summary>
