@@ -57,20 +57,22 @@ namespace Lantaro.MyChild
 				Owner.SetActive(true);
 			}
 
-			// The instant path changes only interaction flags, not alpha, and calls neither
-			// onComplete nor the completion callback.
+			// The instant path sets alpha and interaction flags at once, then calls onComplete
+			// and the completion callback.
 			if (FadeTime == 0f)
 			{
+				canvasGroup.alpha = 1f;
 				canvasGroup.interactable = true;
 				canvasGroup.blocksRaycasts = WasBlockingRaycasts;
+				onComplete?.Invoke();
+				((AbstractUIElement)Behaviour).OnEnabledCompleted();
 				yield break;
 			}
 			
 			while (canvasGroup.alpha < 1f)
 			{
-				// FadeTime acts as a rate per second: 2 gives a full fade in about half a second,
-				// 0.5 in about two.
-				var increaseBy = FadeTime * Time.smoothDeltaTime;
+				// FadeTime is the duration in seconds of a full fade from 0 to 1.
+				var increaseBy = Time.smoothDeltaTime / FadeTime;
 				canvasGroup.alpha = canvasGroup.alpha.IncrementUntil(increaseBy, 1f);
 				yield return null;
 			}
@@ -94,14 +96,17 @@ namespace Lantaro.MyChild
 
 			if (FadeTime == 0f)
 			{
+				canvasGroup.alpha = 0f;
 				canvasGroup.interactable = false;
 				canvasGroup.blocksRaycasts = false;
+				onComplete?.Invoke();
+				((AbstractUIElement)Behaviour).OnDisabledCompleted();
 				yield break;
 			}
 			
 			while (canvasGroup.alpha > 0f)
 			{
-				var decreaseBy = FadeTime * Time.smoothDeltaTime;
+				var decreaseBy = Time.smoothDeltaTime / FadeTime;
 				canvasGroup.alpha = canvasGroup.alpha.DecrementUntil(decreaseBy, 0f);
 				yield return null;
 			}
