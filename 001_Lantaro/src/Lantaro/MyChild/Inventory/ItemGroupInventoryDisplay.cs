@@ -18,10 +18,10 @@ namespace Lantaro.MyChild.Inventory
             // At least one page, so the wrap in NextInternal and PreviousInternal has a target.
             _maxPages = Mathf.Max(_maxPages, 1);
 
-            // Example: with 4 slots and 3 items, page 1 already reaches past the end (4 > 3), so
+            // Example: with 4 slots and 3 items, page 1 already reaches the end (4 >= 3), so
             // Next is disabled. This toggles the Button component, while ButtonNextState toggles
             // its GameObject.
-            if (_loopDisplay == false && (_currentPage * DisplayCount) > ItemCount && _nextButton != null)
+            if (_loopDisplay == false && (_currentPage * DisplayCount) >= ItemCount && _nextButton != null)
             {
                 _nextButton.enabled = false;
             }
@@ -93,7 +93,7 @@ namespace Lantaro.MyChild.Inventory
             // Example: page 3 with 4 slots starts at Index 8.
             Index = (_currentPage - 1) * DisplayCount;
 
-            if (_loopDisplay == false && (_currentPage * DisplayCount) > ItemCount && _nextButton != null)
+            if (_loopDisplay == false && (_currentPage * DisplayCount) >= ItemCount && _nextButton != null)
             {
                 _nextButton.enabled = false;
             }
