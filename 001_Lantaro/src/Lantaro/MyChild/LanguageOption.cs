@@ -98,6 +98,7 @@ namespace Lantaro.MyChild
 
         void OnDestroy()
         {
+            Singleton<LocalisationService>.Instance.OnLanguageUpdated.RemoveListener(OnLanguageUpdated);
             Resources.UnloadAsset(_flagImage.sprite);
             _flagImage.sprite = null;
         }
