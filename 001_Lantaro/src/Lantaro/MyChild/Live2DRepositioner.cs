@@ -82,7 +82,7 @@ namespace Lantaro.MyChild
 		public void ChangedScreen(string sceneName)
 		{
 			// A mismatch is only logged; the search below still uses the saved Place property.
-			Log.ErrorIf("Live2D", (!CurrentSceneName.Equals(sceneName)), string.Format("Scene name '{0}' is not saved to property, since saved value is: {1}", sceneName, CurrentSceneName), gameObject);
+			Log.ErrorIf("Live2D", (!string.Equals(CurrentSceneName, sceneName)), string.Format("Scene name '{0}' is not saved to property, since saved value is: {1}", sceneName, CurrentSceneName), gameObject);
 
 			FindPanel(RepositionFrom.Navigation);
 		}
