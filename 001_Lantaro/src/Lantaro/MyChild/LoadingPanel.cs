@@ -29,7 +29,7 @@ namespace Lantaro.MyChild
 
         protected override void OnEnabling()
         {
-            base.OnEnabled();
+            base.OnEnabling();
 
             Log.Error("Enabling Loading panel");
         }
