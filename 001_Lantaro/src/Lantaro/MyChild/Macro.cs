@@ -170,7 +170,7 @@ namespace Lantaro.MyChild
 										cleanProperties[ keys[ cleanKey ] ] -= deltaVal;
 										dirtiness -= deltaVal;
 									} else {
-										var remainingVal = deltaVal - cleanProperties[ keys[ cleanKey ] ];
+										var remainingVal = Mathf.Min( deltaVal, cleanProperties[ keys[ cleanKey ] ] );
 										cleanProperties[ keys[ cleanKey ] ] -= remainingVal;
 										dirtiness -= remainingVal;
 									}
@@ -385,9 +385,13 @@ namespace Lantaro.MyChild
 					Log.Error ( "Major macro had no parameter" );
 					return;
 				}
-				// Enum.Parse ignores case here, so "Morning" and "morning" both match. It throws
-				// on a name that is not in the enum.
-				var target = Enum.Parse ( typeof( GameTime.TimeOfDayPeriod ), args[ 1 ] , true);
+				// Enum.Parse ignores case here, so "Morning" and "morning" both match. A name
+				// that is not in the enum is logged.
+				object target = null;
+				try {
+					target = Enum.Parse ( typeof( GameTime.TimeOfDayPeriod ), args[ 1 ] , true);
+				} catch ( Exception ) {
+				}
 				if ( target is GameTime.TimeOfDayPeriod ) {
 					GameTimeService.Instance.UpdatePeriod ( (GameTime.TimeOfDayPeriod)target);
 				} else {
@@ -708,7 +712,7 @@ namespace Lantaro.MyChild
 				var navigation = GameRules<MyChildRules>.Get<INavigation>(name, false);
 				var myChildNavigation = navigation as Lantaro.MyChild.Navigation;
 				if (myChildNavigation == null) {
-					Log.Error( "Navigation", "Can't run UnlockOnly on navigation of type " + navigation.GetType().Name);
+					Log.Error( "Navigation", "Can't run UnlockOnly on navigation of type " + ( navigation == null ? "null (" + name + " not found)" : navigation.GetType().Name ));
 					return;
 				}
 				myChildNavigation.UnlockOnly();
@@ -819,6 +823,11 @@ namespace Lantaro.MyChild
 			public static void Toggle ( string[] args) {
 				var name = args[1];
 				var panel = Game.Find<AbstractNamedPanel>(name);
+				if (panel == null)
+				{
+					Log.Error("Macro", "No Panel named '" + name + "' found");
+					return;
+				}
 				panel.ToggleEnabled();
 			}
 		}
