@@ -27,6 +27,7 @@ namespace Lantaro.MyChild.Model
         {
             // For example, day 10 with an offset of 3 gives 13.
             int calendarRuleDayCounts = GameTimeService.Instance.Day + DayIncrementer;
+            GameTimeService.Instance.UpdateDate(calendarRuleDayCounts);
             Log.Error("Day Event Fired - Changing day to: " + calendarRuleDayCounts, this.InvokingBehaviour);
             return true;
         }
