@@ -71,6 +71,7 @@ namespace Lantaro.MyChild.Model
                 foreach (string requiredItem in _requiredItems)
                 {
                     GameItem item = sortedItems.Find(t => t.Name == requiredItem);
+                    if (item == null) continue;
                     sortedItems.Remove(item);
                     sortedItems.Insert(0, item);
                 }
@@ -94,7 +95,7 @@ namespace Lantaro.MyChild.Model
             {
                 GameItem gameItem = _items.Find(t => t.Name == item);
 
-                if (gameItem.ItemType == type)
+                if (gameItem != null && gameItem.ItemType == type)
                 {
                     items.Add(gameItem);
                 }
@@ -468,7 +469,9 @@ namespace Lantaro.MyChild.Model
             base.OnPostProcess();
             // The copy is needed because OverrideInventory first clears _itemCount itself. Passing
             // it directly would rebuild from an empty dictionary.
+            List<string> requiredItems = new List<string>(_requiredItems);
             OverrideInventory(new Dictionary<string, int>(_itemCount));
+            _requiredItems.AddRange(requiredItems);
         }
 
         // The given collections are stored by reference. _items and _markedForRemoval stay null
