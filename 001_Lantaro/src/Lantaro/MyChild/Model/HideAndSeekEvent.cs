@@ -27,7 +27,6 @@ namespace Lantaro.MyChild.Model
                 // always valid while the list is not empty.
                 int rando = UnityEngine.Random.Range(0, test.Count);
                 string hideAndSeekNav = test[rando];
-                hideAndSeekNav = "LivingRoom";
                 Log.Error("Firing hide and seek");
                 AbstractGameProperties<GlobalProperties>.Set("HideAndSeekNavigation", hideAndSeekNav);
                 GameEventService.FireASAP("ActivityDialogue@HideAndSeekStart", Singleton<GameEventService>.Instance, null);
