@@ -17,7 +17,10 @@ namespace Lantaro.MyChild.Model
 
 		protected override void RunInternal()
 		{
-			var live2DModel = Singleton<Live2DManager>.Instance.Live2DController.GetModel();
+			var manager = Singleton<Live2DManager>.Instance;
+			if (manager == null || manager.Live2DController == null)
+				return;
+			var live2DModel = manager.Live2DController.GetModel();
 			
 			// Unknown parameter names are skipped without a message.
 			if (!Live2DDictionaryMapping.Live2DParameterDictionary.ContainsKey(_paramName))
