@@ -31,6 +31,7 @@ namespace Lantaro.MyChild.Model
 		protected override IEnumerator ActivityCoroutine()
 		{
 			var touchPos = Vector2.zero;
+			var hitAny = false;
 			if (_targetsHit == null)
 				_targetsHit = new List<GameObject>();
 			while (true)
@@ -58,6 +59,7 @@ namespace Lantaro.MyChild.Model
 						touchPos))
 					{
 						_targetsHit.Add(target.gameobject);
+						hitAny = true;
 						if (target.commandBehaviour != null)
 							target.commandBehaviour.Run();
 
@@ -65,8 +67,9 @@ namespace Lantaro.MyChild.Model
 					}
 				}
 
-				// The failed commands run after every release, even when a target was hit.
-				ExecuteFailedProcCommands();
+				// The failed commands run only when the release hit no new target.
+				if (!hitAny)
+					ExecuteFailedProcCommands();
 				break;
 			}
 
