@@ -74,7 +74,7 @@ namespace Lantaro.MyChild.Model
                 if(OnComplete == null)
                     PRIBEVAN.Log.Error("Progress", $"ProgressTracker has no OnComplete");
 #endif
-                OnComplete();
+                OnComplete?.Invoke();
             }
         }
 
