@@ -161,6 +161,7 @@ namespace Lantaro.MyChild
             if (_navigation == null)
                 _navigation = GameRules<MyChildRules>.GetAs<INavigation, Navigation>(_activity.Navigation, true);
             _sceneName = _navigation.SceneName;
+            RemoveNavigationListeners();
             _navigation.OnLock.AddListener(OnNavigationLock);
             _navigation.OnUnlock.AddListener(OnNavigationUnlock);
             // The starting state comes from the current lock state; the lock and unlock events
@@ -187,6 +188,11 @@ namespace Lantaro.MyChild
         private void OnNavigationUnlock(INavigation arg0)
         {
             _panel.CanvasGroup.interactable = true;
+        }
+        private void RemoveNavigationListeners()
+        {
+            _navigation.OnLock.RemoveListener(OnNavigationLock);
+            _navigation.OnUnlock.RemoveListener(OnNavigationUnlock);
         }
 
         public void OnClick()
