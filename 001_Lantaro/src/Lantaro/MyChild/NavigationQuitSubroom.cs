@@ -48,6 +48,11 @@ namespace Lantaro.MyChild
 			OnPlaceUpdated(GlobalProperties.Instance["Place"]);
 		}
 
+		private void OnDestroy()
+		{
+			GlobalProperties.Deregister("Place", OnPlaceUpdated);
+		}
+
 		private void OnPlaceUpdated(GameProperty placeProperty)
 		{
 			var scenename = placeProperty.Get<string>();
