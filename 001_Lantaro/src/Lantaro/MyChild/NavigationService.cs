@@ -98,6 +98,7 @@ namespace Lantaro.MyChild
         /// <returns></returns>
         public bool CurrentPathBeginsAtNavigation( Navigation nav )
         {
+            if ( _currentPath.IsNullOrEmpty() ) { return false; }
             return _currentPath.First().area.SceneName == nav.SceneName;
         }
 
