@@ -160,6 +160,7 @@ namespace Lantaro.MyChild
 
             string iconName = newNotificationRule.Icon;
 
+            noteIcon.canvasGroup.alpha = 1;
 
             // The button goes back to its default icon straight away, before any glow pulse,
             // whatever happens to the named icon.
