@@ -172,9 +172,13 @@ namespace Lantaro.MyChild
             return Priority.CompareTo(other.Priority);
         }
 
+        public override List<LocaliseableText> GetTextsForLocalising()
+        {
+            return GeTextsForLocalising();
+        }
+
         /// <summary>
-        /// Not an override of GetTextsForLocalising, so calls through PageRule get the base class's
-        /// empty list.
+        /// Returns the summary text for localising; GetTextsForLocalising forwards here.
         /// </summary>
         public List<LocaliseableText> GeTextsForLocalising()
         {
