@@ -2137,6 +2137,7 @@ public class ActivityService : Service<ActivityService>
         var matchingPromise = _currentPromisActivities.SingleOrDefault(x => x.PromisedActivity.Name == promise);
         if (matchingPromise != null)
         {
+            matchingPromise.duration.expiredCallback = null;
             _currentPromisActivities.Remove(matchingPromise);
         }
     }

@@ -37,6 +37,10 @@ namespace Lantaro.MyChild
 
 		public void Init()
 		{
+			if (duration != null)
+			{
+				duration.expiredCallback = null;
+			}
 			duration = new GameDuration(days, numOfMajorPeriods);
 			duration.expiredCallback = ExpiredCallback;
 			_markForDelete = false;
@@ -49,8 +53,8 @@ namespace Lantaro.MyChild
 		}
 
 		/// <summary>
-		/// The guard stops a promise from being removed twice, since time-change events keep
-		/// arriving after expiry.
+		/// The guard stops a promise from being removed twice, in case time-change events
+		/// arrive after expiry.
 		/// </summary>
 		private void ExpiredCallback()
 		{
@@ -88,7 +92,7 @@ namespace Lantaro.MyChild
 			_numOfMajorPeriods = inNumOfMajorPeriods;
 			_startDayPromisse = GameTimeService.Instance.Day;
 
-			// Subscribes at construction; nothing shown removes the listener.
+			// Subscribes at construction; the listener is removed on expiry or when the callback is cleared.
 			GameTimeService.Instance.OnGameTimeChanged.AddListener(OnTimeChanged);
 		}
 
@@ -111,6 +115,12 @@ namespace Lantaro.MyChild
 
 		private void OnTimeChanged()
 		{
+			if (expiredCallback == null)
+			{
+				GameTimeService.Instance.OnGameTimeChanged.RemoveListener(OnTimeChanged);
+				return;
+			}
+
 			if (_numOfMajorPeriods > 0)
 			{
 				// Any later day ends a period-based promise, whatever the period.
@@ -118,6 +128,7 @@ namespace Lantaro.MyChild
 						GameTimeService.Instance.Day == _startDayPromisse &&
 						GameTimeService.Instance.PeriodOfDay >= _promiseEndTimeOfDayPeriod))
 				{
+					GameTimeService.Instance.OnGameTimeChanged.RemoveListener(OnTimeChanged);
 					expiredCallback();
 				}
 			}
@@ -125,6 +136,7 @@ namespace Lantaro.MyChild
 			{
 				if (GameTimeService.Instance.Day >= _promiseEndDayPeriod)
 				{
+					GameTimeService.Instance.OnGameTimeChanged.RemoveListener(OnTimeChanged);
 					expiredCallback();
 				}
 			}
