@@ -101,7 +101,8 @@ namespace Lantaro.MyChild
 			_spawnedGameItem = gameItem;
 			// Parented under this spot without keeping world position, so the prefab takes the
 			// spot's layout.
-			_spawnedGameObject = (Object.Instantiate(Resources.Load(prefabPath), base.RectTransform, false) as GameObject);
+			Object prefab = Resources.Load(prefabPath);
+			_spawnedGameObject = ((prefab != null) ? (Object.Instantiate(prefab, base.RectTransform, false) as GameObject) : null);
 			if (_spawnedGameObject == null)
 			{
 				Log.Error("SPAWN", $"Unable to spawn item {gameItem.Name} with prefab path {prefabPath} to spawnable placement {_name}");
