@@ -48,7 +48,7 @@ namespace Lantaro.MyChild.Utils
             macroValidators.Add("paramDirectly", new MacroExecutorValidator(Live2D.ParamDirectly, 3));
             macroValidators.Add("play", new MacroExecutorValidator(MultiPurpose.Play, 2, 3));
             macroValidators.Add("stop", new MacroExecutorValidator(MultiPurpose.Stop, 2, 3));
-            macroValidators.Add("remove", new MacroExecutorValidator(MultiPurpose.Remove, 2, 3));
+            macroValidators.Add("remove", new MacroExecutorValidator(MultiPurpose.Remove, 3, 4));
             macroValidators.Add("set", new MacroExecutorValidator(MultiPurpose.Set, 3));
             // Only reached when a dialogue "set" is renamed in IsValidMacro. Its 4 to 5 tokens
             // leave room for expressions such as "set $x += 1".
@@ -293,7 +293,7 @@ namespace Lantaro.MyChild.Utils
             public static bool Set(string[] tokens, ref string errorMessage)
             {
                 // Eat the first "set" that we use to delimit
-                if (tokens[0].EqualsInvariantLower("set"))
+                if (tokens[0].EqualsInvariantLower("set") || tokens[0].EqualsInvariantLower("set2"))
                 {
                     tokens = tokens.TakeFrom(1);
                 }
@@ -902,8 +902,8 @@ namespace Lantaro.MyChild.Utils
                 }
 
                 // Check if positional name is valid
-                string name = args[2];
-                bool spawnPositionalValid = GameRules<MyChildRules>.Contains<INavigation>(name);
+                string name = args.Length > 2 ? args[2] : string.Empty;
+                bool spawnPositionalValid = args.Length > 2 && GameRules<MyChildRules>.Contains<INavigation>(name);
 
                 GameItem item = GameRules<MyChildRules>.Get<GameItem>(args[1]);
                 List<string> navNames = new List<string>();
