@@ -1,3 +1,4 @@
+using System.Linq;
 using PRIBEVAN;
 using PRIBEVAN.Commands;
 using Lantaro.MyChild;
@@ -40,8 +41,8 @@ public class LetterHandler : WorkRoomHandler
 
     public override void UpdateShowing()
     {
-        // An empty documents inventory makes index 0 out of range.
-        GameItem gameItem = currentGameInventory.Items[currentIndex];
+        // An empty documents inventory yields no item and shows the blank view.
+        GameItem gameItem = currentGameInventory.Items.ElementAtOrDefault(currentIndex);
         DocumentItem doc = gameItem as DocumentItem;
 
         if (doc != null)
