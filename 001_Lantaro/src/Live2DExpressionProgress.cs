@@ -74,7 +74,7 @@ public class Live2DExpressionProgress : AbstractPanel, IProgressController {
             data.paramName = split[0];
             
             string[] values = split[1].Split(',');
-            float[] floatValues = System.Array.ConvertAll(values, float.Parse);
+            float[] floatValues = System.Array.ConvertAll(values, v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture));
             // Records the longest track, so shorter tracks can be padded to the same length.
             maxFrame = Mathf.Max(maxFrame, values.Length);
             data.frameData = floatValues.ToList();
