@@ -53,6 +53,12 @@ public class MailGraphicsController : ManagedBehaviour
         OnGameLoadedInternal();
     }
 
+    private void OnDestroy()
+    {
+        GameInventory mailInventory = GameRules<MyChildRules>.Get<GameInventory>("DocumentsInventory", false);
+        mailInventory?.Unregister(OnInventoryChanged);
+    }
+
     private void OnInventoryChanged()
     {
         GameInventory mailInventory = GameRules<MyChildRules>.Get<GameInventory>("DocumentsInventory", false);

@@ -198,6 +198,11 @@ namespace Lantaro.MyChild.Model
             _onInventoryUpdatedEvent.AddListener(action);
         }
 
+        public void Unregister(UnityAction action)
+        {
+            _onInventoryUpdatedEvent.RemoveListener(action);
+        }
+
         private void OnInventoryChanged()
         {
             _onInventoryUpdatedEvent.Invoke();
