@@ -197,7 +197,7 @@ public class ActivityService : Service<ActivityService>
         _macroSettings.AddMacroExecutor(new MacroExecutor("play", Macros.MultiPurpose.Play, 2, 4));
         _macroSettings.AddMacroExecutor(new MacroExecutor("fade", Macros.MultiPurpose.Fade, 3));
         _macroSettings.AddMacroExecutor(new MacroExecutor("stop", Macros.MultiPurpose.Stop, 2, 3));
-        _macroSettings.AddMacroExecutor(new MacroExecutor("remove", Macros.MultiPurpose.Remove, 2, 3));
+        _macroSettings.AddMacroExecutor(new MacroExecutor("remove", Macros.MultiPurpose.Remove, 3, 4));
         _macroSettings.AddMacroExecutor(new MacroExecutor("set", Macros.MultiPurpose.Set, 3));
         _macroSettings.AddMacroExecutor(new MacroExecutor("show", Macros.Panel.Show, 2));
         _macroSettings.AddMacroExecutor(new MacroExecutor("spawn", Macros.Spawn.SpawnItem, 3));
@@ -804,7 +804,7 @@ public class ActivityService : Service<ActivityService>
         if (awayState != AwayState.Available || interactionState != InteractionState.Normal || GlobalProperties.Get<string>("Place", null) == "Outside" || GlobalProperties.Get<string>("Place", null) == "OutsideStore")
         {
             string notification = null;
-            if (promptActivity.PromptDialogue.ContainsKey(activityTryingToRun))
+            if (promptActivity.PromptNotification.ContainsKey(activityTryingToRun))
             {
                 notification = promptActivity.PromptNotification[activityTryingToRun];
             }
