@@ -154,12 +154,12 @@ namespace PRIBEVAN.GameTime
 
         public bool Equals(GameTimeProperty other)
         {
-            return Equals(this, other);        
+            return other != null && Day == other.Day && Place == other.Place && PeriodOfDay == other.PeriodOfDay && MinorPeriod == other.MinorPeriod;
         }
 
         public bool Equals(IGameTimeProperty other)
         {
-            return Equals(this, other);
+            return other != null && Day == other.Day && Place == other.Place && PeriodOfDay == other.PeriodOfDay && MinorPeriod == other.MinorPeriod;
         }
 
         /// <summary>
