@@ -104,6 +104,11 @@ namespace PRIBEVAN
 			// first checked next frame.
 			for (var i = num - 1; i >= 0; --i)
 			{
+				if (i >= _callbacks.Count)
+				{
+					continue;
+				}
+
 				var startTime = _startTimes[i];
 				var timer = _timers[i];
 				var endTime = startTime + timer;
@@ -114,10 +119,10 @@ namespace PRIBEVAN
 				if (Time.time > endTime)
 				{
 					var callback = _callbacks[i];
-					callback();
-					// The callback runs before removal. If it removes or clears timers itself, the
-					// index i may no longer point at this entry.
+					// The entry is removed before the callback runs, so the callback may remove,
+					// clear or re-register timers freely.
 					RemoveTimerAt(i);
+					callback();
 				}
 			}
 		}
