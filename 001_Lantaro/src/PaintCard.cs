@@ -365,7 +365,7 @@ public class PaintCard : ManagedBehaviour
         int distanceInt = (int)distance;
         // A move shorter than one step gives 0 steps, so the loop draws nothing that frame.
         int steps = distanceInt / (int)RenderTextureQuality; //divides the distance to achieve smaller steps and better smootness on the strokes
-        Vector2 direction = (previousPosition - newPosition) / steps; //creates the direction to make the strokes
+        Vector2 direction = (newPosition - previousPosition) / steps; //creates the direction to make the strokes
         for (int i = 0; i < steps; i++)
         {
             Rect positionRect = new Rect
