@@ -54,9 +54,13 @@ public class ProducerListPanelControl : MonoBehaviour
     {
         if (this.gameObject.activeSelf)
         {
-            // Starts a tween toward local y 3700.67 each frame. rollSpeed is the duration in
+            // Starts a tween toward local y 3700.67 when none is playing. rollSpeed is the duration in
             // seconds, so a larger value scrolls more slowly.
-            gridLayoutPanel.DOLocalMoveY(3700.67f, rollSpeed);
+            if (!DOTween.IsTweening(gridLayoutPanel, true))
+            {
+                gridLayoutPanel.DOKill();
+                gridLayoutPanel.DOLocalMoveY(3700.67f, rollSpeed);
+            }
         }
         else
         {

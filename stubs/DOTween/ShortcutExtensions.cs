@@ -7,6 +7,11 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            return DOTween.Kill(target, complete);
+        }
+
         // ---- Transform ----
 
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
