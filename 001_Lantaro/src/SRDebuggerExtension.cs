@@ -148,7 +148,7 @@ public class SRDebuggerExtension : ManagedBehaviour
         }
         public void AddLive2DInfo(bool prettyPrint = false)
         {
-            AddEntry("Chosen child", () => GlobalProperties.Get<string>("ChosenCharacter").ToString(), Category_Live2D, false);
+            AddEntry("Chosen child", () => GlobalProperties.Get<string>("ChosenCharacter"), Category_Live2D, false);
             AddEntry("Child Away State", () => GlobalProperties.Get<AwayState>("ChildAwayState").ToString(), Category_Live2D, false);
             AddEntry("Interaction State", () => GlobalProperties.Get<InteractionState>("ChildInteractionState"), Category_Live2D, false);
             AddEntry("Motion", () => GlobalProperties.Get<Motion>("Motion"), Category_Live2D, false);

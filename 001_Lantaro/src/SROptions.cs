@@ -380,9 +380,9 @@ public class SROptions
     {
         get
         {
-            // Enum.Parse throws when "ChosenCharacter" is unset or is not a member name.
+            // Enum.Parse throws when "ChosenCharacter" is not a member name.
             return (Live2DOptions_Child) Enum.Parse(typeof (Live2DOptions_Child),
-                GlobalProperties.Get<string>("ChosenCharacter", null));
+                GlobalProperties.Get<string>("ChosenCharacter", null) ?? default(Live2DOptions_Child).ToString());
         }
         // The third argument to Set is passed as true here, unlike the other GlobalProperties.Set
         // calls.
