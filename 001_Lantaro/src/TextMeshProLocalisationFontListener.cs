@@ -83,6 +83,12 @@ public class TextMeshProLocalisationFontListener : ManagedBehaviour, ILocalisedU
         UpdateText();
     }
 
+    private void OnDestroy()
+    {
+        if (_isInitialised)
+            LocalisationService.Instance.OnLanguageUpdated.RemoveListener(LanguageUpdated);
+    }
+
     protected override void OnRegister()
     {
         Game.Register(this);
