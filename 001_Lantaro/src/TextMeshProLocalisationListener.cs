@@ -26,6 +26,11 @@ public class TextMeshProLocalisationListener : ManagedBehaviour, ILocalisedUI
         set
         {
             _localisationKey = value;
+            if (_isInitialised && !string.IsNullOrEmpty(value))
+            {
+                LocalisationService.Instance.OnLanguageUpdated.RemoveListener(LanguageUpdated);
+                LocalisationService.Instance.OnLanguageUpdated.AddListener(LanguageUpdated);
+            }
             // Deferred components wait for OnGameLoaded instead of refreshing on every key change.
             if (!_willInitialiseOnGameLoaded) UpdateText();
         }
@@ -78,8 +83,8 @@ public class TextMeshProLocalisationListener : ManagedBehaviour, ILocalisedUI
             Log.Warn("Localization", "Unable to find TextMeshPro component connected to " + name, this.gameObject);
             return;
         }
-        OriginalFontAsset = _textMesh.font;
-        OriginalBoldValue = (_textMesh.fontStyle & FontStyles.Bold);
+        OriginalFontAsset = _tmpText.font;
+        OriginalBoldValue = (_tmpText.fontStyle & FontStyles.Bold);
     }
 
     protected override void OnGameLoaded()
@@ -113,6 +118,12 @@ public class TextMeshProLocalisationListener : ManagedBehaviour, ILocalisedUI
         UpdateText();
     }
 
+    private void OnDestroy()
+    {
+        if (_isInitialised)
+            LocalisationService.Instance.OnLanguageUpdated.RemoveListener(LanguageUpdated);
+    }
+
     protected override void OnRegister()
     {
         Game.Register(this);
@@ -133,8 +144,8 @@ public class TextMeshProLocalisationListener : ManagedBehaviour, ILocalisedUI
             _tmpText.text = DialogueService.Instance.GetGameData(_originalText, LocalisationKey);
             LocalisationService.UpdateUI(this);
             
-            if (TextMeshGUI.font == null)
-                TextMeshGUI.font = OriginalFontAsset;
+            if (_tmpText.font == null)
+                _tmpText.font = OriginalFontAsset;
             
             // Raised only when _announceTextUpdated is set in the Inspector.
             if (_announceTextUpdated && OnTextUpdated != null)
