@@ -128,13 +128,13 @@ public class TweenDay2Day : AbstractTween
         PreviousDay.text = prevDate.Day.ToString();
 
         CurrentDay.text = date.Day.ToString();
-        // Day and month names are formatted in the current culture before being used as
-        // localisation keys, so the keys depend on that culture.
-        CurrentNamedDay.text = GetTranslatedTime(date.ToString("dddd"), TimeType.Day);
+        // Day and month names are formatted in the invariant culture before being used as
+        // localisation keys, so the keys do not depend on the device culture.
+        CurrentNamedDay.text = GetTranslatedTime(date.ToString("dddd", CultureInfo.InvariantCulture), TimeType.Day);
 
         var nextDate = date.AddDays(1);
         NextDay.text = nextDate.Day.ToString();
-        NextNamedDay.text = GetTranslatedTime(nextDate.ToString("dddd"), TimeType.Day);
+        NextNamedDay.text = GetTranslatedTime(nextDate.ToString("dddd", CultureInfo.InvariantCulture), TimeType.Day);
 
         // Four numbered slots cover the day before to two days ahead, giving the strip enough days
         // to scroll past.
@@ -157,8 +157,8 @@ public class TweenDay2Day : AbstractTween
     
     private void UpdateMonthDateValues(DateTime date)
     {
-        var currentMonthString = date.ToString("MMMM");
-        var nextMonthString = date.AddMonths(1).ToString("MMMM");
+        var currentMonthString = date.ToString("MMMM", CultureInfo.InvariantCulture);
+        var nextMonthString = date.AddMonths(1).ToString("MMMM", CultureInfo.InvariantCulture);
 		CurrentMonth.text = GetTranslatedTime(currentMonthString, TimeType.Month);
 		NextMonth.text = GetTranslatedTime(nextMonthString, TimeType.Month);
     }
