@@ -113,13 +113,13 @@ namespace Audio
                 if(_audioControllers == null)
                 {
                     // The type list is cached, but a failed search also caches an empty list.
-                    // Every later call then throws on index 0 instead of logging.
+                    // Every later call then logs the error again.
                     _audioControllers = typeof(IAudioController).GetAllDerivedClasses();
-                    if(_audioControllers.Count == 0)
-                    {
-                        Debug.LogError("No audio controllers could be found in the project");
-                        return null;
-                    }
+                }
+                if(_audioControllers.Count == 0)
+                {
+                    Debug.LogError("No audio controllers could be found in the project");
+                    return null;
                 }
 
                 // instantiate the controller
@@ -157,9 +157,11 @@ namespace Audio
         /// </summary>
         public void Shutdown()
         {
-            if (_controller != null)
+            var controller = _controller;
+            _controller = null;
+            if (controller != null)
             {
-                _controller.ShutdownAudio();
+                controller.ShutdownAudio();
             }
             Destroy();
         }
