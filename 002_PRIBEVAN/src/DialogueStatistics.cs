@@ -120,7 +120,7 @@ public class DialogueTreeStatistics
                 continue;
             }
 
-            Amounts[colour] = (int)node.Visits;
+            Amounts[colour] += (int)node.Visits;
 
             PRIBEVAN.Log.VisualLogs.AddOrUpdate(colour, colour + "Visits: " + node.Visits);
         }
