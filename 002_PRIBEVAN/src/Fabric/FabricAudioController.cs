@@ -36,6 +36,8 @@ namespace Fabric
         private string _lastPlayingMusicEvent;
         //Queued delay stop events allows us to stop an event after a defined time in the future. Events can only be queued once.
         private Dictionary<string, Coroutine> _queuedDelayedStopEvents = new Dictionary<string, Coroutine>(); //<EventName, Coroutine
+        //Pending fade-and-pause coroutines started by StopMusicEvent, keyed by music event name.
+        private Dictionary<string, Coroutine> _pendingMusicStops = new Dictionary<string, Coroutine>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>
         /// Returns the sorted friendly names. When the load yields nothing, the result is an empty
@@ -290,6 +292,12 @@ namespace Fabric
                     StopMusicEvent(_lastPlayingMusicEvent);
                 }
             }
+            Coroutine pendingStop;
+            if(_pendingMusicStops.TryGetValue(musicEvent, out pendingStop))
+            {
+                EventManager.Instance.StopCoroutine(pendingStop);
+                _pendingMusicStops.Remove(musicEvent);
+            }
             
             // PlaySound is followed by StopFadingOut to cancel any fade-out still running from an
             // earlier stop, so the track comes back at full level.
@@ -347,7 +355,12 @@ namespace Fabric
 
             // The coroutine runs on the EventManager MonoBehaviour because this controller is not
             // a component and cannot host coroutines.
-            EventManager.Instance.StartCoroutine(FadeOutAndStopAudioEvent(audioEvent));
+            Coroutine previousStop;
+            if(_pendingMusicStops.TryGetValue(audioEvent, out previousStop))
+            {
+                EventManager.Instance.StopCoroutine(previousStop);
+            }
+            _pendingMusicStops[audioEvent] = EventManager.Instance.StartCoroutine(FadeOutAndStopAudioEvent(audioEvent));
         }
         /// <summary>
         /// Fades out, waits one second, then pauses. The event is paused rather than stopped, so
@@ -362,6 +375,7 @@ namespace Fabric
             yield return new WaitForSeconds(1.0f);
             // Uses PauseEvent as the final stop, matching the other stop paths in this class.
             EventManager.Instance.PostEvent(Mapping[audioEvent], EventAction.PauseEvent);
+            _pendingMusicStops.Remove(audioEvent);
         }
 
         public void StopAudioEvent(string audioEvent)
