@@ -42,7 +42,7 @@ namespace Lantaro.MyChild
             Failed = false;
             _downloadTimeout = timeout;
             _hash = hash;
-            _useFallbackUrlIfPossible = true;
+            _useFallbackUrlIfPossible = useFallbackUrlIfPossible;
         }
 
 
@@ -239,7 +239,7 @@ namespace Lantaro.MyChild
                 return false;
             }
 
-            if (_downloadTimer < _downloadTimeout)
+            if (_downloadTimeout <= 0f || _downloadTimer < _downloadTimeout)
             {
                 return false;
             }
@@ -264,7 +264,7 @@ namespace Lantaro.MyChild
 
         private bool HasTimedOut()
         {
-            if (_useFallbackUrlIfPossible)
+            if (CanCreateFallbackUrl())
             {
                 return false;
             }
