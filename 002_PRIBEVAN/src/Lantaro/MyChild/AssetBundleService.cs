@@ -316,6 +316,8 @@ namespace Lantaro.MyChild {
             foreach (var dependency in dependencies)
             {
                 yield return DownloadBundleInternal(dependency, GetAssetBundleHash(dependency));
+                if (_userCancelledDownload)
+                    yield break;
                 
                 if (!_assetBundleDependencies.ContainsKey(bundleName))
                 {
@@ -345,6 +347,13 @@ namespace Lantaro.MyChild {
                     ++DownloadFilesCurrent;
                     yield break;
                 }
+
+                // a bundle with the same name must be unloaded before the new version can be loaded
+                var previousBundle = _loadedAssetBundles[bundleName];
+                _loadedAssetBundles.Remove(bundleName);
+                if (previousBundle.Value != null)
+                    previousBundle.Value.Unload(false);
+                foundPreviouslyLoadedAssetBundle = false;
             }
 
             _activeBundleLoader = new AssetBundleLoader(bundleName, false, bundleHash, 10f, true);
