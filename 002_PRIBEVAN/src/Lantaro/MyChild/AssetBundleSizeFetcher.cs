@@ -27,11 +27,14 @@ namespace Lantaro.MyChild {
             var url = AssetBundleUtilities.GetPath(bundleName);
             _fileSizeWebRequest = UnityWebRequest.Head(url);
             _fileSizeWebRequest.timeout = 2; // 2 seconds
+            var request = _fileSizeWebRequest;
 #if UNITY_2019
             yield return _fileSizeWebRequest.SendWebRequest();
 #else
             yield return _fileSizeWebRequest.Send();
 #endif
+            if (_fileSizeWebRequest != request)
+                yield break;
             if (_fileSizeWebRequest.isError)
             {
                 PRIBEVAN.Log.Error("AssetBundle", $"Error getting content length for file: {_fileSizeWebRequest.error}");
