@@ -313,6 +313,12 @@ namespace PRIBEVAN
 
         private void CompleteGoal(string goalName)
         {
+            CommandBehaviour completedGoal = Command.FindNamed(goalName, false);
+            if (completedGoal != null)
+            {
+                OnCompleted(completedGoal);
+            }
+
             if (Command.Count == 0)
             {
                 Complete();
@@ -328,6 +334,7 @@ namespace PRIBEVAN
             CommandBehaviour goalToComplete = Command.FindNamed(goalName, false);
             if (goalToComplete != null)
             {
+                int next = Command.FindIndex(goalToComplete) + 1;
                 OnCompleted(goalToComplete);
 
                 if (Command.Count == 0)
@@ -336,7 +343,15 @@ namespace PRIBEVAN
                     return;
                 }
 
-                InvokeCommand(goalToComplete, _lastTarget);
+                if (Command.FindIndex(goalToComplete) == -1)
+                {
+                    next--;
+                }
+
+                if (next < Command.Count)
+                {
+                    InvokeCommand(Command[next], _lastTarget);
+                }
             }
         }
 
@@ -381,7 +396,7 @@ namespace PRIBEVAN
 
         public bool IsComplete()
         {
-            return Command.Count != 0;
+            return Command.Count == 0;
         }
 
         private void SortGoals()
