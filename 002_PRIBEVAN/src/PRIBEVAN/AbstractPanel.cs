@@ -108,6 +108,9 @@ namespace PRIBEVAN
         /// </summary>
         private void OnEnable()
         {
+            // Deactivation stops the wait coroutine, so its flag is cleared for later requests.
+            _isWaitingToFade = false;
+
             if (_changeStateOnEnable)
             {
                 _changeStateOnEnable = false;
