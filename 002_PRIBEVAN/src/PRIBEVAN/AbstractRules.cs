@@ -181,8 +181,9 @@ namespace PRIBEVAN
         public string[] GetLoadedNames(Type type)
         {
             var collection = LoadRulesFromCache(type) as IStorageCollection;
-            // Throws NullReferenceException if the cache misses, because LoadRulesFromCache then
+            // Returns no names if the cache misses, because LoadRulesFromCache then
             // returns null.
+            if (collection == null) { return new string[0]; }
             return collection.GetNames();
         }
 
