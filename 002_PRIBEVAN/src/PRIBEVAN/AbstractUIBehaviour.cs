@@ -82,7 +82,7 @@ namespace PRIBEVAN
             if (!CanEnable())
                 return;
 
-            if (Owner.activeInHierarchy)
+            if (!Owner.activeInHierarchy)
                 Owner.SetActive(true);
 
             State = UIState.Enabling;
@@ -109,7 +109,7 @@ namespace PRIBEVAN
             if (!CanDisable())
                 return;
 
-            if (Owner.activeInHierarchy)
+            if (!Owner.activeInHierarchy)
                 Owner.SetActive(true);
 
             State = UIState.Disabling;
