@@ -42,14 +42,14 @@ namespace PRIBEVAN.Achievements
         }
 
 		/// <summary>
-		/// Reads index 0, the earliest id added this session. It throws if nothing has been
+		/// Reads the last index, the latest id added this session. It throws if nothing has been
 		/// unlocked yet.
 		/// </summary>
 		public IAchievement LastUnlockedAchievement
 		{
 			get
 			{
-				var id = _unlockedAchievements[0];
+				var id = _unlockedAchievements[_unlockedAchievements.Count - 1];
                 return GameRules<FrameworkRules>.Get<IAchievement>(id, false);
             }
 		}
@@ -94,7 +94,7 @@ namespace PRIBEVAN.Achievements
 				if (_unprocessedAchievements.Count == 0)
 					yield return s_retryInterval;
 
-	            foreach(var achievement in _unprocessedAchievements)
+	            foreach(var achievement in _unprocessedAchievements.ToArray())
 	            {
 		            Unlock(achievement);
 
