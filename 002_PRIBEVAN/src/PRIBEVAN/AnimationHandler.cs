@@ -77,7 +77,12 @@ namespace PRIBEVAN
         /// <inheritdoc />
         public void AnimationCompleted(Animator animator, AnimatorStateInfo animationInfo)
         {
-            // When _animation is empty, every filter is skipped and Run fires on any completion.
+            if (_eventType != AnimEventType.Completed)
+            {
+                return;
+            }
+
+            // When _animation is empty, the name and hash filters are skipped and Run fires on any completion.
             if (!string.IsNullOrEmpty(_animation))
             {
                 if (_eventType != AnimEventType.Completed ||
