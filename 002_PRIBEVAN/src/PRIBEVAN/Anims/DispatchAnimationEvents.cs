@@ -199,8 +199,8 @@ namespace PRIBEVAN.Anims
                                            AnimatorStateInfo stateInfo,
                                            int layerIndex)
         {
-            // Backwards playback swaps the points. Speed -1 gives _endPoint 0, so any
-            // normalizedTime of 0 or more takes the completion branch.
+            // Backwards playback swaps the points. Speed -1 gives _endPoint 0, so completion
+            // comes once normalizedTime falls to 0 or below.
             if (IsRunningForwards())
             {
                 _startPoint = 0f;
@@ -214,11 +214,11 @@ namespace PRIBEVAN.Anims
 
             // normalizedTime carries whole loops in its integer part. Going forwards, 1.3 is 30%
             // into the second cycle and still counts as complete.
-            if (stateInfo.normalizedTime < _endPoint)
+            if (IsRunningForwards() ? stateInfo.normalizedTime < _endPoint : stateInfo.normalizedTime > _endPoint)
             {
                 OnRun();
             }
-            else if (stateInfo.normalizedTime >= _endPoint)
+            else
             {
                 OnComplete();
             }
