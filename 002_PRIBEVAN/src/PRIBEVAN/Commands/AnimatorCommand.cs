@@ -443,7 +443,7 @@ namespace PRIBEVAN.Commands
             {
                 _animator = gameObject.GetComponent<Animator>();
             }
-            _runCommand = "Animator/ActivateTrigger";
+            _runCommand = "Animator/Triggerable/TriggerWithCallback";
         }
     }
 }
