@@ -160,7 +160,7 @@ namespace PRIBEVAN.Commands
             // before use.
             var LGameObject = _target.Target as GameObject;
           
-            if (_target.IsAlive)
+            if (LGameObject != null)
             {
                 base.Run(LGameObject);
             }
