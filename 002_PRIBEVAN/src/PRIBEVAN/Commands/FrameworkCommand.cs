@@ -100,7 +100,7 @@ namespace PRIBEVAN.Commands
             if(this._panel != null)
             {
                 LCommands.Add("UI/Enable", new EnableUICommand(this._panel));
-                LCommands.Add("UI/Disable", new EnableUICommand(this._panel));
+                LCommands.Add("UI/Disable", new DisableUICommand(this._panel));
                 LCommands.Add("UI/Toggle", new ToggleUICommand(this._panel));
             }
 
