@@ -36,9 +36,9 @@ namespace PRIBEVAN.Commands
         _time -= Time.deltaTime;
         if (_totalTime > 0)
         {
-          // Start fraction is current intensity divided by max, eased toward _value. Example:
+          // Start fraction is current intensity's position within min..max, eased toward _value. Example:
           // intensity 2, range 0..4, _value 1 starts at 0.5 and reaches 1.
-          _targetObject.intensity = Mathf.Lerp(_minMax.x, _minMax.y, ((_preValue / _minMax.y) + (_value - (_preValue / _minMax.y)) * ((_totalTime - _time) / _totalTime)));
+          _targetObject.intensity = Mathf.Lerp(_minMax.x, _minMax.y, (Mathf.InverseLerp(_minMax.x, _minMax.y, _preValue) + (_value - Mathf.InverseLerp(_minMax.x, _minMax.y, _preValue)) * ((_totalTime - _time) / _totalTime)));
         }
         else
         {
