@@ -7,13 +7,16 @@ namespace PRIBEVAN.Commands
     /// </summary>
     public class PoolGameObjectCommand : AbstractCommand
     {
+        private readonly GameObject poolTarget;
+
         public PoolGameObjectCommand(GameObject target) : base()
         {
+            this.poolTarget = target;
         }
 
         protected override void RunInternal()
         {
-            GameObjectPool.Recycle(this.gameObject);
+            GameObjectPool.Recycle(this.poolTarget);
         }
     }
 }
