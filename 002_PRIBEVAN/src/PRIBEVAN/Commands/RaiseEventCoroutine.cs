@@ -11,6 +11,7 @@ namespace PRIBEVAN.Commands
     public class RaiseEventCoroutine : RaiseEventCommand, ICoroutineCommand
     {
         private ICoroutineCommand _coroutine;
+        private Coroutine _routine;
 
         public RaiseEventCoroutine(string eventName, ManagedBehaviour invoker, ICoroutineCommand coroutine) : base(eventName, invoker)
         {
@@ -39,7 +40,7 @@ namespace PRIBEVAN.Commands
         {
             // The coroutine is hosted on the Game singleton, so it keeps running while the invoker
             // is disabled.
-            Singleton<Game>.Instance.StartCoroutine(Run(RunAfterCoroutine));
+            _routine = Singleton<Game>.Instance.StartCoroutine(Run(RunAfterCoroutine));
         }
 
         /// <summary>
@@ -76,14 +77,17 @@ namespace PRIBEVAN.Commands
         }
 
         /// <summary>
-        /// StopAllCoroutines on the invoker also stops every other coroutine that invoker is
-        /// running.
+        /// Stops the wrapper coroutine that was started on the Game singleton.
         /// </summary>
         public void Cancel()
         {
             _coroutine.Cancel();
             IsPaused = false;
-            _invoker.StopAllCoroutines();
+            if (_routine != null)
+            {
+                Singleton<Game>.Instance.StopCoroutine(_routine);
+                _routine = null;
+            }
         }
     }
 }
