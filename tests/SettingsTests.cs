@@ -55,6 +55,15 @@ public class SettingsTests
         host.Line("click NextLanguageButton");
         Assert.Equal("German", LocalisationService.Instance.Language);
         Assert.DoesNotContain(host.Log, line => line.Contains("does not exist"));
+
+        // Back from a game, the game's texts are gone and no longer follow the language.
+        host.Line("click BackFromOptionsButton");
+        host.Line("click NewGameButton");
+        host.Line("click BackToMenuButton");
+        host.Line("click OptionsButton");
+        host.Line("click NextLanguageButton");
+        Assert.Equal("Optionen", title.text);
+        Assert.DoesNotContain(host.Log, line => line.Contains("Object reference not set"));
     }
 
     /// <summary>

@@ -46,6 +46,11 @@ namespace PRIBEVAN
             Singleton<LocalisationService>.Instance.OnLanguageUpdated.AddListener(OnLanguageChanged);
         }
 
+        void OnDestroy()
+        {
+            Singleton<LocalisationService>.Instance.OnLanguageUpdated.RemoveListener(OnLanguageChanged);
+        }
+
         void Reset()
         {
             _canvasGroup = GetComponentInParent<CanvasGroup>();

@@ -90,6 +90,10 @@ namespace PRIBEVAN {
             Singleton<LocalisationService>.Instance.OnLanguageUpdated.RemoveListener(OnLanguageChanged);
             Singleton<LocalisationService>.Instance.OnLanguageUpdated.AddListener(OnLanguageChanged);
         }
+        void OnDestroy()
+        {
+            Singleton<LocalisationService>.Instance.OnLanguageUpdated.RemoveListener(OnLanguageChanged);
+        }
 
         protected override void OnRegister()
         {
