@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine.Serialization;
 
 using PRIBEVAN.Notifications;
@@ -570,7 +571,7 @@ namespace PRIBEVAN {
                 else if (tokens[0].Equals("wait", StringComparison.OrdinalIgnoreCase))
                 {
                     float timeToWait = -1f;
-                    try { timeToWait = (float)Convert.ToDouble(tokens[1]); }
+                    try { timeToWait = (float)Convert.ToDouble(tokens[1], CultureInfo.InvariantCulture); }
                     catch
                     { }
                     if (timeToWait <= 0f)
@@ -588,7 +589,7 @@ namespace PRIBEVAN {
                     }
                     else
                     {
-                        Log.Error("Dialogue:Experimental", "Failed to Wait, tokens format could not be parsed for: " + tokens[1]);
+                        Log.Error("Dialogue:Experimental", "Failed to Wait, tokens format could not be parsed for: " + line);
                     }
                 }
                 else if (tokens[0].Equals("tell", StringComparison.OrdinalIgnoreCase))
