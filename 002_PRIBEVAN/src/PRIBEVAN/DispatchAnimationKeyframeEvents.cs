@@ -29,7 +29,7 @@ namespace PRIBEVAN
 
         void FireEventInternal(string name)
         {
-            if (string.IsNullOrEmpty(name) && !GameEventService.CanFire(name))
+            if (string.IsNullOrEmpty(name) || !GameEventService.CanFire(name))
             {
                 return;
             }
