@@ -17,8 +17,8 @@ namespace PRIBEVAN
 
 		public static bool IsUnflagged(StaticFlag staticFlags, StaticFlag flags)
 		{
-			// True when staticFlags has no bits outside flags, not when flags are cleared.
-			return (staticFlags & ~flags) == 0;
+			// True only when every bit of flags is clear in staticFlags.
+			return (staticFlags & flags) == 0;
 		}
 
 		public static StaticFlag CreateMask(params StaticFlag[] flags)
