@@ -56,9 +56,8 @@ namespace PRIBEVAN.Events
         /// <param name="thatGameObject"></param>
         /// <returns></returns>
         public static MessageDispatchGroup operator +( MessageDispatchGroup thisGroup, GameObject thatGameObject ) {
-            // The object goes into a new or existing group named after this group, not straight
-            // into this group's own list.
-            thisGroup.AddDispatchGroup(thisGroup.GroupID, new GameObject[] {thatGameObject});
+            // The object goes straight into this group's own list.
+            thisGroup.AddToDispatchGroup(thatGameObject);
             return thisGroup;
         }
 
