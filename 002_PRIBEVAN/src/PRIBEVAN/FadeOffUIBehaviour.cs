@@ -64,15 +64,17 @@ namespace PRIBEVAN
             {
                 canvasGroup.alpha = 1;
                 canvasGroup.interactable = true;
+                onComplete?.Invoke();
+                Behaviour.OnEnabledCompleted();
                 yield break;
             }
 
-            // Each frame adds FadeTime times smoothDeltaTime times 1.5, so a larger FadeTime
-            // finishes sooner: with FadeTime 2 at 60 fps about 0.05 is added per frame, reaching 1
-            // in about 20 frames.
+            // Each frame adds smoothDeltaTime divided by FadeTime, so the fade lasts about
+            // FadeTime seconds: with FadeTime 2 at 60 fps about 0.0083 is added per frame, reaching 1
+            // in about 120 frames.
             while (canvasGroup.alpha < 1)
             {
-                float increaseBy = FadeTime * Time.smoothDeltaTime * _fadeMultiplier;
+                float increaseBy = Time.smoothDeltaTime / FadeTime;
                 canvasGroup.alpha = MathExtensions.IncrementUntil(canvasGroup.alpha, increaseBy, 1);
                 yield return null;
             }
@@ -94,16 +96,17 @@ namespace PRIBEVAN
                 yield break;
             }
 
-            // The instant paths return without running onComplete or the completion notification.
             if (FadeTime == 0)
             {
                 Owner.SetActive(false);
                 canvasGroup.interactable = false;
+                onComplete?.Invoke();
+                Behaviour.OnDisabledCompleted();
                 yield break;
             }
             while (canvasGroup.alpha > 0)
             {
-                float decreaseBy = FadeTime * Time.smoothDeltaTime * _fadeMultiplier;
+                float decreaseBy = Time.smoothDeltaTime / FadeTime;
                 canvasGroup.alpha = MathExtensions.DecrementUntil(canvasGroup.alpha, decreaseBy, 0);
                 yield return null;
             }
