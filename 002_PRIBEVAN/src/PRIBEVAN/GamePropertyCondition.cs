@@ -100,8 +100,8 @@ namespace PRIBEVAN
         /// </summary>
         public override bool Set(IGameProperty other, bool force)
         {
-            // A plain GameProperty passing IsComparable leaves this null, and the Operator copy
-            // below then throws.
+            // A plain GameProperty passing IsComparable leaves this null; the operator is then
+            // kept.
             var condition = other as GamePropertyCondition;
 
             if (!CanSet(force, true))
@@ -116,12 +116,16 @@ namespace PRIBEVAN
 
             object oldValue = this.Value;
             this.Value = other.Value;
-            this.Operator = condition.Operator;
-            this.NiceName = condition.NiceName;
+            if (condition != null)
+            {
+                this.Operator = condition.Operator;
+            }
+            this.NiceName = other.NiceName;
 
-            // Compares hash codes, not values; a null old or new value throws, and unequal values
-            // with equal hashes raise no event.
-            if (oldValue.GetHashCode() != this.Value.GetHashCode())
+            // Compares hash codes, not values; a change to or from null raises the event, and unequal
+            // values with equal hashes raise no event.
+            if ((oldValue == null) != (this.Value == null) ||
+                (oldValue != null && oldValue.GetHashCode() != this.Value.GetHashCode()))
             {
                 RaiseValueChanged();
             }
@@ -160,8 +164,8 @@ namespace PRIBEVAN
             var result = new StringBuilder();
             result.Append("Name: "); result.Append(Name);
             result.Append(", Condition: "); result.Append(OperatorToConditionalString(Operator));
-            // Throws when Value is null, as with the name-only constructor.
-            result.Append(", Value: "); result.Append(Value.ToString());
+            // Appends nothing when Value is null, as with the name-only constructor.
+            result.Append(", Value: "); result.Append(Value);
             return result.ToString();
         }
     }
