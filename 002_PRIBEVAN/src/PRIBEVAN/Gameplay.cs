@@ -26,7 +26,10 @@ namespace PRIBEVAN
 		{
 			base.OnGameLoaded();
 			if (State == GoalState.Running)
+			{
+				_state = GoalState.Inactive;
 				Run();
+			}
 		}
 
 		/// <summary>
