@@ -175,14 +175,14 @@ namespace PRIBEVAN
                     break;
 
                 case (DispatchMode.Target):
-                    if (_dispatchMessage.DispatchOnObject == null)
+                    if (!(this is ITargetComponent) || ((ITargetComponent)this).TargetComponent == null)
                     {
                         Log.Error("Messenger", "Could not raise event ("+typeof(TMessage)+") on target object. Since the reference was null", gameObject);
                         return;
                     }
 
-                    // The cast and lookup can throw when this component is not an ITargetComponent
-                    // or has no target; the catch turns that into a logged error.
+                    // The component and its target are checked above; the catch turns any other
+                    // failure of the lookup into a logged error.
                     try
                     {
                         this.Dispatch<TMessage>(((ITargetComponent)this).TargetComponent.gameObject, args);
