@@ -58,22 +58,22 @@ namespace PRIBEVAN
 
             if(!Owner.activeSelf) { Owner.SetActive(true); }
 
-            // Unlike the fade-off variant, the instant path still reports completion, though
-            // onComplete is not invoked.
+            // The instant path still reports completion and invokes onComplete.
             if(FadeTime == 0)
             {
                 canvasGroup.interactable = true;
                 canvasGroup.blocksRaycasts = WasBlockingRaycasts;
                 canvasGroup.alpha = 1;
+                onComplete?.Invoke();
                 Behaviour.OnEnabledCompleted();
                 yield break;
             }
 
             while (canvasGroup.alpha < 1)
             {
-                // Rate grows with FadeTime: FadeTime 1 at 60 fps adds about 0.025 per frame, about
-                // 40 frames in total.
-                float increaseBy = FadeTime * Time.smoothDeltaTime * _fadeMultiplier;
+                // Rate shrinks as FadeTime grows: FadeTime 1 at 60 fps adds about 0.0167 per frame, about
+                // 60 frames in total.
+                float increaseBy = Time.smoothDeltaTime / FadeTime;
                 canvasGroup.alpha = MathExtensions.IncrementUntil(canvasGroup.alpha, increaseBy, 1);
                 yield return null;
             }
@@ -97,12 +97,13 @@ namespace PRIBEVAN
                 canvasGroup.interactable = false;
                 canvasGroup.blocksRaycasts = false;
                 canvasGroup.alpha = 0;
+                onComplete?.Invoke();
                 Behaviour.OnDisabledCompleted();
                 yield break;
             }
             while (canvasGroup.alpha > 0)
             {
-                float decreaseBy = FadeTime * Time.smoothDeltaTime * _fadeMultiplier;
+                float decreaseBy = Time.smoothDeltaTime / FadeTime;
                 canvasGroup.alpha = MathExtensions.DecrementUntil(canvasGroup.alpha, decreaseBy, 0);
                 yield return null;
             }
