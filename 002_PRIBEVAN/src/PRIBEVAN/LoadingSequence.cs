@@ -89,22 +89,21 @@ namespace PRIBEVAN
         }
 
         /// <summary>
-        /// Fraction of total weight still pending. Completed weight 2 with pending weight 6 gives 6
-        /// / 8 = 0.75. It returns 1 whenever either side has zero weight: before any completion, or
-        /// once nothing is pending.
+        /// Fraction of total weight already completed. Completed weight 2 with pending weight 6 gives 2
+        /// / 8 = 0.25. It returns 0 before any completion, and 1 once nothing is pending.
         /// </summary>
         public float GetRemainingPercentage()
         {
             var currentSize = LoadTask.GetTotalSize(_completedTasks);
             var taskSize = LoadTask.GetTotalSize(_tasks);
-            if (currentSize == 0 || taskSize==0)
+            if (taskSize==0)
             {
                 return 1;
             }
 
             var totalSize = currentSize + taskSize;
-            var remaining = taskSize / (float) totalSize;
-            return remaining;
+            var progress = currentSize / (float) totalSize;
+            return progress;
         }
     }
 }
