@@ -169,6 +169,10 @@ namespace PRIBEVAN
             OnFinishLoad();
 
             IsRunning = false;
+            if (HasSequence)
+            {
+                RunIfInactive();
+            }
         }
 
         private void ResetValues()
