@@ -97,7 +97,7 @@ namespace PRIBEVAN.Localisation {
       public virtual void UpdateStyle(ILocalisedUI ui) {
          // The OR only adds bits, so a bold flag from OriginalBoldValue is restored but never
          // cleared.
-         if((ui.TextMeshGUI.fontStyle & ui.OriginalBoldValue) != ui.TextMeshGUI.fontStyle) {
+         if((ui.TextMeshGUI.fontStyle & ui.OriginalBoldValue) != ui.OriginalBoldValue) {
             ui.TextMeshGUI.fontStyle |= ui.OriginalBoldValue;
          }
       }
