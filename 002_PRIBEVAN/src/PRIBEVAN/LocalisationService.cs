@@ -34,6 +34,7 @@ namespace PRIBEVAN {
       private Dictionary<string,Dictionary<string,TMP_FontAsset>> _loadedFonts = new Dictionary<string,Dictionary<string, TMP_FontAsset>>();
       private Dictionary<string,bool> _hasLoadedBundle = new Dictionary<string,bool>();
       private Dictionary<string,AssetBundle> _languageBundle = new Dictionary<string,AssetBundle>();
+      private HashSet<string> _loadedLanguages = new HashSet<string>();
       private string _chosenCharacterContextArgs;
 
       public LocalisationService() : base() {
@@ -158,7 +159,7 @@ namespace PRIBEVAN {
          if(_translations == null) {
             _translations = new Dictionary<string,LocalisedText>();
          }
-         return _translations.ContainsKey(language);
+         return _loadedLanguages.Contains(language);
       }
 
       public bool CanTranslationBeReloaded(string language) {
@@ -207,6 +208,7 @@ namespace PRIBEVAN {
             }
             _loadedFonts.Remove(language);
          }
+         _loadedLanguages.Remove(language);
          Resources.UnloadUnusedAssets();
       }
 
@@ -227,9 +229,9 @@ namespace PRIBEVAN {
          }
          ILocalisationLanguage ll = GameRules<FrameworkRules>.Get<ILocalisationLanguage>(language,false);
          if(minimal) {
-            LocalisationLanguage.LoadPrebuilt(ll,OnTranslationLoaded);
+            LocalisationLanguage.LoadPrebuilt(ll,t => { if(t != null) { _loadedLanguages.Add(language); } OnTranslationLoaded(t); });
          } else {
-            StartCoroutine(LocalisationLanguage.Load(ll,OnTranslationLoaded));
+            StartCoroutine(LocalisationLanguage.Load(ll,t => { if(t != null) { _loadedLanguages.Add(language); } OnTranslationLoaded(t); }));
          }
          return true;
       }
