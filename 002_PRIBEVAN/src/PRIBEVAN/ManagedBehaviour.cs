@@ -282,12 +282,10 @@ namespace PRIBEVAN
 
 			_typeName = myType.ToString();
 
-			// These test the System.Type object itself rather than this instance, so the result
-			// depends on what System.Type implements, not on this class.
-			_isComparable = myType is IComparer;
-			_isNamed = myType is INamed;
-
-			Log.ErrorIf("TEST", _isNamed, "TYPE: " + _typeName + " IS NAMED!", gameObject);
+			// These test this instance, so the result depends on the interfaces this class
+			// implements.
+			_isComparable = this is IComparer;
+			_isNamed = this is INamed;
 		}
 
 		#region IComponent
@@ -582,12 +580,10 @@ namespace PRIBEVAN
 		public virtual void PauseCoroutine()
 		{
 			// Saves the prior state so that ResumeCoroutine restores it rather than always
-			// clearing it. A second PauseCoroutine overwrites the saved value with true, and after
-			// that one ResumeCoroutine leaves the component paused.
-			_wasCoroutinePaused = IsCoroutinePaused;
-
+			// clearing it. A second PauseCoroutine keeps the saved value from the first call.
 			if(!IsCoroutinePaused)
 			{
+				_wasCoroutinePaused = IsCoroutinePaused;
 				IsCoroutinePaused = true;
 			}
 		}
