@@ -101,9 +101,9 @@ namespace PRIBEVAN {
         void TransformChanged() {
             //Note that when these assignments occur, hidden code within the Vector struct is automatically uses the '-' operator
             DeltaPos = transform.position - this._lastPosition;
-            // Inverse(current) * last takes the rotation from the current to the previous one, not
+            // Inverse(last) * current takes the rotation from the previous one to the current one,
             // the forward step.
-            DeltaRot = Quaternion.Inverse(transform.rotation) * this._lastRotation;
+            DeltaRot = Quaternion.Inverse(this._lastRotation) * transform.rotation;
             DeltaLocalScale = transform.localScale - this._lastLocalScale;
             DeltaGlobalScale = transform.lossyScale - this._lastGlobalScale;
 
