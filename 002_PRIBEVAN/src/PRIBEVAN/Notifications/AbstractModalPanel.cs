@@ -138,6 +138,9 @@ namespace PRIBEVAN.Notifications
 
 			public bool IsQueued(string notificationType, string notificationRule)
 				{
+					// Normalised like QueueNotification, so "Tutorial" matches a queued
+					// "TutorialNotification".
+					notificationType = Notification.GetRuleTypeName(notificationType);
 					var notif = Notifications.ToList();
 					if (next != null && notificationType.EqualsInvariant(next.NotificationTypeRuleName) && notificationRule.EqualsInvariant(next.ContentRuleName)) { return true; }
 
