@@ -7,8 +7,8 @@ namespace PRIBEVAN.Notifications
         {
             public abstract System.Collections.IEnumerator ShowNotification(TPanel panel, string ruleName, Action<INotificationConfig> onComplete, PRIBEVAN.Notifications.CancellationToken token);
             /// <summary>
-            /// Sealed so subclasses implement only the typed overload. On any early exit (null
-            /// panel, empty rule name, wrong panel type) onComplete is not called. Only the empty
+            /// Sealed so subclasses implement only the typed overload. On a null panel onComplete
+            /// is not called; on an empty rule name or wrong panel type it is called. Only the empty
             /// rule name exits without a log.
             /// </summary>
             public sealed override System.Collections.IEnumerator ShowNotification(AbstractModalPanel panel, string ruleName, Action<INotificationConfig> onComplete, PRIBEVAN.Notifications.CancellationToken token)
@@ -19,7 +19,10 @@ namespace PRIBEVAN.Notifications
                             yield break;
                         }
                     if (string.IsNullOrEmpty(ruleName))
-                        { yield break; }
+                        {
+                            if (onComplete != null) { onComplete(this); }
+                            yield break;
+                        }
                     if (panel is TPanel)
                         {
                             // Runs the typed coroutine on the panel and waits until it finishes.
@@ -27,6 +30,7 @@ namespace PRIBEVAN.Notifications
                             yield break;
                         }
                     Log.Error("Panel '" + panel.GetType() + "' could not be cast to type " + typeof(TPanel) + " for notification rule: " + ruleName);
+                    if (onComplete != null) { onComplete(this); }
                     yield break;
                 }
         }
