@@ -103,7 +103,7 @@ namespace PRIBEVAN
                 return;
             }
 
-            if (value.Value != typeof(float))
+            if (value.Type != typeof(float))
             {
                 Log.Error("Util", "Loading bar SetProgress expects type of float but got: " + value.Type);
                 return;
