@@ -106,7 +106,7 @@ namespace PRIBEVAN {
       public static string GetRuleFilename(Type type) {
          var ruleClassname = TypeUtil.GetUnqualifiedTypeName( type );
 
-         if ( ruleClassname[0] == 'I' )
+         if ( type.IsInterface && ruleClassname[0] == 'I' )
             ruleClassname = ruleClassname.Remove( 0, 1 );
          else if ( ruleClassname.EndsWith( "Base" ) )
             ruleClassname = ruleClassname.Remove( ruleClassname.Length - 4, 4 );
