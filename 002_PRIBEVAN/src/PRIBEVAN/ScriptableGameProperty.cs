@@ -165,7 +165,7 @@ namespace PRIBEVAN {
                return false;
             if ( passes && oper == LogicGateOperator.Not )
                return false;
-            pass = passes;
+            pass = oper == LogicGateOperator.Not ? !passes : passes;
          }
          return pass;
       }
