@@ -134,6 +134,11 @@ namespace PRIBEVAN
                 // Finishing waits one more frame after the last pending service reaches Setup.
                 yield return null;
                 
+                if (HasWakingServices())
+                {
+                    continue;
+                }
+                
                 // Returns early if already finished, so the callback fires once per batch.
                 FinishServiceMonitoring();
             }
