@@ -4,16 +4,16 @@ using UnityEngine;
 namespace PRIBEVAN.Sorting
 {
     /// <summary>
-    /// Compares by the squared distance between the two positions. Values under float.Epsilon count
+    /// Compares by each position's squared distance from the origin. Differences under float.Epsilon count
     /// as equal.
     /// </summary>
     public class SortTransformByDistance : IComparer<Transform>
     {
         public int Compare(Transform transform, Transform other)
         {
-            var distance = transform.position.DistanceSquared(other.position);
+            var distance = transform.position.sqrMagnitude - other.position.sqrMagnitude;
             
-            if (distance < float.Epsilon)
+            if (Mathf.Abs(distance) < float.Epsilon)
                 return 0;
 
             return distance < 0 ? -1 : distance > 0 ? 1 : 0;
@@ -27,9 +27,9 @@ namespace PRIBEVAN.Sorting
     {
         public int Compare(GameObject gameObject, GameObject other)
         {
-            var distance = gameObject.transform.position.DistanceSquared(other.transform.position);
+            var distance = gameObject.transform.position.sqrMagnitude - other.transform.position.sqrMagnitude;
             
-            if (distance < float.Epsilon)
+            if (Mathf.Abs(distance) < float.Epsilon)
                 return 0;
 
             return distance < 0 ? -1 : distance > 0 ? 1 : 0;
