@@ -243,8 +243,7 @@ namespace PRIBEVAN.Storage
         }
 
         /// <summary>
-        /// PersistentPath is not read here; it falls to the unsupported branch and yields an empty
-        /// string.
+        /// A missing entry yields an empty or null string.
         /// </summary>
         private string GetTextSource(string name, string group, StorageLocationType source)
         {
@@ -265,6 +264,16 @@ namespace PRIBEVAN.Storage
                     if (TryGetJsonResource(name, group, out asset, true))
                     {
                         json = asset.text;
+                    }
+                }
+                break;
+
+                case StorageLocationType.PersistentPath:
+                {
+                    string path = GetPersistentPath(name, group);
+                    if (File.Exists(path))
+                    {
+                        json = File.ReadAllText(path);
                     }
                 }
                 break;
