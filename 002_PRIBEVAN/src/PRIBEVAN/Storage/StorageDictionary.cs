@@ -62,8 +62,8 @@ namespace PRIBEVAN.Storage
             TData value;
             if (TryGetValue(key, out value))
             {
-                subType = (TDataSubType)value;
-                return true;
+                subType = value as TDataSubType;
+                return subType != null;
             }
 
             subType = default(TDataSubType);
