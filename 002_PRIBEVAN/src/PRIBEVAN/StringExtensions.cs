@@ -132,8 +132,8 @@ namespace PRIBEVAN
     			
     			count++;
     			// An empty separator matches at 0 on every pass, so only this cap ends the loop.
-    			// After 101 pieces, the rest is appended unsplit.
-    			if(count > 100)
+    			// For that separator, after 101 pieces the rest is appended unsplit.
+    			if(seperator.Length == 0 && count > 100)
     			{
     				Log.Error("Indexing error. Infinite loop");
     				break;
