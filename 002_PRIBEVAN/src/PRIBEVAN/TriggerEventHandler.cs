@@ -27,9 +27,14 @@ namespace PRIBEVAN {
 		protected override void OnTriggerEnter(Collider collider) {
 			if(!collider.CompareTag(_onTag)) return;
 			if(!IsTriggerable()) return;
-			// Fires before base handling, so the base trigger response only happens when the event
-			// actually fired.
-			if(GameRules<FrameworkRules>.Get<IGameEvent>(_event, false).CanInvoke()) {
+			// Fires before base handling, so when an event is set the base trigger response only
+			// happens when the event actually fired.
+			IGameEvent gameEvent = GameRules<FrameworkRules>.Get<IGameEvent>(_event, false);
+			if(gameEvent == null) {
+				base.OnTriggerEnter(collider);
+				return;
+			}
+			if(gameEvent.CanInvoke()) {
 				GameEventService.Fire(_event, this);
 				base.OnTriggerEnter(collider);
 			}
