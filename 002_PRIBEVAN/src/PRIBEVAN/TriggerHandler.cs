@@ -263,6 +263,7 @@ namespace PRIBEVAN
 
             foreach (var command in OnStayCommands)
             {
+                if (command == null) continue;
                 for (int i = 0; i < length; i++)
                 {
                     // Commands that are not ITriggerCommand still run once per tracked object,
@@ -605,6 +606,7 @@ namespace PRIBEVAN
 
             if (!IsTriggerable())
 			{
+                if (_gameObjects.Contains(collider.gameObject.GetInstanceID())) RemoveIfAlive(collider.gameObject);
                 return;
             }
 
@@ -622,6 +624,7 @@ namespace PRIBEVAN
 
             foreach (var command in OnExitCommands)
             {
+                if (command == null) continue;
                 var triggerCommand = command as ITriggerCommand;
                 if (triggerCommand == null)
                 {
