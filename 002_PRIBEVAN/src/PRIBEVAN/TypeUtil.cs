@@ -131,7 +131,8 @@ namespace PRIBEVAN
 			List<string> assemblyFilesInDirectory = FileSystemUtilities.FindFilesInDirectories(path, ".dll", false, SearchOption.AllDirectories);
 			foreach (var file in assemblyFilesInDirectory)
 			{
-				Assembly assembly = Assembly.LoadFile(file);
+				Assembly assembly = null;
+				try { assembly = Assembly.LoadFile(file); } catch (BadImageFormatException) { }
 
 				if (assembly == null)
 					continue;
@@ -274,7 +275,7 @@ namespace PRIBEVAN
 
 			var mObjs = gObj.GetComponentsInChildren<MonoBehaviour>();
 
-			return mObjs.Where(a => a.GetType().GetInterfaces().Any(k => k == typeof(T))).Select(a => (T) (a as object)).ToArray();
+			return mObjs.Where(a => a != null && a.GetType().GetInterfaces().Any(k => k == typeof(T))).Select(a => (T) (a as object)).ToArray();
 		}
 
 		#region accessing types
