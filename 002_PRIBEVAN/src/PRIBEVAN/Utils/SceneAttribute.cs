@@ -172,7 +172,7 @@ namespace PRIBEVAN.Utils
 					case ScenePathType.NameOnly:
 						for (var i = 0; i < files.Count; i++)
 						{
-							files[i] = files[i].Substring(files[i].IndexOf(System.IO.Path.DirectorySeparatorChar)).Replace(Extension, string.Empty);
+							files[i] = System.IO.Path.GetFileNameWithoutExtension(files[i]);
 						}
 						break;
 				}
