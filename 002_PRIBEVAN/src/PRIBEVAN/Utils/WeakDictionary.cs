@@ -50,8 +50,13 @@ namespace PRIBEVAN.Utils
 		/// </summary>
 		public void ForcedClearMissingValues()
 		{
-			// Reading these counts removes dead entries, and non-Unity entries as well.
-			var nonNullableUnityCount = NonNullableUnityObjectCount;
+			// Removes destroyed Unity objects, then reading Count removes dead entries.
+			foreach (var key in Keys)
+			{
+				UnityEngine.Object obj;
+				if (ObjectReferences[key].Target is UnityEngine.Object && !IsAliveSafeNonNullUnityObject(ObjectReferences[key], out obj))
+					ObjectReferences.Remove(key);
+			}
 			var count = Count;
 		}
 
