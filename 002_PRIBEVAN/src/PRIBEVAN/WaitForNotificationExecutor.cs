@@ -39,9 +39,9 @@ namespace PRIBEVAN
 
 					panel.QueueNotification(type, name);
 
-					// This is checked once, so the executor waits at most one frame whether or not
-					// the notification has appeared.
-					if (panel.IsQueued(type, name))
+					// This is checked every frame, so the executor waits until the notification
+					// has left the queue.
+					while (panel.IsQueued(type, name))
 						{
 							yield return null;
 						}
