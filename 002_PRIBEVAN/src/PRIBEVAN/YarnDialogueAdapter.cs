@@ -180,12 +180,12 @@ namespace PRIBEVAN
                     }
 
 
-                    // A '|' goes between this entry and the next key unless the next key is End.
+                    // A '|' goes between this entry and the next key that is not End, if any.
                     if (index < keysRemoved.Count - 1)
                     {
                         var nextIndex = index + 1;
 
-                        if (!IsPunctuation(keysRemoved[nextIndex]))
+                        if (keysRemoved.FindIndex(nextIndex, k => !IsPunctuation(k)) != -1)
                         {
                             exceptionList.Append("|");
                         }
