@@ -77,9 +77,9 @@ public class PacketWriter {
     }
 
     public void Write(string value) {
-        // The prefix is value.Length, the count of UTF-16 units, not the UTF-8 byte count that
-        // follows. "é" gives prefix 1 but 2 bytes. A null string throws.
-        writer.Write((uint)value.Length);
-        writer.Write(Encoding.UTF8.GetBytes(value));
+        // The prefix is the UTF-8 byte count that follows. A null string throws.
+        byte[] bytes = Encoding.UTF8.GetBytes(value);
+        writer.Write((uint)bytes.Length);
+        writer.Write(bytes);
     }
 }
