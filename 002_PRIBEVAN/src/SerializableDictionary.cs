@@ -121,10 +121,9 @@ public abstract class SerializableDictionary<TKey, TValue> where TValue : class
             return false;
         }
 
-        // Removes by value equality, not by index, so with equal earlier entries a different slot
-        // can be removed and the lists fall out of step.
-        keys.Remove(keys[index]);
-        values.Remove(values[index]);
+        // Removes by index so the key and value lists stay in step.
+        keys.RemoveAt(index);
+        values.RemoveAt(index);
 
         return true;
     }
