@@ -28,6 +28,8 @@ public static class Utils
         {
             int count = Math.Min(buffer.Length, numBytes);
             int len = src.Read(buffer, 0, count);
+            if (len <= 0)
+                throw new EndOfStreamException();
             dst.Write(buffer, 0, len);
             numBytes -= len;
         }
