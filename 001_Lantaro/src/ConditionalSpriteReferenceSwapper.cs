@@ -100,6 +100,12 @@ public class ConditionalSpriteReferenceSwapper : CommandBehaviour {
         EvaluateConditions();
     }
 
+    void OnDestroy() {
+        if(_automaticExecution) {
+            GlobalProperties.Deregister(_propertyName, OnPropertyUpdated);
+        }
+    }
+
     private void EvaluateConditions() {
         if(!_initialized) {
             Initialize();
