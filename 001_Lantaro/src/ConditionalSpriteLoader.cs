@@ -101,6 +101,12 @@ public class ConditionalSpriteLoader : CommandBehaviour {
         EvaluateConditions();
     }
 
+    void OnDestroy() {
+        if(_automaticExecution) {
+            GlobalProperties.Deregister(_propertyName, OnPropertyUpdated);
+        }
+    }
+
     private void EvaluateConditions() {
         if(!_initialized) {
             Initialize();
