@@ -1,3 +1,4 @@
+using System.Linq;
 using PRIBEVAN;
 using Lantaro.MyChild;
 using Lantaro.MyChild.Model;
@@ -34,8 +35,8 @@ public class LockBoxHandler : WorkRoomHandler
     public override void UpdateShowing()
     {
        
-        // Items that are not DocumentItem leave the previous text in place.
-        var item = currentGameInventory.Items[currentIndex] as DocumentItem;
+        // Items that are not DocumentItem, or an empty inventory, leave the previous text in place.
+        var item = currentGameInventory.Items.ElementAtOrDefault(currentIndex) as DocumentItem;
 
         if (item != null)
         {
