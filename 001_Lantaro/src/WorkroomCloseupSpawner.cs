@@ -81,10 +81,11 @@ using UnityEngine;
             // this panel.
             DestroyCurrentUpCloseContainer();
 
-            // The as-cast gives null when the loaded asset is not a GameObject, which the check
-            // below reports. worldPositionStays is false, so the prefab keeps its own layout
+            // A missing asset, or an as-cast that gives null when the loaded asset is not a
+            // GameObject, is reported by the check below. worldPositionStays is false, so the prefab keeps its own layout
             // inside this RectTransform.
-            this._upcloseContainer = Instantiate(Resources.Load(prefabPathToSpawn), this.RectTransform, false) as GameObject;
+            Object prefab = Resources.Load(prefabPathToSpawn);
+            this._upcloseContainer = (prefab != null) ? (Instantiate(prefab, this.RectTransform, false) as GameObject) : null;
             if (this._upcloseContainer == null)
             {
                 Log.Error("Workroom", "Unable to instantiate prefab " + prefabPathToSpawn, null);
