@@ -118,9 +118,9 @@ namespace Lantaro.MyChild.Model
 
         public static string GetMonthAbbrevText(DateTime dt, bool toUpper)
         {
-            // The key uses the full month name formatted in the current culture. The three-letter
-            // culture abbreviation is the fallback.
-            string abbrevKey = "Time_Month_Abbreviated_" + dt.ToString("MMMM");
+            // The key uses the full month name formatted in the invariant culture, so it does not
+            // depend on the device culture. The three-letter culture abbreviation is the fallback.
+            string abbrevKey = "Time_Month_Abbreviated_" + dt.ToString("MMMM", System.Globalization.CultureInfo.InvariantCulture);
             string abbrevText = dt.ToString("MMM");
 
             if (LocalisationService.HasKey(abbrevKey) == true)
