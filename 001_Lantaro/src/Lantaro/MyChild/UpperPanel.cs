@@ -48,6 +48,11 @@ namespace Lantaro.MyChild
             LocalisationService.Instance.OnLanguageUpdated.AddListener(LanguageUpdated);
         }
 
+        void OnDestroy()
+        {
+            LocalisationService.Instance.OnLanguageUpdated.RemoveListener(LanguageUpdated);
+        }
+
         protected override bool CanProcess()
         {
             return base.CanProcess();
