@@ -29,7 +29,7 @@ namespace PRIBEVAN
 
             while (FadeTime > 0 && canvasGroup.alpha < 1)
             {
-                canvasGroup.alpha = MathExtensions.IncrementUntil(canvasGroup.alpha, FadeTime * Time.smoothDeltaTime * _fadeMultiplier, 1);
+                canvasGroup.alpha = MathExtensions.IncrementUntil(canvasGroup.alpha, Time.smoothDeltaTime / FadeTime, 1);
                 yield return null;
             }
             canvasGroup.alpha = 1;
@@ -49,7 +49,7 @@ namespace PRIBEVAN
 
             while (FadeTime > 0 && canvasGroup.alpha > 0)
             {
-                canvasGroup.alpha = MathExtensions.DecrementUntil(canvasGroup.alpha, FadeTime * Time.smoothDeltaTime * _fadeMultiplier, 0);
+                canvasGroup.alpha = MathExtensions.DecrementUntil(canvasGroup.alpha, Time.smoothDeltaTime / FadeTime, 0);
                 yield return null;
             }
             canvasGroup.alpha = 0;
