@@ -10,7 +10,7 @@ using Xunit;
 using static Play;
 
 /// <summary>
-/// J14-J18, care part B: each test boots the game through the host, starts a new game and plays the job
+/// Care part B: each test boots the game through the host, starts a new game and plays the job
 /// as a user does: console commands of the game, a move to the place ("goto"), clicks on the place's objects.
 /// The day's story dialogue starts as soon as the child is in a room; where an activity is to run, it is
 /// cancelled first (the game's "canceldialogue"), as the schedule lets nothing run while a dialogue is on.
@@ -23,13 +23,13 @@ public class CareMoreTests
     }
 
     /// <summary>
-    /// J14: in the closet a piece of clothing is dressed on the child (picked up, dropped on the child): the
+    /// In the closet a piece of clothing is dressed on the child (picked up, dropped on the child): the
     /// red sweater, and the standard clothes come off. The sweater is torn (the game's "break" macro); taking
     /// it off swaps it for the torn one, which shows ripped when worn. Each comb steps to the next hair style.
     /// Wearables are put on and off ("equip", "unequip", "break") and what can't be worn is refused.
     /// </summary>
     [Fact]
-    public void J14_DressBreakAndComb()
+    public void DressBreakAndComb()
     {
         var host = NewGame();
         host.Line("goto Closet");
@@ -81,11 +81,11 @@ public class CareMoreTests
     }
 
     /// <summary>
-    /// J15: at the lake the fish button runs "Fish" (two time units) and brings the rod out; reeling in while
+    /// At the lake the fish button runs "Fish" (two time units) and brings the rod out; reeling in while
     /// the float bobs lands a fish or a boot, which shows, and the rod is put away.
     /// </summary>
     [Fact]
-    public void J15_FishingLandsAFishOrABoot()
+    public void FishingLandsAFishOrABoot()
     {
         var host = NewGame();
         host.Line("goto Lake");
@@ -107,11 +107,11 @@ public class CareMoreTests
     }
 
     /// <summary>
-    /// J16: in the living room a tap on the resting ball runs "PlayWithBall", which makes the child happy (its
+    /// In the living room a tap on the resting ball runs "PlayWithBall", which makes the child happy (its
     /// trait), and the ball is in play; each tap throws it, and after the second throw it is put back, play has ended and the bottom panel shows again.
     /// </summary>
     [Fact]
-    public void J16_BallPlayEndsAfterTwoThrows()
+    public void BallPlayEndsAfterTwoThrows()
     {
         var host = NewGame();
         host.Line("goto Livingroom");
@@ -135,11 +135,11 @@ public class CareMoreTests
     }
 
     /// <summary>
-    /// J17: in the bedroom the draw button runs "Draw" and opens an uncoloured drawing as a scratch card (the
+    /// In the bedroom the draw button runs "Draw" and opens an uncoloured drawing as a scratch card (the
     /// bed is locked meanwhile); once enough is scratched off the drawing closes and the bed is open again.
     /// </summary>
     [Fact]
-    public void J17_DrawingIsScratchedFree()
+    public void DrawingIsScratchedFree()
     {
         var host = NewGame();
         host.Line("goto Bedroom");
@@ -159,13 +159,13 @@ public class CareMoreTests
     }
 
     /// <summary>
-    /// J18: in the store the shop button runs "Shop"; each shelf puts one item into the cart for its price
+    /// In the store the shop button runs "Shop"; each shelf puts one item into the cart for its price
     /// from the cash, and refuses when the shop has none or the cash is short; buying moves the cart to the
     /// player (food by its usages); a reset, or leaving the store, puts the cart back on the shelf and gives
     /// the cash back.
     /// </summary>
     [Fact]
-    public void J18_ShopBuysAndResetsTheCart()
+    public void ShopBuysAndResetsTheCart()
     {
         var host = NewGame();
         host.Line("goto Shop");
@@ -207,11 +207,11 @@ public class CareMoreTests
     }
 
     /// <summary>
-    /// J15's rules: reeling in while the float lies still catches nothing and puts the rod away; a second go
+    /// The fishing's rules: reeling in while the float lies still catches nothing and puts the rod away; a second go
     /// that the day's schedule has no time for is refused and the rod stays away.
     /// </summary>
     [Fact]
-    public void J15_ReelingInTooEarlyAndARefusedSecondGo()
+    public void ReelingInTooEarlyAndARefusedSecondGo()
     {
         var host = NewGame();
         host.Line("goto Lake");
@@ -234,9 +234,9 @@ public class CareMoreTests
         Assert.Null(GameObject.Find("FishingRod"));
     }
 
-    /// <summary>J17's error path: with no drawing to colour the activity runs but no drawing opens.</summary>
+    /// <summary>The drawing's error path: with no drawing to colour the activity runs but no drawing opens.</summary>
     [Fact]
-    public void J17_NoDrawingLeavesThePanelShut()
+    public void NoDrawingLeavesThePanelShut()
     {
         var host = NewGame();
         host.Line("goto Bedroom");

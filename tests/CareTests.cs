@@ -8,7 +8,7 @@ using Xunit;
 using static Play;
 
 /// <summary>
-/// J9-J13, care part A: each test boots the game through the host, starts a new game and plays the job as a
+/// Care part A: each test boots the game through the host, starts a new game and plays the job as a
 /// user does: a move to the place ("goto"), clicks on the place's objects, console commands of the game.
 /// </summary>
 public class CareTests
@@ -24,13 +24,13 @@ public class CareTests
     }
 
     /// <summary>
-    /// J9: at the table the porridge is picked up and given to the hungry child: it fills the stomach and one
+    /// At the table the porridge is picked up and given to the hungry child: it fills the stomach and one
     /// plate is gone. The same food twice counts as a repeat; a full child won't take porridge but takes the berry
     /// cake (edible when full, fancy, comforting), whose last plate stays as an empty plate until the player
     /// leaves the table; the empty plate can't be picked up, so it feeds nothing.
     /// </summary>
     [Fact]
-    public void J9_FeedTheChild()
+    public void FeedTheChild()
     {
         var host = NewGame();
         host.Line("add item BerryCake");
@@ -65,11 +65,11 @@ public class CareTests
     }
 
     /// <summary>
-    /// J10: at the counter the second ingredient (the flour) is baked; the counter then shows the berries at
+    /// At the counter the second ingredient (the flour) is baked; the counter then shows the berries at
     /// once, which go into the bowl and come out as a berry cake.
     /// </summary>
     [Fact]
-    public void J10_BakeBerriesIntoCake()
+    public void BakeBerriesIntoCake()
     {
         var host = NewGame();
         host.Line("goto Counter");
@@ -85,12 +85,12 @@ public class CareTests
     }
 
     /// <summary>
-    /// J11: at the crafting table the fox toy parts take a stitch and are not done yet. The red sweater is torn
+    /// At the crafting table the fox toy parts take a stitch and are not done yet. The red sweater is torn
     /// (the game's "break"); the torn sweater, worn and taken off, is left to mend, and one stitch makes it the
     /// red sweater again.
     /// </summary>
     [Fact]
-    public void J11_CraftAndMendTheTornSweater()
+    public void CraftAndMendTheTornSweater()
     {
         var host = NewGame();
         host.Line("changeclothes RedSweater");
@@ -111,9 +111,9 @@ public class CareTests
         Assert.Equal("RedSweater", GlobalProperties.Get<string>("LastCraftedItem"));
     }
 
-    /// <summary>J12: the summer stocker spawns two blueberry pick-ups in the forest; picking one adds berries and removes it.</summary>
+    /// <summary>The summer stocker spawns two blueberry pick-ups in the forest; picking one adds berries and removes it.</summary>
     [Fact]
-    public void J12_PickUpSpawnedBerries()
+    public void PickUpSpawnedBerries()
     {
         var host = NewGame();
         host.Line("goto Forest");
@@ -136,9 +136,9 @@ public class CareTests
         Assert.Single(UnityEngine.Object.FindObjectsOfType<ActivityPickUp>());
     }
 
-    /// <summary>J13: a wash at the sink cleans the face; a wash in the tub cleans face and body.</summary>
+    /// <summary>A wash at the sink cleans the face; a wash in the tub cleans face and body.</summary>
     [Fact]
-    public void J13_WashAtSinkAndTub()
+    public void WashAtSinkAndTub()
     {
         var host = NewGame();
         host.Line("set CleanlinessFace 0.5");

@@ -8,7 +8,7 @@ using Xunit;
 using static Play;
 
 /// <summary>
-/// J19-J22, the child: each test boots the game through the host, starts a new game and plays it as a
+/// The child: each test boots the game through the host, starts a new game and plays it as a
 /// user does, with clicks on the child's portrait and the game's console commands.
 /// </summary>
 public class ChildTests
@@ -19,13 +19,13 @@ public class ChildTests
     }
 
     /// <summary>
-    /// J19: a tap on the child's body goes as a BodyMessage to the current mood state, which tickles:
+    /// A tap on the child's body goes as a BodyMessage to the current mood state, which tickles:
     /// comfort rises, the TICKLE motion plays and the tickle event fires; each of three taps in a row tickles,
-    /// and a motion started after them plays too (J22); a drag on the head strokes it. Where a tap lands and how
+    /// and a motion started after them plays too; a drag on the head strokes it. Where a tap lands and how
     /// the child is decide the rest.
     /// </summary>
     [Fact]
-    public void J19_TappingTheChildsBodyTicklesIt()
+    public void TappingTheChildsBodyTicklesIt()
     {
         var host = NewGame("Klaus");
         float comfort = GlobalProperties.Get<float>("Comfort");
@@ -67,12 +67,12 @@ public class ChildTests
     }
 
     /// <summary>
-    /// J20: the chapter's starting trait keeps the child anxious; happy traits added on top outweigh it,
+    /// The chapter's starting trait keeps the child anxious; happy traits added on top outweigh it,
     /// the mood matrix switches the character to its happy state, and the mood shows as the happy
     /// Live2D expression.
     /// </summary>
     [Fact]
-    public void J20_HappyTraitsMakeTheChildHappy()
+    public void HappyTraitsMakeTheChildHappy()
     {
         var host = NewGame("Karin");
         Assert.Equal(CharacterMode.Anxious, Game.Find<Character>().CurrentStateID);
@@ -124,11 +124,11 @@ public class ChildTests
     }
 
     /// <summary>
-    /// J21: a child left hungry for a whole day is in the "Starving" crisis; at the next change of
+    /// A child left hungry for a whole day is in the "Starving" crisis; at the next change of
     /// time the hope lost reaches the first warning threshold.
     /// </summary>
     [Fact]
-    public void J21_AStarvingDayCostsHope()
+    public void AStarvingDayCostsHope()
     {
         var host = NewGame("Klaus");
         host.Line("set StomachFull 0.05");
@@ -144,11 +144,11 @@ public class ChildTests
     }
 
     /// <summary>
-    /// J22: a motion set by the console plays on the Live2D model, named as the motion group; a
+    /// A motion set by the console plays on the Live2D model, named as the motion group; a
     /// parameter is set by its short name and by its raw name; an unknown one is refused.
     /// </summary>
     [Fact]
-    public void J22_MotionsAndParametersReachTheModel()
+    public void MotionsAndParametersReachTheModel()
     {
         var host = NewGame("Klaus");
 

@@ -8,7 +8,7 @@ using PRIBEVAN;
 using Xunit;
 
 /// <summary>
-/// J40, the developer console: the game is booted through the host, a new game started, and every
+/// The developer console: the game is booted through the host, a new game started, and every
 /// command the game registers (GConsoleMacros, GConsoleCustomCommands, GConsoleQuit) is typed once.
 /// </summary>
 public class ConsoleTests
@@ -32,7 +32,7 @@ public class ConsoleTests
     }
 
     [Fact]
-    public void J40_EveryConsoleCommandAnswersOrActs()
+    public void EveryConsoleCommandAnswersOrActs()
     {
         _host = Play.Boot(Play.NewFolder());
         Assert.Equal(new[] { "quit" }, GConsole.CommandNames);
@@ -64,7 +64,7 @@ public class ConsoleTests
         Line("forceset Comfort 0.75");
         Assert.Equal(0.75f, GlobalProperties.Get<float>("Comfort"));
         Assert.True(Logged(n, "#Subscription# Property \"Comfort\" has updated to 0.75"));
-        // J42: a value the property's type can't take is refused, and the property keeps its value.
+        // A value the property's type can't take is refused, and the property keeps its value.
         Line("set Comfort two");
         Assert.Equal("0.75", Line("get Comfort"));
 

@@ -13,7 +13,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// J23-J25, dialogue: each test boots the game through the host and starts a new game; the day's
+/// Dialogue: each test boots the game through the host and starts a new game; the day's
 /// story dialogue starts by itself, its lines are printed by the host as the screen shows them, a
 /// click moves it on and a click on an answer chooses it.
 /// </summary>
@@ -66,13 +66,13 @@ public class DialogueTests
     }
 
     /// <summary>
-    /// J23: day 1's story dialogue, queued as a mandatory activity, plays once the child is on screen:
+    /// Day 1's story dialogue, queued as a mandatory activity, plays once the child is on screen:
     /// each line waits for a click, the options show as answers, the chosen answer leads to its node
     /// (which sets the choice's property and adds a trait), and when the dialogue completes the panel
     /// hides and the mandatory activity is done.
     /// </summary>
     [Fact]
-    public void J23_StoryDialoguePlaysFromTheStart()
+    public void StoryDialoguePlaysFromTheStart()
     {
         var host = Play.NewGame("Klaus");
         Assert.True(host.RunUntil(() => Shown(host, "Good morning. Did you sleep at all?"), 10f));
@@ -117,11 +117,11 @@ public class DialogueTests
     }
 
     /// <summary>
-    /// J24: day 2's story dialogue branches on the HasItem evaluator: with berries in the inventory
+    /// Day 2's story dialogue branches on the HasItem evaluator: with berries in the inventory
     /// the child asks to bake.
     /// </summary>
     [Fact]
-    public void J24_EvaluatorChoosesTheBranch()
+    public void EvaluatorChoosesTheBranch()
     {
         var host = Play.NewGame("Klaus");
         host.Line("canceldialogue");
@@ -136,11 +136,11 @@ public class DialogueTests
     }
 
     /// <summary>
-    /// J25: a line with variants is shown in the chosen child's variant; a prompt with no event of the
+    /// A line with variants is shown in the chosen child's variant; a prompt with no event of the
     /// day falls back to the global prompts, and its contextual text (%ChildMood) is filled in.
     /// </summary>
     [Fact]
-    public void J25_VariantLineAndContextualPrompt()
+    public void VariantLineAndContextualPrompt()
     {
         var host = Play.NewGame("Karin");
         Assert.True(host.RunUntil(() => Shown(host, "Good morning. Did you sleep at all?"), 10f));

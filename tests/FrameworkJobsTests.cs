@@ -10,7 +10,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J41 and J43-J49: the debug options and the framework's jobs, each from the start: the game is
+/// The debug options and the framework's jobs, each from the start: the game is
 /// booted through the host and a new game started, then driven with clicks and console lines.
 /// </summary>
 public class FrameworkJobsTests
@@ -36,11 +36,11 @@ public class FrameworkJobsTests
     }
 
     /// <summary>
-    /// J41: the bug report button opens SRDebugger's bug sheet; the system information the game
+    /// The bug report button opens SRDebugger's bug sheet; the system information the game
     /// fills once loaded shows the game's state; the SROptions the debug panel offers act on the game.
     /// </summary>
     [Fact]
-    public void J41_DebugOptionsSystemInfoAndBugSheet()
+    public void DebugOptionsSystemInfoAndBugSheet()
     {
         NewGame();
         int n = _host.Log.Count;
@@ -86,12 +86,12 @@ public class FrameworkJobsTests
     }
 
     /// <summary>
-    /// J43: a data-driven event fired from the console sets its property, fires its child at once and
+    /// A data-driven event fired from the console sets its property, fires its child at once and
     /// its delayed child a second later, and so meets another event's trigger; its restriction stops it while unmet; a listener of an
     /// observable event hears it fire.
     /// </summary>
     [Fact]
-    public void J43_DataDrivenGameEvents()
+    public void DataDrivenGameEvents()
     {
         NewGame();
         Assert.False(GlobalProperties.Get<bool>("Sample/ChainFired"));
@@ -141,13 +141,13 @@ public class FrameworkJobsTests
     }
 
     /// <summary>
-    /// J44: the scene's handlers run their commands: EventFiredHandlers switch the window blocker
+    /// The scene's handlers run their commands: EventFiredHandlers switch the window blocker
     /// (GameObject command) and the bottom panel (UI command) on their game events, and a
     /// PropertyChangedHandler logs (Debug command) only when its condition holds, and a LogicHandler runs its true
     /// or its false commands.
     /// </summary>
     [Fact]
-    public void J44_HandlersRunTheirCommands()
+    public void HandlersRunTheirCommands()
     {
         NewGame();
         Assert.Null(GameObject.Find("WindowBlocker"));
@@ -203,12 +203,12 @@ public class FrameworkJobsTests
     }
 
     /// <summary>
-    /// J49: scenes: "Main"'s scene root has loaded "Art" beside it; moving to a room loads its
+    /// Scenes: "Main"'s scene root has loaded "Art" beside it; moving to a room loads its
     /// location scene additively through SceneService; an AddSceneEvent fired from the console loads
     /// its scene and fires its OnReady events once it is ready.
     /// </summary>
     [Fact]
-    public void J49_ScenesLoadThroughSceneServiceAndAddSceneEvents()
+    public void ScenesLoadThroughSceneServiceAndAddSceneEvents()
     {
         NewGame();
         Assert.True(SceneService.IsSceneLoaded(Scenes.MainScene));
@@ -229,12 +229,12 @@ public class FrameworkJobsTests
     }
 
     /// <summary>
-    /// J45: the tap-the-boy mini-game goal: its button starts the goal activity and a second press stops it; a tap
+    /// The tap-the-boy mini-game goal: its button starts the goal activity and a second press stops it; a tap
     /// beside the target (on the button) or while stopped does nothing, a tap on it fires the goal's event and
     /// completes the goal, whose GoalCompleted message reaches the goal's handler.
     /// </summary>
     [Fact]
-    public void J45_MiniGameGoalCompletes()
+    public void MiniGameGoalCompletes()
     {
         NewGame();
         var tap = Event("GlobalEvent/Activity/TapBoy");
@@ -256,12 +256,12 @@ public class FrameworkJobsTests
     }
 
     /// <summary>
-    /// J46: a game event fired from the console broadcasts the game's ChangedScreen message (a
+    /// A game event fired from the console broadcasts the game's ChangedScreen message (a
     /// dispatcher sent through the message manager's root group) from its invoker; the game manager,
     /// one of its receivers, hears it and moves the player's place.
     /// </summary>
     [Fact]
-    public void J46_ChangedScreenBroadcastReachesTheGameManager()
+    public void ChangedScreenBroadcastReachesTheGameManager()
     {
         NewGame();
         Assert.Equal("LivingRoom", GlobalProperties.Get<string>("Place"));
@@ -270,11 +270,11 @@ public class FrameworkJobsTests
     }
 
     /// <summary>
-    /// J48: a styled text takes its style asset's font size, style and colour and gets the style's
+    /// A styled text takes its style asset's font size, style and colour and gets the style's
     /// shadow when it starts.
     /// </summary>
     [Fact]
-    public void J48_StyledTextTakesItsStyle()
+    public void StyledTextTakesItsStyle()
     {
         NewGame();
         _host.Line("fire UIPanel/ShowBottomPanel");

@@ -10,7 +10,7 @@ using Xunit;
 using static Play;
 
 /// <summary>
-/// J26-J28, items: inventories and their displays, the work room and mail, the diary and the history book.
+/// Items: inventories and their displays, the work room and mail, the diary and the history book.
 /// Each test boots the game through the host, starts a new game and drives it with clicks and console lines.
 /// </summary>
 public class ItemsTests
@@ -34,11 +34,11 @@ public class ItemsTests
     }
 
     /// <summary>
-    /// J26: the inventory panel's carousel shows the player's items three at a time and pages with its next and
+    /// The inventory panel's carousel shows the player's items three at a time and pages with its next and
     /// previous buttons; items added and removed on the console show there at once.
     /// </summary>
     [Fact]
-    public void J26_InventoryCarousel()
+    public void InventoryCarousel()
     {
         var host = NewGame();
         var player = Inventory("PlayerInventory");
@@ -76,13 +76,13 @@ public class ItemsTests
     }
 
     /// <summary>
-    /// J27: on day 2 the evening's mail comes on the mail panel; closing it files the aunt's letter with the
+    /// On day 2 the evening's mail comes on the mail panel; closing it files the aunt's letter with the
     /// documents, and the form due that day becomes the next task, required in the documents. In the work room
     /// the pile shows only that form: read up close, answered line by line and sent, which puts the close-up
     /// away; the letters show it too, and the photos the family photo.
     /// </summary>
     [Fact]
-    public void J27_MailAndTheWorkRoom()
+    public void MailAndTheWorkRoom()
     {
         var host = NewGame();
         PlayDialogue(host);
@@ -134,12 +134,12 @@ public class ItemsTests
     }
 
     /// <summary>
-    /// J28: a history page unlocked on the console marks the books unread and puts a note up; the history book
+    /// A history page unlocked on the console marks the books unread and puts a note up; the history book
     /// opens on that page (its title and text filled in) and is then read. The diary holds a page per photo or
     /// drawing the player has, and pages on with its next button.
     /// </summary>
     [Fact]
-    public void J28_HistoryBookAndDiary()
+    public void HistoryBookAndDiary()
     {
         var host = NewGame();
         host.Line("add historical This_Place");

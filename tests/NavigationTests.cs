@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J8, moving between rooms: a new game is started through the host and the player moves with the rooms'
+/// Moving between rooms: a new game is started through the host and the player moves with the rooms'
 /// navigation buttons, as a user does.
 /// </summary>
 public class NavigationTests
@@ -23,7 +23,7 @@ public class NavigationTests
     /// finds). A locked room's button can't be clicked, and a press on it leaves the player where they are.
     /// </summary>
     [Fact]
-    public void J8_NavigationButtonsMoveThePlayer()
+    public void NavigationButtonsMoveThePlayer()
     {
         var host = Play.NewGame();
         Play.PlayDialogue(host);

@@ -10,7 +10,7 @@ using Xunit;
 using static Play;
 
 /// <summary>
-/// J32-J35, the settings: each test boots the game through the host and uses the options menu as a
+/// The settings: each test boots the game through the host and uses the options menu as a
 /// user does (clicks, and drags of the sliders).
 /// </summary>
 public class SettingsTests
@@ -21,13 +21,13 @@ public class SettingsTests
     }
 
     /// <summary>
-    /// J32: in the options the language wheel switches to German: the localised labels, their font
+    /// In the options the language wheel switches to German: the localised labels, their font
     /// and the list's highlighted flag follow, and the choice is saved. Back without confirming
     /// returns to the language the options opened with, and the labels follow again; reopened, the
     /// options offer confirm for English and the wheel goes on from English. No label logs a missing key.
     /// </summary>
     [Fact]
-    public void J32_LanguageChoiceUpdatesTextsAndFontsAndBackRevertsIt()
+    public void LanguageChoiceUpdatesTextsAndFontsAndBackRevertsIt()
     {
         var host = Play.Boot(NewFolder());
         host.Line("click OptionsButton");
@@ -67,13 +67,13 @@ public class SettingsTests
     }
 
     /// <summary>
-    /// J33: German is not packaged, so the options offer its download. Offline the download ends on
+    /// German is not packaged, so the options offer its download. Offline the download ends on
     /// the no-internet screen with the error; with the bundle server there, the bundle is downloaded,
     /// confirm loads its texts, and the next start (offline) finds German in the cache; without it in the cache,
     /// the start asks for its download.
     /// </summary>
     [Fact]
-    public void J33_LanguagePackDownloadsCachesAndLoadsOffline()
+    public void LanguagePackDownloadsCachesAndLoadsOffline()
     {
         string folder = NewFolder();
         var host = Play.Boot(folder);
@@ -112,7 +112,7 @@ public class SettingsTests
         Assert.True(host.RunUntil(() => host.Scenes.IsMenuOpen(Scenes.StartMenu), 5f));
         Assert.Equal("Blumen", LocalisationService.GetText("Item_Flowers"));
 
-        // J32: the options first opened in German; back in English the labels take English's font.
+        // The options first opened in German; back in English the labels take English's font.
         host.Line("click OptionsButton");
         host.Line("click NextLanguageButton");
         Assert.Equal("Stanberry SDF", Text("OptionsTitle").font.name);
@@ -126,13 +126,13 @@ public class SettingsTests
     }
 
     /// <summary>
-    /// J34: the options' sliders set the music and sound volumes; leaving with changes asks first:
+    /// The options' sliders set the music and sound volumes; leaving with changes asks first:
     /// discard puts the sliders and volumes back, keep saves them, and the next start restores them.
     /// In the game the ambience follows the place, and the console plays, stops and fades audio;
     /// asking for the music already playing keeps it playing.
     /// </summary>
     [Fact]
-    public void J34_VolumesAreSavedAndRestoredAndAudioFollowsTheGame()
+    public void VolumesAreSavedAndRestoredAndAudioFollowsTheGame()
     {
         string folder = NewFolder();
         var host = Play.Boot(folder);
@@ -180,11 +180,11 @@ public class SettingsTests
     }
 
     /// <summary>
-    /// J35: the first start writes the window settings file with the defaults (a 512x1024 window);
+    /// The first start writes the window settings file with the defaults (a 512x1024 window);
     /// the next start applies the file's size; a broken file is deleted and the defaults are used.
     /// </summary>
     [Fact]
-    public void J35_WindowSettingsFileIsWrittenAppliedAndRepaired()
+    public void WindowSettingsFileIsWrittenAppliedAndRepaired()
     {
         string folder = NewFolder();
         string file = Path.Combine(folder, "GameSettings.json");

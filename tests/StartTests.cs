@@ -10,7 +10,7 @@ using Xunit;
 using static Play;
 
 /// <summary>
-/// J1-J4, the start: each test boots the game through the host's own set-up (Host.Boot) and plays it
+/// The start: each test boots the game through the host's own set-up (Host.Boot) and plays it
 /// as a user does, with clicks and console lines.
 /// </summary>
 public class StartTests
@@ -21,12 +21,12 @@ public class StartTests
     }
 
     /// <summary>
-    /// J1: the boot sets the save store and every service up, loads the language, runs the boot
+    /// The boot sets the save store and every service up, loads the language, runs the boot
     /// sequence's parts and opens the main menu, and the log says so. A click on the continue button,
     /// which the menu hides while there is no save, finds nothing; an unknown console line is answered.
     /// </summary>
     [Fact]
-    public void J1_BootReachesTheMainMenu()
+    public void BootReachesTheMainMenu()
     {
         var host = Play.Boot(NewFolder());
 
@@ -46,12 +46,12 @@ public class StartTests
     }
 
     /// <summary>
-    /// J2: with either child, a new game loads the rules and "Main", sets day 1 up, broadcasts
+    /// With either child, a new game loads the rules and "Main", sets day 1 up, broadcasts
     /// GameLoaded and writes the first autosave. A second press on "new game" while it loads is
     /// refused by the scene loader.
     /// </summary>
     [Fact]
-    public void J2_NewGameWithEitherChildStartsDayOne()
+    public void NewGameWithEitherChildStartsDayOne()
     {
         foreach (var child in new[] { "Klaus", "Karin" })
         {
@@ -76,12 +76,12 @@ public class StartTests
     }
 
     /// <summary>
-    /// J3: a game is played a little (a property, an item, a trait) and its day ended, which autosaves it;
+    /// A game is played a little (a property, an item, a trait) and its day ended, which autosaves it;
     /// a second run with that folder shows the continue button, and continuing restores what was saved and
     /// shows the living room with the day's opening dialogue. Before any save there is no continue button.
     /// </summary>
     [Fact]
-    public void J3_ContinueRestoresTheAutosave()
+    public void ContinueRestoresTheAutosave()
     {
         string folder = NewFolder();
         Assert.StartsWith("No active object", Play.Boot(folder).Line("click ContinueButton"));
@@ -116,14 +116,14 @@ public class StartTests
     }
 
     /// <summary>
-    /// J4: the end of the first chapter's last day (its summary closed) autosaves and writes the second chapter's
+    /// The end of the first chapter's last day (its summary closed) autosaves and writes the second chapter's
     /// save; back to
     /// the menu closes the game and its rooms without an exception; a second new game loads fresh rooms; the
     /// chapter menu offers only the chapter that was saved, and continuing from it restores its day; the
     /// console's "quit" and the menu's quit button each end the game.
     /// </summary>
     [Fact]
-    public void J4_SaveLeaveContinueFromChapterAndQuit()
+    public void SaveLeaveContinueFromChapterAndQuit()
     {
         string folder = NewFolder();
         var host = NewGame("Klaus", folder);

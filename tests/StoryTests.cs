@@ -11,7 +11,7 @@ using Xunit;
 using static Play;
 
 /// <summary>
-/// J36-J39, the story and meta jobs: each test boots the game through the host and plays it with
+/// The story and meta jobs: each test boots the game through the host and plays it with
 /// clicks and the game's console commands.
 /// </summary>
 public class StoryTests
@@ -22,14 +22,14 @@ public class StoryTests
     }
 
     /// <summary>
-    /// J36: the first chapter ends with day 2: the summary shows the parenting statistics and the
+    /// The first chapter ends with day 2: the summary shows the parenting statistics and the
     /// chapter's choices (each with the share of players who chose the same) and reports them
     /// under the chapter's name; continuing starts the second chapter and writes its save; the
     /// chapter menu then shows the chapter's title and its first day; the end of the last chapter, continued
     /// from its save, shows the completed game.
     /// </summary>
     [Fact]
-    public void J36_ChapterEndShowsSummaryAndStatistics()
+    public void ChapterEndShowsSummaryAndStatistics()
     {
         string folder = NewFolder();
         var host = NewGame(folder: folder);
@@ -73,12 +73,12 @@ public class StoryTests
     }
 
     /// <summary>
-    /// J37: the game starts in summer (the season's macro sets "Season"); the market stock comes
+    /// The game starts in summer (the season's macro sets "Season"); the market stock comes
     /// into the shop on day 2 and leaves it on day 4; the global event macros run on the day change
     /// and on a fired activity event.
     /// </summary>
     [Fact]
-    public void J37_SeasonsTimedStockAndGlobalEventMacros()
+    public void SeasonsTimedStockAndGlobalEventMacros()
     {
         var host = NewGame();
         var shop = GameRules<MyChildRules>.Get<GameInventory>("ShopInventory");
@@ -100,13 +100,13 @@ public class StoryTests
     }
 
     /// <summary>
-    /// J38: taking the ball up for a game counts a ball game in the achievement counters and
+    /// Taking the ball up for a game counts a ball game in the achievement counters and
     /// unlocks the first ball achievement on Steam; the end of the first chapter unlocks its Steam
     /// achievement. The counter is kept in the achievement file across starts, and the framework's
     /// achievement rules stay locked (nothing here reaches a platform that could unlock them).
     /// </summary>
     [Fact]
-    public void J38_AchievementCountersAndSteamUnlocks()
+    public void AchievementCountersAndSteamUnlocks()
     {
         string folder = NewFolder();
         var host = NewGame(folder: folder);
@@ -128,11 +128,11 @@ public class StoryTests
     }
 
     /// <summary>
-    /// J39: the store here sells nothing: "buy" shows the product, is declined, and the failure
+    /// The store here sells nothing: "buy" shows the product, is declined, and the failure
     /// panel shows the reason; restoring finds nothing; the full game stays unpaid.
     /// </summary>
     [Fact]
-    public void J39_FullGamePurchaseIsDeclinedAndRestoreFindsNothing()
+    public void FullGamePurchaseIsDeclinedAndRestoreFindsNothing()
     {
         var host = Play.Boot(NewFolder());
         Assert.False(PurchasingService.Instance.PlayerHasBoughtFullProduct());

@@ -10,7 +10,7 @@ using Xunit;
 using static Play;
 
 /// <summary>
-/// J5-J7, time: the game is booted through the host and a new game started; the clock, the end of
+/// Time: the game is booted through the host and a new game started; the clock, the end of
 /// the day and the daily schedule are then driven by console lines and clicks on the HUD's calendar
 /// and activity buttons.
 /// </summary>
@@ -33,7 +33,7 @@ public class TimeTests
     }
 
     /// <summary>
-    /// J5: day 1 is Thursday 19 July 1951, morning, minor period 1, with the morning's three time
+    /// Day 1 is Thursday 19 July 1951, morning, minor period 1, with the morning's three time
     /// units on the clock. A new major period fires its TIME_* event, the clock shows its icon and
     /// the dial clocks (switched from the plain to the wired one) show three quarters of the day.
     /// The next day after day 2 is day 4 (the day skipper skips day 3), a Sunday in the second
@@ -41,7 +41,7 @@ public class TimeTests
     /// skips day 3 again.
     /// </summary>
     [Fact]
-    public void J5_ClockPeriodsDaysSkipperAndCalendar()
+    public void ClockPeriodsDaysSkipperAndCalendar()
     {
         var host = NewGame("Karin");
         Assert.Equal("Thursday", host.Line("get NamedDay"));
@@ -78,12 +78,12 @@ public class TimeTests
     }
 
     /// <summary>
-    /// J6: six presses on the calendar within one period end the day: the save screen covers the
+    /// Six presses on the calendar within one period end the day: the save screen covers the
     /// change, the day moves on with its DayChange events, the child is available again, the game
     /// is autosaved, the day roll starts and the next day's first mandatory is queued.
     /// </summary>
     [Fact]
-    public void J6_EndOfDayMovesToTheNextDayAndSaves()
+    public void EndOfDayMovesToTheNextDayAndSaves()
     {
         var host = NewGame("Klaus");
         string autosave = Path.Combine(Application.persistentDataPath, "Saves", "GameAutosave", "AutoSave.json");
@@ -110,13 +110,13 @@ public class TimeTests
     }
 
     /// <summary>
-    /// J7: the day's mandatories are queued in order and nothing runs while the opening dialogue
+    /// The day's mandatories are queued in order and nothing runs while the opening dialogue
     /// is on; once it is over, an activity's cost moves the minor period, one that would leave no
     /// time for the mandatory is refused, the mandatory itself fills the period and the next major
     /// period follows with its mandatory, queued once. Promises are kept or broken once.
     /// </summary>
     [Fact]
-    public void J7_ScheduleRunsActivitiesWithinTheirTime()
+    public void ScheduleRunsActivitiesWithinTheirTime()
     {
         var host = NewGame("Klaus");
         Assert.Equal("Current mandatory tasks : \t#Story_Day_001@Start\n\tEat\n", host.Line("listmandatory"));

@@ -10,7 +10,7 @@ using Xunit;
 using static Play;
 
 /// <summary>
-/// J29-J31, the interface: notifications, panels and menus, indicators and state-driven panels. Each test
+/// The interface: notifications, panels and menus, indicators and state-driven panels. Each test
 /// boots the game through the host, starts a new game and drives it with clicks and console lines.
 /// </summary>
 public class UITests
@@ -21,12 +21,12 @@ public class UITests
     }
 
     /// <summary>
-    /// J29: the console's queue macro puts a note on the note panel (its icon replaces the cog on the note
+    /// The console's queue macro puts a note on the note panel (its icon replaces the cog on the note
     /// button, its text shows) and a tutorial on the upper panel, banners by priority; each goes when its time is up. A type with no
     /// rule is refused.
     /// </summary>
     [Fact]
-    public void J29_QueuedNotesAndTutorialsShowAndGo()
+    public void QueuedNotesAndTutorialsShowAndGo()
     {
         var host = NewGame();
         var note = Game.Find<NotePanel>("NotePanel");
@@ -68,12 +68,12 @@ public class UITests
     }
 
     /// <summary>
-    /// J30: in the game the console's show, hide and toggle macros switch a named panel (the inventory, hidden
+    /// In the game the console's show, hide and toggle macros switch a named panel (the inventory, hidden
     /// at start), as does its button; a name no panel has is refused with the closest name. Back at the main
     /// menu, its manager switches to the chapter menu and back.
     /// </summary>
     [Fact]
-    public void J30_NamedPanelsAndMenusSwitch()
+    public void NamedPanelsAndMenusSwitch()
     {
         var host = NewGame();
         Func<bool> inventoryShown = () => GameObject.Find("InventoryPanel") != null;
@@ -99,7 +99,7 @@ public class UITests
     }
 
     /// <summary>
-    /// J31: the button of the next task (eating) glows once it can run, not while the day's dialogue is on; the
+    /// The button of the next task (eating) glows once it can run, not while the day's dialogue is on; the
     /// note button glows while a note is up; the hungry sign follows the child's stomach. The history book's
     /// button glows while there is an unread page (checked when the time changes) and opening the book clears
     /// it; the unread-mail panel follows its property and the cash display its value. The day-to-day panel
@@ -107,7 +107,7 @@ public class UITests
     /// comes out when the answer is begun (the letter-writing activity starts).
     /// </summary>
     [Fact]
-    public void J31_IndicatorsAndStatePanelsFollowTheGame()
+    public void IndicatorsAndStatePanelsFollowTheGame()
     {
         var host = NewGame();
         Assert.DoesNotContain("Glow", host.Line("look EatActivityButton"));
