@@ -3,7 +3,7 @@ using PRIBEVAN.Storage;
 using Model;
 using UnityEngine;
 using Newtonsoft.Json;
-using UnityNewtonsoft;
+using Newtonsoft;
 
 namespace Lantaro.MyChild
 {

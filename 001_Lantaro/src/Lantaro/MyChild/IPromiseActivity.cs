@@ -1,7 +1,7 @@
 using UnityEngine;
 using Model;
 using Newtonsoft.Json;
-using UnityNewtonsoft;
+using Newtonsoft;
 
 namespace Lantaro.MyChild
 {

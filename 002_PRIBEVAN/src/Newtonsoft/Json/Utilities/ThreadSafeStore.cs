@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace UnityNewtonsoft.Json.Utilities
+namespace Newtonsoft.Json.Utilities
 {
 	/// <summary>
 	/// Lock-free reads over a copy-on-write dictionary. A published dictionary is never mutated
