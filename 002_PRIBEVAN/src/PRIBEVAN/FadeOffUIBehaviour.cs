@@ -11,8 +11,6 @@ namespace PRIBEVAN
     /// </summary>
     public class FadeOffUIBehaviour : AbstractUIBehaviour, IEnableOverTime, IDisableOverTime, IFadeable
     {
-        float _fadeMultiplier = 1.5f;
-
         protected FadeOffUIBehaviour() { }
 
 

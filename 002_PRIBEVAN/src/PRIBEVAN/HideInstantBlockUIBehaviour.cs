@@ -9,8 +9,6 @@ namespace PRIBEVAN
     /// </summary>
     public class HideInstantBlockUIBehaviour : HideUIBehaviour, IEnableOverTime, IDisableOverTime
     {
-        float _fadeMultiplier = 1.5f;
-
         public HideInstantBlockUIBehaviour(AbstractUIElement behaviour, float fadeTime, CanvasGroup canvasGroup) : base(behaviour, fadeTime, canvasGroup)
         {
         }

@@ -15,8 +15,6 @@ namespace PRIBEVAN
         /// </summary>
         bool _wasBlockingRaycasts;
 
-        float _fadeMultiplier = 1.5f;
-
         protected HideUIBehaviour() { }
 
 
