@@ -154,15 +154,6 @@ namespace DG.Tweening
             return s_Tweens.Exists(t => t.target == target && t.active && !t.isComplete && (!alsoCheckIfIsPlaying || t.isPlaying));
         }
 
-        /// <summary>Kills every live tween that works on the target; returns how many.</summary>
-        public static int Kill(object target, bool complete = false)
-        {
-            var tweens = s_Tweens.FindAll(t => t.target == target && t.active);
-            foreach (var tween in tweens)
-                tween.Kill(complete);
-            return tweens.Count;
-        }
-
         internal static void Unregister(Tween tween)
         {
             s_Tweens.Remove(tween);

@@ -7,9 +7,13 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
+        /// <summary>Kills every live tween that works on the target; returns how many.</summary>
         public static int DOKill(this Component target, bool complete = false)
         {
-            return DOTween.Kill(target, complete);
+            var tweens = DOTween.s_Tweens.FindAll(t => t.target == target && t.active);
+            foreach (var tween in tweens)
+                tween.Kill(complete);
+            return tweens.Count;
         }
 
         // ---- Transform ----
