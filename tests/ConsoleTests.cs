@@ -67,6 +67,11 @@ public class ConsoleTests
         // A value the property's type can't take is refused, and the property keeps its value.
         Line("set Comfort two");
         Assert.Equal("0.75", Line("get Comfort"));
+        // So is a name that is none of an enum property's members, with no exception.
+        n = _host.Log.Count;
+        Line("set ChildAwayState Nowhere");
+        Assert.False(Logged(n, "Exception"));
+        Assert.Equal("Available", Line("get ChildAwayState"));
 
         // Items, buffs and clothes.
         int balls = Player().NumItem("Ball");

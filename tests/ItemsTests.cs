@@ -135,7 +135,8 @@ public class ItemsTests
 
     /// <summary>
     /// A history page unlocked on the console marks the books unread and puts a note up; the history book
-    /// opens on that page (its title and text filled in) and is then read. The diary holds a page per photo or
+    /// opens on its chapter page, bookmarked, and pages on to the unlocked page (its title and text filled
+    /// in); it is then read. The diary holds a page per photo or
     /// drawing the player has, and pages on with its next button.
     /// </summary>
     [Fact]
@@ -148,6 +149,9 @@ public class ItemsTests
 
         host.Line("click HistoryButton");
         Assert.False(GlobalProperties.Get<bool>("Game/HasUnreadDiary"));
+        Assert.Equal("After the war", Text("HistoryPages", "PageTurner/RightNext/HistoricalChapter(Clone)/titleField1"));
+        Assert.Equal(0, GameObject.Find("HistoryPages").GetComponent<HistoricalPageLoader>().BookmarkPages[0]);
+        host.Line("click HistoryNextPageButton");
         Assert.Equal("This place", Text("HistoryPages", "PageTurner/RightNext/HistoricalLayout1(Clone)/titleField1"));
         Assert.Equal("A small village by the sea.", Text("HistoryPages", "PageTurner/RightNext/HistoricalLayout1(Clone)/textField1"));
 

@@ -213,12 +213,10 @@ public static class MessengerExtensions
 				obj.Dispatch<TMessage>(mode, args);
 			break;
 			case DispatchTargetting.SpecificGameObject:
-				// Only checks the interface; the message still goes to this component's own
-				// object.
 				if ( component as IDispatchTarget == null ) {
 					Log.Error("Message", "Component '" + component.name + "' did not implement the interface IDispatchTarget. No way to resolve what the dispatch target is?");
 				} else {
-					obj.Dispatch<TMessage>(mode, args);
+					(component as IDispatchTarget).GetDispatchTarget().Dispatch<TMessage>(mode, args);
 				}
 			break;
 			case DispatchTargetting.Player:

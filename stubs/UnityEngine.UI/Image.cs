@@ -26,5 +26,9 @@ namespace UnityEngine.UI
             get => m_FillAmount;
             set => m_FillAmount = Mathf.Clamp01(value);
         }
+
+        public Type type { get; set; }
+
+        public bool preserveAspect { get; set; }
     }
 }

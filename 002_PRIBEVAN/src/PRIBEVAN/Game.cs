@@ -754,9 +754,7 @@ namespace PRIBEVAN
 			{
 				if (Instance._uiCameraObject == null)
 				{
-					// This takes the game object from WorldCamera, not from UICamera, so it gives
-					// the same object as WorldCameraObject.
-					GameCamera camera = WorldCamera;
+					GameCamera camera = UICamera;
 					if (camera != null)
 					{
 						Instance._uiCameraObject = camera.gameObject;

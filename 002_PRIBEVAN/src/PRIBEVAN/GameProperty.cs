@@ -260,26 +260,26 @@ namespace PRIBEVAN
 			float num;
 			bool b;
 			// The order of checks decides the inferred type. Bool comes first, then int, then
-			// double, so "5" becomes int 5 and "5.5" becomes float 5.5. These parses use the
-			// current culture, unlike Evaluate(string, string).
+			// double, so "5" becomes int 5 and "5.5" becomes float 5.5. Numbers are read in the
+			// invariant culture, as in Evaluate(string, string).
 			if (bool.TryParse(value, out b))
 			{
 				type = typeof(bool);
 				boxedValue = b;
 			}
-			else if (int.TryParse(value, out i))
+			else if (int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
 			{
 				type = typeof(int);
 				boxedValue = i;
 			}
-			else if (double.TryParse(value, out f))
+			else if (double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out f))
 			{
 				// A double that parses is stored as float, so very large or very precise numbers
 				// lose range and precision. For example, "1e40" becomes infinity.
 				type = typeof(float);
 				boxedValue = (float) f;
 			}
-			else if (float.TryParse(value, out num))
+			else if (float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num))
 			{
 				type = typeof(float);
 				boxedValue = num;
@@ -297,7 +297,7 @@ namespace PRIBEVAN
 				{
 					value = value.Substring(0, value.Length - 1);
 					type = typeof(float);
-					if (float.TryParse(value, out num))
+					if (float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num))
 					{
 						boxedValue = num * 0.01f;
 					}
@@ -1304,7 +1304,16 @@ namespace PRIBEVAN
 				//User intuition
 				if (Type.IsEnum)
 				{
-					var v = Enum.Parse(Type, value.ToString(), true);
+					object v;
+					try
+					{
+						v = Enum.Parse(Type, value.ToString(), true);
+					}
+					catch (Exception)
+					{
+						Log.Error("Property", "Error parsing value: '" + value + "' to enum of type " + Type);
+						return false;
+					}
 					var parsedValueType = v.GetType();
 
 					if (parsedValueType.IsEnum)

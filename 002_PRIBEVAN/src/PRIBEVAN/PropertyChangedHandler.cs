@@ -74,6 +74,14 @@ namespace PRIBEVAN
             RegisterProperty();
         }
 
+        void OnDestroy()
+        {
+            if (!string.IsNullOrEmpty(_name))
+            {
+                AbstractGameProperties<GlobalProperties>.Deregister(_name, OnPropertyChanged);
+            }
+        }
+
         /// <summary>
         /// In both firing branches Run() comes before PropertyChanged, so the handler's own effects
         /// happen before listeners hear of the change.

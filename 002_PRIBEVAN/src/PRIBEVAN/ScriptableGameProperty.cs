@@ -141,7 +141,7 @@ namespace PRIBEVAN {
       /// <summary>
       /// Evaluated left to right with short-circuits: a passing Or yields true, a failing And
       /// yields false, a passing Not yields false; otherwise the last condition's result stands.
-      /// Conditions with no operator throw.
+      /// A condition with no operator counts as And.
       /// </summary>
       private bool ConditionsPass() {
          if( _conditions == null )
@@ -150,7 +150,7 @@ namespace PRIBEVAN {
          bool pass = true;
          for( int i = 0; i < _conditions.Count; i++ ) {
             var condition = _conditions[i];
-            var oper = _operators[i];
+            var oper = _operators != null && i < _operators.Count ? _operators[i] : LogicGateOperator.And;
             // Unknown condition names are skipped and leave the running result untouched.
             if( !GlobalProperties.Has( condition.Name ) ) {
                Log.Error("Property", "Game Property '" + Name + "' condition does not exist in game properties: " + condition.Name );

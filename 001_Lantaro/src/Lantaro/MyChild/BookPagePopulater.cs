@@ -94,9 +94,7 @@ namespace Lantaro.MyChild
                 PRIBEVAN.Log.Error("PagePopulater", "Was unable to cast " + pageToPopulateFrom.Name + " to DiaryChapter");
                 return;
             }
-            // The localisation key suffix here is "SummaryText", not a chapter-specific key, and
-            // it is paired with the rule's own Name.
-            _titleField1.text = PRIBEVAN.GameRules<MyChildRules>.GetLocalisedGameText<PageRule>(popFromDC.ChapterText, popFromDC.Name, "SummaryText");
+            _titleField1.text = PRIBEVAN.GameRules<MyChildRules>.GetLocalisedGameText<PageRule>(popFromDC.ChapterText, popFromDC.Name, "ChapterText");
         }
 
         void PopulateDiarySummary(PageRule pageToPopulateFrom)

@@ -441,11 +441,10 @@ namespace Lantaro.MyChild
 
         void DispatchUserChoices(Chapter chapter, StatisticsPanel panel)
         {
-            Dictionary<string, object> data = new Dictionary<string, object>{
-                { chapter.Name +"."+ chapter.UserChoices[0], GlobalProperties.Get(chapter.UserChoices[0], false) },
-                { chapter.Name +"."+ chapter.UserChoices[1], GlobalProperties.Get(chapter.UserChoices[1], false) },
-                { chapter.Name +"."+ chapter.UserChoices[2], GlobalProperties.Get(chapter.UserChoices[2], false) },
-            };
+            // A chapter can have fewer than three choices.
+            Dictionary<string, object> data = new Dictionary<string, object>();
+            foreach (string choice in chapter.UserChoices)
+                data[chapter.Name +"."+ choice] = GlobalProperties.Get(choice, false);
 
             Analytics.CustomEvent(chapter.Name + "UserChoices", data);
         }

@@ -27,6 +27,7 @@ namespace Lantaro.MyChild
 				return;
 			}
 
+			_inventory?.Unregister(OnInventoryUpdated);
 			_inventory = GameRules<MyChildRules>.Get<GameInventory>(InventoryName);
 
 			_inventory.Register(OnInventoryUpdated);
@@ -39,6 +40,11 @@ namespace Lantaro.MyChild
 
 			// Called once right away so the display is correct before the first change.
 			OnInventoryUpdated();
+		}
+
+		private void OnDestroy()
+		{
+			_inventory?.Unregister(OnInventoryUpdated);
 		}
 
 		private void OnInventoryUpdated()

@@ -10,11 +10,9 @@ namespace Lantaro.MyChild
         [ContextMenu("LoadPages")]
         protected override void LoadAllValidPages()
         {
-            // Keeps only unlocked pages, ordered by Priority with Index breaking ties. Chapter
-            // pages are left out of this list.
+            // Keeps only unlocked pages, ordered by Priority with Index breaking ties.
             var pages = GameRules<MyChildRules>.GetAs<PageRule, HistoricalBook>(true)
                 .Where(t => t.IsUnlocked)
-                .Where(t => !(t is HistoricalChapter))
                 .OrderBy(t => t.Priority)
                 .ThenBy(t => t.Index);
 

@@ -7,7 +7,8 @@ namespace Lantaro.MyChild
 	using UnityEngine.Events;
 
 	/// <summary>
-	/// Shows the panel by setting the canvas group alpha when the state is entered or exited.
+	/// Shows the panel when the state is entered and hides it when it is exited, by setting the
+	/// canvas group alpha.
 	/// </summary>
 	public class ShowState : ManagedBehaviour
 	{
@@ -91,14 +92,11 @@ namespace Lantaro.MyChild
 			yield break;
 		}
 
-		/// <summary>
-		/// Exit also sets alpha to 1, so leaving the state never hides the panel.
-		/// </summary>
 		public IEnumerator ExitState()
 		{
 			if (this._canvasGroup != null)
 			{
-				this._canvasGroup.alpha = 1.0f;
+				this._canvasGroup.alpha = 0.0f;
 			}
 
 			yield break;

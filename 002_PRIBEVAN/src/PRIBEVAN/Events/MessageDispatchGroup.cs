@@ -95,15 +95,14 @@ namespace PRIBEVAN.Events
                     return group;
                 }
             } else {
-                // The new group takes this group's parent as its owner, not this group, and is not
-                // registered in the global lookup here.
-                group = new MessageDispatchGroup(Parent, name);
+                // The new group is owned by this group and registered in the global lookup.
+                group = new MessageDispatchGroup(this, name);
                 _childGroups.Add(group);
-                // Forwarding to the parent registers the name there; the objects also land in that
-                // parent's list as well as this one.
-                Parent.AddDispatchGroup(name, gameObjects);
+                MessageManager.Instance.RegisterGroup(group);
             }
-            // The objects are added to this group's own list, not to the returned group.
+            // The objects join the returned group and this group's own list, so a dispatch to
+            // this group reaches them too.
+            group.AddToDispatchGroup(gameObjects);
             foreach ( var obj in gameObjects ) {
                 if ( !_gameObjects.Contains(obj) ) {
                     _gameObjects.Add(obj);

@@ -235,6 +235,13 @@ namespace PRIBEVAN.Events
 			}
 		}
 
+		/// <summary>
+		/// Adds a group made under another group to the global lookup, so it can be found by name.
+		/// </summary>
+		internal void RegisterGroup( IMessageDispatchGroup group ) {
+			_allGroups.Add(group.GroupID, group);
+		}
+
 		public IMessageDispatchGroup Parent { get; private set; }
 		public string GroupID       { get; private set; }
 		public IEnumerable<IMessageDispatchGroup> ChildGroups { get { return _childGroups; } }

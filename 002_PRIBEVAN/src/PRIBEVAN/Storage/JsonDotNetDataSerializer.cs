@@ -58,9 +58,9 @@ namespace PRIBEVAN.Storage
                 // which keeps polymorphic data readable back.
                 _sDefaultSettings.TypeNameHandling = TypeNameHandling.Auto;
                 _sDefaultSettings.NullValueHandling = NullValueHandling.Ignore;
-                // Default values are omitted, so on load those members keep whatever the
-                // constructor set rather than the type default.
-                _sDefaultSettings.DefaultValueHandling = DefaultValueHandling.Ignore;
+                // Default values are written too, so a member set to its type default is not
+                // replaced on load by whatever the constructor set.
+                _sDefaultSettings.DefaultValueHandling = DefaultValueHandling.Include;
                 _sDefaultSettings.MissingMemberHandling = MissingMemberHandling.Ignore;
                 // support private Types
                 _sDefaultSettings.ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor;

@@ -37,8 +37,10 @@ namespace PRIBEVAN.Style
             {
                 image.sprite = ImageSetting.Sprite;
             }
-            // Color is always applied; a null image or unassigned setting throws.
+            // Color, type and aspect are always applied; a null image or unassigned setting throws.
             image.color = ImageSetting.Color;
+            image.type = ImageSetting.ImageType;
+            image.preserveAspect = ImageSetting.PreserveAspect;
         }
     }
 }

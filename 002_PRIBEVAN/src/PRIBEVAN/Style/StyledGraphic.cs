@@ -58,5 +58,10 @@ namespace PRIBEVAN.Style
             // Registers for changes and applies the style immediately.
             StyleManager.AddOnStyleChangedEvent(this);
         }
+
+        void OnDestroy()
+        {
+            StyleManager.StyleChanged.RemoveListener(OnStyleChanged);
+        }
     }
 }

@@ -62,13 +62,12 @@ namespace Lantaro.MyChild.Model
 						yield break;
 					}
 
-					ExecuteProcCommands();
-					PRIBEVAN.Events.MessageManager.GetDispatcherStatic<GoalCompleted>().Dispatch(_behaviour.GameObject.GetSelfAndChildren(), GetType().Name);
-
-					// Both branches leave the loop through the break below. Passing the success
-					// rules does not change where the coroutine goes next.
+					// The success commands and GoalCompleted run only if the success rules hold.
+					// Both branches leave the loop through the break below.
 					if (AreSuccessRestrictionsPassed())
 					{
+						ExecuteProcCommands();
+						PRIBEVAN.Events.MessageManager.GetDispatcherStatic<GoalCompleted>().Dispatch(_behaviour.GameObject.GetSelfAndChildren(), GetType().Name);
 						break;
 					}
 				}
