@@ -64,7 +64,9 @@ public class StoryTests
         Assert.Equal("21", button.transform.Find("Date").GetComponent<TextMeshProUGUI>().text);
 
         // The last chapter's end shows the completed game and prunes the autosaves instead of starting a day.
+        // A chapter may have fewer than three choices (here the test's own data drops the last one).
         host.Line("click SecondChapterButton");
+        GameRules<MyChildRules>.Get<Chapter>("SecondChapter").UserChoices.RemoveAt(2);
         EndDay(host);
         host.Line("click StatsContinueButton");
         Assert.True(host.RunUntil(() => GameObject.Find("CompletedGamePanel") != null, 10f));
