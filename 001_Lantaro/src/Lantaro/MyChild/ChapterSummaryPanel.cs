@@ -408,14 +408,12 @@ namespace Lantaro.MyChild
 
         void DispatchChapterAnalytics(Chapter chaper, FeedbackPanel panel, List<FeedbackQuestion> answers, int startingIndex)
         {
-            // Always reads three consecutive answers from the starting index. Slider values from 0
-            // to 1 become 0 to 10, so 0.46 becomes 5. Two questions with the same text would
-            // collide on the same key.
-            Dictionary<string, object> data = new Dictionary<string, object>{
-                { answers[startingIndex].Question.text, Mathf.RoundToInt(answers[startingIndex].Slider.value * 10) },
-                { answers[startingIndex+1].Question.text, Mathf.RoundToInt(answers[startingIndex+1].Slider.value * 10) },
-                { answers[startingIndex+2].Question.text, Mathf.RoundToInt(answers[startingIndex+2].Slider.value * 10) },
-            };
+            // Reads up to three consecutive answers from the starting index, as a panel can hold
+            // fewer. Slider values from 0 to 1 become 0 to 10, so 0.46 becomes 5. Two questions
+            // with the same text would collide on the same key.
+            Dictionary<string, object> data = new Dictionary<string, object>();
+            for (int i = startingIndex; i < startingIndex + 3 && i < answers.Count; i++)
+                data.Add(answers[i].Question.text, Mathf.RoundToInt(answers[i].Slider.value * 10));
             Analytics.CustomEvent(chaper.Name + "End", data);
         }
 
@@ -444,7 +442,7 @@ namespace Lantaro.MyChild
             // A chapter can have fewer than three choices.
             Dictionary<string, object> data = new Dictionary<string, object>();
             foreach (string choice in chapter.UserChoices)
-                data[chapter.Name +"."+ choice] = GlobalProperties.Get(choice, false);
+                data.Add(chapter.Name +"."+ choice, GlobalProperties.Get(choice, false));
 
             Analytics.CustomEvent(chapter.Name + "UserChoices", data);
         }
